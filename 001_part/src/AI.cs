@@ -313,17 +313,17 @@ public class AI : MonoBehaviour {
 			// The demand_supply fields are negated, so only planets where the field is negative
 			// end up with a positive score. The passenger and fuel supply fields are used as they
 			// are.
-			scores[(int)Constants.cargo_type.Food] = planetoid_link.food_demand_supply * -1;
-			scores[(int)Constants.cargo_type.Water] = planetoid_link.water_demand_supply * -1;
-			scores[(int)Constants.cargo_type.Consumer_Goods] = planetoid_link.goods_demand_supply * -1;
-			scores[(int)Constants.cargo_type.Raw_Materials] = planetoid_link.raw_materials_demand_supply * -1;
-			scores[(int)Constants.cargo_type.Rare_Metals] = planetoid_link.rare_resources_demand_supply * -1;
-			scores[(int)Constants.cargo_type.Machinery] = planetoid_link.machinery_demand_supply * -1;
-            scores[(int)Constants.cargo_type.Colonist_Passenger] = planetoid_link.colonist_supply;
-            scores[(int)Constants.cargo_type.Tourist_Passenger] = planetoid_link.tourist_supply;
-            scores[(int)Constants.cargo_type.Business_Passenger] = planetoid_link.business_supply;
-            scores[(int)Constants.cargo_type.Dilithium_Crystals] = planetoid_link.dilithium_crystal_demand_supply * -1;
-            scores[(int)Constants.cargo_type.Dilithium_Fuel] = planetoid_link.dilithium_fuel_supply;
+			scores[(int)Constants.cargo_type.cargo_type_food] = planetoid_link.food_demand_supply * -1;
+			scores[(int)Constants.cargo_type.cargo_type_water] = planetoid_link.water_demand_supply * -1;
+			scores[(int)Constants.cargo_type.cargo_type_consumer_goods] = planetoid_link.goods_demand_supply * -1;
+			scores[(int)Constants.cargo_type.cargo_type_raw_materials] = planetoid_link.raw_materials_demand_supply * -1;
+			scores[(int)Constants.cargo_type.cargo_type_rare_raw_materials] = planetoid_link.rare_resources_demand_supply * -1;
+			scores[(int)Constants.cargo_type.cargo_type_machinery] = planetoid_link.machinery_demand_supply * -1;
+            scores[(int)Constants.cargo_type.cargo_type_passenger_type_colonist] = planetoid_link.colonist_supply;
+            scores[(int)Constants.cargo_type.cargo_type_passenger_type_tourist] = planetoid_link.tourist_supply;
+            scores[(int)Constants.cargo_type.cargo_type_passenger_type_business] = planetoid_link.business_supply;
+            scores[(int)Constants.cargo_type.cargo_type_dilithium_crystals] = planetoid_link.dilithium_crystal_demand_supply * -1;
+            scores[(int)Constants.cargo_type.cargo_type_dilithium_fuel] = planetoid_link.dilithium_fuel_supply;
 
             //make sure opprortunity is actual opportunity
             float sum_of_scores = 0;
@@ -398,45 +398,45 @@ public class AI : MonoBehaviour {
 						float[] scores = new float[12];
 
 						if (planet_1.food_weekly_production > 1) {
-							scores[(int)Constants.cargo_type.Food] = destination_planet.food_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].food_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_food] = destination_planet.food_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].food_motivation;
 						}
 
 						if (planet_1.water_weekly_production > 1) {
-							scores[(int)Constants.cargo_type.Water] = destination_planet.water_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].water_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_water] = destination_planet.water_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].water_motivation;
 						}
 
 						if (planet_1.consumer_goods_weekly_production > 1) {
-							scores[(int)Constants.cargo_type.Consumer_Goods] = destination_planet.goods_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].consumer_goods_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_consumer_goods] = destination_planet.goods_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].consumer_goods_motivation;
 						}
 
 						if (planet_1.raw_materials_weekly_production > .5f) {
-							scores[(int)Constants.cargo_type.Raw_Materials] = destination_planet.raw_materials_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].raw_materials_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_raw_materials] = destination_planet.raw_materials_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].raw_materials_motivation;
 						}
 
 						if (planet_1.rare_resources_weekly_production > 1) {
-							scores[(int)Constants.cargo_type.Rare_Metals] = destination_planet.rare_resources_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].rare_materials_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_rare_raw_materials] = destination_planet.rare_resources_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].rare_materials_motivation;
 						}
 
 						// Machinery scoring is gated on the origin's rare resource usage, not on a
 						// machinery production field.
 						if (planet_1.rare_resources_weekly_usage > 1) {
-							scores[(int)Constants.cargo_type.Machinery] = destination_planet.machinery_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].machinery_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_machinery] = destination_planet.machinery_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].machinery_motivation;
 						}
 
 						if (planet_1.colonist_supply > 10) {
-							scores[(int)Constants.cargo_type.Colonist_Passenger] = destination_planet.colonist_demand * ai_manager_link.ai_motivations[(int)motivation_type].colonist_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_passenger_type_colonist] = destination_planet.colonist_demand * ai_manager_link.ai_motivations[(int)motivation_type].colonist_motivation;
 						}
 
 						if (planet_1.tourist_supply > 10) {
-							scores[(int)Constants.cargo_type.Tourist_Passenger] = destination_planet.tourist_demand * ai_manager_link.ai_motivations[(int)motivation_type].tourist_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_passenger_type_tourist] = destination_planet.tourist_demand * ai_manager_link.ai_motivations[(int)motivation_type].tourist_motivation;
 						}
 
 						if (planet_1.business_supply > 10) {
-							scores[(int)Constants.cargo_type.Business_Passenger] = destination_planet.business_demand * ai_manager_link.ai_motivations[(int)motivation_type].business_motivation;
+							scores[(int)Constants.cargo_type.cargo_type_passenger_type_business] = destination_planet.business_demand * ai_manager_link.ai_motivations[(int)motivation_type].business_motivation;
 						}
 
                         if (planet_1.dilithium_crystal_weekly_production > 0) {
-                            scores[(int)Constants.cargo_type.Dilithium_Crystals] = destination_planet.dilithium_crystal_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].dilithium_crystal_motivation;
+                            scores[(int)Constants.cargo_type.cargo_type_dilithium_crystals] = destination_planet.dilithium_crystal_demand_supply * ai_manager_link.ai_motivations[(int)motivation_type].dilithium_crystal_motivation;
                         }
 
                         
@@ -658,7 +658,7 @@ public class AI : MonoBehaviour {
 
 		// If no ship type passes the budget, size, gate and interstellar filters, nothing is
 		// queued.
-		if (which_ship == Constants.empty_index) {
+		if (which_ship == Constants.NONE) {
 			//none will fit, move on
 			return;
 		}
@@ -700,12 +700,12 @@ public class AI : MonoBehaviour {
 		// These records stand for the ship and flight being set up. The failure paths in
 		// AILeaseGate, AIAddStop and AddActionOutOfMoney remove the first record still holding
 		// empty_index.
-		ships.Add(new AI_Ship(Constants.empty_index, cargo_types));
+		ships.Add(new AI_Ship(Constants.NONE, cargo_types));
 		AddActionCreateFlight();
-		flights.Add(new AI_Flight(Constants.empty_index, opportunity.origin_planet_id, opportunity.destination_planet_id, score, opportunity.distance, cargo_types));
-		AddActionAddStopToFlight(opportunity.origin_planet_id, Constants.empty_index);
-		AddActionAddStopToFlight(opportunity.destination_planet_id, Constants.empty_index);
-		AddActionAssignShipToFlight(Constants.empty_index, Constants.empty_index);
+		flights.Add(new AI_Flight(Constants.NONE, opportunity.origin_planet_id, opportunity.destination_planet_id, score, opportunity.distance, cargo_types));
+		AddActionAddStopToFlight(opportunity.origin_planet_id, Constants.NONE);
+		AddActionAddStopToFlight(opportunity.destination_planet_id, Constants.NONE);
+		AddActionAssignShipToFlight(Constants.NONE, Constants.NONE);
 
 	}
 
@@ -756,14 +756,14 @@ public class AI : MonoBehaviour {
 			int origin_planet_id = FindFuelProductionInSystem(planet_id);
 			// Planets with no local production can still be served by a sibling that produces. An
 			// empty_index result means no producer was found.
-			if (origin_planet_id != Constants.empty_index) {
+			if (origin_planet_id != Constants.NONE) {
 				//success
 				AI_Opportunities_Score fuel_ai_score = new AI_Opportunities_Score(origin_planet_id, planet_id, 5000f, null, GetDistance(origin_planet_id, planet_id));
 				// The fuel supply route is set up as a new flight from the nearest producing
 				// planet under the same parent. Its score is 5000 and its scores array is null,
 				// which AISetUpFlight never reads. This flight is queued even if the crystal check
 				// below then fails.
-				AISetUpFlight (fuel_ai_score, new List<Constants.cargo_type> {Constants.cargo_type.Dilithium_Fuel}, 5000f);
+				AISetUpFlight (fuel_ai_score, new List<Constants.cargo_type> {Constants.cargo_type.cargo_type_dilithium_fuel}, 5000f);
 				if (AICheckFuelCrystalSupplyDemand(origin_planet_id)) {
 					//Can refuel by going somewhere else and supplies of crystal are good
 					return true;
@@ -773,7 +773,7 @@ public class AI : MonoBehaviour {
 			} else {
 				if (AICheckFuelCrystalSupplyDemand(planet_id)) {
 					//Can't refuel at all (no routes and no production)
-					AddActionSurfaceBuilding(planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_fuel_refinery_small);
+					AddActionSurfaceBuilding(planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_dilithium_refinary);
 					return true;
 				} else {
 					//Can't refuel at all (no routes and no production) and supplies of crystal are not good
@@ -789,21 +789,21 @@ public class AI : MonoBehaviour {
 			return true;
 		} else {
 			int origin_planet_id = FindCrystalProductionInSystem(planet_id);
-			if (origin_planet_id != Constants.empty_index) {
+			if (origin_planet_id != Constants.NONE) {
 				//production is available in the system
 				bool flight_exists = false;
 				foreach (AI_Flight flight in flights) {
 					// A crystal flight counts as existing only if it runs exactly from the
 					// producer to this planet and carries crystals as its only cargo. Any other
 					// shape does not stop a duplicate from being queued.
-					if (flight.origin_planet_id == origin_planet_id && flight.destination_planet_id == planet_id && flight.ai_cargo_types.Count == 1 && flight.ai_cargo_types[0] == Constants.cargo_type.Dilithium_Crystals) {
+					if (flight.origin_planet_id == origin_planet_id && flight.destination_planet_id == planet_id && flight.ai_cargo_types.Count == 1 && flight.ai_cargo_types[0] == Constants.cargo_type.cargo_type_dilithium_crystals) {
 						flight_exists = true;
 						break;
 					}
 				}
 				if (!flight_exists) {
 					AI_Opportunities_Score crystal_ai_score = new AI_Opportunities_Score(origin_planet_id, planet_id, 5000f, null, GetDistance(origin_planet_id, planet_id));
-					AISetUpFlight (crystal_ai_score, new List<Constants.cargo_type> {Constants.cargo_type.Dilithium_Crystals}, 5000f);
+					AISetUpFlight (crystal_ai_score, new List<Constants.cargo_type> {Constants.cargo_type.cargo_type_dilithium_crystals}, 5000f);
 				}
 				// The result is true once a producer is found, whether or not a crystal flight was
 				// queued just now.
@@ -825,7 +825,7 @@ public class AI : MonoBehaviour {
 		if (score != null) {
 			return score.ship_type;
 		}
-		return Constants.empty_index;
+		return Constants.NONE;
 	}
 
 	private void AIReviewFlights() {
@@ -864,12 +864,12 @@ public class AI : MonoBehaviour {
 						// The ship is sized from the flight's stored score plus the current
 						// shortfall from GetFlightDemand.
 						int which_ship = AIChooseShip(flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id, flights[j].score + GetFlightDemand(flight, flights[j]));
-						if (which_ship != Constants.empty_index) {
+						if (which_ship != Constants.NONE) {
 							AddActionBuyShip(which_ship, flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id, flights[j].ai_cargo_types);
 							// The new ship's id is not known yet, so the assign action and the AI
 							// record carry empty_index.
-							AddActionAssignShipToFlight(Constants.empty_index, flight.flight_id);
-							ships.Add(new AI_Ship(Constants.empty_index, flights[j].ai_cargo_types));
+							AddActionAssignShipToFlight(Constants.NONE, flight.flight_id);
+							ships.Add(new AI_Ship(Constants.NONE, flights[j].ai_cargo_types));
 						}
 					}
 
@@ -880,8 +880,8 @@ public class AI : MonoBehaviour {
 					break;
 					
 				} else if ( (AIisFlightNotProfitable(flight.flight_id) 
-					&& flights[j].ai_cargo_types[0] != Constants.cargo_type.Dilithium_Crystals 
-					&& flights[j].ai_cargo_types[0] != Constants.cargo_type.Dilithium_Fuel) 
+					&& flights[j].ai_cargo_types[0] != Constants.cargo_type.cargo_type_dilithium_crystals 
+					&& flights[j].ai_cargo_types[0] != Constants.cargo_type.cargo_type_dilithium_fuel) 
 					|| AIisFlightOverCapacity(flight, flights[j]) ) {
 					//need less ships - either not profitable, or extra ship is no longer needed
 					if (flights[j].flight_changed_recently_cooldown == 0) {
@@ -917,10 +917,10 @@ public class AI : MonoBehaviour {
 
 					if (!ship_found) {
 						int which_ship = AIChooseShip(flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id, flights[j].score + GetFlightDemand(flight, flights[j]));
-						if (which_ship != Constants.empty_index) {
+						if (which_ship != Constants.NONE) {
 							AddActionBuyShip(which_ship, flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id, flights[j].ai_cargo_types);
-							AddActionAssignShipToFlight(Constants.empty_index, flight.flight_id);
-							ships.Add(new AI_Ship(Constants.empty_index, flights[j].ai_cargo_types));
+							AddActionAssignShipToFlight(Constants.NONE, flight.flight_id);
+							ships.Add(new AI_Ship(Constants.NONE, flights[j].ai_cargo_types));
 						}
 					}
 
@@ -970,7 +970,7 @@ public class AI : MonoBehaviour {
 
 		// Over-capacity is judged only when more than one ship is assigned, or when the first
 		// cargo type is machinery, so a lone ship on other cargo is never removed for this reason.
-		if (ai_flight.ai_cargo_types[0] == Constants.cargo_type.Machinery || flight.ships_assigned_to_this_flight.Count > 1) {
+		if (ai_flight.ai_cargo_types[0] == Constants.cargo_type.cargo_type_machinery || flight.ships_assigned_to_this_flight.Count > 1) {
 			if (!GetFlightCapacity(flight, ai_flight)) {
 				return true;
 			}
@@ -991,44 +991,44 @@ public class AI : MonoBehaviour {
 		// The first cargo type that shows need returns true. An unrecognised type returns false at
 		// once, and the types after it are not checked.
 		foreach (Constants.cargo_type cargo_type in ai_flight.ai_cargo_types) {
-			if (cargo_type == Constants.cargo_type.Food) {
+			if (cargo_type == Constants.cargo_type.cargo_type_food) {
 				// The thresholds grow with the fleet: with balancer B and n ships, the origin must
 				// hold more than B·(1+n) weeks of its production, and the destination less than
 				// B·(1+n) weeks of its usage. With B = 2 and n = 3, that is 8 weeks each.
 				if (origin_planet.food_storage > origin_planet.food_weekly_production * (Constants.AI_FOOD_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FOOD_DEMAND_BALANCER) && destination_planet.food_storage < destination_planet.food_weekly_usage * (Constants.AI_FOOD_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FOOD_DEMAND_BALANCER)) {
 					return true;
 				}
-			} else if (cargo_type == Constants.cargo_type.Water) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_water) {
 				if (origin_planet.water_storage > origin_planet.water_weekly_production * (Constants.AI_WATER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_WATER_DEMAND_BALANCER) && destination_planet.water_storage < destination_planet.water_weekly_usage * (Constants.AI_WATER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_WATER_DEMAND_BALANCER)) {
 					return true;
 				}
-			} else if (cargo_type == Constants.cargo_type.Consumer_Goods) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_consumer_goods) {
 				if (origin_planet.consumer_goods_storage > origin_planet.consumer_goods_weekly_production * (Constants.AI_GOODS_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_GOODS_DEMAND_BALANCER) && destination_planet.consumer_goods_storage < destination_planet.consumer_goods_weekly_usage * (Constants.AI_GOODS_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_GOODS_DEMAND_BALANCER)) {
 					return true;
 				}
-			} else if (cargo_type == Constants.cargo_type.Raw_Materials) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_raw_materials) {
 				if (origin_planet.raw_material_storage > origin_planet.raw_materials_weekly_production * (Constants.AI_RAW_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RAW_DEMAND_BALANCER) && destination_planet.raw_material_storage < destination_planet.raw_materials_weekly_usage * (Constants.AI_RAW_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RAW_DEMAND_BALANCER)) {
 					return true;
 				}
-			} else if (cargo_type == Constants.cargo_type.Rare_Metals) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_rare_raw_materials) {
 				if (origin_planet.rare_raw_materials_storage > origin_planet.rare_resources_weekly_production * (Constants.AI_RARE_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RARE_DEMAND_BALANCER) && destination_planet.rare_raw_materials_storage < destination_planet.rare_resources_weekly_usage * (Constants.AI_RARE_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RARE_DEMAND_BALANCER)) {
 					return true;
 				}
-            } else if (cargo_type == Constants.cargo_type.Dilithium_Crystals) {
+            } else if (cargo_type == Constants.cargo_type.cargo_type_dilithium_crystals) {
                 if (origin_planet.dilithium_crystal_storage > origin_planet.dilithium_crystal_weekly_production * (Constants.AI_CRYSTAL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_CRYSTAL_DEMAND_BALANCER) && destination_planet.dilithium_crystal_storage < destination_planet.dilithium_crystal_weekly_usage * (Constants.AI_CRYSTAL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_CRYSTAL_DEMAND_BALANCER)) {
                     return true;
                 }
-            } else if (cargo_type == Constants.cargo_type.Dilithium_Fuel) {
+            } else if (cargo_type == Constants.cargo_type.cargo_type_dilithium_fuel) {
                 if (origin_planet.dilithium_fuel_storage > origin_planet.dilithium_fuel_weekly_production * (Constants.AI_FUEL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FUEL_DEMAND_BALANCER) && destination_planet.dilithium_fuel_storage < destination_planet.dilithium_fuel_weekly_usage * (Constants.AI_FUEL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FUEL_DEMAND_BALANCER)) {
                     return true;
                 }
-            } else if (cargo_type == Constants.cargo_type.Machinery) {
+            } else if (cargo_type == Constants.cargo_type.cargo_type_machinery) {
 				// Machinery is judged against a fixed stock above B·(1+n) at the origin, and a cap
 				// of 4000 on the destination's machinery amount plus storage.
 				if (origin_planet.machinery_storage > Constants.AI_MACHINERY_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_MACHINERY_DEMAND_BALANCER && destination_planet.machinery_amount + destination_planet.machinery_storage < 4000) {
 					return true;
 				}
-			} else if (cargo_type == Constants.cargo_type.Tourist_Passenger || cargo_type == Constants.cargo_type.Business_Passenger || cargo_type == Constants.cargo_type.Colonist_Passenger) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_passenger_type_tourist || cargo_type == Constants.cargo_type.cargo_type_passenger_type_business || cargo_type == Constants.cargo_type.cargo_type_passenger_type_colonist) {
 				// Passengers count in either direction; demand on one side is enough.
 				if (start_to_end_passengers > Constants.AI_PASSENGER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_PASSENGER_DEMAND_BALANCER || end_to_start_passengers > Constants.AI_PASSENGER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_PASSENGER_DEMAND_BALANCER) {
 					return true;
@@ -1191,13 +1191,13 @@ public class AI : MonoBehaviour {
 			// The break right after Remove matters, because changing a List inside its own foreach
 			// would throw on the next step. Only the first ship record with empty_index and the
 			// first flight record with empty_index are dropped.
-			if (ship.ship_id == Constants.empty_index) {
+			if (ship.ship_id == Constants.NONE) {
 				ships.Remove(ship);
 				break;
 			}
 		}
 		foreach (AI_Flight flight in flights) {
-			if (flight.flight_id == Constants.empty_index) {
+			if (flight.flight_id == Constants.NONE) {
 				flights.Remove(flight);
 				break;
 			}
@@ -1227,7 +1227,7 @@ public class AI : MonoBehaviour {
 		// A free gate is leased only if its price is within the cash ratio and reputation allows
 		// another gate here. Otherwise the whole pending plan is dropped.
 		int gate_id = Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[spaceport_id].FindFreeGate();
-		if (gate_id != Constants.empty_index) {
+		if (gate_id != Constants.NONE) {
 			if (IsGateInBudget(spaceport_id) && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.DoesCompanyHaveEnoughReputationToLeaseAnotherGateAtThisSpaceport(company_id, spaceport_id)) {
 				Globals.simulation_master.GetComponent<Simulation_Master>().CompanyActionLeaseGate(company_id, spaceport_id, gate_id);
 			} else {
@@ -1235,13 +1235,13 @@ public class AI : MonoBehaviour {
 				// plan. The placeholder records are then removed so that nothing refers to them.
 				actions.Clear();
 				foreach (AI_Ship ship in ships) {
-					if (ship.ship_id == Constants.empty_index) {
+					if (ship.ship_id == Constants.NONE) {
 						ships.Remove(ship);
 						break;
 					}
 				}
 				foreach (AI_Flight flight in flights) {
-					if (flight.flight_id == Constants.empty_index) {
+					if (flight.flight_id == Constants.NONE) {
 						flights.Remove(flight);
 						break;
 					}
@@ -1252,13 +1252,13 @@ public class AI : MonoBehaviour {
 			print("AI failed to Lease Gate - no free gates : ai " + company_id + ", spaceport " + spaceport_id + ", gate " + gate_id);
 			actions.Clear();
 			foreach (AI_Ship ship in ships) {
-				if (ship.ship_id == Constants.empty_index) {
+				if (ship.ship_id == Constants.NONE) {
 					ships.Remove(ship);
 					break;
 				}
 			}
 			foreach (AI_Flight flight in flights) {
-				if (flight.flight_id == Constants.empty_index) {
+				if (flight.flight_id == Constants.NONE) {
 					flights.Remove(flight);
 					break;
 				}
@@ -1281,7 +1281,7 @@ public class AI : MonoBehaviour {
 	}
 
 	private void AIUnLeaseGate(int spaceport_id, int gate_id) {
-		if (gate_id != Constants.empty_index) {
+		if (gate_id != Constants.NONE) {
 			Globals.simulation_master.GetComponent<Simulation_Master>().CompanyActionCancelLeaseGate(company_id, spaceport_id, gate_id);
 		} else {
 			print("ERROR: AI failed to unlease Gate : ai " + company_id + ", spaceport " + spaceport_id + ", gate " + gate_id);
@@ -1295,7 +1295,7 @@ public class AI : MonoBehaviour {
 			int build_planet_id = GetBuildPlanetId(ship_type, planet_1_id, planet_2_id);
 
 			// Delivery is set for today plus the type's build time.
-			Globals.simulation_master.GetComponent<Simulation_Master>().CompanyActionBuyShip(company_id, ship_type, cargo_config[0], cargo_config[1], cargo_config[2], cargo_config[3], cargo_config[4], cargo_config[5], cargo_config[6], Globals.simulation_master.GetComponent<Simulation_Master>().current_date + Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].build_time, build_planet_id, Constants.empty_index, true);
+			Globals.simulation_master.GetComponent<Simulation_Master>().CompanyActionBuyShip(company_id, ship_type, cargo_config[0], cargo_config[1], cargo_config[2], cargo_config[3], cargo_config[4], cargo_config[5], cargo_config[6], Globals.simulation_master.GetComponent<Simulation_Master>().current_date + Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].build_time, build_planet_id, Constants.NONE, true);
 
 		}
 
@@ -1307,7 +1307,7 @@ public class AI : MonoBehaviour {
 				ships.Remove(ship);
 				foreach (AI_Flight flight in flights) {
 					// The flight count goes down only if the sold ship was on a flight.
-					if (ship.flight_id != Constants.empty_index) {
+					if (ship.flight_id != Constants.NONE) {
 						if (flight.flight_id == ship.flight_id) {
 							flight.ships_assigned_to_this_flight --;
 							break;
@@ -1325,15 +1325,15 @@ public class AI : MonoBehaviour {
 		int[] cargo_config = new int[7]; //empty rest are zero to start
 		Starship_Manager.class_starship_type ship = Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type];
 		foreach (Constants.cargo_type cargo_type in ai_cargo_types) {
-			if (cargo_type == Constants.cargo_type.Food || cargo_type == Constants.cargo_type.Consumer_Goods || cargo_type == Constants.cargo_type.Rare_Metals) {
+			if (cargo_type == Constants.cargo_type.cargo_type_food || cargo_type == Constants.cargo_type.cargo_type_consumer_goods || cargo_type == Constants.cargo_type.cargo_type_rare_raw_materials) {
 				cargo_config[0] = (ship.cargo_slots / ai_cargo_types.Count); //most food are pieces like raw materials, goods, and rare metals
-			} else if (cargo_type == Constants.cargo_type.Machinery) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_machinery) {
 				cargo_config[1] = (ship.cargo_slots / ai_cargo_types.Count); //slots are big
-			} else if (cargo_type == Constants.cargo_type.Raw_Materials || cargo_type == Constants.cargo_type.Dilithium_Crystals) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_raw_materials || cargo_type == Constants.cargo_type.cargo_type_dilithium_crystals) {
 				cargo_config[2] = (ship.cargo_slots / ai_cargo_types.Count); //galones
-			} else if (cargo_type == Constants.cargo_type.Water || cargo_type == Constants.cargo_type.Dilithium_Fuel) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_water || cargo_type == Constants.cargo_type.cargo_type_dilithium_fuel) {
 				cargo_config[3] = (ship.cargo_slots / ai_cargo_types.Count); //galones holding tanks
-			} else if (cargo_type == Constants.cargo_type.Colonist_Passenger || cargo_type == Constants.cargo_type.Tourist_Passenger || cargo_type == Constants.cargo_type.Business_Passenger) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_passenger_type_colonist || cargo_type == Constants.cargo_type.cargo_type_passenger_type_tourist || cargo_type == Constants.cargo_type.cargo_type_passenger_type_business) {
 				cargo_config[4] = ((ship.cargo_slots / 2) + (ship.cargo_slots / 2 / 2)) / ai_cargo_types.Count;
 				cargo_config[5] = ((ship.cargo_slots / 2 / 2) - 1) / ai_cargo_types.Count;
 				// For passenger cargo the ship's slots are split three ways before dividing by the
@@ -1385,7 +1385,7 @@ public class AI : MonoBehaviour {
 
 	private void AIAddStop(int planet_id, int flight_id) {
 		// empty_index is only logged; the add is still attempted with it.
-		if (flight_id == Constants.empty_index) {
+		if (flight_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
 		if (!Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.AttemptToAddStopToRoute(planet_id, company_id, flight_id)) {
@@ -1394,13 +1394,13 @@ public class AI : MonoBehaviour {
 			// dropped, as in AILeaseGate.
 			actions.Clear();
 			foreach (AI_Ship ship in ships) {
-				if (ship.ship_id == Constants.empty_index) {
+				if (ship.ship_id == Constants.NONE) {
 					ships.Remove(ship);
 					break;
 				}
 			}
 			foreach (AI_Flight flight in flights) {
-				if (flight.flight_id == Constants.empty_index) {
+				if (flight.flight_id == Constants.NONE) {
 					flights.Remove(flight);
 					break;
 				}
@@ -1409,22 +1409,22 @@ public class AI : MonoBehaviour {
 	}
 
 	private void AIRemoveStop(int planet_id, int flight_id) {
-		if (flight_id == Constants.empty_index) {
+		if (flight_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
 		int planet_id_in_route = Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.GetFlightStopIDForPlanet(flight_id, planet_id);
 		// A stop id of empty_index is only logged; the delete is still attempted with it.
-		if (planet_id_in_route == Constants.empty_index) {
+		if (planet_id_in_route == Constants.NONE) {
 			Debug.LogError("AI ERROR: stop id -5");
 		}
 		Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.AttemptDeleteRouteStop(flight_id, planet_id_in_route, company_id);
 	}
 
 	public void AIAssignShipToFlight(int ship_id, int flight_id) {
-		if (ship_id == Constants.empty_index) {
+		if (ship_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: ship id -5");
 		}
-		if (flight_id == Constants.empty_index) {
+		if (flight_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
 		if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.AttemptAssignStarshiptoRoute(ship_id, flight_id)) {
@@ -1470,15 +1470,15 @@ public class AI : MonoBehaviour {
 	}
 
 	private void AIUnAssignShipFromFlight(int ship_id, int flight_id) {
-		if (ship_id == Constants.empty_index) {
+		if (ship_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: ship id -5");
 		}
-		if (flight_id == Constants.empty_index) {
+		if (flight_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
 		// Assigning the ship to empty_index takes it off its route. The AI counts are lowered even
 		// if that call does not succeed.
-		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.AttemptAssignStarshiptoRoute(ship_id, Constants.empty_index);
+		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.AttemptAssignStarshiptoRoute(ship_id, Constants.NONE);
 		foreach (AI_Flight flight in flights) {
 			if (flight.flight_id == flight_id) {
 				flight.ships_assigned_to_this_flight --;
@@ -1487,7 +1487,7 @@ public class AI : MonoBehaviour {
 		}
 		foreach (AI_Ship ship in ships) {
 			if (ship.ship_id == ship_id) {
-				ship.flight_id = Constants.empty_index;
+				ship.flight_id = Constants.NONE;
 				break;
 			}
 		}
@@ -1499,8 +1499,8 @@ public class AI : MonoBehaviour {
         for (int i = 0; i < Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop].cargo_delivery_rules.Length; i++) {
 
             //default
-            Constants.cargo_delivery_rules new_delery_rule_code = Constants.cargo_delivery_rules.Full_Only;
-            Constants.cargo_pickup_rules new_pickup_rule_code = Constants.cargo_pickup_rules.Empty_Only;
+            Constants.cargo_delivery_rules new_delery_rule_code = Constants.cargo_delivery_rules.deliver_none;
+            Constants.cargo_pickup_rules new_pickup_rule_code = Constants.cargo_pickup_rules.pickup_none;
 
             //special cases first
             foreach (Constants.cargo_type cargo_type in GetAIFlightFromRouteID(which_route_id).ai_cargo_types) {
@@ -1508,20 +1508,20 @@ public class AI : MonoBehaviour {
                     // Stop 0 is treated as pickup and stop 1 as delivery for the flight's own
                     // cargo types. Other types stay at full-only delivery and empty-only pickup.
                     if (which_route_stop == 0) {
-                        new_pickup_rule_code = Constants.cargo_pickup_rules.Partial_Or_Full;
+                        new_pickup_rule_code = Constants.cargo_pickup_rules.dont_wait;
                     } else if (which_route_stop == 1) {
-                        new_delery_rule_code = Constants.cargo_delivery_rules.Partial_Or_Full;
+                        new_delery_rule_code = Constants.cargo_delivery_rules.deliver_all;
                     }
                 }
 
                 // When the flight carries food or goods, the rare metals slot also gets partial
                 // delivery at stop 0 and partial pickup at stop 1 that ignores other stops.
-                if (cargo_type == Constants.cargo_type.Food || cargo_type == Constants.cargo_type.Consumer_Goods) {
-                    if (i == (int)Constants.cargo_type.Rare_Metals) {
+                if (cargo_type == Constants.cargo_type.cargo_type_food || cargo_type == Constants.cargo_type.cargo_type_consumer_goods) {
+                    if (i == (int)Constants.cargo_type.cargo_type_rare_raw_materials) {
                         if (which_route_stop == 0) {
-                            new_delery_rule_code = Constants.cargo_delivery_rules.Partial_Or_Full;
+                            new_delery_rule_code = Constants.cargo_delivery_rules.deliver_all;
                         } else if (which_route_stop == 1) {
-                            new_pickup_rule_code = Constants.cargo_pickup_rules.Partial_Or_Full_And_Ignore_Other_Stops;
+                            new_pickup_rule_code = Constants.cargo_pickup_rules.dont_wait;
                         }
                     }
                 }
@@ -1552,8 +1552,8 @@ public class AI : MonoBehaviour {
 		foreach (AI_Ship ai_ship in ships) {
 			// Records with empty_index have no real ship yet and are skipped. Only ships with no
 			// flight are sold.
-			if (ai_ship.ship_id != Constants.empty_index) {
-				if(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship.ship_id].flight_assigned_to == Constants.empty_index) {
+			if (ai_ship.ship_id != Constants.NONE) {
+				if(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship.ship_id].flight_assigned_to == Constants.NONE) {
 					AddActionSellShip(ai_ship.ship_id);
 				}
 			}
@@ -1579,106 +1579,106 @@ public class AI : MonoBehaviour {
 
         // empty_index means "first empty slot". If the planet has none, the request is dropped
         // without any message.
-        if (surface_building_id == Constants.empty_index) {
+        if (surface_building_id == Constants.NONE) {
             surface_building_id = FindFreeBuildingSlot(planet_id);
-            if (surface_building_id == Constants.empty_index) {
+            if (surface_building_id == Constants.NONE) {
                 return;
             }
         }
 
         switch (surface_building_button_type) {
-            case Constants.surface_building_build_button_type.build_nothing:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 0f, Constants.surface_building_type.Empty);
+            case Constants.surface_building_build_button_type.demolish:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 0f, Constants.surface_building_type.empty);
                 break;
             //offices
             case Constants.surface_building_build_button_type.build_small_office:
                 // These prices match the cash thresholds in AIReviewSurfaceBuildings, so a change
                 // here needs a matching change there.
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 40000f, Constants.surface_building_type.Small_Office);
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 40000f, Constants.surface_building_type.office_small);
                 break;
-            case Constants.surface_building_build_button_type.build_medium_office:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 50000f, Constants.surface_building_type.Medium_Office);
+            case Constants.surface_building_build_button_type.upgrade_to_medium_office:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 50000f, Constants.surface_building_type.office_medium);
                 break;
-            case Constants.surface_building_build_button_type.build_large_office:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 60000f, Constants.surface_building_type.Large_Office);
+            case Constants.surface_building_build_button_type.upgrade_to_large_office:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 60000f, Constants.surface_building_type.office_large);
                 break;
             //maintenance
-            case Constants.surface_building_build_button_type.build_service_station:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 40000f, Constants.surface_building_type.Small_Maintenance_Shop);
+            case Constants.surface_building_build_button_type.build_small_maintenance_hangar:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 40000f, Constants.surface_building_type.maintenance_shed_small);
                 break;
-            case Constants.surface_building_build_button_type.build_machine_shop:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 110000f, Constants.surface_building_type.Medium_Maintenance_Shop);
+            case Constants.surface_building_build_button_type.upgrade_to_medium_maintenance_hangar:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 110000f, Constants.surface_building_type.maintenance_shed_medium);
                 break;
-            case Constants.surface_building_build_button_type.build_repair_and_refit_depot:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 200000f, Constants.surface_building_type.Large_Maintenance_Shop);
+            case Constants.surface_building_build_button_type.upgrade_to_large_maintenance_hangar:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 200000f, Constants.surface_building_type.maintenance_shed_large);
                 break;
             //transport
-            case Constants.surface_building_build_button_type.build_taxi_service_small:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 50000f, Constants.surface_building_type.Small_Transit_Facility);
+            case Constants.surface_building_build_button_type.build_small_taxi_service:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 50000f, Constants.surface_building_type.taxi_services_small);
                 break;
-            case Constants.surface_building_build_button_type.build_taxi_service_medium:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 50000f, Constants.surface_building_type.Medium_Transit_Facility);
+            case Constants.surface_building_build_button_type.upgrade_to_medium_taxi_service:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 50000f, Constants.surface_building_type.taxi_services_medium);
                 break;
-            case Constants.surface_building_build_button_type.build_taxi_service_large:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 55000f, Constants.surface_building_type.Large_Transit_Facility);
+            case Constants.surface_building_build_button_type.upgrade_to_large_taxi_service:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 55000f, Constants.surface_building_type.taxi_services_large);
                 break;
             //stores
-            case Constants.surface_building_build_button_type.build_small_store:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 75000f, Constants.surface_building_type.Small_Store);
+            case Constants.surface_building_build_button_type.build_small_research_station:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 75000f, Constants.surface_building_type.research_station_small);
                 break;
-            case Constants.surface_building_build_button_type.build_medium_store:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 100000f, Constants.surface_building_type.Medium_Store);
+            case Constants.surface_building_build_button_type.upgrade_to_medium_research_station:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 100000f, Constants.surface_building_type.research_station_medium);
                 break;
-            case Constants.surface_building_build_button_type.build_large_store:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 140000f, Constants.surface_building_type.Large_Store);
+            case Constants.surface_building_build_button_type.upgrade_to_large_research_station:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 140000f, Constants.surface_building_type.research_station_large);
                 break;
             //security
-            case Constants.surface_building_build_button_type.build_small_security_station:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 120000f, Constants.surface_building_type.Small_Security_Station);
+            case Constants.surface_building_build_button_type.build_small_security_center:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 120000f, Constants.surface_building_type.security_small);
                 break;
-            case Constants.surface_building_build_button_type.build_medium_security_station:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 190000f, Constants.surface_building_type.Medium_Security_Station);
+            case Constants.surface_building_build_button_type.upgrade_to_medium_security_center:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 190000f, Constants.surface_building_type.security_medium);
                 break;
-            case Constants.surface_building_build_button_type.build_large_security_station:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 260000f, Constants.surface_building_type.Large_Security_Station);
+            case Constants.surface_building_build_button_type.upgrade_to_large_security_center:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 260000f, Constants.surface_building_type.security_large);
                 break;
-            case Constants.surface_building_build_button_type.build_rare_resource_mine_small:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 280000f, Constants.surface_building_type.Small_Rare_Resource_Mine);
+            case Constants.surface_building_build_button_type.build_rare_resources_mine:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 280000f, Constants.surface_building_type.rare_resources_mine_small);
                 break;
-            case Constants.surface_building_build_button_type.build_rare_resource_mine_large:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 250000f, Constants.surface_building_type.Large_Rare_Resource_Mine);
+            case Constants.surface_building_build_button_type.upgrade_to_large_rare_resources_mine:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 250000f, Constants.surface_building_type.rare_resources_mine_large);
                 break;
-            case Constants.surface_building_build_button_type.build_factory_machinery_small:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 310000f, Constants.surface_building_type.Small_Factory_Machinery);
+            case Constants.surface_building_build_button_type.build_machinery_factory:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 310000f, Constants.surface_building_type.heavy_machinery_factory_small);
                 break;
-            case Constants.surface_building_build_button_type.build_factory_machinery_large:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 295000f, Constants.surface_building_type.Large_Factory_Machinery);
+            case Constants.surface_building_build_button_type.upgrade_to_large_machinery_factory:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 295000f, Constants.surface_building_type.heavy_machinery_factory_large);
                 break;
-            case Constants.surface_building_build_button_type.build_factory_dilithium_refinery_small:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 80000f, Constants.surface_building_type.Small_Factory_Dilithium_Refinery);
+            case Constants.surface_building_build_button_type.build_small_tourism_center:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 80000f, Constants.surface_building_type.tourism_center_small);
                 break;
-            case Constants.surface_building_build_button_type.build_factory_dilithium_refinery_large:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 100000f, Constants.surface_building_type.Large_Factory_Dilithium_Refinery);
+            case Constants.surface_building_build_button_type.upgrade_to_medium_tourism_center:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 100000f, Constants.surface_building_type.tourism_center_medium);
                 break;
-            case Constants.surface_building_build_button_type.build_dilithium_crystal_mine_smaller:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 360000f, Constants.surface_building_type.Small_Dilithium_Crystal_Mine);
+            case Constants.surface_building_build_button_type.build_small_dilithium_crystal_mine:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 360000f, Constants.surface_building_type.dilithium_crystal_mine_small);
                 break;
-            case Constants.surface_building_build_button_type.build_dilithium_crystal_mine_larger:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 320000f, Constants.surface_building_type.Large_Dilithium_Crystal_Mine);
+            case Constants.surface_building_build_button_type.upgrade_to_large_dilithium_crystal_mine:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 320000f, Constants.surface_building_type.dilithium_crystal_mine_large);
                 break;
-            case Constants.surface_building_build_button_type.build_fuel_refinery_small:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 400000f, Constants.surface_building_type.Small_Dilithium_Fuel_Refinery);
+            case Constants.surface_building_build_button_type.build_small_dilithium_refinary:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 400000f, Constants.surface_building_type.small_dilithium_fuel_refinery);
                 break;
-            case Constants.surface_building_build_button_type.build_fuel_refinery_large:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 375000f, Constants.surface_building_type.Large_Dilithium_Fuel_Refinery);
+            case Constants.surface_building_build_button_type.upgrade_to_large_dilithium_refinery:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 375000f, Constants.surface_building_type.large_dilithium_fuel_refinery);
                 break;
-            case Constants.surface_building_build_button_type.build_deep_space_mining_facilty:
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 150000f, Constants.surface_building_type.Large_Deep_Space_Import_Export_Facility);
+            case Constants.surface_building_build_button_type.upgrade_to_large_tourism_center:
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, 150000f, Constants.surface_building_type.tourism_center_large);
                 break;
-            case Constants.surface_building_build_button_type.sell_building:
+            case Constants.surface_building_build_button_type.sell_existing_building_to_planetary_authority:
                 // Selling passes a negative amount taken from the building's sell value and marks
                 // the slot as demolished.
-                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, (-1) * Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindSellAmountOfCurrentBuildingInSurfaceBuilding(planet_id, surface_building_id), Constants.surface_building_type.Demolished);
+                Globals.simulation_master.GetComponent<Simulation_Master>().AttemptSurfaceBuildingChange(company_id, planet_id, surface_building_id, (-1) * Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindSellAmountOfCurrentBuildingInSurfaceBuilding(planet_id, surface_building_id), Constants.surface_building_type.not_a_building_sell_to_local_authorities);
                 break;
             default:
                 // Unhandled button types are only logged.
@@ -1802,7 +1802,7 @@ public class AI : MonoBehaviour {
 		}
 		
 		// This is reached only if none of the three local cases holds.
-		return Constants.empty_index;
+		return Constants.NONE;
 	}
 
 	private bool IsShipInterstellar(int ship_type_id) {
@@ -1883,7 +1883,7 @@ public class AI : MonoBehaviour {
 		// Lists are compared with ==, which is reference equality. It matches only when the ship
 		// and the flight hold the very same list instance; AISetUpFlight and AIReviewFlights hand
 		// the same list to both records. An equal but separate list never matches.
-		if (ships[ai_ship_id].flight_id == Constants.empty_index && ships[ai_ship_id].ai_cargo_types == flights[ai_flight_id].ai_cargo_types) {
+		if (ships[ai_ship_id].flight_id == Constants.NONE && ships[ai_ship_id].ai_cargo_types == flights[ai_flight_id].ai_cargo_types) {
 			if ((IsFlightInterstellar(flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id) && IsShipInterstellar(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ships[ai_ship_id].ship_id].spaceship_type)) || !IsFlightInterstellar(flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id))  {
 				return true;
 			}
@@ -1972,7 +1972,7 @@ public class AI : MonoBehaviour {
 
 	private int FindFuelProductionInSystem(int origin_planet_id) {
 		//finds closest fuel producing planet
-		int ret = Constants.empty_index;
+		int ret = Constants.NONE;
 		float min_distance = Mathf.Infinity;
 		foreach (Planetoid planet in Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[origin_planet_id].transform.parent.GetComponentsInChildren<Planetoid>()) {
             if (planet.dilithium_crystal_weekly_usage > 0) {
@@ -1989,7 +1989,7 @@ public class AI : MonoBehaviour {
 
 	private int FindCrystalProductionInSystem(int origin_planet_id) {
 		//finds closest crystal producing planet
-		int ret = Constants.empty_index;
+		int ret = Constants.NONE;
 		float min_distance = Mathf.Infinity;
 		foreach (Planetoid planet in Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[origin_planet_id].transform.parent.GetComponentsInChildren<Planetoid>()) {
 			if (planet.dilithium_crystal_weekly_production > 0) {
@@ -2005,11 +2005,11 @@ public class AI : MonoBehaviour {
 	private int FindFreeBuildingSlot(int planet_id) {
 		foreach (Surface_Building building in Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planet_id].GetComponent<Planetoid>().surface_buildings) {
 			// This returns the first slot whose type is Empty, or empty_index if there is none.
-			if (building.surface_building_type == Constants.surface_building_type.Empty) {
+			if (building.surface_building_type == Constants.surface_building_type.empty) {
 				return building.surface_building_id;
 			}
 		}
-		return Constants.empty_index;
+		return Constants.NONE;
 	}
 
 	private void AIReviewSurfaceBuildings() {
@@ -2029,32 +2029,32 @@ public class AI : MonoBehaviour {
 						if (GetAIFlightFromRouteID(ai_ship1.flight_id).origin_planet_id == ai_base.planet_id || GetAIFlightFromRouteID(ai_ship1.flight_id).destination_planet_id == ai_base.planet_id) {
 							// A new service station is built only when no maintenance shop of any
 							// size exists here; upgrades go through the checks below.
-							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_SMALL_MAINTENANCE_HIGH_REQUIRED_DISREPAIR && 40000 < cash * Constants.AI_SMALL_MAINTENANCE_HIGH_REQUIRED_DISREPAIR_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Maintenance_Shop, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Maintenance_Shop, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Large_Maintenance_Shop, company_id) == Constants.empty_index) {
-								AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_service_station);
+							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_SMALL_MAINTENANCE_HIGH_REQUIRED_DISREPAIR && 40000 < cash * Constants.AI_SMALL_MAINTENANCE_HIGH_REQUIRED_DISREPAIR_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_small, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_medium, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_large, company_id) == Constants.NONE) {
+								AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_maintenance_hangar);
 								return;
 							}
-							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_SMALL_MAINTENANCE_LOW_REQUIRED_DISREPAIR && 40000 < cash * Constants.AI_SMALL_MAINTENANCE_LOW_REQUIRED_DISREPAIR_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Maintenance_Shop, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Maintenance_Shop, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Large_Maintenance_Shop, company_id) == Constants.empty_index) {
-								AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_service_station);
+							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_SMALL_MAINTENANCE_LOW_REQUIRED_DISREPAIR && 40000 < cash * Constants.AI_SMALL_MAINTENANCE_LOW_REQUIRED_DISREPAIR_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_small, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_medium, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_large, company_id) == Constants.NONE) {
+								AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_maintenance_hangar);
 								return;
 							}
 							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_MEDIUM_MAINTENANCE_HIGH_REQUIRED_DISREPAIR && 110000 < cash * Constants.AI_MEDIUM_MAINTENANCE_HIGH_REQUIRED_DISREPAIR_NET_WORTH) {
-								int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Maintenance_Shop, company_id);
-								if (building_id != Constants.empty_index) {
-									AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_machine_shop);
+								int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_small, company_id);
+								if (building_id != Constants.NONE) {
+									AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_medium_maintenance_hangar);
 									return;
 								}
 							}
 							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_SMALL_MAINTENANCE_LOW_REQUIRED_DISREPAIR && 110000 < cash * Constants.AI_MEDIUM_MAINTENANCE_LOW_REQUIRED_DISREPAIR_NET_WORTH) {
-								int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Maintenance_Shop, company_id);
-								if (building_id != Constants.empty_index) {
-									AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_machine_shop);
+								int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_small, company_id);
+								if (building_id != Constants.NONE) {
+									AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_medium_maintenance_hangar);
 									return;
 								}
 							}
 							if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship1.ship_id].disrepair_percentage > Constants.AI_LARGE_MAINTENANCE_REQUIRED_DISREPAIR && 200000 < cash * Constants.AI_LARGE_MAINTENANCE_REQUIRED_DISREPAIR_NET_WORTH) {
-								int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Maintenance_Shop, company_id);
-								if (building_id != Constants.empty_index) {
-									AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_repair_and_refit_depot);
+								int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.maintenance_shed_medium, company_id);
+								if (building_id != Constants.NONE) {
+									AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_maintenance_hangar);
 									return;
 								}
 							}
@@ -2073,52 +2073,52 @@ public class AI : MonoBehaviour {
 
 				foreach(int gate in ai_base.gates_owned) {
 					// A gate counts as used when a starship occupies it.
-					if (Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[ai_base.spaceport_id].spaceport_gates[gate].occupied_by_starship != Constants.empty_index) {
+					if (Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[ai_base.spaceport_id].spaceport_gates[gate].occupied_by_starship != Constants.NONE) {
 						gates_used ++;
 					}
 				}
 
 				// The small transit facility is built only when no transit facility of any size
 				// exists here; medium and large replace the existing one through its slot id.
-				if (building_slot_type_required > Constants.AI_SMALL_TAXI_SERVICE_REQUIRED_SHIPS && gates_used > Constants.AI_SMALL_TAXI_SERVICE_REQUIRED_DOCKED_SHIPS && 50000 < cash * Constants.AI_SMALL_TAXI_SERVICE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Transit_Facility, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Transit_Facility, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Large_Transit_Facility, company_id) == Constants.empty_index) {
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_taxi_service_small);
+				if (building_slot_type_required > Constants.AI_SMALL_TAXI_SERVICE_REQUIRED_SHIPS && gates_used > Constants.AI_SMALL_TAXI_SERVICE_REQUIRED_DOCKED_SHIPS && 50000 < cash * Constants.AI_SMALL_TAXI_SERVICE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.taxi_services_small, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.taxi_services_medium, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.taxi_services_large, company_id) == Constants.NONE) {
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_taxi_service);
 					return;
 				}
 
 				if (building_slot_type_required > Constants.AI_MEDIUM_TAXI_SERVICE_REQUIRED_SHIPS && gates_used > Constants.AI_MEDIUM_TAXI_SERVICE_REQUIRED_DOCKED_SHIPS && 50000 < cash * Constants.AI_MEDIUM_TAXI_SERVICE_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Transit_Facility, company_id);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_taxi_service_medium);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.taxi_services_small, company_id);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_medium_taxi_service);
 						return;
 					}
 				}
 
 				if (building_slot_type_required > Constants.AI_LARGE_TAXI_SERVICE_REQUIRED_SHIPS && gates_used > Constants.AI_LARGE_TAXI_SERVICE_REQUIRED_DOCKED_SHIPS && 55000 < cash * Constants.AI_LARGE_TAXI_SERVICE_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Transit_Facility, company_id);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_taxi_service_large);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.taxi_services_medium, company_id);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_taxi_service);
 						return;
 					}
 				}
 
 				//building budget
-				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().population > Constants.AI_SMALL_OFFICE_REQUIRED_PLANET_POPULATION && 40000 < cash * Constants.AI_SMALL_OFFICE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Office, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Office, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Large_Office, company_id) == Constants.empty_index) {
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_small_office);
+				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().population > Constants.AI_SMALL_OFFICE_REQUIRED_PLANET_POPULATION && 40000 < cash * Constants.AI_SMALL_OFFICE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.office_small, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.office_medium, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.office_large, company_id) == Constants.NONE) {
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_office);
 					return;
 				}
 
 				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().population > Constants.AI_MEDIUM_OFFICE_REQUIRED_PLANET_POPULATION && 50000 < cash * Constants.AI_MEDIUM_OFFICE_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Small_Office, company_id);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_medium_office);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.office_small, company_id);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_medium_office);
 						return;
 					}
 				}
 
 				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().population > Constants.AI_LARGE_OFFICE_REQUIRED_PLANET_POPULATION && 60000 < cash * Constants.AI_LARGE_OFFICE_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.Medium_Office, company_id);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_large_office);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id,Constants.surface_building_type.office_medium, company_id);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_office);
 						return;
 					}
 				}
@@ -2139,9 +2139,9 @@ public class AI : MonoBehaviour {
 
 				// A small station is built only when no security station exists. The medium and
 				// large tiers each upgrade the tier below.
-				if ((ship_type_count > Constants.AI_SMALL_SECURITY_STATION_REQUIRED_SHIPS_NOT_GUARDED) && (120000 < (values_of_ships_not_guarded*Constants.AI_SMALL_SECURITY_STATION_REQUIRED_SHIP_VALUE_MULTIPLIER)) && (120000 < (cash * Constants.AI_SMALL_SECURITY_STATION_REQUIRED_NET_WORTH)) && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Security_Station, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Medium_Security_Station, company_id) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Large_Security_Station, company_id) == Constants.empty_index) {
+				if ((ship_type_count > Constants.AI_SMALL_SECURITY_STATION_REQUIRED_SHIPS_NOT_GUARDED) && (120000 < (values_of_ships_not_guarded*Constants.AI_SMALL_SECURITY_STATION_REQUIRED_SHIP_VALUE_MULTIPLIER)) && (120000 < (cash * Constants.AI_SMALL_SECURITY_STATION_REQUIRED_NET_WORTH)) && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.security_small, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.security_medium, company_id) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.security_large, company_id) == Constants.NONE) {
 					//build small sec station
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_small_security_station);
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_security_center);
 					return;
 				}
 
@@ -2159,9 +2159,9 @@ public class AI : MonoBehaviour {
 
 				if ((ship_type_count > Constants.AI_MEDIUM_SECURITY_STATION_REQUIRED_SHIPS_NOT_GUARDED) && (190000 < (values_of_ships_not_guarded*Constants.AI_MEDIUM_SECURITY_STATION_REQUIRED_SHIP_VALUE_MULTIPLIER)) && (190000 < (cash * Constants.AI_MEDIUM_SECURITY_STATION_REQUIRED_NET_WORTH))) {
 					//upgrade small sec station to medium
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Security_Station, company_id);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_medium_security_station);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.security_small, company_id);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_medium_security_center);
 						return;
 					}
 				}
@@ -2180,69 +2180,69 @@ public class AI : MonoBehaviour {
 
 				if ((ship_type_count > Constants.AI_LARGE_SECURITY_STATION_REQUIRED_SHIPS_NOT_GUARDED) && (260000 < (values_of_ships_not_guarded*Constants.AI_LARGE_SECURITY_STATION_REQUIRED_SHIP_VALUE_MULTIPLIER)) && (260000 < (cash * Constants.AI_LARGE_SECURITY_STATION_REQUIRED_NET_WORTH))) {
 					//upgrade medium sec station to large
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Medium_Security_Station, company_id);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_large_security_station);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.security_medium, company_id);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_security_center);
 						return;
 					}
 				}
 
 				//mining rare resources 1
-				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().rare_resources_availability > Constants.AI_SMALL_RARE_RESOURCE_MINE_REQUIRED_AVAILABILITY && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_RARE_RESOURCE_MINE_REQUIRED_DEVELOPMENT && 280000 < cash * Constants.AI_SMALL_RARE_RESOURCE_MINE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Rare_Resource_Mine ,Constants.empty_index) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Large_Rare_Resource_Mine ,Constants.empty_index) == Constants.empty_index) {
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_rare_resource_mine_small);
+				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().rare_resources_availability > Constants.AI_SMALL_RARE_RESOURCE_MINE_REQUIRED_AVAILABILITY && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_RARE_RESOURCE_MINE_REQUIRED_DEVELOPMENT && 280000 < cash * Constants.AI_SMALL_RARE_RESOURCE_MINE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.rare_resources_mine_small ,Constants.NONE) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.rare_resources_mine_large ,Constants.NONE) == Constants.NONE) {
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_rare_resources_mine);
 					return;
 				}
 
 				//mining rare resources 2
 				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().rare_resources_availability > Constants.AI_LARGE_RARE_RESOURCE_MINE_REQUIRED_AVAILABILITY && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_LARGE_RARE_RESOURCE_MINE_REQUIRED_DEVELOPMENT && 250000 < cash * Constants.AI_LARGE_RARE_RESOURCE_MINE_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Rare_Resource_Mine ,Constants.empty_index);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_rare_resource_mine_large);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.rare_resources_mine_small ,Constants.NONE);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_rare_resources_mine);
 						return;
 					}
 				}
 
 				//industry machinery 1
-				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_MACHINERY_FACTORY_REQUIRED_DEVELOPMENT && 310000 < cash * Constants.AI_SMALL_MACHINERY_FACTORY_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Factory_Machinery ,Constants.empty_index) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Large_Factory_Machinery ,Constants.empty_index) == Constants.empty_index) {
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_factory_machinery_small);
+				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_MACHINERY_FACTORY_REQUIRED_DEVELOPMENT && 310000 < cash * Constants.AI_SMALL_MACHINERY_FACTORY_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.heavy_machinery_factory_small ,Constants.NONE) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.heavy_machinery_factory_large ,Constants.NONE) == Constants.NONE) {
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_machinery_factory);
 					return;
 				}
 
 				//industry machinery 2
 				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_LARGE_MACHINERY_FACTORY_REQUIRED_DEVELOPMENT && 295000 < cash * Constants.AI_LARGE_MACHINERY_FACTORY_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Factory_Machinery ,Constants.empty_index);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_factory_machinery_large);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.heavy_machinery_factory_small ,Constants.NONE);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_machinery_factory);
 						return;
 					}
 				}
 
 				//dilithium mining 1
-				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().dilithium_crystal_availability > Constants.AI_SMALL_CRYSTAL_MINE_REQUIRED_AVAILABILITY && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_CRYSTAL_MINE_REQUIRED_DEVELOPMENT && 360000 < cash * Constants.AI_SMALL_CRYSTAL_MINE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Dilithium_Crystal_Mine ,Constants.empty_index) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Large_Dilithium_Crystal_Mine ,Constants.empty_index) == Constants.empty_index) {
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_dilithium_crystal_mine_smaller);
+				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().dilithium_crystal_availability > Constants.AI_SMALL_CRYSTAL_MINE_REQUIRED_AVAILABILITY && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_CRYSTAL_MINE_REQUIRED_DEVELOPMENT && 360000 < cash * Constants.AI_SMALL_CRYSTAL_MINE_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.dilithium_crystal_mine_small ,Constants.NONE) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.dilithium_crystal_mine_large ,Constants.NONE) == Constants.NONE) {
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_dilithium_crystal_mine);
 					return;
 				}
 
 				//dilithium mining 2
 				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().dilithium_crystal_availability > Constants.AI_LARGE_CRYSTAL_MINE_REQUIRED_AVAILABILITY && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_LARGE_CRYSTAL_MINE_REQUIRED_DEVELOPMENT && 320000 < cash * Constants.AI_LARGE_CRYSTAL_MINE_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Dilithium_Crystal_Mine ,Constants.empty_index);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_dilithium_crystal_mine_larger);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.dilithium_crystal_mine_small ,Constants.NONE);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_dilithium_crystal_mine);
 						return;
 					}
 				}
 
 				//dilithium refining 1
-				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_FUEL_REFINERY_REQUIRED_DEVELOPMENT && 400000 < cash * Constants.AI_SMALL_FUEL_REFINERY_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Dilithium_Fuel_Refinery ,Constants.empty_index) == Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Large_Dilithium_Fuel_Refinery ,Constants.empty_index) == Constants.empty_index) {
-					AddActionSurfaceBuilding(ai_base.planet_id, Constants.empty_index, Constants.surface_building_build_button_type.build_fuel_refinery_small);
+				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_SMALL_FUEL_REFINERY_REQUIRED_DEVELOPMENT && 400000 < cash * Constants.AI_SMALL_FUEL_REFINERY_REQUIRED_NET_WORTH && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.small_dilithium_fuel_refinery ,Constants.NONE) == Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.large_dilithium_fuel_refinery ,Constants.NONE) == Constants.NONE) {
+					AddActionSurfaceBuilding(ai_base.planet_id, Constants.NONE, Constants.surface_building_build_button_type.build_small_dilithium_refinary);
 					return;
 				}
 
 				//dilithium refining 2
 				if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].GetComponent<Planetoid>().development > Constants.AI_LARGE_FUEL_REFINERY_REQUIRED_DEVELOPMENT && 375000 < cash * Constants.AI_LARGE_FUEL_REFINERY_REQUIRED_NET_WORTH) {
-					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.Small_Dilithium_Fuel_Refinery ,Constants.empty_index);
-					if (building_id != Constants.empty_index) {
-						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.build_fuel_refinery_large);
+					int building_id = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.FindBuildingSlotOfType(ai_base.planet_id, Constants.surface_building_type.small_dilithium_fuel_refinery ,Constants.NONE);
+					if (building_id != Constants.NONE) {
+						AddActionSurfaceBuilding(ai_base.planet_id, building_id, Constants.surface_building_build_button_type.upgrade_to_large_dilithium_refinery);
 						return;
 					}
 				}
@@ -2254,10 +2254,10 @@ public class AI : MonoBehaviour {
 
 		//build the ship at the first planet whose spaceport can manufacture it
 
-		if (planet_1_id != Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planet_1_id].GetComponent<Planetoid>().spaceport_id].spaceport_type >= Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].smallest_spaceport_size_to_manufacture) { //planet 1 has valid spaceport to build ship
+		if (planet_1_id != Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planet_1_id].GetComponent<Planetoid>().spaceport_id].spaceport_type >= Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].smallest_spaceport_size_to_manufacture) { //planet 1 has valid spaceport to build ship
 			return planet_1_id;
 		}
-		if (planet_2_id != Constants.empty_index && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planet_2_id].GetComponent<Planetoid>().spaceport_id].spaceport_type >= Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].smallest_spaceport_size_to_manufacture) { //planet 2 has valid spaceport to build ship
+		if (planet_2_id != Constants.NONE && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planet_2_id].GetComponent<Planetoid>().spaceport_id].spaceport_type >= Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].smallest_spaceport_size_to_manufacture) { //planet 2 has valid spaceport to build ship
 			return planet_2_id;
 		}
 		
@@ -2271,10 +2271,10 @@ public class AI : MonoBehaviour {
 
 			AI_Ship ship = ships[i];
 
-			if (ship.ship_id != Constants.empty_index) {
+			if (ship.ship_id != Constants.NONE) {
 				//if the ship has waited too long since it last departed or arrived, advance its route, or sell it if unassigned
-				if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].most_recent_departing_or_arriving_day > 0 && Globals.simulation_master.GetComponent<Simulation_Master>().current_date > Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].most_recent_departing_or_arriving_day + Constants.AI_SHIP_WAIT_FOR_FULL_DATE && Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].ship_status != Constants.ShipStatus.Awaiting_Departure) {
-						if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].flight_assigned_to != Constants.empty_index) {
+				if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].most_recent_departing_or_arriving_day > 0 && Globals.simulation_master.GetComponent<Simulation_Master>().current_date > Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].most_recent_departing_or_arriving_day + Constants.AI_SHIP_WAIT_FOR_FULL_DATE && Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].ship_status != Constants.ShipStatus.manufacturer_waiting_for_gate) {
+						if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ship.ship_id].flight_assigned_to != Constants.NONE) {
 							Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.AdvanceRouteStops(ship.ship_id, true);
 						} else {
 							AddActionSellShip(ship.ship_id);
@@ -2291,7 +2291,7 @@ public class AI : MonoBehaviour {
 					if (!IsGateInBudget(spaceport_id)) {
 						if (Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[spaceport_id].gate_initial_buy_cost[company_id] <= Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[company_id].cash) {
 							int gate_id = Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[spaceport_id].FindFreeGate();
-							if (gate_id != Constants.empty_index) {
+							if (gate_id != Constants.NONE) {
 								Globals.simulation_master.GetComponent<Simulation_Master>().CompanyActionLeaseGate(company_id, spaceport_id, gate_id);
 							}
 						}
@@ -2312,43 +2312,43 @@ public class AI : MonoBehaviour {
 		float end_to_start_passengers = GetWaitingPassengers(destination_planet, origin_planet);
 
 		foreach (Constants.cargo_type cargo_type in ai_flight.ai_cargo_types) {
-			if (cargo_type == Constants.cargo_type.Food) {
+			if (cargo_type == Constants.cargo_type.cargo_type_food) {
 				// The conditions here mirror GetFlightCapacity, but the shortfall is returned.
 				// With usage 100, B = 2 and 1 ship, the target is 100·2·(1+1) = 400, so a storage
 				// of 150 returns 250.
 				if (origin_planet.food_storage > origin_planet.food_weekly_production * (Constants.AI_FOOD_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FOOD_DEMAND_BALANCER) && destination_planet.food_storage < (destination_planet.food_weekly_usage * (Constants.AI_FOOD_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FOOD_DEMAND_BALANCER))) {
 					return destination_planet.food_weekly_usage * (Constants.AI_FOOD_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FOOD_DEMAND_BALANCER) - destination_planet.food_storage;
 				}
-			} else if (cargo_type == Constants.cargo_type.Water) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_water) {
 				if (origin_planet.water_storage > origin_planet.water_weekly_production * (Constants.AI_WATER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_WATER_DEMAND_BALANCER) && destination_planet.water_storage < (destination_planet.water_weekly_usage * (Constants.AI_WATER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_WATER_DEMAND_BALANCER))) {
 					return destination_planet.water_weekly_usage * (Constants.AI_WATER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_WATER_DEMAND_BALANCER) - destination_planet.water_storage;
 				}
-			} else if (cargo_type == Constants.cargo_type.Consumer_Goods) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_consumer_goods) {
 				if (origin_planet.consumer_goods_storage > origin_planet.consumer_goods_weekly_production * (Constants.AI_GOODS_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_GOODS_DEMAND_BALANCER) && destination_planet.consumer_goods_storage < (destination_planet.consumer_goods_weekly_usage * (Constants.AI_GOODS_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_GOODS_DEMAND_BALANCER))) {
 					return destination_planet.consumer_goods_weekly_usage * (Constants.AI_GOODS_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_GOODS_DEMAND_BALANCER) - destination_planet.consumer_goods_storage;
 				}
-			} else if (cargo_type == Constants.cargo_type.Raw_Materials) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_raw_materials) {
 				if (origin_planet.raw_material_storage > origin_planet.raw_materials_weekly_production * (Constants.AI_RAW_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RAW_DEMAND_BALANCER) && destination_planet.raw_material_storage < (destination_planet.raw_materials_weekly_usage * (Constants.AI_RAW_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RAW_DEMAND_BALANCER))) {
 					return destination_planet.raw_materials_weekly_usage * (Constants.AI_RAW_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RAW_DEMAND_BALANCER) - destination_planet.raw_material_storage;
 				}
-			} else if (cargo_type == Constants.cargo_type.Rare_Metals) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_rare_raw_materials) {
 				if (origin_planet.rare_raw_materials_storage > origin_planet.rare_resources_weekly_production * (Constants.AI_RARE_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RARE_DEMAND_BALANCER) && destination_planet.rare_raw_materials_storage < (destination_planet.rare_resources_weekly_usage * (Constants.AI_RARE_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RARE_DEMAND_BALANCER))) {
 					return destination_planet.rare_resources_weekly_usage * (Constants.AI_RARE_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_RARE_DEMAND_BALANCER) - destination_planet.rare_raw_materials_storage;
 				}
-            } else if (cargo_type == Constants.cargo_type.Dilithium_Crystals) {
+            } else if (cargo_type == Constants.cargo_type.cargo_type_dilithium_crystals) {
                 if (origin_planet.dilithium_crystal_storage > origin_planet.dilithium_crystal_weekly_production * (Constants.AI_CRYSTAL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_CRYSTAL_DEMAND_BALANCER) && destination_planet.dilithium_crystal_storage < (destination_planet.dilithium_crystal_weekly_usage * (Constants.AI_CRYSTAL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_CRYSTAL_DEMAND_BALANCER))) {
                     return destination_planet.dilithium_crystal_weekly_usage * (Constants.AI_CRYSTAL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_CRYSTAL_DEMAND_BALANCER) - destination_planet.dilithium_crystal_storage;
                 }
-            } else if (cargo_type == Constants.cargo_type.Dilithium_Fuel) {
+            } else if (cargo_type == Constants.cargo_type.cargo_type_dilithium_fuel) {
                 if (origin_planet.dilithium_fuel_storage > origin_planet.dilithium_fuel_weekly_production * (Constants.AI_FUEL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FUEL_DEMAND_BALANCER) && destination_planet.dilithium_fuel_storage < (destination_planet.dilithium_fuel_weekly_usage * (Constants.AI_FUEL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FUEL_DEMAND_BALANCER))) {
                     return destination_planet.dilithium_fuel_weekly_usage * (Constants.AI_FUEL_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_FUEL_DEMAND_BALANCER) - destination_planet.dilithium_fuel_storage;
                 }
-            } else if (cargo_type == Constants.cargo_type.Machinery) {
+            } else if (cargo_type == Constants.cargo_type.cargo_type_machinery) {
 				if (origin_planet.machinery_storage > Constants.AI_MACHINERY_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_MACHINERY_DEMAND_BALANCER && (destination_planet.machinery_amount + destination_planet.machinery_storage) < 4000) {
 					// For machinery, the whole origin stock is returned.
 					return origin_planet.machinery_storage; //sell all machinery
 				}
-			} else if (cargo_type == Constants.cargo_type.Tourist_Passenger || cargo_type == Constants.cargo_type.Business_Passenger || cargo_type == Constants.cargo_type.Colonist_Passenger) {
+			} else if (cargo_type == Constants.cargo_type.cargo_type_passenger_type_tourist || cargo_type == Constants.cargo_type.cargo_type_passenger_type_business || cargo_type == Constants.cargo_type.cargo_type_passenger_type_colonist) {
 				if (start_to_end_passengers > Constants.AI_PASSENGER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_PASSENGER_DEMAND_BALANCER || end_to_start_passengers > Constants.AI_PASSENGER_DEMAND_BALANCER + ai_flight.ships_assigned_to_this_flight * Constants.AI_PASSENGER_DEMAND_BALANCER) {
 					// For passengers, both directions are summed.
 					return start_to_end_passengers + end_to_start_passengers;

@@ -129,7 +129,7 @@ public class AI_Manager: MonoBehaviour
             {
                 // On a multiplayer host, the AI acts only while the session reports that the game
                 // is running. Clients never run AI turns here.
-                if (Globals.networking_manager_ego.GetComponent<SteamServerScript>().gameState == Constants.GameState.gameRunning)
+                if (Globals.networking_manager_ego.GetComponent<SteamServerScript>().gameState == Constants.GameState.players_ready)
                 {
                     AIActionClock();
                 }
@@ -185,7 +185,7 @@ public class AI_Manager: MonoBehaviour
                 // its turn is not retried on the next tick.
                 last_ai_index_easy = i + 1;
                 var ai = ai_list[i];
-                if (ai.difficulty == Constants.Difficulty.easy)
+                if (ai.difficulty == Constants.Difficulty.difficulty_easy)
                 {
                     ai.AITakeTrun();
                 }
@@ -209,7 +209,7 @@ public class AI_Manager: MonoBehaviour
             {
                 last_ai_index_normal = i + 1;
                 var ai = ai_list[i];
-                if (ai.difficulty == Constants.Difficulty.normal)
+                if (ai.difficulty == Constants.Difficulty.difficulty_normal)
                 {
                     ai.AITakeTrun();
                 }
@@ -230,7 +230,7 @@ public class AI_Manager: MonoBehaviour
             {
                 last_ai_index_hard = i + 1;
                 var ai = ai_list[i];
-                if (ai.difficulty == Constants.Difficulty.hard)
+                if (ai.difficulty == Constants.Difficulty.difficulty_hard)
                 {
                     ai.AITakeTrun();
                 }
@@ -252,7 +252,7 @@ public class AI_Manager: MonoBehaviour
             {
                 last_ai_index_unfair = i + 1;
                 var ai = ai_list[i];
-                if (ai.difficulty == Constants.Difficulty.unfair)
+                if (ai.difficulty == Constants.Difficulty.difficulty_unfair)
                 {
                     ai.AITakeTrun();
                 }
@@ -274,7 +274,7 @@ public class AI_Manager: MonoBehaviour
         // total the current one is being assigned among.
         foreach(Company company  in Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies)
         {
-            if(company.controller_type == Constants.ControllerType.ai)
+            if(company.controller_type == Constants.ControllerType.controller_type_ai)
             {
                 total_ai++;
             }
@@ -282,7 +282,7 @@ public class AI_Manager: MonoBehaviour
 
         foreach (Company company in Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies)
         {
-            if (company.controller_type == Constants.ControllerType.ai)
+            if (company.controller_type == Constants.ControllerType.controller_type_ai)
             {
                 // The counter is 1-based and is incremented before the call, because
                 // GetMotivationType treats ai == 1 as the first AI.
@@ -587,7 +587,7 @@ public class AI_Manager: MonoBehaviour
             }
             // A start action is queued only if the ship already has a flight and is parked. -5
             // means no flight is assigned.
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[which_starship].flight_assigned_to != -5 && Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[which_starship].ship_status == Constants.ShipStatus.parked)
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[which_starship].flight_assigned_to != -5 && Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[which_starship].ship_status == Constants.ShipStatus.stopped)
             {
                 ai.AddActionStartShip(which_starship);
             }

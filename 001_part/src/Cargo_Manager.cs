@@ -31,31 +31,31 @@ public class Cargo_Manager : MonoBehaviour {
     /// Maps a cargo type to its display label. Any value not listed here returns "NA".
     /// </summary>
     public string GetCargoNameFromType(Constants.cargo_type which_cargo_type) {
-        if(which_cargo_type == Constants.cargo_type.none) {
+        if(which_cargo_type == Constants.cargo_type.cargo_empty) {
             return "None";
-        } else if(which_cargo_type == Constants.cargo_type.consumer_goods) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_consumer_goods) {
             return "Consumer Goods";
-        } else if(which_cargo_type == Constants.cargo_type.dilithium_crystals) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_dilithium_crystals) {
             return "Dilithium Crystals";
-        } else if(which_cargo_type == Constants.cargo_type.dilithium_fuel) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_dilithium_fuel) {
             return "Dilithium Fuel";
-        } else if(which_cargo_type == Constants.cargo_type.food) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_food) {
             return "Food";
-        } else if(which_cargo_type == Constants.cargo_type.machinery) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_machinery) {
             return "Machinery";
-        } else if(which_cargo_type == Constants.cargo_type.passenger_business) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_passenger_type_business) {
             return "Business Travelers";
-        } else if(which_cargo_type == Constants.cargo_type.passenger_colonist) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_passenger_type_colonist) {
             return "Colonists";
-        } else if(which_cargo_type == Constants.cargo_type.passenger_tourist) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_passenger_type_tourist) {
             return "Tourists";
-        } else if(which_cargo_type == Constants.cargo_type.rare_resources) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_rare_raw_materials) {
             return "Rare Resources";
-        } else if(which_cargo_type == Constants.cargo_type.raw_materials) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_raw_materials) {
             return "Raw Materials";
-        } else if(which_cargo_type == Constants.cargo_type.refugees) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_refugees) {
             return "Refugees";
-        } else if(which_cargo_type == Constants.cargo_type.water) {
+        } else if(which_cargo_type == Constants.cargo_type.cargo_type_water) {
             return "Water";
         }else {
             return "NA";
@@ -87,14 +87,14 @@ public class Cargo_Manager : MonoBehaviour {
     public float DeterminePassengerTypeFaresForArrivedShip(int which_starship, int which_stop_is_this, Constants.passenger_type which_passenger_type) {
         float to_return_value = 0;
         Constants.cargo_type converted_cargo_type;
-        if(which_passenger_type == Constants.passenger_type.business) {
-            converted_cargo_type = Constants.cargo_type.passenger_business;
-        }else if(which_passenger_type == Constants.passenger_type.colonist) {
-            converted_cargo_type = Constants.cargo_type.passenger_colonist;
-        }else if(which_passenger_type == Constants.passenger_type.tourist) {
-            converted_cargo_type = Constants.cargo_type.passenger_tourist;
+        if(which_passenger_type == Constants.passenger_type.passenger_type_business) {
+            converted_cargo_type = Constants.cargo_type.cargo_type_passenger_type_business;
+        }else if(which_passenger_type == Constants.passenger_type.passenger_type_colonist) {
+            converted_cargo_type = Constants.cargo_type.cargo_type_passenger_type_colonist;
+        }else if(which_passenger_type == Constants.passenger_type.passenger_type_tourist) {
+            converted_cargo_type = Constants.cargo_type.cargo_type_passenger_type_tourist;
         }else {
-            converted_cargo_type = Constants.cargo_type.passenger_colonist;
+            converted_cargo_type = Constants.cargo_type.cargo_type_passenger_type_colonist;
         }
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_5_passengers.Length; i++) {
             if(starship_manager_link.starships[which_starship].slot_type_5_passengers[i] != -5) {
@@ -187,9 +187,9 @@ public class Cargo_Manager : MonoBehaviour {
             // These three per-type fare totals feed only the ledger lines below, not the money
             // paid. The coach, business and first-class delivery calls further down are what pay
             // out. They must run before those calls, because the delivery calls empty the seats.
-            val_12 = DeterminePassengerTypeFaresForArrivedShip(which_starship, which_ship_stop, Constants.passenger_type.tourist) * multiplier;
-            val_13 = DeterminePassengerTypeFaresForArrivedShip(which_starship, which_ship_stop, Constants.passenger_type.business) * multiplier;
-            val_14 = DeterminePassengerTypeFaresForArrivedShip(which_starship, which_ship_stop, Constants.passenger_type.colonist) * multiplier;
+            val_12 = DeterminePassengerTypeFaresForArrivedShip(which_starship, which_ship_stop, Constants.passenger_type.passenger_type_tourist) * multiplier;
+            val_13 = DeterminePassengerTypeFaresForArrivedShip(which_starship, which_ship_stop, Constants.passenger_type.passenger_type_business) * multiplier;
+            val_14 = DeterminePassengerTypeFaresForArrivedShip(which_starship, which_ship_stop, Constants.passenger_type.passenger_type_colonist) * multiplier;
 
             val_10 = StarshipArrivesDeliverCoachClassPassengers(which_starship, which_spaceport, which_ship_stop) * multiplier;
 
@@ -209,74 +209,74 @@ public class Cargo_Manager : MonoBehaviour {
         // The difficulty multiplier is applied once to the total paid and again to each ledger
         // line. If a new difficulty value is added without a branch here, no money is received at
         // all.
-        if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.easy) {
+        if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.difficulty_easy) {
             // Example: an earned total of 100 pays 122 on easy, 109 on normal, 101 on hard and 94
             // on extreme.
-            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 1.22f, Constants.money_exchanged_reason.EarnedOnFlight);
+            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 1.22f, Constants.money_exchanged_reason.fares);
             // Ledger lines are written only in game modes 1 and 2, but the money is received in
             // every mode.
             if(simulation_master_link.game_mode == 1 || simulation_master_link.game_mode == 2) {
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val1 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.refugees, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val2 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.food, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val3 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.water, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val16 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_fuel, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val4 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.rare_resources, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val17 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_crystals, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val5 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.consumer_goods, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val6 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.machinery, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val7 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.raw_materials, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_12 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_tourist, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_13 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_business, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_14 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_colonist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val1 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_refugees, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val2 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_food, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val3 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_water, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val16 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_fuel, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val4 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_rare_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val17 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_crystals, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val5 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_consumer_goods, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val6 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_machinery, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val7 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_12 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_tourist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_13 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_business, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_14 * 1.22f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_colonist, -5);
             }
-        }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.normal) {
-            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 1.09f, Constants.money_exchanged_reason.EarnedOnFlight);
+        }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.difficulty_normal) {
+            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 1.09f, Constants.money_exchanged_reason.fares);
             if(simulation_master_link.game_mode == 1 || simulation_master_link.game_mode == 2) {
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val1 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.refugees, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val2 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.food, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val3 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.water, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val16 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_fuel, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val17 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_crystals, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val4 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.rare_resources, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val5 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.consumer_goods, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val6 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.machinery, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val7 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.raw_materials, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_12 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_tourist, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_13 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_business, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_14 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_colonist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val1 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_refugees, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val2 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_food, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val3 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_water, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val16 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_fuel, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val17 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_crystals, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val4 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_rare_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val5 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_consumer_goods, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val6 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_machinery, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val7 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_12 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_tourist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_13 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_business, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_14 * 1.09f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_colonist, -5);
             }
 
-        }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.hard) {
-            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 1.01f, Constants.money_exchanged_reason.EarnedOnFlight);
+        }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.difficulty_hard) {
+            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 1.01f, Constants.money_exchanged_reason.fares);
             if(simulation_master_link.game_mode == 1 || simulation_master_link.game_mode == 2) {
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val1 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.refugees, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val2 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.food, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val3 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.water, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val16 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_fuel, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val17 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_crystals, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val4 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.rare_resources, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val5 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.consumer_goods, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val6 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.machinery, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val7 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.raw_materials, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_12 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_tourist, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_13 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_business, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_14 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_colonist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val1 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_refugees, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val2 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_food, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val3 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_water, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val16 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_fuel, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val17 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_crystals, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val4 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_rare_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val5 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_consumer_goods, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val6 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_machinery, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val7 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_12 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_tourist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_13 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_business, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_14 * 1.01f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_colonist, -5);
             }
-        }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.extreme) {
-            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 0.94f, Constants.money_exchanged_reason.EarnedOnFlight);
+        }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].difficulty == Constants.Difficulty.difficulty_unfair) {
+            simulation_master_link.ReceiveMoney(starship_manager_link.starships[which_starship].owning_company, total_perf_value_earned * 0.94f, Constants.money_exchanged_reason.fares);
             if(simulation_master_link.game_mode == 1 || simulation_master_link.game_mode == 2) {
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val1 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.refugees, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val2 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.food, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val3 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.water, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val16 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_fuel, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val17 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.dilithium_crystals, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val4 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.rare_resources, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val5 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.consumer_goods, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val6 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.machinery, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val7 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.raw_materials, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_12 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_tourist, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_13 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_business, -5);
-                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.EarnedOnFlight, val_14 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.passenger_colonist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val1 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_refugees, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val2 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_food, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val3 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_water, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val16 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_fuel, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val17 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_dilithium_crystals, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val4 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_rare_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val5 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_consumer_goods, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val6 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_machinery, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val7 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_raw_materials, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_12 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_tourist, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_13 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_business, -5);
+                simulation_master_link.company_manager_link.companies[starship_manager_link.starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.fares, val_14 * 0.94f, which_starship, which_spaceport, starship_manager_link.starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_type_passenger_type_colonist, -5);
             }
         }
 
@@ -302,8 +302,8 @@ public class Cargo_Manager : MonoBehaviour {
 
         if(celestial_object_manager_link.celestial_objects[planet_id].GetComponent<Planetoid>().refugee_supply <= 0) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.refugees) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
+                if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_type_refugees) {
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
                     number_to_unload += 1;
                 }
             }
@@ -311,7 +311,7 @@ public class Cargo_Manager : MonoBehaviour {
             celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>().population += 10000 * number_to_unload;
 
             // This runs even when no refugee slot was found, with a count of zero.
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, number_to_unload, Constants.cargo_type.refugees);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, number_to_unload, Constants.cargo_type.cargo_type_refugees);
             return 0.4f * number_to_unload;
         }else {
             return 0f;
@@ -346,7 +346,7 @@ public class Cargo_Manager : MonoBehaviour {
                     1.25e-06f);
 
                     //SINCE WE'VE DELIVERED HER, CREATE ANOTHER ONE TO SEND HER BACK IN 15-400 DAYS
-                    if(passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type != Constants.passenger_type.colonist) {
+                    if(passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type != Constants.passenger_type.passenger_type_colonist) {
                         // Random.Range with ints excludes the upper bound, so the return date is
                         // 15 to 399 days ahead. Colonists never get a return trip.
                         passenger_manager_link.AddFuturePassengerToReturnHomeLater(spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, passenger_manager_link.passengers[which_planetoid_is_this].home_planetoid_id, UnityEngine.Random.Range(15, 400) + simulation_master_link.current_date, passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type);
@@ -409,7 +409,7 @@ public class Cargo_Manager : MonoBehaviour {
                     1.25e-06f);
 
                     //SINCE WE'VE DELIVERED HER, CREATE ANOTHER ONE TO SEND HER BACK IN 25-500 DAYS
-                    if(passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type != Constants.passenger_type.colonist) {
+                    if(passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type != Constants.passenger_type.passenger_type_colonist) {
                         passenger_manager_link.AddFuturePassengerToReturnHomeLater(spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, passenger_manager_link.passengers[which_planetoid_is_this].home_planetoid_id, UnityEngine.Random.Range(25, 500) + simulation_master_link.current_date, passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type);
                     }
 
@@ -466,7 +466,7 @@ public class Cargo_Manager : MonoBehaviour {
                     1.25e-06f);
 
                     //SINCE WE'VE DELIVERED HER, CREATE ANOTHER ONE TO SEND HER BACK IN 15-400 DAYS
-                    if(passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type != Constants.passenger_type.colonist) {
+                    if(passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type != Constants.passenger_type.passenger_type_colonist) {
                         passenger_manager_link.AddFuturePassengerToReturnHomeLater(spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, passenger_manager_link.passengers[which_planetoid_is_this].home_planetoid_id, UnityEngine.Random.Range(15, 400) + simulation_master_link.current_date, passenger_manager_link.passengers[which_planetoid_is_this].which_passenger_type);
                     }
 
@@ -520,21 +520,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.food);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_food);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.food] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_food] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.food] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_food] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.food] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_food] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.food] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_food] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.food_demand_supply * 338f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -543,7 +543,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.food] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_food] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.food_demand_supply * 338f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -555,9 +555,9 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-            if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.food) {
+            if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_type_food) {
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.food_storage++;
                     amt_to_unload_to_storage--;
                     // Demand is recomputed after every single unit, so each further unit earns a
@@ -571,8 +571,8 @@ public class Cargo_Manager : MonoBehaviour {
                     }
                     fare_calc_float += 3.23f * to_return_float * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_food_system_price_multiplier * Globals.cargo_food_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.food]++;
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_food]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -582,11 +582,11 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.food, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_food, my_planetoid_link.celestial_object_id);
 
 
         if(planet_stops_count > 0) {
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.food);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_food);
         }
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
@@ -770,21 +770,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.water);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_water);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.water] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.water] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.water] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.water] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.water_demand_supply * 338f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -793,7 +793,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.water] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.water_demand_supply * 338f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -805,9 +805,9 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-            if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.water) {
+            if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.cargo_type_water) {
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.water_storage++;
                     amt_to_unload_to_storage--;
                     celestial_object_manager_link.UpdateSinglePlanetoidDemandSupplyVariablesOnly(my_planetoid_link);
@@ -817,8 +817,8 @@ public class Cargo_Manager : MonoBehaviour {
                     }
                     fare_calc_float += 2.85f * to_return_float * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_water_system_price_multiplier * Globals.cargo_water_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.water]++;
+                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_water]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -827,10 +827,10 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.water, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_water, my_planetoid_link.celestial_object_id);
 
         if(planet_stops_count > 0) {
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.water);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_water);
         }
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
@@ -850,36 +850,36 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.dilithium_fuel);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_dilithium_fuel);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = amt_to_unload_total;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = amt_to_unload_total;
         }
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-            if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.dilithium_fuel) {
+            if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.cargo_type_dilithium_fuel) {
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.dilithium_fuel_storage++;
                     amt_to_unload_to_storage--;
                     celestial_object_manager_link.UpdateSinglePlanetoidDemandSupplyVariablesOnly(my_planetoid_link);
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.dilithium_fuel]++;
+                    starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_dilithium_fuel]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -905,21 +905,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.rare_resources);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_rare_raw_materials);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.rare_resources_demand_supply * 150f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -928,7 +928,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.rare_resources_demand_supply * 150f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -941,13 +941,13 @@ public class Cargo_Manager : MonoBehaviour {
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
             float tempor_plot_inverse = 1.0f;
-            if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.rare_resources) {
+            if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_type_rare_raw_materials) {
                 tempor_plot_inverse = 1.0f;
                 if(my_planetoid_link.rare_raw_materials_storage > 0f) {
                     tempor_plot_inverse = my_planetoid_link.rare_raw_materials_storage;
                 }
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.rare_raw_materials_storage++;
                     amt_to_unload_to_storage--;
                     celestial_object_manager_link.UpdateSinglePlanetoidDemandSupplyVariablesOnly(my_planetoid_link);
@@ -959,8 +959,8 @@ public class Cargo_Manager : MonoBehaviour {
                     // 2.4× scale.
                     fare_calc_float += (1.7f * to_return_float + 0.05f) * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_rare_raw_resources_system_price_multiplier * Globals.cargo_rare_raw_resources_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.rare_resources]++;
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_rare_raw_materials]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -969,10 +969,10 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.rare_resources, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_rare_raw_materials, my_planetoid_link.celestial_object_id);
 
         if(planet_stops_count > 0) {
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.rare_resources);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_rare_raw_materials);
         }
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
@@ -992,21 +992,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.dilithium_crystals);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_dilithium_crystals);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.dilithium_crystal_demand_supply * 50f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1015,7 +1015,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.dilithium_crystal_demand_supply * 50f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1028,13 +1028,13 @@ public class Cargo_Manager : MonoBehaviour {
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
             float tempor_plot_inverse = 1.0f;
-            if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.dilithium_crystals) {
+            if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.cargo_type_dilithium_crystals) {
                 tempor_plot_inverse = 1.0f;
                 if(my_planetoid_link.dilithium_crystal_storage > 0f) {
                     tempor_plot_inverse = my_planetoid_link.dilithium_crystal_storage;
                 }
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.dilithium_crystal_storage++;
                     amt_to_unload_to_storage--;
 
@@ -1046,8 +1046,8 @@ public class Cargo_Manager : MonoBehaviour {
                     }
                     fare_calc_float += (1.7f * to_return_float + 0.05f) * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_dilithium_crystals_system_price_multiplier * Globals.cargo_dilithium_crystals_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.dilithium_crystals]++;
+                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_dilithium_crystals]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -1056,10 +1056,10 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.dilithium_crystals, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_dilithium_crystals, my_planetoid_link.celestial_object_id);
 
         if(planet_stops_count > 0) {
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.dilithium_crystals);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_dilithium_crystals);
         }
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
@@ -1080,21 +1080,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.consumer_goods);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_consumer_goods);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.goods_demand_supply * 350f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1103,7 +1103,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.goods_demand_supply * 350f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1115,9 +1115,9 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-            if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.consumer_goods) {
+            if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_type_consumer_goods) {
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.consumer_goods_storage++;
                     amt_to_unload_to_storage--;
 
@@ -1129,8 +1129,8 @@ public class Cargo_Manager : MonoBehaviour {
                     }
                     fare_calc_float += 5.0f * to_return_float * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_consumer_goods_system_price_multiplier * Globals.cargo_consumer_goods_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.consumer_goods]++;
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_consumer_goods]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -1139,10 +1139,10 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.consumer_goods, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_consumer_goods, my_planetoid_link.celestial_object_id);
 
         if(planet_stops_count > 0) {
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.consumer_goods);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_consumer_goods);
         }
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
@@ -1162,21 +1162,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.machinery);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_machinery);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.machinery_demand_supply * 20f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1185,7 +1185,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.machinery_demand_supply * 20f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1198,13 +1198,13 @@ public class Cargo_Manager : MonoBehaviour {
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_2_containing.Length; i++) {
             float tempor_plot_inverse = 0.00001f;
-            if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == Constants.cargo_type.machinery) {
+            if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == Constants.cargo_type.cargo_type_machinery) {
                 tempor_plot_inverse = 0.00001f;
                 if(my_planetoid_link.machinery_weekly_production > 0f) {
                     tempor_plot_inverse = my_planetoid_link.machinery_weekly_production;
                 }
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.machinery_storage++;
                     amt_to_unload_to_storage--;
 
@@ -1216,8 +1216,8 @@ public class Cargo_Manager : MonoBehaviour {
                     }
                     fare_calc_float += 0.26f * to_return_float * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_machinery_system_price_multiplier * Globals.cargo_machinery_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.machinery]++;
+                    starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_machinery]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -1227,11 +1227,11 @@ public class Cargo_Manager : MonoBehaviour {
 
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.machinery, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_machinery, my_planetoid_link.celestial_object_id);
 
         // Unlike the other goods, the reputation change is applied even when no unit earned a
         // fare, with a count that may be zero.
-        simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.machinery);
+        simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_machinery);
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
     }
@@ -1250,21 +1250,21 @@ public class Cargo_Manager : MonoBehaviour {
         Planetoid my_planetoid_link;
         my_planetoid_link = celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_destination_planetoid].GetComponent<Planetoid>();
 
-        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.raw_materials);
+        amt_to_unload_total = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_raw_materials);
 
-        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_delivery_rules.default_normal) {
+        if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_delivery_rules.deliver_all) {
             amt_to_unload_to_storage = amt_to_unload_total;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_delivery_rules.dont_unload) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_delivery_rules.deliver_none) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = 0;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_delivery_rules.hangar_only) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_delivery_rules.store_all) {
             amt_to_unload_to_storage = 0;
             amt_to_unload_to_hangars = amt_to_unload_total;
             amt_not_unloaded = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_delivery_rules.max_demand_fill) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_delivery_rules.deliver_and_hold) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.raw_materials_demand_supply * 103f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1273,7 +1273,7 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_not_unloaded = amt_to_unload_total - amt_to_unload_to_storage;
             }
             amt_to_unload_to_hangars = 0;
-        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_delivery_rules.max_demand_fill_free_remainder) {
+        }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[which_stop_is_this_planetoid].cargo_delivery_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_delivery_rules.deliver_and_store) {
             amt_to_unload_to_storage = (int)(my_planetoid_link.raw_materials_demand_supply * 103f);
             if(amt_to_unload_to_storage >= amt_to_unload_total) {
                 amt_to_unload_to_storage = amt_to_unload_total;
@@ -1285,9 +1285,9 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
-            if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.raw_materials) {
+            if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.cargo_type_raw_materials) {
                 if(amt_to_unload_to_storage > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.none;
+                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_empty;
                     my_planetoid_link.raw_material_storage++;
                     amt_to_unload_to_storage--;
 
@@ -1299,8 +1299,8 @@ public class Cargo_Manager : MonoBehaviour {
                     }
                     fare_calc_float += 0.46f * to_return_float * my_planetoid_link.transform.parent.gameObject.GetComponent<Star>().cargo_raw_materials_system_price_multiplier * Globals.cargo_raw_materials_galactic_price_multiplier;
                 }else if(amt_to_unload_to_hangars > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.none;
-                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.raw_materials]++;
+                    starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_empty;
+                    spaceport_manager_link.spaceports[my_planetoid_link.spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_raw_materials]++;
                     amt_to_unload_to_hangars--;
                 }else if(amt_not_unloaded > 0) {
                     amt_not_unloaded--; //YOU MISSED YOUR MONEY PENALTY
@@ -1309,10 +1309,10 @@ public class Cargo_Manager : MonoBehaviour {
         }
 
         //PROCESS THE CONDITIONS MODIFIER
-        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.raw_materials, my_planetoid_link.celestial_object_id);
+        fare_calc_float += planet_stops_count * GetSubsidyAmountIfOneExists(Constants.cargo_type.cargo_type_raw_materials, my_planetoid_link.celestial_object_id);
 
         if(planet_stops_count > 0) {
-            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.raw_materials);
+            simulation_master_link.company_manager_link.DeliveredCargoToPlanetChangeReputations(starship_manager_link.starships[which_starship].owning_company, starship_manager_link.starships[which_starship].current_destination_planetoid, starship_manager_link.starships[which_starship].current_origin_planetoid, planet_stops_count, Constants.cargo_type.cargo_type_raw_materials);
         }
 
         return ReturnFareAdjustedByLowPopulationBoost(fare_calc_float, my_planetoid_link.celestial_object_id);
@@ -1334,8 +1334,8 @@ public class Cargo_Manager : MonoBehaviour {
                 amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
             }
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.refugees;
+                if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                    starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_refugees;
                     amt_loadable--;
                     celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().refugees_storage -= 10000f;
                     celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().population -= 10000;
@@ -1362,9 +1362,9 @@ public class Cargo_Manager : MonoBehaviour {
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
             // The food rule is read from index 0, where every other type reads the index of its
             // own cargo type.
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[0] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[0] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[0] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[0] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().food_weekly_usage * 338f) - celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().food_storage;
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1375,7 +1375,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.food];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_food];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 if(hangar_amt_avail <= (float)starship_manager_link.starships[which_starship].cargo_slot_type_1_size) {
@@ -1383,17 +1383,17 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.food);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_food);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     // The truncated cap minus what is aboard can go negative. The loop below then
                     // loads nothing.
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.food;
+                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_food;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.food]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_food]--;
                     }
                 }
             }
@@ -1411,13 +1411,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.food);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_food);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.food;
+                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_food;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().food_storage--;
                     }
@@ -1438,9 +1438,9 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.rare_resources] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_rare_raw_materials] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().rare_resources_weekly_usage * 150f) - celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().rare_raw_materials_storage;
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1451,7 +1451,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.rare_resources];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_rare_raw_materials];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1460,15 +1460,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.rare_resources);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_rare_raw_materials);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.rare_resources;
+                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_rare_raw_materials;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.rare_resources]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_rare_raw_materials]--;
                     }
                 }
             }
@@ -1484,13 +1484,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.rare_resources);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_rare_raw_materials);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.rare_resources;
+                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_rare_raw_materials;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().rare_raw_materials_storage--;
                     }
@@ -1511,9 +1511,9 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.dilithium_crystals] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_dilithium_crystals] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().dilithium_crystal_weekly_usage * 50f) - celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().dilithium_crystal_storage;
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1524,7 +1524,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.dilithium_crystals];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_dilithium_crystals];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1533,15 +1533,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_3_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.dilithium_crystals);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_dilithium_crystals);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.dilithium_crystals;
+                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_type_dilithium_crystals;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.dilithium_crystals]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_dilithium_crystals]--;
                     }
                 }
             }
@@ -1558,13 +1558,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_3_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.dilithium_crystals);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_dilithium_crystals);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.dilithium_crystals;
+                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_type_dilithium_crystals;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().dilithium_crystal_storage--;
                     }
@@ -1584,9 +1584,9 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.consumer_goods] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_consumer_goods] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().consumer_goods_weekly_usage * 350f) - celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().consumer_goods_storage;
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1597,7 +1597,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.consumer_goods];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_consumer_goods];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1606,15 +1606,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.consumer_goods);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_consumer_goods);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.consumer_goods;
+                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_consumer_goods;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.consumer_goods]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_consumer_goods]--;
                     }
                 }
             }
@@ -1631,13 +1631,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_1_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.consumer_goods);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_consumer_goods);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.consumer_goods;
+                    if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_type_consumer_goods;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().consumer_goods_storage--;
                     }
@@ -1658,9 +1658,9 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.machinery] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_machinery] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = -1f * (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().machinery_demand_supply);
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1671,7 +1671,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.machinery];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_machinery];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1680,15 +1680,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_2_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.machinery);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_machinery);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_2_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.machinery;
+                    if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.cargo_type_machinery;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.machinery]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_machinery]--;
                     }
                 }
             }
@@ -1705,13 +1705,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_2_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.machinery);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_machinery);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_2_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.machinery;
+                    if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.cargo_type_machinery;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().machinery_storage--;
                     }
@@ -1731,9 +1731,9 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.raw_materials] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_raw_materials] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().raw_materials_weekly_usage * 103f) - celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().raw_material_storage;
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1744,7 +1744,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.raw_materials];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_raw_materials];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1753,15 +1753,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_3_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.raw_materials);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_raw_materials);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.raw_materials;
+                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_type_raw_materials;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.raw_materials]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_raw_materials]--;
                     }
                 }
             }
@@ -1778,13 +1778,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_3_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.raw_materials);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_raw_materials);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.raw_materials;
+                    if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_type_raw_materials;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().raw_material_storage--;
                     }
@@ -1804,9 +1804,9 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.water] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.water] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_water] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().water_weekly_usage * 338f) - celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().water_storage;
 
                 initial_max_amount_can_load *= (celestial_object_manager_link.celestial_objects[flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[current_stop].which_planetoid_id].GetComponent<Planetoid>().local_company_reputation[starship_manager_link.starships[which_starship].owning_company]);
@@ -1817,7 +1817,7 @@ public class Cargo_Manager : MonoBehaviour {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.water];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_water];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1826,15 +1826,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_4_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.water);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_water);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.water;
+                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_type_water;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.water]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_water]--;
                     }
                 }
             }
@@ -1852,13 +1852,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_4_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.water);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_water);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.water;
+                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_type_water;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().water_storage--;
                     }
@@ -1878,15 +1878,15 @@ public class Cargo_Manager : MonoBehaviour {
         int current_stop = starship_manager_link.starships[which_starship].current_stop_index_in_flight;
 
         if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].which_planetoid_id == starship_manager_link.starships[which_starship].current_origin_planetoid) {
-            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_pickup_rules.dont_load) {
+            if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_pickup_rules.pickup_none) {
                 initial_max_amount_can_load = 0f;
-            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.dilithium_fuel] == Constants.cargo_pickup_rules.demand_cap) {
+            }else if(flight_manager_link.flights[starship_manager_link.starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[prev_stop].cargo_pickup_rules[(int)Constants.cargo_type.cargo_type_dilithium_fuel] == Constants.cargo_pickup_rules.pickup_next_hop_demand) {
                 initial_max_amount_can_load = 0f;
             }else {
             }
 
             float hangar_amt_avail;
-            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.dilithium_fuel];
+            hangar_amt_avail = (float)spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_dilithium_fuel];
             if(hangar_amt_avail > 0f) {
                 int int_cast_hag;
                 int calc_total_loaded;
@@ -1895,15 +1895,15 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     int_cast_hag = starship_manager_link.starships[which_starship].cargo_slot_type_4_size;
                 }
-                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.dilithium_fuel);
+                calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_dilithium_fuel);
                 if(int_cast_hag + calc_total_loaded > initial_max_amount_can_load) {
                     int_cast_hag = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.none && int_cast_hag > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.dilithium_fuel;
+                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.cargo_empty && int_cast_hag > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_type_dilithium_fuel;
                         int_cast_hag--;
-                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.dilithium_fuel]--;
+                        spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[starship_manager_link.starships[which_starship].owning_company, (int)Constants.cargo_type.cargo_type_dilithium_fuel]--;
                     }
                 }
             }
@@ -1922,13 +1922,13 @@ public class Cargo_Manager : MonoBehaviour {
                 }else {
                     amt_loadable = starship_manager_link.starships[which_starship].cargo_slot_type_4_size;
                 }
-                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.dilithium_fuel);
+                int calc_total_loaded = AmountOfCargoTypeLoadedOntoShip(which_starship, Constants.cargo_type.cargo_type_dilithium_fuel);
                 if(amt_loadable + calc_total_loaded > initial_max_amount_can_load) {
                     amt_loadable = (int)initial_max_amount_can_load - calc_total_loaded;
                 }
                 for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.none && amt_loadable > 0) {
-                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.dilithium_fuel;
+                    if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == Constants.cargo_type.cargo_empty && amt_loadable > 0) {
+                        starship_manager_link.starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_type_dilithium_fuel;
                         amt_loadable--;
                         celestial_object_manager_link.celestial_objects[starship_manager_link.starships[which_starship].current_origin_planetoid].GetComponent<Planetoid>().dilithium_fuel_storage--;
                     }
@@ -2069,31 +2069,31 @@ public class Cargo_Manager : MonoBehaviour {
     /// </summary>
     private int AmountOfCargoTypeLoadedOntoShip(int which_starship, Constants.cargo_type cargo_type) {
         int amt_loaded = 0;
-        if(cargo_type == Constants.cargo_type.refugees || cargo_type == Constants.cargo_type.food || cargo_type == Constants.cargo_type.rare_resources || cargo_type == Constants.cargo_type.consumer_goods) {
+        if(cargo_type == Constants.cargo_type.cargo_type_refugees || cargo_type == Constants.cargo_type.cargo_type_food || cargo_type == Constants.cargo_type.cargo_type_rare_raw_materials || cargo_type == Constants.cargo_type.cargo_type_consumer_goods) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
                 if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] == cargo_type) {
                     amt_loaded++;
                 }
             }
-        }else if(cargo_type == Constants.cargo_type.water || cargo_type == Constants.cargo_type.dilithium_fuel) {
+        }else if(cargo_type == Constants.cargo_type.cargo_type_water || cargo_type == Constants.cargo_type.cargo_type_dilithium_fuel) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
                 if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] == cargo_type) {
                     amt_loaded++;
                 }
             }
-        }else if(cargo_type == Constants.cargo_type.machinery) {
+        }else if(cargo_type == Constants.cargo_type.cargo_type_machinery) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_2_containing.Length; i++) {
                 if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] == cargo_type) {
                     amt_loaded++;
                 }
             }
-        }else if(cargo_type == Constants.cargo_type.raw_materials || cargo_type == Constants.cargo_type.dilithium_crystals) {
+        }else if(cargo_type == Constants.cargo_type.cargo_type_raw_materials || cargo_type == Constants.cargo_type.cargo_type_dilithium_crystals) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
                 if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] == cargo_type) {
                     amt_loaded++;
                 }
             }
-        }else if(cargo_type == Constants.cargo_type.none) {
+        }else if(cargo_type == Constants.cargo_type.cargo_empty) {
             return 0;
         }
         return amt_loaded;
@@ -2107,25 +2107,25 @@ public class Cargo_Manager : MonoBehaviour {
         int amt_loaded = 0;
         if(which_slot_type == 1) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_1_containing.Length; i++) {
-                if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] != Constants.cargo_type.none) {
+                if(starship_manager_link.starships[which_starship].slot_type_1_containing[i] != Constants.cargo_type.cargo_empty) {
                     amt_loaded++;
                 }
             }
         }else if(which_slot_type == 2) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_2_containing.Length; i++) {
-                if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] != Constants.cargo_type.none) {
+                if(starship_manager_link.starships[which_starship].slot_type_2_containing[i] != Constants.cargo_type.cargo_empty) {
                     amt_loaded++;
                 }
             }
         }else if(which_slot_type == 3) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_3_containing.Length; i++) {
-                if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] != Constants.cargo_type.none) {
+                if(starship_manager_link.starships[which_starship].slot_type_3_containing[i] != Constants.cargo_type.cargo_empty) {
                     amt_loaded++;
                 }
             }
         }else if(which_slot_type == 4) {
             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_4_containing.Length; i++) {
-                if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] != Constants.cargo_type.none) {
+                if(starship_manager_link.starships[which_starship].slot_type_4_containing[i] != Constants.cargo_type.cargo_empty) {
                     amt_loaded++;
                 }
             }

@@ -144,13 +144,13 @@ public class Company : MonoBehaviour {
 
         loans.Add(new_loan);
 
-        Globals.simulation_master.GetComponent<Simulation_Master>().ReceiveMoney(this.company_id, initial_loan_principle, Constants.money_exchanged_reason.loan_origination);
+        Globals.simulation_master.GetComponent<Simulation_Master>().ReceiveMoney(this.company_id, initial_loan_principle, Constants.money_exchanged_reason.loaned_cash);
 
-        if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.game_mode.Playing || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.game_mode.Local_2P)
+        if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.GAME_MODE_SINGLE_PLAYER || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.GAME_MODE_HOST)
         {
             // -5 fills the starship, spaceport, route and user value slots for entries tied to
             // none of them.
-            AddItemToCompanyLedger(Constants.money_exchanged_reason.loan_origination, initial_loan_principle, -5, -5, -5, Constants.cargo_type.money, -5);
+            AddItemToCompanyLedger(Constants.money_exchanged_reason.loaned_cash, initial_loan_principle, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
         }
 
         // Recalculate credit rating...
@@ -183,7 +183,7 @@ public class Company : MonoBehaviour {
 
             // Starting cash is stamped as day 0 of month 1, year 1 instead of the current
             // simulation date.
-            if (entry_reason != Constants.money_exchanged_reason.starting_cash)
+            if (entry_reason != Constants.money_exchanged_reason.seeding_money)
             {
                 new_ledger_entry.which_date = Globals.simulation_master.GetComponent<Simulation_Master>().current_date;
                 new_ledger_entry.which_day = Globals.simulation_master.GetComponent<Simulation_Master>().current_day;
@@ -481,11 +481,11 @@ public class Company : MonoBehaviour {
     /// </summary>
     public void PayoffLoan(int which_active_loan_index)
     {
-        if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, this.company_id, loans[which_active_loan_index].loan_principle, Constants.money_exchanged_reason.loan_payoff, false) == true)
+        if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, this.company_id, loans[which_active_loan_index].loan_principle, Constants.money_exchanged_reason.principle_repyment, false) == true)
         {
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.game_mode.Playing || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.game_mode.Local_2P)
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.GAME_MODE_SINGLE_PLAYER || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == Constants.GAME_MODE_HOST)
             {
-                AddItemToCompanyLedger(Constants.money_exchanged_reason.loan_payoff, -1f * loans[which_active_loan_index].loan_principle, -5, -5, -5, Constants.cargo_type.money, -5);
+                AddItemToCompanyLedger(Constants.money_exchanged_reason.principle_repyment, -1f * loans[which_active_loan_index].loan_principle, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
             }
 
             RemoveLoan(which_active_loan_index);

@@ -81,7 +81,7 @@ public class CompanyLeaderBoardMenuScript : MonoBehaviour
 
             if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[OrderedIndexes[i]].company_owner_steam_id != CSteamID.Nil){
                 local_companies[i].player_name.GetComponent<TextMeshProUGUI>().text = SteamFriends.GetFriendPersonaName(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[OrderedIndexes[i]].company_owner_steam_id);
-            }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[OrderedIndexes[i]].controller_type == Constants.ControllerType.AI){
+            }else if(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[OrderedIndexes[i]].controller_type == Constants.ControllerType.controller_type_ai){
                 // The label uses the company's original index, not its rank. For example, company
                 // index 2 shows "AI Player 3" wherever it places.
                 local_companies[i].player_name.GetComponent<TextMeshProUGUI>().text = "AI Player " + (OrderedIndexes[i] + 1);

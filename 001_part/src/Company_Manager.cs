@@ -19,7 +19,7 @@ public class Company_Manager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (simulation_master_link.game_settings_script_link.game_mode_to_pass != (int)Constants.Game_Modes_List.Multi_Player_Client_Based_On_Host)
+        if (simulation_master_link.game_settings_script_link.game_mode_to_pass != (int)Constants.GAME_MODE_CLIENT)
         {
         if (simulation_master_link.save_load_manager_script_link.GameSave == "")
         {
@@ -43,36 +43,36 @@ public class Company_Manager : MonoBehaviour
     //#############################################################################
     public void SetupCompanyStartingReputations() //This is used on New Game Setup Only, doesnt need to be 'Disowned'
     {
-        simulation_master_link.galactic_company_reputations = new float[(int)Constants.Company_Attributes.Length];
+        simulation_master_link.galactic_company_reputations = new float[(int)Constants.MAX_NUMBER_OF_COMPANIES];
         for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count; i++)
         {
-            if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid)
+            if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid)
             {
-                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().local_company_reputation = new float[(int)Constants.Company_Attributes.Length];
-                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().local_company_reputation_tracker = new float[(int)Constants.Company_Attributes.Length];
-                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().local_company_passenger_delivery_tracker = new float[(int)Constants.Company_Attributes.Length];
+                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().local_company_reputation = new float[(int)Constants.MAX_NUMBER_OF_COMPANIES];
+                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().local_company_reputation_tracker = new float[(int)Constants.MAX_NUMBER_OF_COMPANIES];
+                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().local_company_passenger_delivery_tracker = new float[(int)Constants.MAX_NUMBER_OF_COMPANIES];
             }
-            else if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Star)
+            else if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star)
             {
-                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Star>().system_company_reputations = new float[(int)Constants.Company_Attributes.Length];
+                simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Star>().system_company_reputations = new float[(int)Constants.MAX_NUMBER_OF_COMPANIES];
                 simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Star>().adjusted_population_of_system = 0;
             }
         }
 
         for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count; i++)
         {
-            if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid)
+            if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid)
             {
                 if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).population > 0)
                 {
-                    for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                    for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                     {
                         ((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).local_company_reputation[j] = 0.8f;
                     }
                 }
                 else
                 {
-                    for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                    for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                     {
                         ((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).local_company_reputation[j] = 0.0f;
                     }
@@ -96,10 +96,10 @@ public class Company_Manager : MonoBehaviour
         //1. First Clear out current Star system values and galactic values
         for (int i = 0; i < sm_l.celestial_object_link.celestial_objects.Count; i++)
         {
-            if (sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Star)
+            if (sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star)
             {
                 sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>().adjusted_population_of_system = 0;
-                for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                 {
                     sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>().system_company_reputations[j] = 0.0f;
                 }
@@ -109,10 +109,10 @@ public class Company_Manager : MonoBehaviour
         //2. Then Update All System Reputations From All Planets
         for (int i = 0; i < sm_l.celestial_object_link.celestial_objects.Count; i++)
         {
-            if ((sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid) && (sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().population > 0))
+            if ((sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid) && (sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().population > 0))
             {
                 adjusted_population = GetAdjustedPopulation(((Planetoid)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).population);
-                for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                 {
                     if (((double)adjusted_population + (double)((Star)((Planetoid)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).transform.parent.gameObject.GetComponent<Star>()).adjusted_population_of_system) > 0.0f)
                     {
@@ -132,9 +132,9 @@ public class Company_Manager : MonoBehaviour
 
         for (int i = 0; i < sm_l.celestial_object_link.celestial_objects.Count; i++)
         {
-            if (sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Star)
+            if (sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star)
             {
-                for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                 {
                     if (((Star)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>()).system_company_reputations[j] > 1.0f) { ((Star)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>()).system_company_reputations[j] = 1.0f; }
                     if (((Star)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>()).system_company_reputations[j] < 0.0f) { ((Star)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>()).system_company_reputations[j] = 0.0f; }
@@ -147,7 +147,7 @@ public class Company_Manager : MonoBehaviour
             }
             else
             {
-                for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                 {
                     if (((Planetoid)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).local_company_reputation[j] > 1.0f) { ((Planetoid)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).local_company_reputation[j] = 1.0f; }
                     if (((Planetoid)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).local_company_reputation[j] < 0.0f) { ((Planetoid)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).local_company_reputation[j] = 0.0f; }
@@ -162,18 +162,18 @@ public class Company_Manager : MonoBehaviour
 
         //3. Then Update All Galaxy Reputations From ALL Star Systems
         total_company_population = 0;
-        for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+        for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
         {
             sm_l.galactic_company_reputations[j] = 0.0f;
         }
         for (int i = 0; i < sm_l.celestial_object_link.celestial_objects.Count; i++)
         {
-            if (sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Star)
+            if (sm_l.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star)
             {
                 adjusted_population = GetAdjustedPopulation(((Star)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>()).population_of_star_system);
                 if (adjusted_population > 0)
                 {
-                    for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+                    for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
                     {
                         sm_l.galactic_company_reputations[j] = (float)(((double)(sm_l.galactic_company_reputations[j]) * (double)(total_company_population) +
                             (double)(((Star)sm_l.celestial_object_link.celestial_objects[i].GetComponent<Star>()).system_company_reputations[j]) * (double)(adjusted_population)) /
@@ -186,7 +186,7 @@ public class Company_Manager : MonoBehaviour
 
         //4. Finally, Clamp all values between 0 and 1
 
-        for (int j = 0; j < (int)Constants.Company_Attributes.Length; j++)
+        for (int j = 0; j < (int)Constants.MAX_NUMBER_OF_COMPANIES; j++)
         {
             if (sm_l.galactic_company_reputations[j] > 1.0f) { sm_l.galactic_company_reputations[j] = 1.0f; }
             if (sm_l.galactic_company_reputations[j] < 0.0f) { sm_l.galactic_company_reputations[j] = 0.0f; }
@@ -202,17 +202,17 @@ public class Company_Manager : MonoBehaviour
     {
         for (int i = 0; i < game_settings_link.companies_to_setup.Length; i++)
         {
-            if ((int)game_settings_link.companies_to_setup[i].controller_type != (int)Constants.ControllerType.None)
+            if ((int)game_settings_link.companies_to_setup[i].controller_type != (int)Constants.ControllerType.no_company_to_control)
             {
                 if (i > companies.Count - 1)
                 {
-                    if ((int)game_settings_link.companies_to_setup[i].controller_type == (int)Constants.ControllerType.AI)
+                    if ((int)game_settings_link.companies_to_setup[i].controller_type == (int)Constants.ControllerType.controller_type_ai)
                     {
                         DefineNewCompany((Constants.ControllerType)game_settings_link.companies_to_setup[i].controller_type,
                             game_settings_link.companies_to_setup[i].company_name, (Constants.Difficulty)game_settings_link.companies_to_setup[i].difficulty,
                                game_settings_link.companies_to_setup[i].company_color, CSteamID.Nil, game_settings_link.ai_starting_cash, game_settings_link.ai_starting_loan);
                     }
-                    else if ((int)game_settings_link.companies_to_setup[i].controller_type == (int)Constants.ControllerType.Human || (int)game_settings_link.companies_to_setup[i].controller_type == (int)Constants.ControllerType.Human_Networked)
+                    else if ((int)game_settings_link.companies_to_setup[i].controller_type == (int)Constants.ControllerType.controller_type_local_human || (int)game_settings_link.companies_to_setup[i].controller_type == (int)Constants.ControllerType.controller_type_remote_human)
                     {
                         DefineNewCompany((Constants.ControllerType)game_settings_link.companies_to_setup[i].controller_type,
                             game_settings_link.companies_to_setup[i].company_name, (Constants.Difficulty)game_settings_link.companies_to_setup[i].difficulty,
@@ -256,11 +256,11 @@ public class Company_Manager : MonoBehaviour
         new_company.company_color = which_company_color;
         new_company.company_owner_steam_id = which_company_steamid;
         new_company.cash = amount_cash;
-        new_company.StartNewLoan((int)Constants.loan_types.Line_Of_Credit, -5, 0.00f, 0.00f, .25f, 0, false);
-        new_company.AddItemToCompanyLedger(Constants.money_exchanged_reason.Company_Initial_Value, amount_cash, -5, -5, -5, Constants.cargo_type.NoCargo, -5);
+        new_company.StartNewLoan((int)Constants.LOAN_TYPE_LINE_OF_CREDIT, -5, 0.00f, 0.00f, .25f, 0, false);
+        new_company.AddItemToCompanyLedger(Constants.money_exchanged_reason.seeding_money, amount_cash, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
         if (amount_loan > 0.0f)
         {
-            new_company.StartNewLoan((int)Constants.loan_types.Serial_Loan, -5, amount_loan, amount_loan, .15f, 60, false);
+            new_company.StartNewLoan((int)Constants.LOAN_TYPE_LOAN, -5, amount_loan, amount_loan, .15f, 60, false);
         }
     }
 
@@ -319,7 +319,7 @@ public class Company_Manager : MonoBehaviour
     public void CompanyActionTakeNewLoan(int which_company, int which_loan_type, int loan_term_months, float loan_amount, float loan_interest_rate)
     {
         companies[which_company].StartNewLoan(which_loan_type, -5, loan_amount, loan_amount, loan_interest_rate, loan_term_months, false);
-        if (companies[which_company].controller_type == Constants.ControllerType.Human_Networked)
+        if (companies[which_company].controller_type == Constants.ControllerType.controller_type_remote_human)
         {
             Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendCompanyUpdate(companies[which_company], null, false);
         }
@@ -327,7 +327,7 @@ public class Company_Manager : MonoBehaviour
         {
             simulation_master_link.gui_script_maingame_link.finances_panel.GetComponent<Finances_Screen_Script>().PopulateLoansAndBondsScreen(false, true, false);
         }
-        if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Client_Based_On_Host)
+        if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_CLIENT)
         {
             NotifyHostOfNewLoanSendPacket(which_company, which_loan_type, loan_term_months, loan_amount, loan_interest_rate);
         }
@@ -403,9 +403,9 @@ public class Company_Manager : MonoBehaviour
         {
             using (BinaryWriter writer = new BinaryWriter(ms))
             {
-                writer.Write((uint)Steam_Packet_Types.Game_Packet_Type);
-                writer.Write((uint)Game_Packet_Types.Company_Market_Packet_Type);
-                writer.Write((uint)Company_Market_Packet_Types.Notify_Host_Of_New_Loan);
+                writer.Write((uint)Constants.MsgType.Packet);
+                writer.Write((uint)Constants.PacketType.notify);
+                writer.Write((uint)Constants.NotifySubPacketType.NewLoan);
 
                 writer.Write(which_company);
                 writer.Write(which_loan_type);
@@ -424,9 +424,9 @@ public class Company_Manager : MonoBehaviour
         {
             using (BinaryWriter writer = new BinaryWriter(ms))
             {
-                writer.Write((uint)Steam_Packet_Types.Game_Packet_Type);
-                writer.Write((uint)Game_Packet_Types.Company_Market_Packet_Type);
-                writer.Write((uint)Company_Market_Packet_Types.Notify_Host_Of_Payoff_Loan);
+                writer.Write((uint)Constants.MsgType.Packet);
+                writer.Write((uint)Constants.PacketType.notify);
+                writer.Write((uint)Constants.NotifySubPacketType.PayoffLoan);
 
                 writer.Write(which_company);
                 writer.Write(which_loan_index);
@@ -442,9 +442,9 @@ public class Company_Manager : MonoBehaviour
         {
             using (BinaryWriter writer = new BinaryWriter(ms))
             {
-                writer.Write((uint)Steam_Packet_Types.Game_Packet_Type);
-                writer.Write((uint)Game_Packet_Types.Company_Market_Packet_Type);
-                writer.Write((uint)Company_Market_Packet_Types.Notify_Host_Of_Line_Of_Credit_Change);
+                writer.Write((uint)Constants.MsgType.Packet);
+                writer.Write((uint)Constants.PacketType.notify);
+                writer.Write((uint)Constants.NotifySubPacketType.ChangeLineOfCredit);
 
                 writer.Write(which_company);
                 writer.Write(new_loan_amount);
@@ -455,7 +455,7 @@ public class Company_Manager : MonoBehaviour
 
     public void RemoteClientAfterCompanyUpdateUpdateUI(int which_company_index)
     {
-        if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Client_Based_On_Host)
+        if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_CLIENT)
         {
             if (which_company_index == Globals.local_computer_company_id)
             {
@@ -472,18 +472,18 @@ public class Company_Manager : MonoBehaviour
 
     public void CompanyActionAttemptLoanPayoff(int which_company, int which_loan_index)
     {
-        if (simulation_master_link.AttemptToSpendMoney(false, which_company, companies[which_company].loans[which_loan_index].loan_principle, Constants.money_exchanged_reason.Player_Paid_Off_Loan, false))
+        if (simulation_master_link.AttemptToSpendMoney(false, which_company, companies[which_company].loans[which_loan_index].loan_principle, Constants.money_exchanged_reason.principle_repyment, false))
         {
             if (which_company == Globals.local_computer_company_id)
             {
                 simulation_master_link.PlayCashSpendOrReceiveTextAndAudio(simulation_master_link.celestial_object_link.celestial_objects[Globals.earth_celestial_object_id].transform, companies[which_company].loans[which_loan_index].loan_principle, true, true);
             }
             companies[which_company].PayoffLoan(which_loan_index);
-            if (companies[which_company].controller_type == Constants.ControllerType.Human_Networked)
+            if (companies[which_company].controller_type == Constants.ControllerType.controller_type_remote_human)
             {
                 Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendCompanyUpdate(companies[which_company], null, false);
             }
-            if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Client_Based_On_Host)
+            if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_CLIENT)
             {
                 NotifyHostOfPayoffLoanSendPacket(which_company, which_loan_index);
             }
@@ -499,14 +499,14 @@ public class Company_Manager : MonoBehaviour
             if (line_of_credit_loan_difference < 0.0f)
             {
                 //Pay Back
-                if (simulation_master_link.AttemptToSpendMoney(false, which_company, Mathf.Abs(line_of_credit_loan_difference), Constants.money_exchanged_reason.Player_Paid_Off_Loan, ok_to_go_negative))
+                if (simulation_master_link.AttemptToSpendMoney(false, which_company, Mathf.Abs(line_of_credit_loan_difference), Constants.money_exchanged_reason.principle_repyment, ok_to_go_negative))
                 {
-                    if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Single_Player || simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Host_Based_On_Client)
+                    if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_SINGLE_PLAYER || simulation_master_link.game_mode == (int)Constants.GAME_MODE_HOST)
                     {
-                        simulation_master_link.AttemptToSpendMoney(true, which_company, Mathf.Abs(line_of_credit_loan_difference), Constants.money_exchanged_reason.Player_Paid_Off_Loan, ok_to_go_negative);
+                        simulation_master_link.AttemptToSpendMoney(true, which_company, Mathf.Abs(line_of_credit_loan_difference), Constants.money_exchanged_reason.principle_repyment, ok_to_go_negative);
                         companies[which_company].loans[0].loan_principle -= Mathf.Abs(line_of_credit_loan_difference);
-                        companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.Player_Paid_Off_Loan, line_of_credit_loan_difference, -5, -5, -5, Constants.cargo_type.NoCargo, -5);
-                        if (companies[which_company].controller_type == Constants.ControllerType.Human_Networked)
+                        companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.principle_repyment, line_of_credit_loan_difference, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
+                        if (companies[which_company].controller_type == Constants.ControllerType.controller_type_remote_human)
                         {
                             Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendCompanyUpdate(companies[which_company], null, false);
                         }
@@ -525,12 +525,12 @@ public class Company_Manager : MonoBehaviour
             }
             else if (line_of_credit_loan_difference > 0.0f)
             {
-                if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Single_Player || simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Host_Based_On_Client)
+                if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_SINGLE_PLAYER || simulation_master_link.game_mode == (int)Constants.GAME_MODE_HOST)
                 {
-                    simulation_master_link.ReceiveMoney(which_company, line_of_credit_loan_difference, Constants.money_exchanged_reason.Player_Borrowed_From_Loan);
+                    simulation_master_link.ReceiveMoney(which_company, line_of_credit_loan_difference, Constants.money_exchanged_reason.loaned_cash);
                     companies[which_company].loans[0].loan_principle += line_of_credit_loan_difference;
-                    companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.Player_Borrowed_From_Loan, line_of_credit_loan_difference, -5, -5, -5, Constants.cargo_type.NoCargo, -5);
-                    if (companies[which_company].controller_type == Constants.ControllerType.Human_Networked)
+                    companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.loaned_cash, line_of_credit_loan_difference, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
+                    if (companies[which_company].controller_type == Constants.ControllerType.controller_type_remote_human)
                     {
                         Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendCompanyUpdate(companies[which_company], null, false);
                     }
@@ -564,38 +564,38 @@ public class Company_Manager : MonoBehaviour
             {
                 //Pay Interest
                 amount_spent_interest += (companies[i].loans[j].loan_principle * companies[i].loans[j].loan_interest_rate / 12.0f);
-                if (companies[i].loans[j].loan_type == (int)Constants.loan_types.Serial_Loan)
+                if (companies[i].loans[j].loan_type == (int)Constants.LOAN_TYPE_LOAN)
                 {
                     amount_spent_principle += companies[i].loans[j].loan_principle / companies[i].loans[j].payment_months_remaining;
                     companies[i].loans[j].loan_principle -= companies[i].loans[j].loan_principle / companies[i].loans[j].payment_months_remaining;
                 }
                 //Add a Month
-                if ((companies[i].loans[j].loan_type == (int)Constants.loan_types.Serial_Loan)  || (companies[i].loans[j].loan_type == (int)Constants.loan_types.Term_Loan))
+                if ((companies[i].loans[j].loan_type == (int)Constants.LOAN_TYPE_LOAN)  || (companies[i].loans[j].loan_type == (int)Constants.LOAN_TYPE_BOND))
                 {
                     companies[i].loans[j].payment_months_remaining--;
                 }
                 //Check for Final Payment
-                if (companies[i].loans[j].payment_months_remaining <= 0 && (int)companies[i].loans[j].loan_type != (int)Constants.loan_types.Line_Of_Credit) //All loans Besides LOC Have Mandatory End Date
+                if (companies[i].loans[j].payment_months_remaining <= 0 && (int)companies[i].loans[j].loan_type != (int)Constants.LOAN_TYPE_LINE_OF_CREDIT) //All loans Besides LOC Have Mandatory End Date
                 {
-                    if (companies[i].loans[j].loan_type == (int)Constants.loan_types.Term_Loan)
+                    if (companies[i].loans[j].loan_type == (int)Constants.LOAN_TYPE_BOND)
                     {
                         amount_spent_principle += companies[i].loans[j].loan_principle;
                     }
                     companies[i].RemoveLoan(j);
                 }
             }
-            simulation_master_link.AttemptToSpendMoney(true, (int)companies[i].company_id, amount_spent_interest, Constants.money_exchanged_reason.Interest_Payments_To_Creditors, true);
-            simulation_master_link.AttemptToSpendMoney(true, (int)companies[i].company_id, amount_spent_principle, Constants.money_exchanged_reason.Player_Paid_Off_Loan, true);
+            simulation_master_link.AttemptToSpendMoney(true, (int)companies[i].company_id, amount_spent_interest, Constants.money_exchanged_reason.interest_payment, true);
+            simulation_master_link.AttemptToSpendMoney(true, (int)companies[i].company_id, amount_spent_principle, Constants.money_exchanged_reason.principle_repyment, true);
 
             if (simulation_master_link.game_mode == 1 || simulation_master_link.game_mode == 2)
             {
                 if (amount_spent_interest != 0.0f)
                 {
-                    companies[i].AddItemToCompanyLedger((Constants.money_exchanged_reason)Constants.money_exchanged_reason.Interest_Payments_To_Creditors, -1.0f * amount_spent_interest, -5, -5, -5, Constants.cargo_type.NoCargo, -5);
+                    companies[i].AddItemToCompanyLedger((Constants.money_exchanged_reason)Constants.money_exchanged_reason.interest_payment, -1.0f * amount_spent_interest, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
                 }
                 if (amount_spent_principle != 0.0f)
                 {
-                    companies[i].AddItemToCompanyLedger((Constants.money_exchanged_reason)Constants.money_exchanged_reason.Player_Paid_Off_Loan, -1.0f * amount_spent_principle, -5, -5, -5, Constants.cargo_type.NoCargo, -5);
+                    companies[i].AddItemToCompanyLedger((Constants.money_exchanged_reason)Constants.money_exchanged_reason.principle_repyment, -1.0f * amount_spent_principle, -5, -5, -5, Constants.cargo_type.cargo_empty, -5);
                 }
             }
             if (companies[i].company_id == Globals.local_computer_company_id)
@@ -620,7 +620,7 @@ public class Company_Manager : MonoBehaviour
         for (int i = 0; i < companies.Count; i++)
             {
                 companies[i].loans[0].can_be_called_early = false;
-                companies[i].loans[0].loan_type = (int)Constants.loan_types.Line_Of_Credit;
+                companies[i].loans[0].loan_type = (int)Constants.LOAN_TYPE_LINE_OF_CREDIT;
                 companies[i].loans[0].payment_months_remaining = -5;
                 companies[i].loans[0].loan_interest_rate = simulation_master_link.gui_script_maingame_link.finances_panel.GetComponent<Finances_Screen_Script>().financial_calculations_link.GetMaxPossibleLineOfCreditInterestRateForCompany(i);
                 companies[i].loans[0].loan_max_principle = simulation_master_link.gui_script_maingame_link.finances_panel.GetComponent<Finances_Screen_Script>().financial_calculations_link.GetMaxPossibleLineOfCreditBorrwableForCompany(i);
@@ -634,18 +634,18 @@ public class Company_Manager : MonoBehaviour
 
     public void CompanyHasFolded(int which_company)
     {
-        simulation_master_link.NewNewsStory((int)Constants.News_Types.General, companies[which_company].company_name + " has been liquidated by it's creditors!",true);
+        simulation_master_link.NewNewsStory((int)Constants.NEWS_STORY_GENERAL, companies[which_company].company_name + " has been liquidated by it's creditors!",true);
         companies[which_company].is_eliminated = true;
         companies[which_company].is_archived = true;
 
-        if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Single_Player)
+        if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_SINGLE_PLAYER)
         {
             if (which_company == Globals.local_computer_company_id)
             {
                 //Show GAME OVER Sceen
                 Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.LeaderBoard_panel.GetComponent<CompanyLeaderBoardMenuScript>().PopulateLeaderBoard("Game Over", false, true, false);
                 //Stop Game!!!
-                Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed((int)Constants.Game_Speed_Settings.Pause);
+                Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed((int)Constants.GAME_SPEED_SETTING_PAUSE);
                 Globals.simulation_master.GetComponent<Simulation_Master>().game_is_paused = true;
             }
             else
@@ -653,7 +653,7 @@ public class Company_Manager : MonoBehaviour
                 RemoveAllCompanyAssetsFromGame(which_company);
             }
         }
-        if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Host_Based_On_Client || simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Client_Based_On_Host)
+        if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_HOST || simulation_master_link.game_mode == (int)Constants.GAME_MODE_CLIENT)
         {
             if (Globals.local_computer_company_id == which_company)
             {
@@ -695,7 +695,7 @@ public class Company_Manager : MonoBehaviour
 
     public void AddOrSubtractCompanyPlanetaryReputation(int which_planetoid, int which_company, float how_much_to_add_or_subtract)
     {
-        if (simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Single_Player || simulation_master_link.game_mode == (int)Constants.Game_Modes_List.Multi_Player_Host_Based_On_Client)
+        if (simulation_master_link.game_mode == (int)Constants.GAME_MODE_SINGLE_PLAYER || simulation_master_link.game_mode == (int)Constants.GAME_MODE_HOST)
         {
             ((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>()).local_company_reputation[which_company] += how_much_to_add_or_subtract;
 
@@ -785,17 +785,17 @@ public class Company_Manager : MonoBehaviour
         Planetoid oPlanet;
 
         float total_cargo_importance = 0.0f;
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Food];
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Water];
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.RawMaterials];
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.RareMaterials];
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Machinery];
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Goods];
-        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.DilithiumCrystal];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_food];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_water];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_raw_materials];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_rare_raw_materials];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_machinery];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_consumer_goods];
+        total_cargo_importance += Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_dilithium_crystals];
 
         for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count; i++)
         {
-            if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid)
+            if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid)
             {
                 for (int j = 0; j < simulation_master_link.company_manager_link.companies.Count; j++)
                 {
@@ -875,13 +875,13 @@ public class Company_Manager : MonoBehaviour
                     if (dilithium_crystal_weight_to_reputation <= 0.0f) { dilithium_crystal_weight_to_reputation = 0.09f; }
 
                     float weight_based_on_delivery = 0.0f;
-                    weight_based_on_delivery += food_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Food];
-                    weight_based_on_delivery += water_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Water];
-                    weight_based_on_delivery += raw_materials_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.RawMaterials];
-                    weight_based_on_delivery += rare_resources_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.RareMaterials];
-                    weight_based_on_delivery += machinery_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Machinery];
-                    weight_based_on_delivery += goods_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.Goods];
-                    weight_based_on_delivery += dilithium_crystal_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.DilithiumCrystal];
+                    weight_based_on_delivery += food_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_food];
+                    weight_based_on_delivery += water_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_water];
+                    weight_based_on_delivery += raw_materials_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_raw_materials];
+                    weight_based_on_delivery += rare_resources_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_rare_raw_materials];
+                    weight_based_on_delivery += machinery_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_machinery];
+                    weight_based_on_delivery += goods_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_consumer_goods];
+                    weight_based_on_delivery += dilithium_crystal_weight_to_reputation * Constants.cargo_importance_to_reputation[(int)Constants.cargo_type.cargo_type_dilithium_crystals];
 
                     PunishAllInvolvedCompaniesReputationsForMistake(-0.00035f, oPlanet, 0.3f, 0.7f, 0.0f, -5);
                 }
@@ -945,7 +945,7 @@ public class Company_Manager : MonoBehaviour
 
         for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count; i++)
         {
-            if ((simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid) && ((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).population > 100)
+            if ((simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid) && ((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).population > 100)
             {
                 //Reset All Companies Presence Counter on Planet
                 for (int j = 0; j < companies.Count; j++)
@@ -960,15 +960,15 @@ public class Company_Manager : MonoBehaviour
 
                         if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].owning_company == k)
                         {
-                            if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].surface_building_type == Constants.surface_building_type.Company_Regional_Office && has_headquarters[k] == 0)
+                            if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].surface_building_type == Constants.surface_building_type.office_small && has_headquarters[k] == 0)
                             {
                                 has_headquarters[k] = 1;
                             }
-                            else if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].surface_building_type == Constants.surface_building_type.Company_Headquarters && has_headquarters[k] < 2)
+                            else if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].surface_building_type == Constants.surface_building_type.office_medium && has_headquarters[k] < 2)
                             {
                                 has_headquarters[k] = 2;
                             }
-                            else if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].surface_building_type == Constants.surface_building_type.Galactic_Headquarters && has_headquarters[k] < 3)
+                            else if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>()).surface_buildings[j].surface_building_type == Constants.surface_building_type.office_large && has_headquarters[k] < 3)
                             {
                                 has_headquarters[k] = 3;
                             }
@@ -1011,7 +1011,7 @@ public class Company_Manager : MonoBehaviour
             for (int i = 0; i < ((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>()).surface_buildings.Count; i++)
             {
                 total_surface_buildings++;
-                if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>()).surface_buildings[i].surface_building_type != Constants.surface_building_type.blank)
+                if (((Planetoid)simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>()).surface_buildings[i].surface_building_type != Constants.surface_building_type.empty)
                 {
                     total_constructed_bldngs++;
                 }

@@ -57,8 +57,8 @@ public class Financial_Calculations_Script : MonoBehaviour
                 if(company_manager_link.companies[which_company].company_ledger[i].credit_debit_value > 0) // and if it is an income
                 {
                     // if we are not including loaned cash, and this entry is not a loan or bond issue cash receipt
-                    if ((company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.BOND_PAYMENT_RECEIPT &&
-                        company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.LOAN_PAYMENT_RECEIPT) 
+                    if ((company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.loaned_cash &&
+                        company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.loaned_cash) 
                         || include_loaned_cash)            // if we want to exclude loaned cash, we will skip those
                     {
                         // -5 is the "no filter" value for both the route and ship filters. The
@@ -99,7 +99,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0) // and if it is an expense
                 {
                     // if we are not including principle repayments, and this entry is not a principle repayment debit
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.MONTHLY_LOAN_PAYMENT || include_principle_repayments) // if we want to exclude repayments, we will skip those
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.principle_repyment || include_principle_repayments) // if we want to exclude repayments, we will skip those
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -152,7 +152,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 // Any entry with the fare reason counts, whatever its sign, and its signed value
                 // is added as it stands.
-                if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.INCOME_FROM_FARES)
+                if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.fares)
                 {
                     if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                     {
@@ -184,7 +184,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 // This is the fare total narrowed to a single cargo type. Both the reason and the
                 // cargo type must match.
-                if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.INCOME_FROM_FARES
+                if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.fares
                     && company_manager_link.companies[which_company].company_ledger[i].associated_cargo_type == which_cargo_type)
                 {
                     if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
@@ -218,8 +218,8 @@ public class Financial_Calculations_Script : MonoBehaviour
                 // These two reasons are the cash received from issuing bonds and taking loans.
                 // This is the amount that the general revenue total leaves out when
                 // include_loaned_cash is false.
-                if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.BOND_PAYMENT_RECEIPT ||
-                        company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.LOAN_PAYMENT_RECEIPT) 
+                if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.loaned_cash ||
+                        company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.loaned_cash) 
                 {
                     if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                     {
@@ -252,7 +252,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 // Only positive entries whose reason is contract fee income are added.
                 if(company_manager_link.companies[which_company].company_ledger[i].credit_debit_value > 0)     // and if its income...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.CONTRACT_FEE_INCOME)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.contract_payment)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -287,7 +287,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 // counted.
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value > 0)     // and if its income...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.BUY_TO_PRIVATE_GATE_FEES_EXPENSE || company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.LEASED_GATE_FEES_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.gate_initial_cost || company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.gate_rent)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -322,7 +322,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
                     // This counts only negative SHIP_PURCHASE entries, as magnitudes.
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.SHIP_PURCHASE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.ship_purchase)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -357,7 +357,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 {
                     // Interest is kept under a reason separate from principal, so this total and
                     // the principal total never overlap.
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.MONTHLY_INTEREST_PAYMENT_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.interest_payment)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -392,7 +392,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 {
                     // This uses the same reason that the general expense total drops when
                     // include_principle_repayments is false.
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.MONTHLY_LOAN_PAYMENT)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.principle_repyment)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -427,8 +427,8 @@ public class Financial_Calculations_Script : MonoBehaviour
                 {
                     // Leased gate fees and buy-to-private gate fees are added together into one
                     // rent total.
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.LEASED_GATE_FEES_EXPENSE
-                        || company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.BUY_TO_PRIVATE_GATE_FEES_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.gate_rent
+                        || company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.gate_initial_cost)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -461,7 +461,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.FUEL_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.ship_fuel)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -494,7 +494,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.PASSENGER_SERVICE_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.in_transit_passenger_service)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -527,7 +527,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.CARGO_MAINTENANCE_COST)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.in_transit_cargo_maintenance)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -560,7 +560,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.REPAIRS_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.ship_maintenance)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -593,7 +593,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.ESCORT_COSTS_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.escort_payment)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -626,7 +626,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.EMPLOYEE_COMPENSATION_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.employee_compensation)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -659,7 +659,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0)     // and if its expense...
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.INFRASTRUCTURE_COST_EXPENSE)
+                    if (company_manager_link.companies[which_company].company_ledger[i].entry_reason == Constants.money_exchanged_reason.infrastructure_costs)
                     {
                         if (filter_flight_id == -5 || (company_manager_link.companies[which_company].company_ledger[i].associated_route_id == filter_flight_id))
                         {
@@ -843,7 +843,7 @@ public class Financial_Calculations_Script : MonoBehaviour
                 {
                     // Ship purchases are left out here so that one large purchase does not swamp
                     // the route's running profit.
-                    if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0 && company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.SHIP_PURCHASE) // and if it is an expense, but not a ship purchase
+                    if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0 && company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.ship_purchase) // and if it is an expense, but not a ship purchase
                         result += Mathf.Abs(company_manager_link.companies[which_company].company_ledger[i].credit_debit_value);           // ... add to result                    
                 }
             }
@@ -957,7 +957,7 @@ public class Financial_Calculations_Script : MonoBehaviour
             {
                 if (company_manager_link.companies[which_company].company_ledger[i].associated_starship_id == which_ship)
                 {
-                    if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0 && company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.SHIP_PURCHASE) // and if it is an expense, but not a ship purchase
+                    if (company_manager_link.companies[which_company].company_ledger[i].credit_debit_value < 0 && company_manager_link.companies[which_company].company_ledger[i].entry_reason != Constants.money_exchanged_reason.ship_purchase) // and if it is an expense, but not a ship purchase
                         result += Mathf.Abs(company_manager_link.companies[which_company].company_ledger[i].credit_debit_value);           // ... add to result                    
                 }
             }

@@ -170,9 +170,9 @@ public class Flight_Manager : MonoBehaviour
     public void NotifyOfNewFlight(int new_flight_id, int which_company)
     {
         // # SINGLEPLAYER
-        if (simulation_master_link.game_mode == Constants.game_mode_local_contest_vs_ai)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
         {
-            if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.comp_local_human)
+            if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 route_window_script_link.PopulateRouteScrollList(which_company, false, true);
                 route_window_script_link.PopulateRouteStopsScrollList(route_window_script_link.which_route_selected, true);
@@ -185,14 +185,14 @@ public class Flight_Manager : MonoBehaviour
         }
 
         // # HOST # Send Information On New Flight To All Clients
-        if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_host)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
         {
-            if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.comp_local_human)
+            if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 route_window_script_link.PopulateRouteScrollList(which_company, false, true);
                 route_window_script_link.PopulateRouteStopsScrollList(route_window_script_link.which_route_selected, true);
             }
-            else if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.comp_ai)
+            else if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_ai)
             {
                 Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfNewFlight(new_flight_id, which_company);
             }
@@ -200,10 +200,10 @@ public class Flight_Manager : MonoBehaviour
         }
 
         // # CLIENT # Send A Request To Host To Inform Of New Flight
-        if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_client)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_CLIENT)
         {
             // We don't need to update our flight data from here as the host will send us their updated flight_manager
-            if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.comp_local_human)
+            if (company_master_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 route_window_script_link.PopulateRouteScrollList(which_company, false, true);
                 route_window_script_link.PopulateRouteStopsScrollList(route_window_script_link.which_route_selected, true);
@@ -231,7 +231,7 @@ public class Flight_Manager : MonoBehaviour
     public bool AttemptToAddStopToRoute(int which_planetoid_id, int which_company, int which_route_id)
     {
 
-        if (celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().spaceport_id != Constants.nonexistant_id)
+        if (celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().spaceport_id != Constants.NONE)
         {
             if (spaceport_manager_link.GetNumberOfGatesForCompanyAtSpaceport(which_company, celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().spaceport_id) > 0)
             {
@@ -339,41 +339,41 @@ public class Flight_Manager : MonoBehaviour
         {
             new_stop.cargo_delivery_rules[i] = Constants.cargo_delivery_rules.deliver_none;
         }
-        new_stop.cargo_delivery_rules[(int)Constants.cargo_types.crew] = Constants.cargo_delivery_rules.deliver_all;
+        new_stop.cargo_delivery_rules[(int)Constants.cargo_type.cargo_empty] = Constants.cargo_delivery_rules.deliver_all;
         for (int i = 0; i < new_stop.cargo_pickup_rules.Length; i++)
         {
-            new_stop.cargo_pickup_rules[i] = Constants.cargo_pickup_rules.pickup_all;
+            new_stop.cargo_pickup_rules[i] = Constants.cargo_pickup_rules.dont_wait;
         }
 
         if (which_route_stop == 0)  // First stop in list
         {
-            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.economy] = 500;
-            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.business] = 590;
-            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.first_class] = 975;
+            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_ECONOMY] = 500;
+            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_BUSINESS] = 590;
+            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_FIRST_CLASS] = 975;
         }
         else if (which_route_stop > 0)  // NOT first stop in list
         {
-            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.economy] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.economy, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, which_planetoid_id, 0.45f) * 0.75f);
-            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.business] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.business, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, which_planetoid_id, 0.6f) * 0.75f);
-            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.first_class] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.first_class, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, which_planetoid_id, 0.8f) * 0.75f);
+            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_ECONOMY] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_colonist, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, which_planetoid_id, 0.45f) * 0.75f);
+            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_BUSINESS] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_business, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, which_planetoid_id, 0.6f) * 0.75f);
+            new_stop.slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_FIRST_CLASS] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_tourist, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, which_planetoid_id, 0.8f) * 0.75f);
 
             // Redo first stop in list, because we can now know where we are traveling to and determine true prices
 
-            if (flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.economy] == 500 ||flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.economy] == (int)passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.economy, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.45f) * 0.75f)
+            if (flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_ECONOMY] == 500 ||flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_ECONOMY] == (int)passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_colonist, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.45f) * 0.75f)
             {
-                 flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.economy] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.economy, which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.45f) * 0.75f);
+                 flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_ECONOMY] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_colonist, which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.45f) * 0.75f);
             }
-            if (flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.business] == 590 || flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.business] == (int)passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.business, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.6f) * 0.75f)
+            if (flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_BUSINESS] == 590 || flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_BUSINESS] == (int)passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_business, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.6f) * 0.75f)
             {
-                flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.business] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.business, which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.6f) * 0.75f);
+                flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_BUSINESS] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_business, which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.6f) * 0.75f);
             }
-            if (flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.first_class] == 975 || flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.first_class] == (int)passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.first_class, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.8f) * 0.75f)
+            if (flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_FIRST_CLASS] == 975 || flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_FIRST_CLASS] == (int)passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_tourist, flights[which_route_id].planetoid_stops_for_this_flight[which_route_stop - 1].which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.8f) * 0.75f)
             {
-                flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.ship_seating_types.first_class] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.first_class, which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.8f) * 0.75f);
+                flights[which_route_id].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[(int)Constants.SEATING_TYPE_FIRST_CLASS] = (passenger_manager_link.DetermineWillingToPayLevel(Constants.passenger_type.passenger_type_tourist, which_planetoid_id, flights[which_route_id].planetoid_stops_for_this_flight[0].which_planetoid_id, 0.8f) * 0.75f);
             }
         }
 
-        new_stop.stop_status = Constants.route_stop_status.active_route;
+        new_stop.stop_status = Constants.route_stop_status.active;
         new_stop.which_planetoid_id = which_planetoid_id;
         new_stop.which_starport_id = celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().spaceport_id;
         flights[which_route_id].planetoid_stops_for_this_flight.Add(new_stop);
@@ -470,7 +470,7 @@ public class Flight_Manager : MonoBehaviour
 
             for (int j = 0; j < flights[which_route_id].planetoid_stops_for_this_flight[i].cargo_delivery_rules.Length; j++)
             {
-                if (flights[which_route_id].planetoid_stops_for_this_flight[i].cargo_delivery_rules[j] == Constants.cargo_delivery_rules.deliver_all && j != (int)Constants.cargo_types.crew)
+                if (flights[which_route_id].planetoid_stops_for_this_flight[i].cargo_delivery_rules[j] == Constants.cargo_delivery_rules.deliver_all && j != (int)Constants.cargo_type.cargo_empty)
                 {
                     // if any stop is delivering anything but crew/employees
                     need_to_add_transfer_suffix = true;
@@ -509,9 +509,9 @@ public class Flight_Manager : MonoBehaviour
     public void NotifyNewStopOnRoute(int which_planetoid_id, int which_company_id, int which_route_id, int which_stop_id)
     {
         // # SINGLEPLAYER
-        if (simulation_master_link.game_mode == Constants.game_mode_local_contest_vs_ai)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
         {
-            if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_local_human)
+            if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 route_window_script_link.PopulateRouteStopsScrollList(which_route_id, true);
             }
@@ -523,13 +523,13 @@ public class Flight_Manager : MonoBehaviour
         }
 
         // # HOST # Just Notify Myself Of The Fact Instead Of Sending To Self
-        if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_host)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
         {
-            if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_local_human)
+            if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 route_window_script_link.PopulateRouteStopsScrollList(which_route_id, true);
             }
-            else if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_ai)
+            else if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_ai)
             {
                 Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfNewStopOnRoute(which_company_id, which_route_id, which_stop_id);
             }
@@ -537,10 +537,10 @@ public class Flight_Manager : MonoBehaviour
         }
 
         // # CLIENT # Send A Request To Host To Inform Of New Route
-        if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_client)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_CLIENT)
         {
             // We don't need to update our flight data from here as the host will send us their updated flight_manager
-            if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_local_human)
+            if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 route_window_script_link.PopulateRouteStopsScrollList(which_route_id, true);
 
@@ -557,15 +557,15 @@ public class Flight_Manager : MonoBehaviour
         if (which_cargo_rule_to_change != 6 && which_cargo_rule_to_change >= 0 && which_cargo_rule_to_change < 12)
         {
             // # SINGLEPLAYER
-            if (simulation_master_link.game_mode == Constants.game_mode_local_contest_vs_ai)
+            if (simulation_master_link.game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
                 UpdateRouteStopCargoDetails(which_route_id, which_route_stop, which_cargo_rule_to_change, cargo_delivery_rule, cargo_pickup_rule, seating_price, route_stop_status, route_name);
             }
 
             // # HOST # Just Notify Myself Of The Fact Instead Of Sending To Self
-            else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_host)
+            else if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
             {
-                if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_local_human || company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_ai)
+                if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_local_human || company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_ai)
                 {
                     UpdateRouteStopCargoDetails(which_route_id, which_route_stop, which_cargo_rule_to_change, cargo_delivery_rule, cargo_pickup_rule, seating_price, route_stop_status, route_name);
                 }
@@ -573,10 +573,10 @@ public class Flight_Manager : MonoBehaviour
             }
 
             // # CLIENT # Send A Request To Host To Inform Of New Route
-            else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_client)
+            else if (simulation_master_link.game_mode == Constants.GAME_MODE_CLIENT)
             {
                 // We don't need to update our flight data from here as the host will send us their updated flight_manager
-                if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.comp_local_human)
+                if (company_master_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_local_human)
                 {
                     UpdateRouteStopCargoDetails(which_route_id, which_route_stop, which_cargo_rule_to_change, cargo_delivery_rule, cargo_pickup_rule, seating_price, route_stop_status, route_name);
                     NotifyHostOfNewRouteStopCargoRule(which_route_id, which_route_stop, which_cargo_rule_to_change, cargo_delivery_rule, cargo_pickup_rule, seating_price, route_stop_status, route_name);
@@ -607,9 +607,9 @@ public class Flight_Manager : MonoBehaviour
         using (MemoryStream stream = new MemoryStream(b))
         using (BinaryWriter writer = new BinaryWriter(stream))
         {
-            writer.Write((UInt32)Constants.Packets.chunk1);
-            writer.Write((UInt32)Constants.Packet_Contents.chunk_2_flight_information);
-            writer.Write((UInt32)Constants.Packet_Subject_Flight.notify_of_updated_route_stop_cargo_rules);
+            writer.Write((UInt32)Constants.MsgType.Packet);
+            writer.Write((UInt32)Constants.PacketType.notify);
+            writer.Write((UInt32)Constants.NotifySubPacketType.updatedCargoRuleForRouteStop);
             writer.Write(which_route_id);
             writer.Write(which_route_stop);
             writer.Write(which_cargo_rule_to_change);
@@ -628,9 +628,9 @@ public class Flight_Manager : MonoBehaviour
         using (MemoryStream stream = new MemoryStream(b))
         using (BinaryWriter writer = new BinaryWriter(stream))
         {
-            writer.Write((UInt32)Constants.Packets.chunk1);
-            writer.Write((UInt32)Constants.Packet_Contents.chunk_2_flight_information);
-            writer.Write((UInt32)Constants.Packet_Subject_Flight.notify_of_new_stop_on_route);
+            writer.Write((UInt32)Constants.MsgType.Packet);
+            writer.Write((UInt32)Constants.PacketType.notify);
+            writer.Write((UInt32)Constants.NotifySubPacketType.NewStopOnRoute);
             writer.Write(which_planetoid_id);
             writer.Write(which_company_id);
             writer.Write(which_route_id);
@@ -669,9 +669,9 @@ public class Flight_Manager : MonoBehaviour
         using (MemoryStream stream = new MemoryStream(b))
         using (BinaryWriter writer = new BinaryWriter(stream))
         {
-            writer.Write((UInt32)Constants.Packets.chunk1);
-            writer.Write((UInt32)Constants.Packet_Contents.chunk_2_flight_information);
-            writer.Write((UInt32)Constants.Packet_Subject_Flight.notify_of_new_flight);
+            writer.Write((UInt32)Constants.MsgType.Packet);
+            writer.Write((UInt32)Constants.PacketType.notify);
+            writer.Write((UInt32)Constants.NotifySubPacketType.NewFlight);
             writer.Write(new_flight_id);
             writer.Write(which_company);
         }
@@ -695,9 +695,9 @@ public class Flight_Manager : MonoBehaviour
         using (MemoryStream stream = new MemoryStream(b))
         using (BinaryWriter writer = new BinaryWriter(stream))
         {
-            writer.Write((UInt32)Constants.Packets.chunk1);
-            writer.Write((UInt32)Constants.Packet_Contents.chunk_2_flight_information);
-            writer.Write((UInt32)Constants.Packet_Subject_Flight.notify_of_route_name_change);
+            writer.Write((UInt32)Constants.MsgType.Packet);
+            writer.Write((UInt32)Constants.PacketType.notify);
+            writer.Write((UInt32)Constants.NotifySubPacketType.RouteNameChange);
             writer.Write(which_route_id);
             writer.Write(new_route_name);
         }
@@ -719,9 +719,9 @@ public class Flight_Manager : MonoBehaviour
         using (MemoryStream stream = new MemoryStream(b))
         using (BinaryWriter writer = new BinaryWriter(stream))
         {
-            writer.Write((UInt32)Constants.Packets.chunk1);
-            writer.Write((UInt32)Constants.Packet_Contents.chunk_2_flight_information);
-            writer.Write((UInt32)Constants.Packet_Subject_Flight.notify_of_route_delete);
+            writer.Write((UInt32)Constants.MsgType.Packet);
+            writer.Write((UInt32)Constants.PacketType.notify);
+            writer.Write((UInt32)Constants.NotifySubPacketType.RouteDelete);
             writer.Write(which_route_to_delete);
             writer.Write(which_company_id_requested);
         }
@@ -743,9 +743,9 @@ public class Flight_Manager : MonoBehaviour
         using (MemoryStream stream = new MemoryStream(b))
         using (BinaryWriter writer = new BinaryWriter(stream))
         {
-            writer.Write((UInt32)Constants.Packets.chunk1);
-            writer.Write((UInt32)Constants.Packet_Contents.chunk_2_flight_information);
-            writer.Write((UInt32)Constants.Packet_Subject_Flight.notify_of_route_stop_delete);
+            writer.Write((UInt32)Constants.MsgType.Packet);
+            writer.Write((UInt32)Constants.PacketType.notify);
+            writer.Write((UInt32)Constants.NotifySubPacketType.RouteStopDelete);
             writer.Write(which_route);
             writer.Write(which_route_stop_to_delete);
             writer.Write(which_company_id_requested);
@@ -767,20 +767,20 @@ public class Flight_Manager : MonoBehaviour
     public void AttemptRouteNameChange(int which_route_id, string new_route_name)
     {
         // # SINGLEPLAYER
-        if (simulation_master_link.game_mode == Constants.game_mode_local_contest_vs_ai)
+        if (simulation_master_link.game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
         {
             ChangeRouteName(which_route_id, new_route_name);
         }
 
         // # HOST # Just Notify Myself Of The Fact Instead Of Sending To Self
-        else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_host)
+        else if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
         {
             ChangeRouteName(which_route_id, new_route_name);
             Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendFlightUpdate(flights[which_route_id], null, true);
         }
 
         // # CLIENT # Send A Request To Host To Inform Of New Route
-        else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_client)
+        else if (simulation_master_link.game_mode == Constants.GAME_MODE_CLIENT)
         {
             // We don't need to update our flight data from here as the host will send us their updated flight_manager
             ChangeRouteName(which_route_id, new_route_name);
@@ -790,7 +790,7 @@ public class Flight_Manager : MonoBehaviour
 
     public void ChangeRouteName(int which_route_id, string new_route_name)
     {
-        if (which_route_id != Constants.nonexistant_id)
+        if (which_route_id != Constants.NONE)
         {
             // Change the name on the host
             flights[which_route_id].flight_name = new_route_name;
@@ -814,20 +814,20 @@ public class Flight_Manager : MonoBehaviour
         if (flights[which_route_to_delete].owning_company_id == which_company_id_requested && !flights[which_route_to_delete].flight_is_archived)
         {
             // # SINGLEPLAYER
-            if (simulation_master_link.game_mode == Constants.game_mode_local_contest_vs_ai)
+            if (simulation_master_link.game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
                 DeleteRoute(which_route_to_delete, which_company_id_requested);
             }
 
             // # HOST # Just Notify Myself Of The Fact Instead Of Sending To Self
-            else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_host)
+            else if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
             {
                 DeleteRoute(which_route_to_delete, which_company_id_requested);
                 Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendFlightUpdate(flights[which_route_to_delete], null, true);
             }
 
             // # CLIENT # Send A Request To Host To Delete It
-            else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_client)
+            else if (simulation_master_link.game_mode == Constants.GAME_MODE_CLIENT)
             {
                 // We don't need to update our flight data from here as the host will send us their updated flight_manager
                 DeleteRoute(which_route_to_delete, which_company_id_requested);
@@ -853,23 +853,23 @@ public class Flight_Manager : MonoBehaviour
         if (flights[which_route].owning_company_id == which_company_id_requested &&
             !flights[which_route].flight_is_archived &&
             flights[which_route].planetoid_stops_for_this_flight.Count > which_route_stop_to_delete &&
-            flights[which_route].planetoid_stops_for_this_flight[which_route_stop_to_delete].which_planetoid_id != Constants.nonexistant_id)
+            flights[which_route].planetoid_stops_for_this_flight[which_route_stop_to_delete].which_planetoid_id != Constants.NONE)
         {
             // # SINGLEPLAYER
-            if (simulation_master_link.game_mode == Constants.game_mode_local_contest_vs_ai)
+            if (simulation_master_link.game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
                 DeleteRouteStop(which_route, which_route_stop_to_delete, which_company_id_requested);
             }
 
             // # HOST # Just Notify Myself Of The Fact Instead Of Sending To Self
-            else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_host)
+            else if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
             {
                 DeleteRouteStop(which_route, which_route_stop_to_delete, which_company_id_requested);
                 Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendFlightUpdate(flights[which_route], null, true);
             }
 
             // # CLIENT # Send A Request To Host To Delete It
-            else if (simulation_master_link.game_mode == Constants.game_mode_multiplayer_client)
+            else if (simulation_master_link.game_mode == Constants.GAME_MODE_CLIENT)
             {
                 // We don't need to update our flight data from here as the host will send us their updated flight_manager
                 DeleteRouteStop(which_route, which_route_stop_to_delete, which_company_id_requested);
@@ -989,7 +989,7 @@ public class Flight_Manager : MonoBehaviour
     public bool RouteHasStopInCurrentlyViewedSystem(int route_id)
     {
         bool found_stop_in_current_system = false;
-        if (simulation_master_link.currently_focused_system_star_celestial_object_id > Constants.nonexistant_id)
+        if (simulation_master_link.currently_focused_system_star_celestial_object_id > Constants.NONE)
         {
             for (int i = 0; i < flights[route_id].planetoid_stops_for_this_flight.Count; i++)
             {
@@ -1240,7 +1240,7 @@ public class Flight_Manager : MonoBehaviour
     {
         foreach (Transform child in route_line_container_transform)
         {
-            if (child.gameObject.tag == "Route_Line" && child.gameObject.GetComponent<Route_Line_Script>().which_route_is_this_for != Constants.nonexistant_id)
+            if (child.gameObject.tag == "Route_Line" && child.gameObject.GetComponent<Route_Line_Script>().which_route_is_this_for != Constants.NONE)
             {
                 if (child.gameObject.GetComponent<LineRenderer>().enabled)
                 {
@@ -1397,7 +1397,7 @@ public class Flight_Manager : MonoBehaviour
             }
         }
 
-        return Constants.nonexistant_id;
+        return Constants.NONE;
     }
 
     public bool RouteIsActiveAndContainsPassengerSlots(int which_route)
@@ -1421,7 +1421,7 @@ public class Flight_Manager : MonoBehaviour
     public float DoesFlightAndSeatingTypeGoToIntendedDestinationAndMeetPassengerRequirements(int starship_id, int final_destination_planetoid, int current_spaceport_docked_at, float max_acceptable_fare, float min_acceptable_luxury, int seating_type)
     {
         bool flight_goes_to_intended_destination_and_meets_passenger_requirements = false;
-        float return_flight_price = Constants.nonexistant_id;
+        float return_flight_price = Constants.NONE;
         int which_route_stop_ship_is_at = starship_manager_link.starships[starship_id].current_stop_index_in_flight;
 
         for (int i = 0; i < spaceport_manager_link.spaceports[current_spaceport_docked_at].passenger_routing_table.Count && flight_goes_to_intended_destination_and_meets_passenger_requirements == false; i++)

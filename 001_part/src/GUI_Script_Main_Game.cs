@@ -86,7 +86,7 @@ public class GUI_Script_Main_Game : MonoBehaviour
             {
                 // The overlay stays up while the local entity loads. It shows loaded/expected
                 // object counts, e.g. "37/120", once a total is known.
-                if (Globals.local_player.GetComponent<SteamEntity>().entity_state != Constants.EntityState.Ready)
+                if (Globals.local_player.GetComponent<SteamEntity>().entity_state != Constants.EntityState.ready)
                 {
                     Creating_Panel.SetActive(true);
                     // An expected total of 0 means the count is not yet known. Showing "0/0" would
@@ -100,7 +100,7 @@ public class GUI_Script_Main_Game : MonoBehaviour
                         this.total.text = "Connecting...";
                     }
                 }
-                else if (Globals.networking_manager_ego.GetComponent<SteamClientScript>().game_state != Constants.GameState.ReadyToPlay)
+                else if (Globals.networking_manager_ego.GetComponent<SteamClientScript>().game_state != Constants.GameState.players_ready)
                 {
                     Creating_Panel.SetActive(true);
                     this.total.text = "Waiting For Player To Connect";
@@ -329,62 +329,62 @@ public class GUI_Script_Main_Game : MonoBehaviour
         // This check is a separate if, not part of the else-if chain below. OnOrder is only safe
         // because it matches none of the later statuses. A status that matches no branch leaves
         // the previous label unchanged.
-        if(ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.OnOrder)
+        if(ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.on_order)
         {
             ship_manage_panel_script.ships_status_button_text.color = Color.red;
             ship_manage_panel_script.ships_status_button_text.text = "ON ORDER";
         }
-        if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.ManufWaitGate)
+        if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(1f, 0f, 0.29f);
             ship_manage_panel_script.ships_status_button_text.text = "MANUFACTURER NEEDS GATE";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.OnOrderLaunch)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.on_order_launch_immediately)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(1f, 0f, 0.39f);
             ship_manage_panel_script.ships_status_button_text.text = "ON ORDER - LAUNCH";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Stopped)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.stopped)
         {
             ship_manage_panel_script.ships_status_button_text.color = Color.red;
             ship_manage_panel_script.ships_status_button_text.text = "STOPPED";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.WaitingForClear)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.hold_at_next_stop)
         {
             ship_manage_panel_script.ships_status_button_text.color = Color.yellow;
             ship_manage_panel_script.ships_status_button_text.text = "HOLD AT NEXT STOP";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Refueling)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.repairing_at_gate)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(0.95f, 0.5f, 0f);
             ship_manage_panel_script.ships_status_button_text.text = "MAINTENANCE AT GATE";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.LoadPause)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.loading_unloading)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(0.75f, 1f, 0f);
             ship_manage_panel_script.ships_status_button_text.text = "LOADING/UNLOADING";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.LoadPauseHold)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.waiting_for_full_load)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(0.75f, 0.75f, 0f);
             ship_manage_panel_script.ships_status_button_text.text = "WAITING FOR FULL LOAD";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.WaitPause)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(0.85f, 0.65f, 0f);
             ship_manage_panel_script.ships_status_button_text.text = "WAITING FOR DILITHIUM FUEL";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Moving)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.in_transit)
         {
             ship_manage_panel_script.ships_status_button_text.color = Color.green;
             ship_manage_panel_script.ships_status_button_text.text = "IN TRANSIT";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.WaitingForRepair)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.waiting_for_repair_ship)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(0.95f, 0.3f, 0f);
             ship_manage_panel_script.ships_status_button_text.text = "WAITING FOR REPAIR SHIP";
         }
-        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Repairing)
+        else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.repairing_in_space)
         {
             ship_manage_panel_script.ships_status_button_text.color = new Color(0.95f, 0.4f, 0f);
             ship_manage_panel_script.ships_status_button_text.text = "REPAIRING IN SPACE";
@@ -443,62 +443,62 @@ public class GUI_Script_Main_Game : MonoBehaviour
                     ship_manage_panel.ship_age_text.color = Color.yellow;
                 }
 
-                if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.OnOrder)
+                if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.on_order)
                 {
                     ship_manage_panel.ships_status_button_text.color = Color.red;
                     ship_manage_panel.ships_status_button_text.text = "ON ORDER";
                 }
-                if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.ManufWaitGate)
+                if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(1f, 0f, 0.29f);
                     ship_manage_panel.ships_status_button_text.text = "MANUFACTURER NEEDS GATE";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.OnOrderLaunch)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.on_order_launch_immediately)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(1f, 0f, 0.39f);
                     ship_manage_panel.ships_status_button_text.text = "ON ORDER - LAUNCH";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Stopped)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.stopped)
                 {
                     ship_manage_panel.ships_status_button_text.color = Color.red;
                     ship_manage_panel.ships_status_button_text.text = "STOPPED";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.WaitingForClear)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.hold_at_next_stop)
                 {
                     ship_manage_panel.ships_status_button_text.color = Color.yellow;
                     ship_manage_panel.ships_status_button_text.text = "HOLD AT NEXT STOP";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Refueling)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.repairing_at_gate)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(0.95f, 0.5f, 0f);
                     ship_manage_panel.ships_status_button_text.text = "MAINTENANCE AT GATE";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.LoadPause)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.loading_unloading)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(0.75f, 1f, 0f);
                     ship_manage_panel.ships_status_button_text.text = "LOADING/UNLOADING";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.LoadPauseHold)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.waiting_for_full_load)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(0.75f, 0.75f, 0f);
                     ship_manage_panel.ships_status_button_text.text = "WAITING FOR FULL LOAD";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.WaitPause)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(0.85f, 0.65f, 0f);
                     ship_manage_panel.ships_status_button_text.text = "WAITING FOR DILITHIUM FUEL";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Moving)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.in_transit)
                 {
                     ship_manage_panel.ships_status_button_text.color = Color.green;
                     ship_manage_panel.ships_status_button_text.text = "IN TRANSIT";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.WaitingForRepair)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.waiting_for_repair_ship)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(0.95f, 0.3f, 0f);
                     ship_manage_panel.ships_status_button_text.text = "WAITING FOR REPAIR SHIP";
                 }
-                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.Repairing)
+                else if (ship_manager_link.starships[ship_id_clicked].ship_status == Constants.ShipStatus.repairing_in_space)
                 {
                     ship_manage_panel.ships_status_button_text.color = new Color(0.95f, 0.4f, 0f);
                     ship_manage_panel.ships_status_button_text.text = "REPAIRING IN SPACE";
@@ -628,7 +628,7 @@ public class GUI_Script_Main_Game : MonoBehaviour
 
         foreach (Constants.cargo_type t in ship.slot_type_1_containing)
         {
-            if (t != Constants.cargo_type.empty)
+            if (t != Constants.cargo_type.cargo_empty)
             {
                 slot1_cur++;
             }
@@ -636,7 +636,7 @@ public class GUI_Script_Main_Game : MonoBehaviour
 
         foreach (Constants.cargo_type t in ship.slot_type_2_containing)
         {
-            if (t != Constants.cargo_type.empty)
+            if (t != Constants.cargo_type.cargo_empty)
             {
                 slot2_cur++;
             }
@@ -644,7 +644,7 @@ public class GUI_Script_Main_Game : MonoBehaviour
 
         foreach (Constants.cargo_type t in ship.slot_type_3_containing)
         {
-            if (t != Constants.cargo_type.empty)
+            if (t != Constants.cargo_type.cargo_empty)
             {
                 slot3_cur++;
             }
@@ -652,7 +652,7 @@ public class GUI_Script_Main_Game : MonoBehaviour
 
         foreach (Constants.cargo_type t in ship.slot_type_4_containing)
         {
-            if (t != Constants.cargo_type.empty)
+            if (t != Constants.cargo_type.cargo_empty)
             {
                 slot4_cur++;
             }

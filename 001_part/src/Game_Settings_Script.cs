@@ -48,10 +48,10 @@ public class Game_Settings_Script : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Slots are indexed from 0 up to Constants.max_starting_stars, and slot 0 is always the local
+	/// Slots are indexed from 0 up to Constants.MAX_NUMBER_OF_COMPANIES, and slot 0 is always the local
 	/// human in the presets, tutorials and custom games.
 	/// </summary>
-	public class_company_setup_data[] companies_to_setup = new class_company_setup_data[Constants.max_starting_stars];
+	public class_company_setup_data[] companies_to_setup = new class_company_setup_data[Constants.MAX_NUMBER_OF_COMPANIES];
 
 	public bool LobbyLoaded;
 
@@ -122,12 +122,12 @@ public class Game_Settings_Script : MonoBehaviour
 	/// </summary>
 	public void ClearGameSetupSettings()
 	{
-		for (int i = 0; i < Constants.max_starting_stars; i++)
+		for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 		{
 			companies_to_setup[i].company_color = new Color(0,0,0);
 			companies_to_setup[i].company_name = string.Empty;
-			companies_to_setup[i].controller_type = Constants.ControllerType.NONE;
-			companies_to_setup[i].difficulty = Constants.Difficulty.EASY;
+			companies_to_setup[i].controller_type = Constants.ControllerType.no_company_to_control;
+			companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_easy;
 		}
 
 		for (int i = 0; i < available_colors.Length; i++)
@@ -141,19 +141,19 @@ public class Game_Settings_Script : MonoBehaviour
 	/// </summary>
 	public void PredefinedGameSelected(Constants.Difficulty which_difficulty_selected)
 	{
-		if (which_difficulty_selected == Constants.Difficulty.EASY)
+		if (which_difficulty_selected == Constants.Difficulty.difficulty_easy)
 		{
 			SetSettingsForEasyPredefinedGame();
 		}
-		else if (which_difficulty_selected == Constants.Difficulty.NORMAL)
+		else if (which_difficulty_selected == Constants.Difficulty.difficulty_normal)
 		{
 			SetSettingsForNormalPredefinedGame();
 		}
-		else if (which_difficulty_selected == Constants.Difficulty.HARD)
+		else if (which_difficulty_selected == Constants.Difficulty.difficulty_hard)
 		{
 			SetSettingsForHardPredefinedGame();
 		}
-		else if (which_difficulty_selected == Constants.Difficulty.UNFAIR)
+		else if (which_difficulty_selected == Constants.Difficulty.difficulty_unfair)
 		{
 			SetSettingsForUnfairPredefinedGame();
 		}
@@ -182,8 +182,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Interstellar Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.EASY;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_easy;
 
 		// The loop bound sets the AI count: 4 on Easy, 3 on Normal, 2 on Hard and 1 on Unfair,
 		// with the human's cash falling and the AI cash rising as difficulty goes up.
@@ -193,8 +193,8 @@ public class Game_Settings_Script : MonoBehaviour
 			available_colors[which_index_color_to_use] = false; //Set it as taken
 			companies_to_setup[i].company_color = possible_colors[which_index_color_to_use];
 			companies_to_setup[i].company_name = FindAvailableNameForAICompany();
-			companies_to_setup[i].controller_type = Constants.ControllerType.AI;
-			companies_to_setup[i].difficulty = Constants.Difficulty.EASY;
+			companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_ai;
+			companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_easy;
 		}
 	}
 
@@ -217,8 +217,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Interstellar Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.NORMAL;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_normal;
 
 		for (int i = 1; i < 4; i++) //3 ais
 		{
@@ -226,8 +226,8 @@ public class Game_Settings_Script : MonoBehaviour
 			available_colors[which_index_color_to_use] = false; //Set it as taken
 			companies_to_setup[i].company_color = possible_colors[which_index_color_to_use];
 			companies_to_setup[i].company_name = FindAvailableNameForAICompany();
-			companies_to_setup[i].controller_type = Constants.ControllerType.AI;
-			companies_to_setup[i].difficulty = Constants.Difficulty.NORMAL;
+			companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_ai;
+			companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_normal;
 		}
 	}
 
@@ -249,8 +249,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Interstellar Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.HARD;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_hard;
 
 		for (int i = 1; i < 3; i++) //2 ais
 		{
@@ -258,8 +258,8 @@ public class Game_Settings_Script : MonoBehaviour
 			available_colors[which_index_color_to_use] = false; //Set it as taken
 			companies_to_setup[i].company_color = possible_colors[which_index_color_to_use];
 			companies_to_setup[i].company_name = FindAvailableNameForAICompany();
-			companies_to_setup[i].controller_type = Constants.ControllerType.AI;
-			companies_to_setup[i].difficulty = Constants.Difficulty.HARD;
+			companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_ai;
+			companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_hard;
 		}
 	}
 
@@ -281,8 +281,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Interstellar Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.UNFAIR;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_unfair;
 
 		for (int i = 1; i < 2; i++) //1 ai
 		{
@@ -290,8 +290,8 @@ public class Game_Settings_Script : MonoBehaviour
 			available_colors[which_index_color_to_use] = false; //Set it as taken
 			companies_to_setup[i].company_color = possible_colors[which_index_color_to_use];
 			companies_to_setup[i].company_name = FindAvailableNameForAICompany();
-			companies_to_setup[i].controller_type = Constants.ControllerType.AI;
-			companies_to_setup[i].difficulty = Constants.Difficulty.UNFAIR;
+			companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_ai;
+			companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_unfair;
 		}
 	}
 	/// <summary>
@@ -315,8 +315,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Tutorial Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.NORMAL;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_normal;
 
 		tutorial_to_load = 0;
 	}
@@ -338,8 +338,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Tutorial Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.NORMAL;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_normal;
 
 		tutorial_to_load = 1;
 	}
@@ -361,8 +361,8 @@ public class Game_Settings_Script : MonoBehaviour
 		companies_to_setup[0].company_color = possible_colors[0];//just red for now
 		available_colors[0] = false;
 		companies_to_setup[0].company_name = "Tutorial Transport";
-		companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
-		companies_to_setup[0].difficulty = Constants.Difficulty.NORMAL;
+		companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
+		companies_to_setup[0].difficulty = Constants.Difficulty.difficulty_normal;
 
 		tutorial_to_load = 2;
 	}
@@ -374,7 +374,7 @@ public class Game_Settings_Script : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the lowest free palette index. When all ten are taken it returns Constants.INVALID,
+	/// Takes the lowest free palette index. When all ten are taken it returns Constants.NONE,
 	/// and the callers use the result directly as an array index.
 	/// </summary>
 	public int FindAvailableColorForCompany()
@@ -388,7 +388,7 @@ public class Game_Settings_Script : MonoBehaviour
 		}
 
 		//ERROR!
-		return Constants.INVALID;
+		return Constants.NONE;
 	}
 
 	/// <summary>
@@ -433,7 +433,7 @@ public class Game_Settings_Script : MonoBehaviour
 			else if (counter_names == 12)
 				return_val = "Sol Transportation";
 
-			for (int i = 0; i < Constants.max_starting_stars; i++)
+			for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 			{
 				if (companies_to_setup[i].company_name == return_val)
 				{
@@ -451,7 +451,7 @@ public class Game_Settings_Script : MonoBehaviour
 	/// </summary>
 	public void SetSettingsForCustomGame(float size, float stars, float cash, float loan, bool random_starting_system)
 	{
-		if (companies_to_setup[0].controller_type != Constants.ControllerType.HUMAN)
+		if (companies_to_setup[0].controller_type != Constants.ControllerType.controller_type_local_human)
 		{
 			size_of_galaxy = size;
 			number_of_stars = (int)stars;
@@ -462,7 +462,7 @@ public class Game_Settings_Script : MonoBehaviour
 			companies_to_setup[0].company_color = possible_colors[0];//just red for now
 			available_colors[0] = false;
 			companies_to_setup[0].company_name = "Interstellar Transport";
-			companies_to_setup[0].controller_type = Constants.ControllerType.HUMAN;
+			companies_to_setup[0].controller_type = Constants.ControllerType.controller_type_local_human;
 			companies_to_setup[0].difficulty = player_difficulty;
 			companies_to_setup[0].owner = SteamUser.GetSteamID();
 
@@ -479,11 +479,11 @@ public class Game_Settings_Script : MonoBehaviour
 				// every filled slot becomes AI.
 				if (i < Mathf.Abs(number_of_stars / 37.5f))
 				{
-					companies_to_setup[i].controller_type = Constants.ControllerType.AI;
+					companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_ai;
 				}
 				else
 				{
-					companies_to_setup[i].controller_type = Constants.ControllerType.NONE;
+					companies_to_setup[i].controller_type = Constants.ControllerType.no_company_to_control;
 				}
 				companies_to_setup[i].difficulty = ai_difficulty;
 			}
@@ -505,50 +505,50 @@ public class Game_Settings_Script : MonoBehaviour
 	{
 		switch (difficulty)
 		{
-			case Constants.Difficulty.EASY:
-				player_difficulty = Constants.Difficulty.EASY;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+			case Constants.Difficulty.difficulty_easy:
+				player_difficulty = Constants.Difficulty.difficulty_easy;
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN
-						|| companies_to_setup[i].controller_type == Constants.ControllerType.INVITED_HUMAN)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human
+						|| companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.EASY;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_easy;
 					}
 				}
 				break;
 
-			case Constants.Difficulty.NORMAL:
-				player_difficulty = Constants.Difficulty.NORMAL;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+			case Constants.Difficulty.difficulty_normal:
+				player_difficulty = Constants.Difficulty.difficulty_normal;
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN
-						|| companies_to_setup[i].controller_type == Constants.ControllerType.INVITED_HUMAN)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human
+						|| companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.NORMAL;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_normal;
 					}
 				}
 				break;
 
-			case Constants.Difficulty.HARD:
-				player_difficulty = Constants.Difficulty.HARD;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+			case Constants.Difficulty.difficulty_hard:
+				player_difficulty = Constants.Difficulty.difficulty_hard;
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN
-						|| companies_to_setup[i].controller_type == Constants.ControllerType.INVITED_HUMAN)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human
+						|| companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.HARD;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_hard;
 					}
 				}
 				break;
 
-			case Constants.Difficulty.UNFAIR:
-				player_difficulty = Constants.Difficulty.UNFAIR;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+			case Constants.Difficulty.difficulty_unfair:
+				player_difficulty = Constants.Difficulty.difficulty_unfair;
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN
-						|| companies_to_setup[i].controller_type == Constants.ControllerType.INVITED_HUMAN)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human
+						|| companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.UNFAIR;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_unfair;
 					}
 				}
 				break;
@@ -563,54 +563,54 @@ public class Game_Settings_Script : MonoBehaviour
 	{
 		switch (difficulty)
 		{
-			case Constants.Difficulty.EASY:
-				ai_difficulty = Constants.Difficulty.EASY;
+			case Constants.Difficulty.difficulty_easy:
+				ai_difficulty = Constants.Difficulty.difficulty_easy;
 				ai_starting_cash = 450000;
 				ai_starting_loan = 0;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.AI)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_ai)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.EASY;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_easy;
 					}
 				}
 				break;
 
-			case Constants.Difficulty.NORMAL:
-				ai_difficulty = Constants.Difficulty.NORMAL;
+			case Constants.Difficulty.difficulty_normal:
+				ai_difficulty = Constants.Difficulty.difficulty_normal;
 				ai_starting_cash = 350000;
 				ai_starting_loan = 0;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.AI)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_ai)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.NORMAL;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_normal;
 					}
 				}
 				break;
 
-			case Constants.Difficulty.HARD:
-				ai_difficulty = Constants.Difficulty.HARD;
+			case Constants.Difficulty.difficulty_hard:
+				ai_difficulty = Constants.Difficulty.difficulty_hard;
 				ai_starting_cash = 250000;
 				ai_starting_loan = 0;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.AI)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_ai)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.HARD;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_hard;
 					}
 				}
 				break;
 
-			case Constants.Difficulty.UNFAIR:
-				ai_difficulty = Constants.Difficulty.UNFAIR;
+			case Constants.Difficulty.difficulty_unfair:
+				ai_difficulty = Constants.Difficulty.difficulty_unfair;
 				ai_starting_cash = 200000;
 				ai_starting_loan = 50000;
-				for (int i = 0; i < Constants.max_starting_stars; i++)
+				for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 				{
-					if (companies_to_setup[i].controller_type == Constants.ControllerType.AI)
+					if (companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_ai)
 					{
-						companies_to_setup[i].difficulty = Constants.Difficulty.UNFAIR;
+						companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_unfair;
 					}
 				}
 				break;
@@ -623,11 +623,11 @@ public class Game_Settings_Script : MonoBehaviour
 	/// </summary>
 	public void ResetCompaines()
 	{
-		for (int i = 0; i < Constants.max_starting_stars; i++)
+		for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++)
 		{
-			companies_to_setup[i].controller_type = Constants.ControllerType.NONE;
+			companies_to_setup[i].controller_type = Constants.ControllerType.no_company_to_control;
 			companies_to_setup[i].company_name = string.Empty;
-			companies_to_setup[i].difficulty = Constants.Difficulty.EASY;
+			companies_to_setup[i].difficulty = Constants.Difficulty.difficulty_easy;
 			companies_to_setup[i].company_color = Color.black;
 			companies_to_setup[i].owner = CSteamID.Nil;
 			companies_to_setup[i].ready = false;
@@ -645,9 +645,9 @@ public class Game_Settings_Script : MonoBehaviour
 	/// </summary>
 	public void ResetCompany(int counter_eai)
 	{
-		companies_to_setup[counter_eai].controller_type = Constants.ControllerType.NONE;
+		companies_to_setup[counter_eai].controller_type = Constants.ControllerType.no_company_to_control;
 		companies_to_setup[counter_eai].company_name = string.Empty;
-		companies_to_setup[counter_eai].difficulty = Constants.Difficulty.EASY;
+		companies_to_setup[counter_eai].difficulty = Constants.Difficulty.difficulty_easy;
 		companies_to_setup[counter_eai].owner = CSteamID.Nil;
 		companies_to_setup[counter_eai].ready = false;
 

@@ -51,9 +51,9 @@ public class GateHoverDetailsScript : MonoBehaviour
 			string company_owner_name = string.Empty;
 			string docked_ship_name = string.Empty;
 
-			// Constants.INVALID marks an unowned gate; any other value is used as an index into
+			// Constants.NONE marks an unowned gate; any other value is used as an index into
 			// the company list.
-			if (obj.GetComponent<Spaceport_Gate>().owning_company != Constants.INVALID)
+			if (obj.GetComponent<Spaceport_Gate>().owning_company != Constants.NONE)
 			{
 				company_owner_name = company_manager_link.companies[obj.GetComponent<Spaceport_Gate>().owning_company].company_name;
 			}
@@ -62,7 +62,7 @@ public class GateHoverDetailsScript : MonoBehaviour
 				company_owner_name = "<b>NO OWNER</b>";
 			}
 
-			if (obj.GetComponent<Spaceport_Gate>().occupied_by_starship != Constants.INVALID)
+			if (obj.GetComponent<Spaceport_Gate>().occupied_by_starship != Constants.NONE)
 			{
 				docked_ship_name = starship_manager.starships[obj.GetComponent<Spaceport_Gate>().occupied_by_starship].spaceship_name;
 
@@ -96,7 +96,7 @@ public class GateHoverDetailsScript : MonoBehaviour
 			string company_owner_name = string.Empty;
 			string company_owner_color = string.Empty;
 			
-			if (obj.GetComponent<Surface_Building>().owning_company != Constants.INVALID)
+			if (obj.GetComponent<Surface_Building>().owning_company != Constants.NONE)
 			{
 				company_owner_name = string.Empty + Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[obj.GetComponent<Surface_Building>().owning_company].company_name;
 				company_owner_color = ColorUtility.ToHtmlStringRGB(Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[obj.GetComponent<Surface_Building>().owning_company].company_color);

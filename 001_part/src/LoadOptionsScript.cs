@@ -662,21 +662,21 @@ public class LoadOptionsScript : MonoBehaviour
 
                 switch(player_difficulty_to_load)
                 {
-                    case Constants.Difficulty.EASY:
+                    case Constants.Difficulty.difficulty_easy:
                         PlayerDifficulty.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Easy");
-                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.EASY);
+                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_easy);
                         break;
-                    case Constants.Difficulty.NORMAL:
+                    case Constants.Difficulty.difficulty_normal:
                         PlayerDifficulty.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Normal");
-                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.NORMAL);
+                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_normal);
                         break;
-                    case Constants.Difficulty.HARD:
+                    case Constants.Difficulty.difficulty_hard:
                         PlayerDifficulty.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Hard");
-                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.HARD);
+                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_hard);
                         break;
-                    case Constants.Difficulty.UNFAIR:
+                    case Constants.Difficulty.difficulty_unfair:
                         PlayerDifficulty.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Unfair");
-                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.UNFAIR);
+                        game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_unfair);
                         break;
                     default:
                         break;
@@ -687,7 +687,7 @@ public class LoadOptionsScript : MonoBehaviour
                 // With nothing saved, player difficulty defaults to Easy in both the label and the
                 // game settings.
                 PlayerDifficulty.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Easy");
-                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.EASY);
+                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_easy);
             }
 
             //ai difficulty
@@ -697,21 +697,21 @@ public class LoadOptionsScript : MonoBehaviour
 
                 switch (ai_difficulty_to_load)
                 {
-                    case Constants.Difficulty.EASY:
+                    case Constants.Difficulty.difficulty_easy:
                         AIDifficulty.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Easy");
-                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.EASY);
+                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_easy);
                         break;
-                    case Constants.Difficulty.NORMAL:
+                    case Constants.Difficulty.difficulty_normal:
                         AIDifficulty.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Normal");
-                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.NORMAL);
+                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_normal);
                         break;
-                    case Constants.Difficulty.HARD:
+                    case Constants.Difficulty.difficulty_hard:
                         AIDifficulty.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Hard");
-                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.HARD);
+                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_hard);
                         break;
-                    case Constants.Difficulty.UNFAIR:
+                    case Constants.Difficulty.difficulty_unfair:
                         AIDifficulty.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Unfair");
-                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.UNFAIR);
+                        game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_unfair);
                         break;
                     default:
                         break;
@@ -721,7 +721,7 @@ public class LoadOptionsScript : MonoBehaviour
             {
                 // AI difficulty also defaults to Easy.
                 AIDifficulty.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Easy");
-                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.EASY);
+                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_easy);
             }
 
             //gamemode

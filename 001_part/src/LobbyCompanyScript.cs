@@ -37,7 +37,7 @@ public class LobbyCompanyScript : MonoBehaviour
         if (!game_settings.LobbyLoaded)
         {
             // A slot with no controller shows only the add button.
-            if (game_settings.companies_to_setup[company_id].controller_type != Constants.ControllerType.None)
+            if (game_settings.companies_to_setup[company_id].controller_type != Constants.ControllerType.no_company_to_control)
             {
                 add_button.SetActive(false);
                 company.SetActive(true);
@@ -47,7 +47,7 @@ public class LobbyCompanyScript : MonoBehaviour
 
                 // Another player's company: its name and colour are read-only here, and the remove
                 // button appears only in mode 2.
-                if (game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.Player_P2P)
+                if (game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.controller_type_remote_human)
                 {
                     company_name_edit.gameObject.SetActive(false);
                     company_name.gameObject.SetActive(true);
@@ -77,7 +77,7 @@ public class LobbyCompanyScript : MonoBehaviour
                     }
                 }
 
-                else if (game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.Player_Host_P2P)
+                else if (game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.controller_type_local_human)
                 {
                     company_name_edit.gameObject.SetActive(true);
                     company_name.gameObject.SetActive(false);
@@ -103,7 +103,7 @@ public class LobbyCompanyScript : MonoBehaviour
                     }
                 }
 
-                else if (game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.NPC_P2P)
+                else if (game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.controller_type_ai)
                 {
                     // The label is 1-based, so company_id 0 shows "AI Player 1".
                     player_name.text = "AI Player " + (company_id + 1);
@@ -155,7 +155,7 @@ public class LobbyCompanyScript : MonoBehaviour
         else
         {
             
-                if (game_settings.companies_to_setup[company_id].controller_type != Constants.ControllerType.None)
+                if (game_settings.companies_to_setup[company_id].controller_type != Constants.ControllerType.no_company_to_control)
                 {
                 add_button.SetActive(false);
                 company.SetActive(true);
@@ -170,7 +170,7 @@ public class LobbyCompanyScript : MonoBehaviour
                 remove_button.SetActive(false);
                 
                 // AI slots are still forced ready after loading.
-                if(game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.NPC_P2P)
+                if(game_settings.companies_to_setup[company_id].controller_type == Constants.ControllerType.controller_type_ai)
                 {
                     game_settings.companies_to_setup[company_id].ready = true;
                 }

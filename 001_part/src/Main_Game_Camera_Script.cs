@@ -480,8 +480,8 @@ public class Main_Game_Camera_Script : MonoBehaviour {
 			simulation_master_link.is_system_view_active) {
 			for (int loop = 0; loop < simulation_master_link.celestial_object_link.celestial_objects.Count; loop++) {
 				// Only visible planetoids whose parent is a star count; moons are skipped.
-				if (simulation_master_link.celestial_object_link.celestial_objects[loop].celestial_object_type == Constants.Celestial_Object_Type.Planetoid && 
-					simulation_master_link.celestial_object_link.celestial_objects[simulation_master_link.celestial_object_link.celestial_objects[loop].GetComponent<Planetoid>().parent_celestial_id].celestial_object_type == Constants.Celestial_Object_Type.Star &&
+				if (simulation_master_link.celestial_object_link.celestial_objects[loop].celestial_object_type == Constants.Celestial_Object_Type.planetoid && 
+					simulation_master_link.celestial_object_link.celestial_objects[simulation_master_link.celestial_object_link.celestial_objects[loop].GetComponent<Planetoid>().parent_celestial_id].celestial_object_type == Constants.Celestial_Object_Type.star &&
 					!simulation_master_link.celestial_object_link.celestial_objects[loop].GetComponent<Planetoid>().hidden) {
 					// The attach radius is 16 times the spawned radius, clamped to 45–525.
 					// Example: radius 5 gives 80. All matches are attached in turn, so the last

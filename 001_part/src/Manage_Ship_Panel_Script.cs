@@ -55,7 +55,7 @@ public class Manage_Ship_Panel_Script : MonoBehaviour {
 		// is then bought with the same type, slot sizes and route, ready after the type's build
 		// time.
 		if (starship_manager_link.starships[starship_index].owning_company == Globals.local_computer_company_id) {
-			if (simulation_master_link.AttemptToSpendMoney(false, Globals.local_computer_company_id, starship_manager_link.starship_types[starship_manager_link.starships[starship_index].spaceship_type].price_of_ship, Constants.money_exchanged_reason.purchase, false)) {
+			if (simulation_master_link.AttemptToSpendMoney(false, Globals.local_computer_company_id, starship_manager_link.starship_types[starship_manager_link.starships[starship_index].spaceship_type].price_of_ship, Constants.money_exchanged_reason.ship_purchase, false)) {
 				simulation_master_link.CompanyActionBuyShip(starship_manager_link.starships[starship_index].owning_company, 
 					starship_manager_link.starships[starship_index].spaceship_type, 
 					starship_manager_link.starships[starship_index].cargo_slot_type_1_size, 

@@ -526,31 +526,31 @@ public class MenuScript : MonoBehaviour
     {
         switch (game_settings_script_link.player_difficulty)
         {
-            case Constants.Difficulty.Easy:
+            case Constants.Difficulty.difficulty_easy:
                 text.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Normal");
 
-                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.Normal);
+                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_normal);
 
                 break;
 
-            case Constants.Difficulty.Normal:
+            case Constants.Difficulty.difficulty_normal:
                 text.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Hard");
                 
-                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.Hard);
+                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_hard);
                 
                 break;
 
-            case Constants.Difficulty.Hard:
+            case Constants.Difficulty.difficulty_hard:
                 text.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Unfair");
 
-                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.Unfair);
+                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_unfair);
 
                 break;
 
-            case Constants.Difficulty.Unfair:
+            case Constants.Difficulty.difficulty_unfair:
                 text.text = localization_manager_script.GetTranslation("Player Difficulty") + ": " + localization_manager_script.GetTranslation("Easy");
 
-                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.Easy);
+                game_settings_script_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_easy);
 
                 break;
         }
@@ -562,31 +562,31 @@ public class MenuScript : MonoBehaviour
     {
         switch (game_settings_script_link.ai_difficulty)
         {
-            case Constants.Difficulty.Easy:
+            case Constants.Difficulty.difficulty_easy:
                 text.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Normal");
 
-                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.Normal);
+                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_normal);
 
                 break;
 
-            case Constants.Difficulty.Normal:
+            case Constants.Difficulty.difficulty_normal:
                 text.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Hard");
 
-                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.Hard);
+                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_hard);
 
                 break;
 
-            case Constants.Difficulty.Hard:
+            case Constants.Difficulty.difficulty_hard:
                 text.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Unfair");
 
-                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.Unfair);
+                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_unfair);
 
                 break;
 
-            case Constants.Difficulty.Unfair:
+            case Constants.Difficulty.difficulty_unfair:
                 text.text = localization_manager_script.GetTranslation("AI Difficulty") + ": " + localization_manager_script.GetTranslation("Easy");
 
-                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.Easy);
+                game_settings_script_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_easy);
 
                 break;
         }
@@ -598,7 +598,7 @@ public class MenuScript : MonoBehaviour
 
     public void Lobby_Remove_Company(LobbyCompanyScript company)
     {
-        if (game_settings_script_link.companies_to_setup[company.company_id].controller_type == Constants.ControllerType.NetworkPlayer)
+        if (game_settings_script_link.companies_to_setup[company.company_id].controller_type == Constants.ControllerType.controller_type_remote_human)
         {
             lobby_network_script_link.KickPlayer(game_settings_script_link.companies_to_setup[company.company_id].owner);
         }
@@ -618,7 +618,7 @@ public class MenuScript : MonoBehaviour
 
         game_settings_script_link.companies_to_setup[company.company_id].company_name = game_settings_script_link.FindAvailableNameForAICompany();
 
-        game_settings_script_link.companies_to_setup[company.company_id].controller_type = Constants.ControllerType.AI;
+        game_settings_script_link.companies_to_setup[company.company_id].controller_type = Constants.ControllerType.controller_type_ai;
         game_settings_script_link.companies_to_setup[company.company_id].difficulty = game_settings_script_link.ai_difficulty;
         game_settings_script_link.SetGamemode(game_settings_script_link.competitive); 
     }
@@ -1294,7 +1294,7 @@ public class MenuScript : MonoBehaviour
             text.text = localization_manager_script.GetTranslation("Not Ready");
             for (int i = 0; i < game_settings_script_link.companies_to_setup.Length; i++)
             {
-                if (game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.Player)
+                if (game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human)
                 {
                     game_settings_script_link.companies_to_setup[i].ready = true;
                     lobby_network_script_link.SendPlayerReadyUpdate(i, true);
@@ -1306,7 +1306,7 @@ public class MenuScript : MonoBehaviour
             text.text = localization_manager_script.GetTranslation("Ready");
             for (int i = 0; i < game_settings_script_link.companies_to_setup.Length; i++)
             {
-                if (game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.Player)
+                if (game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human)
                 {
                     game_settings_script_link.companies_to_setup[i].ready = false;
                     lobby_network_script_link.SendPlayerReadyUpdate(i,false);

@@ -263,7 +263,7 @@ public class OrderShipPanelScript : MonoBehaviour
         manufacturing_planets_dropdown.value = 0;
 
         //Earth
-        if (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].celestial_object_type == Constants.Celestial_Object_Type.Planetoid
+        if (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].celestial_object_type == Constants.Celestial_Object_Type.planetoid
             && celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>().spaceport_id != -5
             && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>().spaceport_id].spaceport_type >= smallest_spaceport_type_id
             && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.GetNumberOfGatesForCompanyAtSpaceport(Globals.local_computer_company_id, celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>().spaceport_id) > 0)
@@ -276,7 +276,7 @@ public class OrderShipPanelScript : MonoBehaviour
 
         for (int i = 0; i < celestial_object_manager_link.celestial_objects.Count; i++)
         {
-            if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid
+            if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid
                 && i != Globals.earth_celestial_object_id
                 && celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().spaceport_id != -5
                 && Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().spaceport_id].spaceport_type >= smallest_spaceport_type_id
@@ -403,7 +403,7 @@ public class OrderShipPanelScript : MonoBehaviour
     /// </summary>
     public void OrderShipButtonPressed()
     {
-        if (simulation_master_link.AttemptToSpendMoney(false, Globals.local_computer_company_id, starship_manager_link.starship_types[which_ship_type_selected].price_of_ship, Constants.money_exchanged_reason.purchase_of_ship_with_order, false))
+        if (simulation_master_link.AttemptToSpendMoney(false, Globals.local_computer_company_id, starship_manager_link.starship_types[which_ship_type_selected].price_of_ship, Constants.money_exchanged_reason.ship_purchase, false))
         {
             if (manufacturing_planets_dropdown.options.Count > 0)
             {

@@ -55,17 +55,17 @@ public class Passenger_Manager : MonoBehaviour
         newly_defined_passenger.final_destination_planetoid_id = destination_planetoid;
         newly_defined_passenger.waiting_start_day = waiting_start_day;
         newly_defined_passenger.which_passenger_type = passenger_type;
-        if (passenger_type == Constants.passenger_type.tourist)
+        if (passenger_type == Constants.passenger_type.passenger_type_tourist)
         {
             newly_defined_passenger.desired_luxury_level = UnityEngine.Random.Range(celestial_object_link.celestial_objects[home_planetoid].GetComponent<Planetoid>().development * 0.25f, celestial_object_link.celestial_objects[home_planetoid].GetComponent<Planetoid>().development * 0.6f);
             newly_defined_passenger.willing_to_pay_limit = DetermineWillingToPayLevel(passenger_type, home_planetoid, destination_planetoid, newly_defined_passenger.desired_luxury_level);
         }
-        else if (passenger_type == Constants.passenger_type.colonist)
+        else if (passenger_type == Constants.passenger_type.passenger_type_colonist)
         {
             newly_defined_passenger.desired_luxury_level = UnityEngine.Random.Range(celestial_object_link.celestial_objects[home_planetoid].GetComponent<Planetoid>().development * 0.5f, celestial_object_link.celestial_objects[home_planetoid].GetComponent<Planetoid>().development * 0.7f);
             newly_defined_passenger.willing_to_pay_limit = DetermineWillingToPayLevel(passenger_type, home_planetoid, destination_planetoid, newly_defined_passenger.desired_luxury_level);
         }
-        else if (passenger_type == Constants.passenger_type.business)
+        else if (passenger_type == Constants.passenger_type.passenger_type_business)
         {
             newly_defined_passenger.desired_luxury_level = UnityEngine.Random.Range(celestial_object_link.celestial_objects[home_planetoid].GetComponent<Planetoid>().development * 0.6f, celestial_object_link.celestial_objects[home_planetoid].GetComponent<Planetoid>().development * 1f);
             newly_defined_passenger.willing_to_pay_limit = DetermineWillingToPayLevel(passenger_type, home_planetoid, destination_planetoid, newly_defined_passenger.desired_luxury_level);
@@ -90,30 +90,30 @@ public class Passenger_Manager : MonoBehaviour
 
         if (passenger_journey_is_same_system)
         {
-            if (which_passenger_type == Constants.passenger_type.tourist)
+            if (which_passenger_type == Constants.passenger_type.passenger_type_tourist)
             {
                 return Vector3.Distance(celestial_object_link.celestial_objects[home_planetoid].transform.position, celestial_object_link.celestial_objects[destination_planetoid].transform.position) * (0.0154f) * desired_luxury_level + 250f;
             }
-            else if (which_passenger_type == Constants.passenger_type.colonist)
+            else if (which_passenger_type == Constants.passenger_type.passenger_type_colonist)
             {
                 return Vector3.Distance(celestial_object_link.celestial_objects[home_planetoid].transform.position, celestial_object_link.celestial_objects[destination_planetoid].transform.position) * (0.0174f) * desired_luxury_level + 295f;
             }
-            else if (which_passenger_type == Constants.passenger_type.business)
+            else if (which_passenger_type == Constants.passenger_type.passenger_type_business)
             {
                 return Vector3.Distance(celestial_object_link.celestial_objects[home_planetoid].transform.position, celestial_object_link.celestial_objects[destination_planetoid].transform.position) * (0.0178f) * desired_luxury_level + 390f;
             }
         }
         else //between systems
         {
-            if (which_passenger_type == Constants.passenger_type.tourist)
+            if (which_passenger_type == Constants.passenger_type.passenger_type_tourist)
             {
                 return (Vector3.Distance(celestial_object_link.celestial_objects[home_planetoid].transform.parent.position, celestial_object_link.celestial_objects[destination_planetoid].transform.parent.position) * (0.00535f)) + 750f;
             }
-            else if (which_passenger_type == Constants.passenger_type.business)
+            else if (which_passenger_type == Constants.passenger_type.passenger_type_business)
             {
                 return (Vector3.Distance(celestial_object_link.celestial_objects[home_planetoid].transform.parent.position, celestial_object_link.celestial_objects[destination_planetoid].transform.parent.position) * (0.00626f)) + 1170f;
             }
-            else if (which_passenger_type == Constants.passenger_type.colonist)
+            else if (which_passenger_type == Constants.passenger_type.passenger_type_colonist)
             {
                 return (Vector3.Distance(celestial_object_link.celestial_objects[home_planetoid].transform.parent.position, celestial_object_link.celestial_objects[destination_planetoid].transform.parent.position) * (0.00618f)) + 885f;
             }
@@ -247,7 +247,7 @@ public class Passenger_Manager : MonoBehaviour
             {
                 if (UnityEngine.Random.Range(0, 7) == 1)
                 {
-                    DefineNewPassenger(colonist_random_origin_planet_pick_list[UnityEngine.Random.Range(0, colonist_random_origin_planet_pick_list.Count)].planetoid_id, which_planetoid_id, Globals.simulation_master.GetComponent<Simulation_Master>().current_date, Constants.passenger_type.colonist);
+                    DefineNewPassenger(colonist_random_origin_planet_pick_list[UnityEngine.Random.Range(0, colonist_random_origin_planet_pick_list.Count)].planetoid_id, which_planetoid_id, Globals.simulation_master.GetComponent<Simulation_Master>().current_date, Constants.passenger_type.passenger_type_colonist);
                 }
             }
             // BUSINESS //
@@ -255,7 +255,7 @@ public class Passenger_Manager : MonoBehaviour
             {
                 if (UnityEngine.Random.Range(0, 9) == 1)
                 {
-                    DefineNewPassenger(business_random_origin_planet_pick_list[UnityEngine.Random.Range(0, business_random_origin_planet_pick_list.Count)].planetoid_id, which_planetoid_id, Globals.simulation_master.GetComponent<Simulation_Master>().current_date, Constants.passenger_type.business);
+                    DefineNewPassenger(business_random_origin_planet_pick_list[UnityEngine.Random.Range(0, business_random_origin_planet_pick_list.Count)].planetoid_id, which_planetoid_id, Globals.simulation_master.GetComponent<Simulation_Master>().current_date, Constants.passenger_type.passenger_type_business);
                 }
             }
             // TOURIST //
@@ -263,7 +263,7 @@ public class Passenger_Manager : MonoBehaviour
             {
                 if (UnityEngine.Random.Range(0, 11) == 1)
                 {
-                    DefineNewPassenger(tourist_random_origin_planet_pick_list[UnityEngine.Random.Range(0, tourist_random_origin_planet_pick_list.Count)].planetoid_id, which_planetoid_id, Globals.simulation_master.GetComponent<Simulation_Master>().current_date, Constants.passenger_type.tourist);
+                    DefineNewPassenger(tourist_random_origin_planet_pick_list[UnityEngine.Random.Range(0, tourist_random_origin_planet_pick_list.Count)].planetoid_id, which_planetoid_id, Globals.simulation_master.GetComponent<Simulation_Master>().current_date, Constants.passenger_type.passenger_type_tourist);
                 }
             }
         }

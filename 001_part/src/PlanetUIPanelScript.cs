@@ -566,15 +566,15 @@ public class PlanetUIPanelScript : MonoBehaviour {
 
                     // A passenger type other than colonist, business or tourist keeps whatever
                     // sprite the prefab already has.
-                    if (new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().passenger_link.which_passenger_type == Constants.passenger_type.colonist)
+                    if (new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().passenger_link.which_passenger_type == Constants.passenger_type.passenger_type_colonist)
                     {
                         new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().main_passenger_image.sprite = new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().colonist_sprite;
                     }
-                    else if (new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().passenger_link.which_passenger_type == Constants.passenger_type.business)
+                    else if (new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().passenger_link.which_passenger_type == Constants.passenger_type.passenger_type_business)
                     {
                         new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().main_passenger_image.sprite = new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().business_sprite;
                     }
-                    else if (new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().passenger_link.which_passenger_type == Constants.passenger_type.tourist)
+                    else if (new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().passenger_link.which_passenger_type == Constants.passenger_type.passenger_type_tourist)
                     {
                         new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().main_passenger_image.sprite = new_passenger_icon_prefab.GetComponent<Waiting_Passenger_UI_box_Script>().tourist_sprite;
                     }
@@ -637,15 +637,15 @@ public class PlanetUIPanelScript : MonoBehaviour {
         passenger_waiting_tooltip.SetActive(true);
         passenger_waiting_tooltip.transform.localPosition = local_position_of_waiting_passenger_button;
         string decoded_passenger_type;
-        if (which_passenger_type == Constants.passenger_type.business)
+        if (which_passenger_type == Constants.passenger_type.passenger_type_business)
         {
             decoded_passenger_type = "Business";
         }
-        else if (which_passenger_type == Constants.passenger_type.colonist)
+        else if (which_passenger_type == Constants.passenger_type.passenger_type_colonist)
         {
             decoded_passenger_type = "Colonist";
         }
-        else if (which_passenger_type == Constants.passenger_type.tourist)
+        else if (which_passenger_type == Constants.passenger_type.passenger_type_tourist)
         {
             decoded_passenger_type = "Tourist";
         }
@@ -674,7 +674,7 @@ public class PlanetUIPanelScript : MonoBehaviour {
         {
             // Marking a button empty makes PopulateTextOnBuildButtons skip it, so a button left
             // over from the previous selection stays hidden.
-            build_buttons[c].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.empty;
+            build_buttons[c].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.none;
 
             build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "";
 
@@ -711,11 +711,11 @@ public class PlanetUIPanelScript : MonoBehaviour {
                     switch (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[which_surface_building].surface_building_type)
                     {
                         case Constants.surface_building_type.empty: //empty cell
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_local_office;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_maintenance_hangar;
-                            build_buttons[2].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_taxi_services;
-                            build_buttons[3].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_security_services;
-                            build_buttons[4].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_machinery_factory;
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_small_office;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_small_maintenance_hangar;
+                            build_buttons[2].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_small_taxi_service;
+                            build_buttons[3].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_small_security_center;
+                            build_buttons[4].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_machinery_factory;
                             // The first five buttons are always offered on an empty cell. The
                             // optional ones fill the next free slot in order, so at most 8 of the
                             // 9 buttons are used.
@@ -725,14 +725,14 @@ public class PlanetUIPanelScript : MonoBehaviour {
                             // 3561.
                             if (Globals.simulation_master.GetComponent<Simulation_Master>().current_date > Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[7].day_to_begin_sales - 1440)
                             {
-                            build_buttons[button_availability].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_dilithium_refinery;
+                            build_buttons[button_availability].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_small_dilithium_refinary;
                                 button_availability++;
                             }
                             // A rare resources mine is offered only when availability is above
                             // zero.
                             if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().rare_resources_availability > 0.0f)
                             {
-                                build_buttons[button_availability].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_rare_resources_mine;
+                                build_buttons[button_availability].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_rare_resources_mine;
                                 button_availability++;
                             }
                             // A crystal mine needs crystals present and a date within 1200 days of
@@ -740,79 +740,79 @@ public class PlanetUIPanelScript : MonoBehaviour {
                             if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().dilithium_crystal_availability > 0.0f
                                 && Globals.simulation_master.GetComponent<Simulation_Master>().current_date > Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[7].day_to_begin_sales - 1200)
                             {
-                                build_buttons[button_availability].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_dilithium_crystal_mine;
+                                build_buttons[button_availability].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.build_small_dilithium_crystal_mine;
                                 button_availability++;
                             }
                             break;
-                        case Constants.surface_building_type.small_office:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_office_medium;
+                        case Constants.surface_building_type.office_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_medium_office;
                             break;
-                        case Constants.surface_building_type.small_maintenance:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_maintenance_hangar_medium;
+                        case Constants.surface_building_type.maintenance_shed_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_medium_maintenance_hangar;
                             break;
-                        case Constants.surface_building_type.small_taxi:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_taxi_services_medium;
+                        case Constants.surface_building_type.taxi_services_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_medium_taxi_service;
                             break;
-                        case Constants.surface_building_type.small_security:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_security_services_medium;
+                        case Constants.surface_building_type.security_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_medium_security_center;
                             break;
-                        case Constants.surface_building_type.small_dilithium_crystal_mine:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_upgrade_dilithium_crystal_mine_large;
+                        case Constants.surface_building_type.dilithium_crystal_mine_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_dilithium_crystal_mine;
                             break;
-                        case Constants.surface_building_type.small_rare_resources_mine:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_upgrade_rare_resources_mine_large;
+                        case Constants.surface_building_type.rare_resources_mine_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_rare_resources_mine;
                             break;
-                        case Constants.surface_building_type.small_machinery_factory:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_upgrade_machinery_factory_large;
+                        case Constants.surface_building_type.heavy_machinery_factory_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_machinery_factory;
                             break;
-                        case Constants.surface_building_type.small_dilithium_refinery:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_upgrade_dilithium_refinery_large;
+                        case Constants.surface_building_type.small_dilithium_fuel_refinery:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_dilithium_refinery;
                             break;
-                        case Constants.surface_building_type.small_tourist_resort:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_upgrade_tourist_resort_medium;
+                        case Constants.surface_building_type.tourism_center_small:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_medium_tourism_center;
                             break;
-                        case Constants.surface_building_type.medium_office:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_office_large;
+                        case Constants.surface_building_type.office_medium:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_office;
                             break;
-                        case Constants.surface_building_type.medium_maintenance:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_maintenance_hangar_large;
+                        case Constants.surface_building_type.maintenance_shed_medium:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_maintenance_hangar;
                             break;
-                        case Constants.surface_building_type.medium_taxi:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_taxi_services_large;
+                        case Constants.surface_building_type.taxi_services_medium:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_taxi_service;
                             break;
-                        case Constants.surface_building_type.medium_security:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_security_services_large;
+                        case Constants.surface_building_type.security_medium:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_security_center;
                             break;
-                        case Constants.surface_building_type.medium_tourist_resort:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
-                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.subsidize_upgrade_tourist_resort_large;
+                        case Constants.surface_building_type.tourism_center_medium:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
+                            build_buttons[1].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.upgrade_to_large_tourism_center;
                             break;
                         // Large buildings of these four kinds offer only demolish.
-                        case Constants.surface_building_type.large_office:
-                        case Constants.surface_building_type.large_maintenance:
-                        case Constants.surface_building_type.large_taxi:
-                        case Constants.surface_building_type.large_security:
-                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish_current_building;
+                        case Constants.surface_building_type.office_large:
+                        case Constants.surface_building_type.maintenance_shed_large:
+                        case Constants.surface_building_type.taxi_services_large:
+                        case Constants.surface_building_type.security_large:
+                            build_buttons[0].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.demolish;
                             break;
-                        case Constants.surface_building_type.large_rare_resources_mine:
-                        case Constants.surface_building_type.large_dilithium_crystal_mine:
-                        case Constants.surface_building_type.large_machinery_factory:
+                        case Constants.surface_building_type.rare_resources_mine_large:
+                        case Constants.surface_building_type.dilithium_crystal_mine_large:
+                        case Constants.surface_building_type.heavy_machinery_factory_large:
                         // Large mines, factories and resorts get no buttons, so the panel shows
                         // none for them.
-                        case Constants.surface_building_type.large_tourist_resort:
+                        case Constants.surface_building_type.tourism_center_large:
                             //can't demolish these
                             break;
 
@@ -841,14 +841,14 @@ public class PlanetUIPanelScript : MonoBehaviour {
     {
         for (int c = 0; c < build_buttons.Length; c++)
         {
-            if (build_buttons[c].GetComponent<surface_building_build_button>().surface_building_button_type != Constants.surface_building_build_button_type.empty)
+            if (build_buttons[c].GetComponent<surface_building_build_button>().surface_building_button_type != Constants.surface_building_build_button_type.none)
             {
                 // Buttons are only ever switched on here. Hiding is left to
                 // ClearSelectedSurfaceBuilding.
                 build_buttons[c].GetComponent<surface_building_build_button>().gameObject.SetActive(true);
                 switch (build_buttons[c].GetComponent<surface_building_build_button>().surface_building_button_type)
                 {
-                    case Constants.surface_building_build_button_type.demolish_current_building: //demolish current building
+                    case Constants.surface_building_build_button_type.demolish: //demolish current building
                         // Demolishing is shown as free.
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Demolish Current Building\n$" + (0.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_bulldozer;
@@ -857,84 +857,84 @@ public class PlanetUIPanelScript : MonoBehaviour {
                         // culture-dependent spacing.
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Remove the current building.\n<color=red>-" + (-0.0375f).ToString("p2") + "</color> Planetary company reputation");
                         break;
-                    case Constants.surface_building_build_button_type.build_local_office: //office
+                    case Constants.surface_building_build_button_type.build_small_office: //office
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Build Local Office\n$" + (40000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_office;
                         // Offices differ only in cost and weekly gain: 0.04 %, then 0.083 %, then
                         // 0.15 % per week. Gains from several offices do not add up.
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small office.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>+" + 0.0004f.ToString("p2") + " /week </color> planetary company reputation, does not stack with other offices");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_office_medium: //upgrade office to medium
+                    case Constants.surface_building_build_button_type.upgrade_to_medium_office: //upgrade office to medium
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Office\n$" + (50000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_medium_office;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade your small office to a medium office.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>+" + 0.00083f.ToString("p2") + " /week </color> planetary company reputation, does not stack with other offices");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_office_large: //upgrade office to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_office: //upgrade office to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Office\n$" + (60000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_office;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade your medium office to a large office.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>+" + 0.0015f.ToString("p2") + " /week </color> planetary company reputation, does not stack with other offices");
                         break;
-                    case Constants.surface_building_build_button_type.build_maintenance_hangar: //maintenance hanger
+                    case Constants.surface_building_build_button_type.build_small_maintenance_hangar: //maintenance hanger
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Build Maintenance Hangar\n$" + (40000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_maintenance;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small maintenance hangar.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nRepairs <color=green>1</color> Docked ship fully and reverses deterioration by <color=green>" + 0.001f.ToString("p2") + "</color> - <color=green>" + 0.004f.ToString("p2") + "</color>");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_maintenance_hangar_medium: //upgrade maintenance hanger to medium
+                    case Constants.surface_building_build_button_type.upgrade_to_medium_maintenance_hangar: //upgrade maintenance hanger to medium
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Maintenance Hangar\n$" + (110000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_medium_maintenance;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade your small maintenance hangar to a medium maintenance hangar.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nRepairs <color=green>1</color> Docked ship fully and reverses deterioration by <color=green>" + 0.0015f.ToString("p2") + "</color> - <color=green>" + 0.006f.ToString("p2") + "</color>\nRepairs <color=green>1</color> in-transit ship within this system at a time");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_maintenance_hangar_large: //upgrade maintenance hanger to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_maintenance_hangar: //upgrade maintenance hanger to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Maintenance Hangar\n$" + (200000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_maintenance;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade your medium maintenance hangar to a large maintenance hangar.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nRepairs <color=green>1</color> Docked ship fully and reverses deterioration by <color=green>" + 0.0025f.ToString("p2") + "</color> - <color=green>" + 0.008f.ToString("p2") + "</color>\nRepairs <color=green>1</color> in-transit ship within this system, or in interstellar space, at a time");
                         break;
-                    case Constants.surface_building_build_button_type.build_taxi_services: //taxi service
+                    case Constants.surface_building_build_button_type.build_small_taxi_service: //taxi service
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Build Taxi Services\n$" + (50000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_taxi;
                         // Taxi values are fractions of base loading time, so smaller is better: 85
                         // %, then 78 %, then 70 %.
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small taxi service.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>" + 0.85f.ToString("p2") + "</color> of base Loading/Unloading time for all of your ships docked at this planet, stacks with your other taxi services here");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_taxi_services_medium: //upgrade taxi service to medium
+                    case Constants.surface_building_build_button_type.upgrade_to_medium_taxi_service: //upgrade taxi service to medium
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Taxi Services\n$" + (50000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_medium_taxi;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade your small taxi service to a medium taxi service.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>" + 0.78f.ToString("p2") + "</color> of base Loading/Unloading time for all of your ships docked at this planet, stacks with your other taxi services here");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_taxi_services_large: //upgrade taxi service to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_taxi_service: //upgrade taxi service to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Taxi Services\n$" + (55000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_taxi;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade your medium taxi service to a large taxi service.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>" + 0.7f.ToString("p2") + "</color> of base Loading/Unloading time for all of your ships docked at this planet, stacks with your other taxi services here");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_research_station: //research station
+                    case Constants.surface_building_build_button_type.build_small_research_station: //research station
                         // Research stations and resorts set only a label. Their image and tooltip
                         // keep whatever the button showed before.
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Build Research Station\n$" + (75000.0).ToString("n2");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_research_station_medium: //upgrade research station to medium
+                    case Constants.surface_building_build_button_type.upgrade_to_medium_research_station: //upgrade research station to medium
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Research Station\n$" + (100000.0).ToString("n2");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_research_station_large: //upgrade research station to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_research_station: //upgrade research station to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Research Station\n$" + (140000.0).ToString("n2");
                         break;
-                    case Constants.surface_building_build_button_type.build_security_services: //security services
+                    case Constants.surface_building_build_button_type.build_small_security_center: //security services
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Build Security Services\n$" + (120000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_security;
                         // The protection size is shown as a percentage of AU. These values were
                         // chosen to format cleanly; for example, 1.1428572 prints as "114.29 %".
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build small Security Services.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>" + 1.1428572f.ToString("p2") + "</color> AU protection size around planet\nIncreases system security level by <color=green>" + 0.02f.ToString("p2") + "</color>");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_security_services_medium: //upgrade security services to medium
+                    case Constants.surface_building_build_button_type.upgrade_to_medium_security_center: //upgrade security services to medium
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Security Services\n$" + (190000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_medium_security;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade small security services to medium security services.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>" + 2.5714285f.ToString("p2") + "</color> AU protection size around planet\nIncreases system security level by <color=green>" + 0.05f.ToString("p2") + "</color>");
                         break;
-                    case Constants.surface_building_build_button_type.upgrade_security_services_large: //upgrade security services to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_security_center: //upgrade security services to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Upgrade Security Services\n$" + (260000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_security;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade medium security services to large security services.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\n<color=green>" + 5.142857f.ToString("p2") + "</color> AU protection size around planet\nIncreases system security level by <color=green>" + 0.1f.ToString("p2") + "</color>");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_rare_resources_mine: //rare resources mine
+                    case Constants.surface_building_build_button_type.build_rare_resources_mine: //rare resources mine
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Rare Resources Mine\n$" + (280000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_rare_resources_mine;
                         // The mine output shown is the base output times the planet's rare
@@ -942,57 +942,57 @@ public class PlanetUIPanelScript : MonoBehaviour {
                         // shows "3.5".
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small Rare Resources mine.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + (Constants.SMALL_RARE_RESOURCE_MINE_BASE_OUTPUT * Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[this.planet_id].GetComponent<Planetoid>().rare_resources_availability).ToString("n1") + " /week </color> of rare resources created on this planet, dependant upon planetoid development");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_upgrade_rare_resources_mine_large: //upgrade rare resources mine to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_rare_resources_mine: //upgrade rare resources mine to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Upgrade of Rare Resources Mine\n$" + (250000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_rare_resources_mine;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade the small rare resources mine to a large rare resources mine.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + (Constants.LARGE_RARE_RESOURCE_MINE_BASE_OUTPUT * Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[this.planet_id].GetComponent<Planetoid>().rare_resources_availability).ToString("n1") + " /week </color> of rare resources created on this planet, dependant upon planetoid development");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_dilithium_crystal_mine: //dilithium crystal mine
+                    case Constants.surface_building_build_button_type.build_small_dilithium_crystal_mine: //dilithium crystal mine
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Dilithium Crystal Mine\n$" + (360000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_dilithium_crystal_mine;
                         // Crystal mine output is scaled by crystal availability in the same way as
                         // the rare resources mine.
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small Dilithium Crystal mine.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + (Constants.SMALL_DILITHIUM_CRYSTAL_MINE_BASE_OUTPUT * Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[this.planet_id].GetComponent<Planetoid>().dilithium_crystal_availability).ToString("n1") + " /week </color> of dilithium crystals created on this planet, dependant upon planetoid development");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_upgrade_dilithium_crystal_mine_large: //upgrade dilithium crystal mine to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_dilithium_crystal_mine: //upgrade dilithium crystal mine to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Upgrade of Dilithium Mine\n$" + (320000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_dilithium_crystal_mine;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade the small dilithium crystal mine to a large dilithium crystal mine.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + (Constants.LARGE_DILITHIUM_CRYSTAL_MINE_BASE_OUTPUT * Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[this.planet_id].GetComponent<Planetoid>().dilithium_crystal_availability).ToString("n1") + " /week </color> of dilithium crystals created on this planet, dependant upon planetoid development");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_tourist_resort: //tourist resort
+                    case Constants.surface_building_build_button_type.build_small_tourism_center: //tourist resort
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Tourist Resort\n$" + (80000.0).ToString("n2");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_upgrade_tourist_resort_medium: //upgrade tourist resort to medium
+                    case Constants.surface_building_build_button_type.upgrade_to_medium_tourism_center: //upgrade tourist resort to medium
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Upgrade of Tourist Resort\n$" + (100000.0).ToString("n2");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_upgrade_tourist_resort_large: //upgrade tourist resort to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_tourism_center: //upgrade tourist resort to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Upgrade of Tourist Resort\n$" + (150000.0).ToString("n2");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_machinery_factory: //machinery factory
+                    case Constants.surface_building_build_button_type.build_machinery_factory: //machinery factory
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Machinery Factory\n$" + (310000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_machinery_factory;
                         // Factory and refinery outputs use the base constant alone, without
                         // scaling by availability.
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small machinery factory.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + Constants.SMALL_MACHINERY_FACTORY_BASE_OUTPUT.ToString("n1") + " /week </color> of machinery created on this planet, dependant upon planetoid development and availability of Rare Resources\nEach unit of machinery costs <color=red>1 Rare Resource</color> to create");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_upgrade_machinery_factory_large: //upgrade machinery factory to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_machinery_factory: //upgrade machinery factory to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Upgrade of Machinery Factory\n$" + (295000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_machinery_factory;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade the small machinery factory to a large machinery factory.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + Constants.LARGE_MACHINERY_FACTORY_BASE_OUTPUT.ToString("n1") + " /week </color> of machinery created on this planet, dependant upon planetoid development and availability of Rare Resources\nEach unit of machinery costs <color=red>1 Rare Resource</color> to create");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_dilithium_refinery: //dilithium refinery
+                    case Constants.surface_building_build_button_type.build_small_dilithium_refinary: //dilithium refinery
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_small_dilithium_refinery;
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Dilithium Fuel Refinery\n$" + (400000.0).ToString("n2");
                         // Each unit of fuel costs 1 crystal and 8 water, so 10 units per week need
                         // 10 crystals and 80 water.
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Build a small Dilithium fuel refinery.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + Constants.SMALL_DILITHIUM_REFINERY_BASE_OUTPUT.ToString("n1") + " /week </color> of dilithium fuel created on this planet, dependant upon planetoid development and availability of Rare Resources\nEach unit of dilithium fuel costs <color=red>1 Dilithium Crystal</color> and <color=red>" + 8f.ToString("n0") + " water</color> to create");
                         break;
-                    case Constants.surface_building_build_button_type.subsidize_upgrade_dilithium_refinery_large: //upgrade dilithium refinery to large
+                    case Constants.surface_building_build_button_type.upgrade_to_large_dilithium_refinery: //upgrade dilithium refinery to large
                         build_buttons[c].GetComponent<surface_building_build_button>().button_text.text = "Subsidize Upgrade of Dilithium Refinery\n$" + (375000.0).ToString("n2");
                         build_buttons[c].GetComponent<surface_building_build_button>().building_image.sprite = image_large_dilithium_refinery;
                         build_buttons[c].GetComponent<surface_building_build_button>().tooltip_trigger.SetText("BodyText", "Upgrade the small dilithium refinery to a large dilithium refinery.\n<color=red>-" + (-0.025f).ToString("p2") + "</color> Planetary company reputation\nUp to <color=green>" + Constants.LARGE_DILITHIUM_REFINERY_BASE_OUTPUT.ToString("n1") + " /week </color> of dilithium fuel created on this planet, dependant upon planetoid development and availability of Rare Resources\nEach unit of dilithium fuel costs <color=red>1 Dilithium Crystal</color> and <color=red>" + 8f.ToString("n0") + " water</color> to create");
                         break;
-                    case Constants.surface_building_build_button_type.demolish_building_partial_refund: //sell building to the government
+                    case Constants.surface_building_build_button_type.sell_existing_building_to_planetary_authority: //sell building to the government
                         // The sale amount comes from the celestial object manager using planet_id
                         // and the currently selected cell. It must be called while a cell is
                         // selected.

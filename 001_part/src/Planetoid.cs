@@ -299,20 +299,20 @@ public class Planetoid : Celestial_Object {
         for (int i = 0; i < surface_buildings.Count; i++) {
             // Every needed ship spawned in one call shares the same largest_ship_needed. Ships
             // already spawned are not resized when a bigger building is added later.
-            if (surface_buildings[i].surface_building_type == Constants.surface_building_type.planetary_defense_field) {
+            if (surface_buildings[i].surface_building_type == Constants.surface_building_type.security_small) {
                 number_of_ships_needed += 1;
                 // A defence field sets 400 outright instead of taking the larger value. It can
                 // only lower the size when it comes after a satellite or hive station in the list,
                 // so the result depends on building order.
                 largest_ship_needed = 400;
-            } else if (surface_buildings[i].surface_building_type == Constants.surface_building_type.planetary_defense_satellite) {
+            } else if (surface_buildings[i].surface_building_type == Constants.surface_building_type.security_medium) {
                 // Two ships per satellite rather than one. With two fields and one satellite the
                 // total is 1 + 1 + 2 = 4.
                 number_of_ships_needed += 2; //1 for being logical, then +1 for 2/3/4 as theyre not evenly spaced 3 of 1,2,1,2,3,3,2,3,1 etc wouldnt work
                 if (largest_ship_needed < 900) {
                     largest_ship_needed = 900;
                 }
-            } else if (surface_buildings[i].surface_building_type == Constants.surface_building_type.planet_hive_intercept_station) {
+            } else if (surface_buildings[i].surface_building_type == Constants.surface_building_type.security_large) {
                 number_of_ships_needed += 3;
                 if (largest_ship_needed < 1800) {
                     largest_ship_needed = 1800;

@@ -291,7 +291,7 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 		// Deactivation comes last so that all the setup above runs while the systems are still
 		// active.
 		for (int i = 0; i < celestial_object_manager_link.celestial_objects.Count; i++) {
-			if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Star) {
+			if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star) {
 				celestial_object_manager_link.celestial_objects[i].GetComponent<Star> ().DeactivateSystem (false);
 			}
 		}
@@ -655,7 +655,7 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 								planet_to_spawn.transform.parent = which_star_gameobject.transform;
 								planet_to_spawn.GetComponent<F3DPlanet> ().OrbitPoint = planet_iterator.transform;
 
-								int random_planetoid_direction = UnityEngine.Random.Range (1, 9);
+								random_planetoid_direction = UnityEngine.Random.Range (1, 9);
 
 								if (random_planetoid_direction == 1) {
 									// Speed uses the parent planet's radius. Example: radius 5 at
@@ -724,7 +724,7 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 									}
 								}
 
-								VectorLine orbit_line_to_render = new VectorLine ("OrbitLine", new List<Vector3> ((int)(80f + Mathf.Pow (orbit_dist, 0.62f))), 1.1f, LineType.Continuous);
+								orbit_line_to_render = new VectorLine ("OrbitLine", new List<Vector3> ((int)(80f + Mathf.Pow (orbit_dist, 0.62f))), 1.1f, LineType.Continuous);
 								orbit_line_to_render.material = new Material(lineMaterial);
 								// The moon line is drawn in the planet's local space. Its radius
 								// is divided by the planet's world scale, so the circle comes out
@@ -1794,7 +1794,7 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 		neptune_triton.GetComponent<Planetoid> ().orbit_line_link = orbit_line_to_render2;
 		neptune_triton.GetComponent<Planetoid> ().planetoid_interaction_handle.transform.localScale = new Vector3 (15 / neptune_triton.transform.localScale.x / sol.transform.localScale.x, 15 / neptune_triton.transform.localScale.y / sol.transform.localScale.x, 15 / neptune_triton.transform.localScale.z / sol.transform.localScale.x);
 		neptune_triton.GetComponent<Planetoid> ().planetoid_interaction_handle.GetComponent<ScaleRelativeToCamera> ().initialScale = neptune_triton.GetComponent<Planetoid> ().planetoid_interaction_handle.transform.localScale;
-		DefinePlanetoidVariables (neptune_triton.GetComponent<Planetoid>(), 0.26f, 0.372f, 0.13f, 0.68f, 0.37f, 0f, 0f, 0f);
+		DefinePlanetoidVariables (neptune_triton.GetComponent<Planetoid>(), 0.26f, 0.372f, 0.13f, 0.68f, 0.37f, 0, 0f, 0f);
 		celestial_object_manager_link.AddPlanetoidToCelestialObjectManagerSequential (neptune_triton.GetComponent<Planetoid> ());
 
 		sol.GetComponent<Star> ().DeactivateSystem (false);
@@ -1855,30 +1855,30 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 	/// company count slots.
 	/// </summary>
 	public void SpawnAllPredefinedSurfaceBuildings(){
-		DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), 0, -5, Constants.surface_building_type.Luxury_Hotel);
-		DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), 1, -5, Constants.surface_building_type.Corporate_Headquarters_2);
+		DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), 0, -5, Constants.surface_building_type.tourism_center_large);
+		DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), 1, -5, Constants.surface_building_type.office_medium);
 
 		int current_slot = 2;
 
 		for (int i = 0; i < simulation_master_link.company_manager_link.companies.Count; i++) {
-			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), current_slot, i, Constants.surface_building_type.Vertical_Farm);
+			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), current_slot, i, Constants.surface_building_type.office_small);
 			current_slot += 1;
-			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), current_slot, i, Constants.surface_building_type.Space_Biomes);
+			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), current_slot, i, Constants.surface_building_type.maintenance_shed_small);
 			current_slot += 1;
 		}
 
 		if (testing_interstellar_stuffs) {
-			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), current_slot, -5, Constants.surface_building_type.Interstellar_Space_Elevator);
+			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), current_slot, -5, Constants.surface_building_type.taxi_services_large);
 			current_slot += 1;
 		}
 
-		DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.moon_celestial_object_id].GetComponent<Planetoid>(), 0, -5, Constants.surface_building_type.Luxury_Resort_Hotel);
+		DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.moon_celestial_object_id].GetComponent<Planetoid>(), 0, -5, Constants.surface_building_type.tourism_center_medium);
 
 		if (testing_interstellar_stuffs) {
 			// Starship type indices 6 and 7 must exist in starship_types.
 			Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[6].day_to_begin_sales = 0;
 			Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[7].day_to_begin_sales = 0;
-			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.titan_celestial_object_id].GetComponent<Planetoid>(), 0, -5, Constants.surface_building_type.Overwatch_Plexus);
+			DefinePlanetSurfaceBuilding (celestial_object_manager_link.celestial_objects[Globals.titan_celestial_object_id].GetComponent<Planetoid>(), 0, -5, Constants.surface_building_type.security_large);
 		}
 	}
 
@@ -1920,13 +1920,13 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 	/// </summary>
 	public void AssignNonFocusedRandomOrbitTimersToAllPlanetoids(){
 		for (int i = 0; i < celestial_object_manager_link.celestial_objects.Count; i++) {
-			if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid && celestial_object_manager_link.celestial_objects[celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().parent_celestial_id].celestial_object_type == Constants.Celestial_Object_Type.Star) {
+			if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid && celestial_object_manager_link.celestial_objects[celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().parent_celestial_id].celestial_object_type == Constants.Celestial_Object_Type.star) {
 				celestial_object_manager_link.celestial_objects [i].GetComponent<Planetoid> ().non_focused_movement_turn = UnityEngine.Random.Range (0, 100);
 			}
 		}
 
 		for (int i = 0; i < celestial_object_manager_link.celestial_objects.Count; i++) {
-			if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid && celestial_object_manager_link.celestial_objects[celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().parent_celestial_id].celestial_object_type == Constants.Celestial_Object_Type.Planetoid) {
+			if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid && celestial_object_manager_link.celestial_objects[celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().parent_celestial_id].celestial_object_type == Constants.Celestial_Object_Type.planetoid) {
 				celestial_object_manager_link.celestial_objects [i].GetComponent<Planetoid> ().non_focused_movement_turn = celestial_object_manager_link.celestial_objects [celestial_object_manager_link.celestial_objects [i].GetComponent<Planetoid> ().parent_celestial_id].GetComponent<Planetoid>().non_focused_movement_turn;
 			}
 		}

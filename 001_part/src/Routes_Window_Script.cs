@@ -420,11 +420,11 @@ public class Routes_Window_Script : MonoBehaviour {
 
         // Only two statuses map to dropdown entries: 0 for going to another stop and 1 for
         // unloading. Any other status leaves the dropdown at its previous value.
-        if (flight_manager_link.flights[which_route_id].planetoid_stops_for_this_flight[which_stop_id].stop_status == Constants.route_stop_status.going_to_another_planetoid_stop)
+        if (flight_manager_link.flights[which_route_id].planetoid_stops_for_this_flight[which_stop_id].stop_status == Constants.route_stop_status.active)
         {
             stop_status_dropdown.value = 0;
         }
-        else if (flight_manager_link.flights[which_route_id].planetoid_stops_for_this_flight[which_stop_id].stop_status == Constants.route_stop_status.unloading_cargo)
+        else if (flight_manager_link.flights[which_route_id].planetoid_stops_for_this_flight[which_stop_id].stop_status == Constants.route_stop_status.skip)
         {
             stop_status_dropdown.value = 1;
         }

@@ -222,26 +222,26 @@ public class SaveLoadManagerScript : MonoBehaviour {
 			
 			int totalStars = 0;
 			for (int i = 0; i < simulation_master_script.celestial_object_link.celestial_objects.Count; i++) {
-				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.CELESTIAL_OBJECT_TYPE_STAR){
+				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star){
 					totalStars++;
 				}
 			}
 			saveConfig.Write (totalStars);
 			for (int i = 0; i < simulation_master_script.celestial_object_link.celestial_objects.Count; i++) {
-				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.CELESTIAL_OBJECT_TYPE_STAR){
+				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star){
 					SaveStar(((Star)(simulation_master_script.celestial_object_link.celestial_objects[i])) , saveConfig);
 				}
 			}
 			
 			int totalPlanets = 0;
 			for (int i = 0; i < simulation_master_script.celestial_object_link.celestial_objects.Count; i++) {
-				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.CELESTIAL_OBJECT_TYPE_PLANET){
+				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid){
 					totalPlanets++;
 				}
 			}
 			saveConfig.Write (totalPlanets);
 			for (int i = 0; i < simulation_master_script.celestial_object_link.celestial_objects.Count; i++) {
-				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.CELESTIAL_OBJECT_TYPE_PLANET){
+				if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid){
 					SavePlanet(((Planetoid)(simulation_master_script.celestial_object_link.celestial_objects[i])) , saveConfig);
 				}
 			}
@@ -1215,7 +1215,7 @@ public class SaveLoadManagerScript : MonoBehaviour {
 			goTmp.GetComponent<Planetoid> ().planetoid_interaction_handle.GetComponent<ScaleRelativeToCamera> ().initialScale = goTmp.GetComponent<Planetoid> ().planetoid_interaction_handle.transform.localScale;
 			
 			goTmp.GetComponent<Planetoid> ().celestial_object_id = celestial_object_id;
-			goTmp.GetComponent<Planetoid> ().celestial_object_type = Constants.Celestial_Object_Type.CELESTIAL_OBJECT_TYPE_PLANET;
+			goTmp.GetComponent<Planetoid> ().celestial_object_type = Constants.Celestial_Object_Type.planetoid;
 			goTmp.GetComponent<Planetoid> ().planetoid_type = planet_type;
 			// Inserting at celestial_object_id keeps a planet's list index equal to its id. Other
 			// code depends on that: spaceports, surface buildings, subsidies and the Earth lookup
@@ -1462,22 +1462,22 @@ public class SaveLoadManagerScript : MonoBehaviour {
 		created_company.difficulty = (Constants.Difficulty)b.Read<int> ();
 		// Every human-controlled company overwrites the local company id in turn, so the last one
 		// in the file wins.
-		if (created_company.controller_type == Constants.ControllerType.CONTROLLER_TYPE_HUMAN) {
+		if (created_company.controller_type == Constants.ControllerType.controller_type_local_human) {
 			Globals.local_computer_company_id = created_company.company_id;
 
 			// The leaderboard difficulty label is set only for predefined games.
 			if (simulation_master_script.is_predefined_game == true) {
 				switch (created_company.difficulty) {
-				case Constants.Difficulty.DIFFICULTY_EASY:
+				case Constants.Difficulty.difficulty_easy:
 					Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript> ().difficulty = "Easy";
 					break;
-				case Constants.Difficulty.DIFFICULTY_NORMAL:
+				case Constants.Difficulty.difficulty_normal:
 					Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript> ().difficulty = "Normal";
 					break;
-				case Constants.Difficulty.DIFFICULTY_HARD:
+				case Constants.Difficulty.difficulty_hard:
 					Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript> ().difficulty = "Hard";
 					break;
-				case Constants.Difficulty.DIFFICULTY_UNFAIR:
+				case Constants.Difficulty.difficulty_unfair:
 					Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript> ().difficulty = "Unfair";
 					break;
 				}

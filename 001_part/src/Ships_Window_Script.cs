@@ -72,7 +72,7 @@ public class Ships_Window_Script : MonoBehaviour{
 
 	public TMP_Dropdown route_dropdown;
 
-	public Constants.ships_window_order_by order_by_selected = Constants.ships_window_order_by.purchase_date_addition;
+	public Constants.ships_window_order_by order_by_selected = Constants.ships_window_order_by.purchase_date;
 
 	public List< bool > starship_rendered_in_scrollview = new List< bool >();
 
@@ -126,15 +126,15 @@ public class Ships_Window_Script : MonoBehaviour{
 		button_color_to_change.pressedColor = new Color(0.5f, 0.5f, 0.5f);
 		button_color_to_change.disabledColor = new Color(0.4f, 0.4f, 0.4f);
 
-		if( order_by_selected == Constants.ships_window_order_by.name_alphabetically ){
+		if( order_by_selected == Constants.ships_window_order_by.name ){
 			sort_by_name_button.colors = button_color_to_change;
-		}else if( order_by_selected == Constants.ships_window_order_by.type_alphabetically ){
+		}else if( order_by_selected == Constants.ships_window_order_by.type ){
 			sort_by_type_button.colors = button_color_to_change;
-		}else if( order_by_selected == Constants.ships_window_order_by.profit_yearly_by_high ){
+		}else if( order_by_selected == Constants.ships_window_order_by.profit ){
 			sort_by_profit_button.colors = button_color_to_change;
-		}else if( order_by_selected == Constants.ships_window_order_by.route_alphabetically ){
+		}else if( order_by_selected == Constants.ships_window_order_by.route ){
 			sort_by_route_button.colors = button_color_to_change;
-		}else if( order_by_selected == Constants.ships_window_order_by.purchase_date_addition ){
+		}else if( order_by_selected == Constants.ships_window_order_by.purchase_date ){
 			sort_by_purchase_date_button.colors = button_color_to_change;
 		}
 	}
@@ -313,13 +313,13 @@ public class Ships_Window_Script : MonoBehaviour{
 			float ship_profit_number = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetProfitsForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, simulation_master_link.current_date );
 
 			//fuel purchases expense for this ship since delivery
-			float ships_fuel_purchases_expense_total = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetSpecificExpensesForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, ( simulation_master_link.current_date - starship_manager_link.starships[ which_ship_selected ].delivered_date ), Constants.money_exchanged_reason.fuel_purchases_expense );
+			float ships_fuel_purchases_expense_total = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetSpecificExpensesForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, ( simulation_master_link.current_date - starship_manager_link.starships[ which_ship_selected ].delivered_date ), Constants.money_exchanged_reason.ship_fuel );
 
 			//cargo maintenance expense for this ship since delivery
-			float ships_cargo_maintenance_expense_total = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetSpecificExpensesForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, ( simulation_master_link.current_date - starship_manager_link.starships[ which_ship_selected ].delivered_date ), Constants.money_exchanged_reason.cargo_maintenance_income );
+			float ships_cargo_maintenance_expense_total = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetSpecificExpensesForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, ( simulation_master_link.current_date - starship_manager_link.starships[ which_ship_selected ].delivered_date ), Constants.money_exchanged_reason.in_transit_cargo_maintenance );
 
 			//cargo income for this ship since delivery
-			float ships_cargo_income_total = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetSpecificIncomesForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, ( simulation_master_link.current_date - starship_manager_link.starships[ which_ship_selected ].delivered_date ), Constants.money_exchanged_reason.cargo_delivery_income );
+			float ships_cargo_income_total = simulation_master_link.gameObject.GetComponent<Financial_Calculations_Script>().GetSpecificIncomesForShipForPeriod( starship_manager_link.starships[ which_ship_selected ].owning_company, which_ship_selected, ( simulation_master_link.current_date - starship_manager_link.starships[ which_ship_selected ].delivered_date ), Constants.money_exchanged_reason.fares );
 
 			// Zero profit counts as a loss and shows in red as "-$0.00". Abs is used so the sign
 			// is written once, before the dollar sign.
@@ -333,7 +333,7 @@ public class Ships_Window_Script : MonoBehaviour{
 
 			// For ships on order, the number in brackets is the days left:
 			// unavailable_completion_date minus current_date, e.g. 130 - 100 shows "(30)".
-			if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order || starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_launch_demanded || starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_gate_demanded ){
+			if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order || starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_launch_immediately || starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate ){
 				//if a ship is still on order, show the delivery date along with the days remaining until completion
 				ships_starship_purchased_date_text.text = string.Empty + simulation_master_link.gui_script_maingame_link.ShipDeliveredDateText( starship_manager_link.starships[ which_ship_selected ].delivered_date ) + " (" + (starship_manager_link.starships[ which_ship_selected ].unavailable_completion_date - simulation_master_link.current_date).ToString() + ")";
 			}else{
@@ -388,31 +388,31 @@ public class Ships_Window_Script : MonoBehaviour{
 				ships_starship_status_text.text = "ON ORDER";
 			}
 
-			if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_gate_demanded ){
+			if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate ){
 				ships_starship_status_text.color = new Color(1.0f, 0.0f, 0.29f);
 				ships_starship_status_text.text = "MANUFACTURER NEEDS GATE";
-			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_launch_demanded ){
+			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_launch_immediately ){
 				ships_starship_status_text.color = new Color(1.0f, 0.0f, 0.39f);
 				ships_starship_status_text.text = "ON ORDER - LAUNCH";
 			}else	if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.stopped ){
 				ships_starship_status_text.color = Color.red;
 				ships_starship_status_text.text = "STOPPED";
-			}else	if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.hold_at_next_celestial_object ){
+			}else	if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.hold_at_next_stop ){
 				ships_starship_status_text.color = Color.yellow;
 				ships_starship_status_text.text = "HOLD AT NEXT STOP";
 			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.repairing_at_gate )
 			{
 				ships_starship_status_text.color = new Color(0.95f, 0.5f, 0f);
 				ships_starship_status_text.text = "MAINTENANCE AT GATE";
-			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.loading_or_unloading_at_celestial_object )
+			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.loading_unloading )
 			{
 				ships_starship_status_text.color = new Color(0.75f, 1.0f, 0);
 				ships_starship_status_text.text = "LOADING/UNLOADING";
-			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.awaiting_full_load_at_celestial_object )
+			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.waiting_for_full_load )
 			{
 				ships_starship_status_text.color = new Color(0.75f, 0.75f, 0);
 				ships_starship_status_text.text = "WAITING FOR FULL LOAD";
-			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.awaiting_fuel_resupply_at_celestial_object )
+			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel )
 			{
 				ships_starship_status_text.color = new Color(0.85f, 0.65f, 0);
 				ships_starship_status_text.text = "WAITING FOR DILITHIUM FUEL";
@@ -420,7 +420,7 @@ public class Ships_Window_Script : MonoBehaviour{
 			{
 				ships_starship_status_text.color = Color.green;
 				ships_starship_status_text.text = "IN TRANSIT";
-			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.awaiting_assistance )
+			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.waiting_for_repair_ship )
 			{
 				ships_starship_status_text.color = new Color(0.95f, 0.3f, 0f);
 				ships_starship_status_text.text = "WAITING FOR REPAIR SHIP";
@@ -438,10 +438,10 @@ public class Ships_Window_Script : MonoBehaviour{
 				ships_status_button_text.text = "ON ORDER";
 			}
 
-			if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_gate_demanded ){
+			if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate ){
 				ships_status_button_text.color = new Color(1.0f, 0.0f, 0.29f);
 				ships_status_button_text.text = "MANUFACTURER NEEDS GATE";
-			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_launch_demanded ){
+			}else if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.on_order_launch_immediately ){
 				ships_status_button_text.color = new Color(1.0f, 0.0f, 0.39f);
 				ships_status_button_text.text = "ON ORDER - LAUNCH";
 			}else	if( starship_manager_link.starships[ which_ship_selected ].ship_status == Constants.ShipStatus.stopped ){
@@ -471,21 +471,21 @@ public class Ships_Window_Script : MonoBehaviour{
 		string return_string = string.Empty;
 
 		// hold_at_next_celestial_object is in none of these groups, so it falls through to "N/A".
-		if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order_launch_demanded || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order_gate_demanded ){
+		if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order_launch_immediately || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate ){
 			//ships on order show where they will be delivered, if that location is known
 			if( starship_manager_link.starships[ which_starship_id ].unavailable_planetoid_id_location != -5 ){
 				return_string = string.Empty + simulation_master_link.celestial_object_link.celestial_objects[ starship_manager_link.starships[ which_starship_id ].unavailable_planetoid_id_location ].name;
 			}else{
 				return_string = "N/A";
 			}
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.repairing_at_gate || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.loading_or_unloading_at_celestial_object || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.awaiting_full_load_at_celestial_object || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.awaiting_fuel_resupply_at_celestial_object ||  starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.stopped ){
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.repairing_at_gate || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.loading_unloading || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.waiting_for_full_load || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel ||  starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.stopped ){
 			//locations if we're parked at a planetoid
 			if( starship_manager_link.starships[ which_starship_id ].current_origin_planetoid != -5 ){
 				return_string = string.Empty + simulation_master_link.celestial_object_link.celestial_objects[ starship_manager_link.starships[ which_starship_id ].current_origin_planetoid ].name;
 			}else{
 				return_string = "N/A";
 			}
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.in_transit || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.awaiting_assistance || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.repairing_in_space ){
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.in_transit || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.waiting_for_repair_ship || starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.repairing_in_space ){
 			//if we're flying, we can say we're moving from one destination to another
 
 			if( starship_manager_link.starships[ which_starship_id ].current_origin_planetoid != -5 && starship_manager_link.starships[ which_starship_id ].current_destination_planetoid != -5 ){
@@ -566,16 +566,16 @@ public class Ships_Window_Script : MonoBehaviour{
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "ON ORDER";
 		}
 
-		if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order_gate_demanded ){
+		if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate ){
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(1.0f, 0.0f, 0.29f);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "MANUFACTURER NEEDS GATE";
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order_launch_demanded ){
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.on_order_launch_immediately ){
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(1.0f, 0.0f, 0.39f);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "ON ORDER - LAUNCH";
 		}else	if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.stopped ){
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = Color.red;
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "STOPPED";
-		}else	if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.hold_at_next_celestial_object ){
+		}else	if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.hold_at_next_stop ){
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = Color.yellow;
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "HOLD AT NEXT STOP";
 
@@ -584,17 +584,17 @@ public class Ships_Window_Script : MonoBehaviour{
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(0.95f, 0.5f, 0f);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "MAINTENANCE AT GATE";
 
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.loading_or_unloading_at_celestial_object )
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.loading_unloading )
 		{
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(0.75f, 1.0f, 0);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "LOADING/UNLOADING";
 
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.awaiting_full_load_at_celestial_object )
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.waiting_for_full_load )
 		{
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(0.75f, 0.75f, 0);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "WAITING FOR FULL LOAD";
 
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.awaiting_fuel_resupply_at_celestial_object )
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel )
 		{
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(0.85f, 0.65f, 0);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "WAITING FOR DILITHIUM FUEL";
@@ -604,7 +604,7 @@ public class Ships_Window_Script : MonoBehaviour{
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = Color.green;
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "IN TRANSIT";
 
-		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.awaiting_assistance ){
+		}else if( starship_manager_link.starships[ which_starship_id ].ship_status == Constants.ShipStatus.waiting_for_repair_ship ){
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.color = new Color(0.95f, 0.3f, 0f);
 			newRoutePane.GetComponent<OwnedShipPane_Script>().starship_status_text.text = "WAITING FOR REPAIR SHIP";
 			
@@ -764,25 +764,25 @@ public class Ships_Window_Script : MonoBehaviour{
 		int slot_7_utilized = 0;
 
 		foreach( Constants.cargo_type cargo_slot_type_1_contains in ship.slot_type_1_containing ){
-			if( cargo_slot_type_1_contains != Constants.cargo_type.not_cargo ){ //a free "open slot" returns not_cargo - don't count these
+			if( cargo_slot_type_1_contains != Constants.cargo_type.cargo_empty ){ //a free "open slot" returns not_cargo - don't count these
 				slot_1_utilized++;
 			}
 		}
 
 		foreach( Constants.cargo_type cargo_slot_type_2_contains in ship.slot_type_2_containing ){
-			if( cargo_slot_type_2_contains != Constants.cargo_type.not_cargo ){ //a free "open slot" returns not_cargo - don't count these
+			if( cargo_slot_type_2_contains != Constants.cargo_type.cargo_empty ){ //a free "open slot" returns not_cargo - don't count these
 				slot_2_utilized++;
 			}
 		}
 
 		foreach( Constants.cargo_type cargo_slot_type_3_contains in ship.slot_type_3_containing ){
-			if( cargo_slot_type_3_contains != Constants.cargo_type.not_cargo ){ //a free "open slot" returns not_cargo - don't count these
+			if( cargo_slot_type_3_contains != Constants.cargo_type.cargo_empty ){ //a free "open slot" returns not_cargo - don't count these
 				slot_3_utilized++;
 			}
 		}
 
 		foreach( Constants.cargo_type cargo_slot_type_4_contains in ship.slot_type_4_containing ){
-			if( cargo_slot_type_4_contains != Constants.cargo_type.not_cargo ){ //a free "open slot" returns not_cargo - don't count these
+			if( cargo_slot_type_4_contains != Constants.cargo_type.cargo_empty ){ //a free "open slot" returns not_cargo - don't count these
 				slot_4_utilized++;
 			}
 		}
@@ -833,7 +833,7 @@ public class Ships_Window_Script : MonoBehaviour{
 		// succeeds. The copy keeps the owner, type, slot sizes and route, is due after
 		// current_date plus the type's build_time, and is delivered at
 		// Globals.earth_celestial_object_id.
-		if( simulation_master_link.AttemptToSpendMoney( false, Globals.local_computer_company_id, starship_manager_link.starship_types[ starship_manager_link.starships[ ships_starship_id_of_selected ].spaceship_type ].price_of_ship, Constants.money_exchanged_reason.ship_purchase_expense, false ) ){
+		if( simulation_master_link.AttemptToSpendMoney( false, Globals.local_computer_company_id, starship_manager_link.starship_types[ starship_manager_link.starships[ ships_starship_id_of_selected ].spaceship_type ].price_of_ship, Constants.money_exchanged_reason.ship_purchase, false ) ){
 			simulation_master_link.CompanyActionBuyShip( starship_manager_link.starships[ ships_starship_id_of_selected ].owning_company, starship_manager_link.starships[ ships_starship_id_of_selected ].spaceship_type, starship_manager_link.starships[ ships_starship_id_of_selected ].cargo_slot_type_1_size, starship_manager_link.starships[ ships_starship_id_of_selected ].cargo_slot_type_2_size, starship_manager_link.starships[ ships_starship_id_of_selected ].cargo_slot_type_3_size, starship_manager_link.starships[ ships_starship_id_of_selected ].cargo_slot_type_4_size, starship_manager_link.starships[ ships_starship_id_of_selected ].seating_slot_type_5_size, starship_manager_link.starships[ ships_starship_id_of_selected ].seating_slot_type_6_size, starship_manager_link.starships[ ships_starship_id_of_selected ].seating_slot_type_7_size, ( simulation_master_link.current_date + starship_manager_link.starship_types[ starship_manager_link.starships[ ships_starship_id_of_selected ].spaceship_type ].build_time ), Globals.earth_celestial_object_id, starship_manager_link.starships[ ships_starship_id_of_selected ].flight_assigned_to, true );
 			RefreshButtonClicked();
 		}else{

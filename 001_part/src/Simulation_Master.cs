@@ -143,7 +143,7 @@ public class Simulation_Master : MonoBehaviour {
 
         galactic_company_reputations = new float[8];
 
-        if (this.game_mode != Constants.GameMode.client)
+        if (this.game_mode != Constants.GAME_MODE_CLIENT)
         {
             if (this.save_load_manager_script_link.GameSave == string.Empty) // game is not a loaded save file
             {
@@ -163,7 +163,7 @@ public class Simulation_Master : MonoBehaviour {
 
         UpdateGameSpeed(game_speed_setting);
 
-        if (this.game_mode != Constants.GameMode.client)
+        if (this.game_mode != Constants.GAME_MODE_CLIENT)
         {
             SetLocalComputerCompanyID();
 
@@ -176,7 +176,7 @@ public class Simulation_Master : MonoBehaviour {
 
         gui_script_maingame_link.EndOfDayUIUpdate();
 
-        if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+        if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
         {
             SimulateDayAuthoritativeInfo();
 
@@ -230,7 +230,7 @@ public class Simulation_Master : MonoBehaviour {
         if(game_is_paused == false)
         {
             game_is_paused = true;
-            UpdateGameSpeed(Constants.GameSpeed.pause);
+            UpdateGameSpeed(Constants.GAME_SPEED_SETTING_PAUSE);
         }
         else
         {
@@ -242,7 +242,7 @@ public class Simulation_Master : MonoBehaviour {
 
    public void UpdateGameSpeed(int which_game_speed_to_set_to)  //GameSpeed.pause, GameSpeed.normal, GameSpeed.two_times, GameSpeed.three_times, GameSpeed.four_times
     {
-        if (which_game_speed_to_set_to == Constants.GameSpeed.pause)
+        if (which_game_speed_to_set_to == Constants.GAME_SPEED_SETTING_PAUSE)
         {
             game_speed_multiplier = 0;
             gui_script_maingame_link.speed_pause_play_image.sprite = gui_script_maingame_link.play_sprite;
@@ -264,7 +264,7 @@ public class Simulation_Master : MonoBehaviour {
                 gui_script_maingame_link.speed_tick_4.color = new Color(0.75f, 0f, 0.098f);
             }
         }
-        else if (which_game_speed_to_set_to == Constants.GameSpeed.normal)
+        else if (which_game_speed_to_set_to == Constants.GAME_SPEED_SETTING_1)
         {
             game_speed_setting = which_game_speed_to_set_to;
             game_speed_multiplier = 0.65f;
@@ -277,7 +277,7 @@ public class Simulation_Master : MonoBehaviour {
             gui_script_maingame_link.speed_tick_4.color = new Color(0.55f, 0.55f, 0.55f);
 
         }
-        else if (which_game_speed_to_set_to == Constants.GameSpeed.two_x)
+        else if (which_game_speed_to_set_to == Constants.GAME_SPEED_SETTING_2)
         {
             game_speed_setting = which_game_speed_to_set_to;
             game_speed_multiplier = 1.1f;
@@ -290,7 +290,7 @@ public class Simulation_Master : MonoBehaviour {
             gui_script_maingame_link.speed_tick_4.color = new Color(0.55f, 0.55f, 0.55f);
 
         }
-        else if (which_game_speed_to_set_to == Constants.GameSpeed.three_x)
+        else if (which_game_speed_to_set_to == Constants.GAME_SPEED_SETTING_3)
         {
             game_speed_setting = which_game_speed_to_set_to;
             game_speed_multiplier = 2.2f;
@@ -303,7 +303,7 @@ public class Simulation_Master : MonoBehaviour {
             gui_script_maingame_link.speed_tick_4.color = new Color(0.55f, 0.55f, 0.55f);
 
         }
-        else if (which_game_speed_to_set_to == Constants.GameSpeed.four_x)
+        else if (which_game_speed_to_set_to == Constants.GAME_SPEED_SETTING_4)
         {
             game_speed_setting = which_game_speed_to_set_to;
             game_speed_multiplier = 3.95f;
@@ -316,7 +316,7 @@ public class Simulation_Master : MonoBehaviour {
             gui_script_maingame_link.speed_tick_4.color = new Color(0.188f, 1f, 0.098f);
 
         }
-        else if (which_game_speed_to_set_to == Constants.GameSpeed.ranked_speed)
+        else if (which_game_speed_to_set_to == Constants.GAME_SPEED_SETTING_RANKED)
         {
             game_speed_setting = which_game_speed_to_set_to;
             game_speed_multiplier = 1.5f;
@@ -338,7 +338,7 @@ public class Simulation_Master : MonoBehaviour {
         
         Time.timeScale = game_speed_multiplier;
 
-        if(game_mode == Constants.GameMode.server)
+        if(game_mode == Constants.GAME_MODE_HOST)
         {
             NotifyClientOfGameSpeedChangeSendPacket();
         }
@@ -349,7 +349,7 @@ public class Simulation_Master : MonoBehaviour {
     {
         for(int i=0; i < company_manager_link.companies.Count; i++)
         {
-            if (company_manager_link.companies[i].controller_type == Constants.ControllerType.player_local)
+            if (company_manager_link.companies[i].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 return i;
             }
@@ -384,7 +384,7 @@ public class Simulation_Master : MonoBehaviour {
             if (current_date % days_in_month == 0)  //Every 30 days make a new month
             {
                 MonthlyNonAuthoritativeInfo();
-                if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
                     MonthlyAuthoritativeInfo();
                 }
@@ -400,7 +400,7 @@ public class Simulation_Master : MonoBehaviour {
 
             if (current_date % 13 == 0)
             {
-                if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
                     celestial_object_link.AttemptColonizeFromAllPlanets();
                     spaceport_manager_link.ReviewAllSpaceportsToAddGates();
@@ -409,14 +409,14 @@ public class Simulation_Master : MonoBehaviour {
 
             if (current_date % 59 == 0)
             {
-                if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
                     celestial_object_link.AttemptSurfaceBuildingConstructionOnAllPlanets();
                 }
             }
 
             SimulateDayNonAuthoritativeInfo();
-            if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+            if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
                 SimulateDayAuthoritativeInfo();
             }
@@ -425,7 +425,7 @@ public class Simulation_Master : MonoBehaviour {
         {
             day_time_division_counter += 1;
 
-            if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+            if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
                 SimulatePartialDayAuthoritativeInfo();
             }
@@ -446,7 +446,7 @@ public class Simulation_Master : MonoBehaviour {
         }
         if ((current_date+2) % 7 == 0)
         {
-            if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+            if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
                 celestial_object_link.UpdateAllSystemSecurityLevels();
                 starship_manager_link.CheckAllShipsForNewPirateAssault();
@@ -570,13 +570,13 @@ public class Simulation_Master : MonoBehaviour {
                     if (spaceport_manager_link.spaceports[j].spaceport_gates[k].owning_company == company_manager_link.companies[i].company_id)
                     {
                         this_companies_total_maintenance_fees_to_pay += spaceport_manager_link.spaceports[j].per_gate_monthly_cost[i];
-                        if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                        if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                         {
-                            company_manager_link.companies[company_manager_link.companies[i].company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.monthly_gate_maintenance_fee, -1 * spaceport_manager_link.spaceports[j].per_gate_monthly_cost[i], -5, j, -5, Constants.cargo_type.no_cargo, -5);
+                            company_manager_link.companies[company_manager_link.companies[i].company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.gate_rent, -1 * spaceport_manager_link.spaceports[j].per_gate_monthly_cost[i], -5, j, -5, Constants.cargo_type.cargo_empty, -5);
                         }
                     }
                 }
-                AttemptToSpendMoney(true, company_manager_link.companies[i].company_id, this_companies_total_maintenance_fees_to_pay, Constants.money_exchanged_reason.monthly_gate_maintenance_fee, true);
+                AttemptToSpendMoney(true, company_manager_link.companies[i].company_id, this_companies_total_maintenance_fees_to_pay, Constants.money_exchanged_reason.gate_rent, true);
                 //play cash noise here if apropriate
                 if (Globals.local_computer_company_id == company_manager_link.companies[i].company_id && this_companies_total_maintenance_fees_to_pay != 0 && this.currently_focused_system_star_celestial_object_id== celestial_object_link.celestial_objects[spaceport_manager_link.spaceports[j].planetoid_id_of_host].transform.parent.GetComponent<Star>().celestial_object_id)
                 {
@@ -765,7 +765,7 @@ public class Simulation_Master : MonoBehaviour {
         Globals.local_computer_company_id = -5;
         for(int i=0; i < game_settings_script_link.companies_to_setup.Length; i++)
         {
-            if (game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.player_local)
+            if (game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human)
             {
                 Globals.local_computer_company_id = i;
             }
@@ -787,15 +787,15 @@ public class Simulation_Master : MonoBehaviour {
             }
 
             starship_manager_link.CreateStarship(which_starship_type, which_company, cargo_type_1_size, cargo_type_2_size, cargo_type_3_size, cargo_type_4_size, seating_type_5_size, seating_type_6_size, seating_type_7_size, unavailable_completion_date, unavailable_planetoid_location, which_flight_assigned_to, immediately_launch_ship);
-            if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+            if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
             {
-                company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.ship_purchase, -1 * starship_manager_link.starship_types[which_starship_type].price_of_ship, starship_manager_link.starships.Count - 1, -5, which_flight_assigned_to, Constants.cargo_type.no_cargo, -5);
+                company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.ship_purchase, -1 * starship_manager_link.starship_types[which_starship_type].price_of_ship, starship_manager_link.starships.Count - 1, -5, which_flight_assigned_to, Constants.cargo_type.cargo_empty, -5);
             }
         }
         else
         {
             Debug.Log("company " + which_company + " cannot buy a ship because their cash is too low.");
-            if (company_manager_link.companies[which_company].controller_type == Constants.ControllerType.ai)
+            if (company_manager_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_ai)
             {
                 ai_manager_link.NotifyAIfBuyShipFail( which_company);
             }
@@ -806,7 +806,7 @@ public class Simulation_Master : MonoBehaviour {
     {
         if (celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().population < 1000 && celestial_object_link.planetoid_types[celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().planetoid_type].is_gas_giant == false)
         {
-            if (AttemptToSpendMoney(true, which_company, Constants.COST_TO_COLONIZE[(int)company_manager_link.companies[which_company].difficulty], Constants.money_exchanged_reason.colonization, false) == true)
+            if (AttemptToSpendMoney(true, which_company, Constants.COST_TO_COLONIZE[(int)company_manager_link.companies[which_company].difficulty], Constants.money_exchanged_reason.colony_founding, false) == true)
             {
                 if (which_company == Globals.local_computer_company_id && this.currently_focused_system_star_celestial_object_id == celestial_object_link.celestial_objects[which_planet_id].transform.parent.GetComponent<Star>().celestial_object_id)
                 {
@@ -818,9 +818,9 @@ public class Simulation_Master : MonoBehaviour {
                 }
 
                 celestial_object_link.ColonizePlanetoid(which_planet_id, which_company, Globals.earth_celestial_object_id);
-                if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
-                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.colonization, -1 * Constants.COST_TO_COLONIZE[(int)company_manager_link.companies[which_company].difficulty], -5, spaceport_manager_link.spaceports.Count - 1, -5, Constants.cargo_type.no_cargo, -5);
+                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.colony_founding, -1 * Constants.COST_TO_COLONIZE[(int)company_manager_link.companies[which_company].difficulty], -5, spaceport_manager_link.spaceports.Count - 1, -5, Constants.cargo_type.cargo_empty, -5);
                 }
             }
             else
@@ -839,7 +839,7 @@ public class Simulation_Master : MonoBehaviour {
     {
         if (celestial_object_link.planetoid_types[celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().planetoid_type].is_gas_giant == false && celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id != -5)
         {
-            if (AttemptToSpendMoney(true, which_company, Constants.cost_to_upgrade_to_next_spaceport_level[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id].spaceport_type], Constants.money_exchanged_reason.upgrade_spaceport, false) == true)
+            if (AttemptToSpendMoney(true, which_company, Constants.cost_to_upgrade_to_next_spaceport_level[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id].spaceport_type], Constants.money_exchanged_reason.infrastructure_costs, false) == true)
             {
                 if (which_company == Globals.local_computer_company_id && this.currently_focused_system_star_celestial_object_id == celestial_object_link.celestial_objects[which_planet_id].transform.parent.GetComponent<Star>().celestial_object_id)
                 {
@@ -852,10 +852,10 @@ public class Simulation_Master : MonoBehaviour {
 
                 spaceport_manager_link.UpgradeSpaceportToNextSize(Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id);
 
-                if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
                     company_manager_link.AddOrSubtractCompanyPlanetaryReputation(which_planet_id, which_company, 0.075f);
-                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.upgrade_spaceport, -1 * Constants.cost_to_upgrade_to_next_spaceport_level[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id].spaceport_type], -5, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id, -5, Constants.cargo_type.no_cargo, -5);
+                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.infrastructure_costs, -1 * Constants.cost_to_upgrade_to_next_spaceport_level[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id].spaceport_type], -5, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id, -5, Constants.cargo_type.cargo_empty, -5);
                 }
             }
 
@@ -895,15 +895,15 @@ public class Simulation_Master : MonoBehaviour {
                             }
                         }
                     }
-                    if (each_starship.unavailable_completion_date <= this.current_date && each_starship.ship_status == Constants.ShipStatus.moving_to_stop_for_blockade)
+                    if (each_starship.unavailable_completion_date <= this.current_date && each_starship.ship_status == Constants.ShipStatus.manufacturer_waiting_for_gate)
                     {
                         starship_manager_link.LookForOpenGateForManufacturerToMoveShipTo(each_starship.spaceship_id, celestial_object_link.celestial_objects[each_starship.unavailable_planetoid_id_location].GetComponent<Planetoid>().spaceport_id, each_starship.current_stop_index_in_flight);
                     }
-                    if (each_starship.unavailable_completion_date <= this.current_date && each_starship.ship_status == Constants.ShipStatus.in_space_for_repairs)
+                    if (each_starship.unavailable_completion_date <= this.current_date && each_starship.ship_status == Constants.ShipStatus.repairing_in_space)
                     {
                         starship_manager_link.RepairsDoneToShipInSpace(each_starship.spaceship_id);
                     }
-                    if (each_starship.unavailable_completion_date <= this.current_date && each_starship.ship_status == Constants.ShipStatus.at_dock_for_repairs)
+                    if (each_starship.unavailable_completion_date <= this.current_date && each_starship.ship_status == Constants.ShipStatus.repairing_at_gate)
                     {
                         starship_manager_link.RepairsDoneToShipAtDock(each_starship.spaceship_id);
                         each_starship.unavailable_completion_date = this.current_date + (int)(starship_manager_link.starship_types[starship_manager_link.starships[each_starship.spaceship_id].spaceship_type].refit_time * starship_manager_link.GetStarshipTurnaroundMultiplier(starship_manager_link.starships[each_starship.spaceship_id].current_origin_planetoid, each_starship.spaceship_id));
@@ -924,7 +924,7 @@ public class Simulation_Master : MonoBehaviour {
 
     public void CompanyActionLeaseGate(int which_company, int which_spaceport_id, int which_gate_id)
     {
-        if (AttemptToSpendMoney(true, which_company, spaceport_manager_link.spaceports[which_spaceport_id].spaceport_gates[which_gate_id].spaceport_link.gate_initial_buy_cost[which_company], Constants.money_exchanged_reason.gate_buy, false) == true)
+        if (AttemptToSpendMoney(true, which_company, spaceport_manager_link.spaceports[which_spaceport_id].spaceport_gates[which_gate_id].spaceport_link.gate_initial_buy_cost[which_company], Constants.money_exchanged_reason.gate_initial_cost, false) == true)
         {
             if (spaceport_manager_link.DoesCompanyHaveEnoughReputationToLeaseAnotherGateAtThisSpaceport(which_company, which_spaceport_id) == true)
             {
@@ -941,9 +941,9 @@ public class Simulation_Master : MonoBehaviour {
                     }
                 }
                 
-                if (game_mode == Constants.GameMode.server || game_mode == Constants.GameMode.host)
+                if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
-                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.gate_buy, -1 * spaceport_manager_link.spaceports[which_spaceport_id].spaceport_gates[which_gate_id].spaceport_link.gate_initial_buy_cost[which_company], -5, which_spaceport_id, -5, Constants.cargo_type.no_cargo, -5);
+                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.gate_initial_cost, -1 * spaceport_manager_link.spaceports[which_spaceport_id].spaceport_gates[which_gate_id].spaceport_link.gate_initial_buy_cost[which_company], -5, which_spaceport_id, -5, Constants.cargo_type.cargo_empty, -5);
                 }
             }
             else
@@ -957,7 +957,7 @@ public class Simulation_Master : MonoBehaviour {
         else //not enough to buy this gate
         {
             Debug.Log("Error: not enough money to buy spaceport gate");
-            if (company_manager_link.companies[which_company].controller_type == Constants.ControllerType.ai)
+            if (company_manager_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_ai)
             {
                 ai_manager_link.NotifyAIOfGateLeaseChangeFail(which_company, which_spaceport_id, which_gate_id, true);
             }
@@ -1176,9 +1176,9 @@ public class Simulation_Master : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((int)Constants.NetworkingMessageType.to_client);
+                writer.Write((int)Constants.MsgType.Packet);
                 writer.Write(packet_size);
-                writer.Write((int)Constants.NetworkingToClientMessageType.sim_game_speed_change);
+                writer.Write((int)Constants.NotifySubPacketType.GameSpeedChange);
                 writer.Write(this.game_speed_setting);
                 writer.Write(this.game_is_paused);
             }
@@ -1203,7 +1203,7 @@ public class Simulation_Master : MonoBehaviour {
         if (game_is_paused_new == true)
         {
             Globals.simulation_master.GetComponent<Simulation_Master>().game_is_paused = true;
-            Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed(Constants.GameSpeed.pause);
+            Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed(Constants.GAME_SPEED_SETTING_PAUSE);
         }
         else
         {
@@ -1216,7 +1216,7 @@ public class Simulation_Master : MonoBehaviour {
     public void NewNewsStory(int audio_clip_to_play, string story, bool is_news_for_all_companies) // (war = 5, new_city = 4, new_spaceport = 3, station_closure = 2, restaurant_reviews = 1, mayor_reads_new_budget = 0) 
     {
         this.gui_script_maingame_link.news_panel.GetComponent<NewsPanelScript>().NewNewsStory(audio_clip_to_play, story);
-        if (this.game_mode == Constants.GameMode.server)
+        if (this.game_mode == Constants.GAME_MODE_HOST)
         {
             if (is_news_for_all_companies == true)
             {
@@ -1234,9 +1234,9 @@ public class Simulation_Master : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((int)Constants.NetworkingMessageType.to_client);
+                writer.Write((int)Constants.MsgType.Packet);
                 writer.Write(17);
-                writer.Write((int)Constants.NetworkingToClientMessageType.new_news_story);
+                writer.Write((int)Constants.NotifySubPacketType.NewNewsStory);
                 writer.Write(which_news_story_audio_clip);
                 writer.Write(story);
             }
@@ -1266,35 +1266,35 @@ public class Simulation_Master : MonoBehaviour {
         {
             if (celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].owning_company == -5 || celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].owning_company == which_company_id)
             {
-                if (which_company_id == -5 || (AttemptToSpendMoney(false, which_company_id, cost_of_change, Constants.money_exchanged_reason.construct_surface_building, false) == true))
+                if (which_company_id == -5 || (AttemptToSpendMoney(false, which_company_id, cost_of_change, Constants.money_exchanged_reason.infrastructure_costs, false) == true))
                 {
-                    if (new_building_type == Constants.surface_building_type.vacant)
+                    if (new_building_type == Constants.surface_building_type.empty)
                     {
-                        if (which_company_id == -5 || (AttemptToSpendMoney(true, which_company_id, cost_of_change, Constants.money_exchanged_reason.construct_surface_building, false) == true)) 
+                        if (which_company_id == -5 || (AttemptToSpendMoney(true, which_company_id, cost_of_change, Constants.money_exchanged_reason.infrastructure_costs, false) == true)) 
                         {
                             celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].SetBuildingProperties(which_surface_building_index, new_building_type, -5, which_planet_selected, celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].angle_from_center_of_planet);
                             if (which_company_id != -5)
                             {
                                 if(cost_of_change != 0)
                                 {
-                                    company_manager_link.companies[which_company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.construct_surface_building, -1 * cost_of_change, -5, -5, -5, Constants.cargo_type.no_cargo, currently_focused_planetoid_celestial_object_id);
+                                    company_manager_link.companies[which_company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.infrastructure_costs, -1 * cost_of_change, -5, -5, -5, Constants.cargo_type.cargo_empty, currently_focused_planetoid_celestial_object_id);
                                 }
                                 company_manager_link.AddOrSubtractCompanyPlanetaryReputation(which_planet_selected, which_company_id, -0.03125f);
                                 
                             }
                         }
                     }
-                    else if(new_building_type == Constants.surface_building_type.hire_recruiters)
+                    else if(new_building_type == Constants.surface_building_type.not_a_building_sell_to_local_authorities)
                     {
                         celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].SetBuildingProperties(which_surface_building_index, celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].surface_building_type, -5, which_planet_selected, celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].angle_from_center_of_planet);
-                        ReceiveMoney(which_company_id, cost_of_change * -1, Constants.money_exchanged_reason.hire_recruiters);
-                        company_manager_link.companies[which_company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.hire_recruiters, -1 * cost_of_change, -5, -5, -5, Constants.cargo_type.no_cargo, currently_focused_planetoid_celestial_object_id);
+                        ReceiveMoney(which_company_id, cost_of_change * -1, Constants.money_exchanged_reason.infrastructure_costs);
+                        company_manager_link.companies[which_company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.infrastructure_costs, -1 * cost_of_change, -5, -5, -5, Constants.cargo_type.cargo_empty, currently_focused_planetoid_celestial_object_id);
                     }
                     else if (which_company_id == -5 || company_manager_link.IsCompanyReputationHighEnoughOnPlanetoidToConstructBuilding(which_planet_selected, which_company_id) == true)
                     {
-                        if (which_company_id == -5 || (AttemptToSpendMoney(true, which_company_id, cost_of_change, Constants.money_exchanged_reason.construct_surface_building, false) == true))
+                        if (which_company_id == -5 || (AttemptToSpendMoney(true, which_company_id, cost_of_change, Constants.money_exchanged_reason.infrastructure_costs, false) == true))
                         {
-                            if (new_building_type == Constants.surface_building_type.court_house || new_building_type == Constants.surface_building_type.chamber_of_commerce || new_building_type == Constants.surface_building_type.transit_authority || new_building_type == Constants.surface_building_type.planetoid_security || new_building_type == Constants.surface_building_type.merchant_entertainment || new_building_type == Constants.surface_building_type.mercenarries || new_building_type == Constants.surface_building_type.monument || new_building_type == Constants.surface_building_type.recruiting_office || new_building_type == Constants.surface_building_type.charity || new_building_type == Constants.surface_building_type.battle_monument || new_building_type == Constants.surface_building_type.battle_monument || new_building_type == Constants.surface_building_type.businessman_convention)
+                            if (new_building_type == Constants.surface_building_type.rare_resources_mine_small || new_building_type == Constants.surface_building_type.rare_resources_mine_large || new_building_type == Constants.surface_building_type.dilithium_crystal_mine_small || new_building_type == Constants.surface_building_type.dilithium_crystal_mine_large || new_building_type == Constants.surface_building_type.heavy_machinery_factory_small || new_building_type == Constants.surface_building_type.heavy_machinery_factory_large || new_building_type == Constants.surface_building_type.tourism_center_small || new_building_type == Constants.surface_building_type.tourism_center_medium || new_building_type == Constants.surface_building_type.tourism_center_large || new_building_type == Constants.surface_building_type.small_dilithium_fuel_refinery || new_building_type == Constants.surface_building_type.small_dilithium_fuel_refinery || new_building_type == Constants.surface_building_type.large_dilithium_fuel_refinery)
                             {
                                 celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].SetBuildingProperties(which_surface_building_index, new_building_type, -5, which_planet_selected, celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>().surface_buildings[which_surface_building_index].angle_from_center_of_planet);
                             }
@@ -1304,7 +1304,7 @@ public class Simulation_Master : MonoBehaviour {
                             }
                             if (which_company_id != -5)
                             {
-                                company_manager_link.companies[which_company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.construct_surface_building, -1 * cost_of_change, -5, -5, -5, Constants.cargo_type.no_cargo, currently_focused_planetoid_celestial_object_id);
+                                company_manager_link.companies[which_company_id].AddItemToCompanyLedger(Constants.money_exchanged_reason.infrastructure_costs, -1 * cost_of_change, -5, -5, -5, Constants.cargo_type.cargo_empty, currently_focused_planetoid_celestial_object_id);
                                 company_manager_link.AddOrSubtractCompanyPlanetaryReputation(which_planet_selected, which_company_id, -0.025f);
                             }
                         }
@@ -1318,7 +1318,7 @@ public class Simulation_Master : MonoBehaviour {
                     }
                     if (which_company_id != -5)
                     {
-                        if (company_manager_link.companies[which_company_id].controller_type == Constants.ControllerType.ai)
+                        if (company_manager_link.companies[which_company_id].controller_type == Constants.ControllerType.controller_type_ai)
                         {
                             ai_manager_link.NotifyAIOfSurfaceBuildingChange(which_company_id, which_planet_selected, which_surface_building_index, cost_of_change, new_building_type);
                         }
@@ -1334,11 +1334,11 @@ public class Simulation_Master : MonoBehaviour {
 
                         }
                     }
-                    if (this.game_mode == Constants.GameMode.server)
+                    if (this.game_mode == Constants.GAME_MODE_HOST)
                     {
                         Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendPlanetUpdate(celestial_object_link.celestial_objects[which_planet_selected].GetComponent<Planetoid>(), null, true);
                     }
-                    else if (this.game_mode == Constants.GameMode.client)
+                    else if (this.game_mode == Constants.GAME_MODE_CLIENT)
                     {
                         NotifyHostOfSurfaceBuildingChangeSendPacket(which_company_id, which_planet_selected, which_surface_building_index, cost_of_change, new_building_type);
                     }
@@ -1364,9 +1364,9 @@ public class Simulation_Master : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((int)Constants.NetworkingMessageType.to_host);
+                writer.Write((int)Constants.MsgType.Packet);
                 writer.Write(17);
-                writer.Write((int)Constants.NetworkingToHostMessageType.simulation_change_surface_building);
+                writer.Write((int)Constants.NotifySubPacketType.SurfaceBuildingChange);
                 writer.Write(which_company_id);
                 writer.Write(which_planet_selected);
                 writer.Write(which_surface_building_index);

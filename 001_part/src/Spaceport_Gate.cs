@@ -38,7 +38,7 @@ public class Spaceport_Gate : MonoBehaviour {
 
 			// The buy price is checked before the reputation check, so a company short of both
 			// money and reputation is told about the money.
-			if(Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, Globals.local_computer_company_id, buy_amount, Constants.money_exchanged_reason.BuyGate, false)) {
+			if(Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, Globals.local_computer_company_id, buy_amount, Constants.money_exchanged_reason.gate_initial_cost, false)) {
 
 				if (Globals.simulation_master.GetComponent<Simulation_Master> ().spaceport_manager_link.DoesCompanyHaveEnoughReputationToLeaseAnotherGateAtThisSpaceport (Globals.local_computer_company_id, spaceport_link.spaceport_id) == true) {
 				

@@ -61,7 +61,7 @@ public class Spaceport_Manager : MonoBehaviour {
             int[] gates_per_company = new int[8];
             foreach (Spaceport_Gate gate in spaceport.spaceport_gates)
             {
-                if (gate.owning_company != Constants.NO_AGENT)
+                if (gate.owning_company != Constants.NONE)
                 {
                     gates_per_company[gate.owning_company]++;
                     unowned_gates--;
@@ -115,7 +115,7 @@ public class Spaceport_Manager : MonoBehaviour {
         int unowned_gates = 0;
         for (int i = 0; i < spaceports[which_spaceport].spaceport_gates.Count; i++)
         {
-            if (spaceports[which_spaceport].spaceport_gates[i].owning_company != Constants.NO_AGENT)
+            if (spaceports[which_spaceport].spaceport_gates[i].owning_company != Constants.NONE)
             {
                 unowned_gates++;
             }
@@ -173,16 +173,16 @@ public class Spaceport_Manager : MonoBehaviour {
         temp_lease_target.gameObject.GetComponentInChildren<SpriteRenderer>().color = Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[which_company].company_color;
 
         //client-server call function
-        if (simulation_master_link.game_mode != Constants.Game_Mode_Type.Client)
+        if (simulation_master_link.game_mode != Constants.GAME_MODE_CLIENT)
         {
-            if (simulation_master_link.game_mode == Constants.Game_Mode_Type.Server)
+            if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
             {
                 //already done locally, notify clients
                 Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendSpaceportUpdate(spaceports[which_spaceport_id], null, true);
             }
 
             //also notify AI clients
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[which_company].controller_type == Constants.ControllerType.AI)
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_ai)
             {
                 Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfGateLeaseChange(which_company, which_spaceport_id, which_gate_id, true);
             }
@@ -198,20 +198,20 @@ public class Spaceport_Manager : MonoBehaviour {
         Spaceport_Gate temp_lease_target = spaceports[which_spaceport_id].spaceport_gates[which_gate_id];
         if (temp_lease_target.owning_company == which_company)
         {
-            temp_lease_target.owning_company = Constants.NO_AGENT;
+            temp_lease_target.owning_company = Constants.NONE;
             temp_lease_target.gameObject.GetComponentInChildren<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, 0.5f);
             
             //client-server call function
-            if (simulation_master_link.game_mode != Constants.Game_Mode_Type.Client)
+            if (simulation_master_link.game_mode != Constants.GAME_MODE_CLIENT)
             {
-                if (simulation_master_link.game_mode == Constants.Game_Mode_Type.Server)
+                if (simulation_master_link.game_mode == Constants.GAME_MODE_HOST)
                 {
                     //already done locally, notify clients
                     Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendSpaceportUpdate(spaceports[which_spaceport_id], null, true);
                 }
 
                 //also notify AI clients
-                if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[which_company].controller_type == Constants.ControllerType.AI)
+                if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[which_company].controller_type == Constants.ControllerType.controller_type_ai)
                 {
                     Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfGateLeaseChange(which_company, which_spaceport_id, which_gate_id, false);
                 }
@@ -234,9 +234,9 @@ public class Spaceport_Manager : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((uint)PacketTypes.TypeOfPacket.StandardPacket);
+                writer.Write((uint)Constants.MsgType.Packet);
                 writer.Write(17u);
-                writer.Write((uint)NetworkingManager.packet_manager.spaceport_gate_lease_change_message); //defined in the packet_manager file
+                writer.Write((uint)Constants.NotifySubPacketType.GateLeaseChange); //defined in the packet_manager file
                 writer.Write(which_company);
                 writer.Write(which_spaceport_id);
                 writer.Write(which_gate_id);
@@ -335,11 +335,11 @@ public class Spaceport_Manager : MonoBehaviour {
 
         for (int i = 0; i < gate_total; i++)
         {
-            if (spaceports[which_spaceport].spaceport_gates[i].owning_company != Constants.NO_AGENT)
+            if (spaceports[which_spaceport].spaceport_gates[i].owning_company != Constants.NONE)
             {
                 leased_gates++;
             }
-            if (spaceports[which_spaceport].spaceport_gates[i].occupied_by_starship != Constants.NO_AGENT)
+            if (spaceports[which_spaceport].spaceport_gates[i].occupied_by_starship != Constants.NONE)
             {
                 ships_docked_at++;
             }
@@ -409,11 +409,11 @@ public class Spaceport_Manager : MonoBehaviour {
             new_spaceport_link.spaceport_gates[i].occupied_by_starship = old_spaceport_gates_ownership[i].occupied_by_starship;
             new_spaceport_link.spaceport_gates[i].spaceport_link = new_spaceport_link;
             new_spaceport_link.spaceport_gates[i].spaceport_gate_id = i;
-            if (new_spaceport_link.spaceport_gates[i].owning_company != Constants.NO_AGENT)
+            if (new_spaceport_link.spaceport_gates[i].owning_company != Constants.NONE)
             {
                 new_spaceport_link.spaceport_gates[i].gameObject.GetComponentInChildren<SpriteRenderer>().color = Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[new_spaceport_link.spaceport_gates[i].owning_company].company_color;
             }
-            if (new_spaceport_link.spaceport_gates[i].occupied_by_starship != Constants.NO_AGENT)
+            if (new_spaceport_link.spaceport_gates[i].occupied_by_starship != Constants.NONE)
             {
                 new_spaceport_link.spaceport_gates[i].PlaceShipInGate(old_spaceport_gates_ownership[i].occupied_by_starship, false, true);
             }
@@ -436,9 +436,9 @@ public class Spaceport_Manager : MonoBehaviour {
 
         CalculateNewGateCostsForPlanetoid(which_planetoid);
 
-        if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode != Constants.Game_Mode_Type.Client)
+        if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode != Constants.GAME_MODE_CLIENT)
         {
-            Globals.simulation_master.GetComponent<Simulation_Master>().NewNewsStory(Constants.News_Category_Type.Spaceports, ("The Spaceport on " + celestial_object_manager_link.celestial_objects[new_spaceport_link.planetoid_id_of_host].GetComponent<Planetoid>().name + " has been upgraded."), true);
+            Globals.simulation_master.GetComponent<Simulation_Master>().NewNewsStory(Constants.NEWS_STORY_SPACEPORT, ("The Spaceport on " + celestial_object_manager_link.celestial_objects[new_spaceport_link.planetoid_id_of_host].GetComponent<Planetoid>().name + " has been upgraded."), true);
         }
         else
         {
@@ -453,9 +453,9 @@ public class Spaceport_Manager : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((uint)PacketTypes.TypeOfPacket.StandardPacket);
+                writer.Write((uint)Constants.MsgType.Packet);
                 writer.Write(17u);
-                writer.Write((uint)NetworkingManager.packet_manager.spaceport_upgrade_request_message); //defined in the packet_manager file
+                writer.Write((uint)Constants.NotifySubPacketType.UpgradeSpaceport); //defined in the packet_manager file
                 writer.Write(which_spaceport);
                 writer.Write(Globals.local_computer_company_id);
             }
@@ -507,8 +507,8 @@ public class Spaceport_Manager : MonoBehaviour {
 
     public void RoutingTablesBuildAllDirectConnections()
     {
-        int planet_1 = Constants.NO_AGENT;
-        int planet_2 = Constants.NO_AGENT;
+        int planet_1 = Constants.NONE;
+        int planet_2 = Constants.NONE;
         float current_distance = 0.0f;
 
         float lowest_fare_on_route = 0.0f;
@@ -613,7 +613,7 @@ public class Spaceport_Manager : MonoBehaviour {
     {
         bool does_not_exist_already = false;
         //first error check for planets with spaceports only
-        if (celestial_object_manager_link.celestial_objects[adding_info_to_which_planetoid].GetComponent<Planetoid>().spaceport_id > Constants.NO_AGENT && adding_info_to_which_planetoid != final_destination_planetoid)
+        if (celestial_object_manager_link.celestial_objects[adding_info_to_which_planetoid].GetComponent<Planetoid>().spaceport_id > Constants.NONE && adding_info_to_which_planetoid != final_destination_planetoid)
         {
             //now check for duplicates and cost inefficiencies
             for (int i = 0; i < spaceports[celestial_object_manager_link.celestial_objects[adding_info_to_which_planetoid].GetComponent<Planetoid>().spaceport_id].passenger_routing_table.Count; i++)
@@ -659,10 +659,10 @@ public class Spaceport_Manager : MonoBehaviour {
         float lowest_fare_temp = 10000.0f;
 
         //spaceport1, x of y
-        int connected_planet = Constants.NO_AGENT;
+        int connected_planet = Constants.NONE;
         for (int i = 0; i < spaceports.Count; i++)
         {
-            connected_planet = Constants.NO_AGENT;
+            connected_planet = Constants.NONE;
             for (int j = 0; j < spaceports[i].passenger_routing_table.Count; j++)
             {
                 connected_planet = spaceports[i].passenger_routing_table[j].directly_connected_planetoid_to_reach_this_destination;
@@ -676,7 +676,7 @@ public class Spaceport_Manager : MonoBehaviour {
                         highest_luxury_temp = GetHigherValueBetweenTwoFloats(spaceports[i].passenger_routing_table[j].highest_luxury, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].highest_luxury);
                         lowest_fare_temp = spaceports[i].passenger_routing_table[j].lowest_fare + spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].lowest_fare;
 
-                        AddEntryToRoutingTableAvoidingDuplicates(spaceports[i].planetoid_id_of_host, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].final_destination_planetoid_id, connected_planet, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].weight_of_route + spaceports[i].passenger_routing_table[j].weight_of_route, Constants.NO_AGENT, Constants.NO_AGENT, highest_luxury_temp, lowest_fare_temp);
+                        AddEntryToRoutingTableAvoidingDuplicates(spaceports[i].planetoid_id_of_host, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].final_destination_planetoid_id, connected_planet, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].weight_of_route + spaceports[i].passenger_routing_table[j].weight_of_route, Constants.NONE, Constants.NONE, highest_luxury_temp, lowest_fare_temp);
                     }
                 }
             }
@@ -689,10 +689,10 @@ public class Spaceport_Manager : MonoBehaviour {
         float lowest_fare_temp = 10000.0f;
 
         //spaceport1, x of y
-        int connected_planet = Constants.NO_AGENT;
+        int connected_planet = Constants.NONE;
         for (int i = spaceports.Count - 1; i >= 0; i--)
         {
-            connected_planet = Constants.NO_AGENT;
+            connected_planet = Constants.NONE;
             for (int j = spaceports[i].passenger_routing_table.Count - 1; j >= 0; j--)
             {
                 connected_planet = spaceports[i].passenger_routing_table[j].directly_connected_planetoid_to_reach_this_destination;
@@ -705,7 +705,7 @@ public class Spaceport_Manager : MonoBehaviour {
                         highest_luxury_temp = GetHigherValueBetweenTwoFloats(spaceports[i].passenger_routing_table[j].highest_luxury, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].highest_luxury);
                         lowest_fare_temp = spaceports[i].passenger_routing_table[j].lowest_fare + spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].lowest_fare;
 
-                        AddEntryToRoutingTableAvoidingDuplicates(spaceports[i].planetoid_id_of_host, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].final_destination_planetoid_id, connected_planet, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].weight_of_route + spaceports[i].passenger_routing_table[j].weight_of_route, Constants.NO_AGENT, Constants.NO_AGENT, highest_luxury_temp, lowest_fare_temp);
+                        AddEntryToRoutingTableAvoidingDuplicates(spaceports[i].planetoid_id_of_host, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].final_destination_planetoid_id, connected_planet, spaceports[celestial_object_manager_link.celestial_objects[connected_planet].GetComponent<Planetoid>().spaceport_id].passenger_routing_table[k].weight_of_route + spaceports[i].passenger_routing_table[j].weight_of_route, Constants.NONE, Constants.NONE, highest_luxury_temp, lowest_fare_temp);
                     }
                 }
             }
@@ -773,7 +773,7 @@ public class Spaceport_Manager : MonoBehaviour {
 
     public void CalculateNewGateCostsForPlanetoid(int which_planetoid)
     {
-        if (celestial_object_manager_link.celestial_objects[which_planetoid].celestial_object_type == Constants.Celestial_Object_Type.Planetoids && celestial_object_manager_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id != Constants.NO_AGENT)
+        if (celestial_object_manager_link.celestial_objects[which_planetoid].celestial_object_type == Constants.Celestial_Object_Type.planetoid && celestial_object_manager_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id != Constants.NONE)
         {
             spaceports[celestial_object_manager_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].gate_initial_buy_cost = new float[8];
             spaceports[celestial_object_manager_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].per_gate_monthly_cost = new float[8];
@@ -789,7 +789,7 @@ public class Spaceport_Manager : MonoBehaviour {
     {
         for (int i = 0; i < celestial_object_manager_link.celestial_objects.Count; i++)
         {
-            if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoids)
+            if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid)
             {
                 CalculateNewGateCostsForPlanetoid(i);
             }
@@ -808,9 +808,9 @@ public class Spaceport_Manager : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((uint)PacketTypes.TypeOfPacket.StandardPacket);
+                writer.Write((uint)Constants.MsgType.Packet);
                 writer.Write(17u);
-                writer.Write((uint)NetworkingManager.packet_manager.ship_land_at_spaceport); //defined in the packet_manager file
+                writer.Write((uint)Constants.NotifySubPacketType.LandStarship); //defined in the packet_manager file
                 writer.Write(which_starship);
                 writer.Write(which_spaceport);
                 writer.Write(which_gate);
@@ -844,9 +844,9 @@ public class Spaceport_Manager : MonoBehaviour {
         {
             using (BinaryWriter writer = new BinaryWriter(m))
             {
-                writer.Write((uint)PacketTypes.TypeOfPacket.StandardPacket);
+                writer.Write((uint)Constants.MsgType.Packet);
                 writer.Write(17u);
-                writer.Write((uint)NetworkingManager.packet_manager.ship_launch_from_spaceport); //defined in the packet_manager file
+                writer.Write((uint)Constants.NotifySubPacketType.LaunchStarship); //defined in the packet_manager file
                 writer.Write(which_starship);
             }
         }

@@ -249,7 +249,7 @@ public class Star : Celestial_Object
 		Simulation_Master simulation_master_script = Globals.simulation_master.GetComponent<Simulation_Master>();
 		for(int i=0; i<simulation_master_script.celestial_object_link.celestial_objects.Count; i++)
 		{
-			if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.PLANETOID_TYPE)
+			if(simulation_master_script.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid)
 			{
 				// Assumes every planetoid's transform parent carries a Star component; a planetoid
 				// parented elsewhere would throw here.

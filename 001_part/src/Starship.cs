@@ -119,7 +119,7 @@ public class Starship : MonoBehaviour
 	public void DailyStarshipSpeedChange ()
 	{
 		// Docked ships never accelerate, whatever their acceleration_completed value is.
-		if (ship_status != Constants.ShipStatus.Docked_At_Planetoid_Advanced_Flight && ship_status != Constants.ShipStatus.Docked_At_Planetoid && moving_starship_script_link.acceleration_completed < 3) {
+		if (ship_status != Constants.ShipStatus.manufacturer_waiting_for_gate && ship_status != Constants.ShipStatus.loading_unloading && moving_starship_script_link.acceleration_completed < 3) {
 			days_of_acceleration += 1;
 			// Each day adds 1.25 divided by the type's time_to_reach_top_speed, and growth stops
 			// once the value reaches 3. With time_to_reach_top_speed 5 that is 0.25 a day, so 12
@@ -140,7 +140,7 @@ public class Starship : MonoBehaviour
 		days_of_acceleration = 0;
 		fuel_used_this_trip = 0.0f;
 		is_orbiting = false;
-		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(spaceship_id, Constants.ShipStatus.Idle);
+		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(spaceship_id, Constants.ShipStatus.stopped);
 	}
 	public void CancelStarshipDepartingWaitForCargoInstead (int old_origin_planetoid, int old_destination_planetoid, int old_stop_index_on_flight)
 	{
@@ -152,7 +152,7 @@ public class Starship : MonoBehaviour
 		days_of_acceleration = 0;
 		fuel_used_this_trip = 0.0f;
 		is_orbiting = false;
-		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(spaceship_id, Constants.ShipStatus.Waiting_For_Needed_Cargo);
+		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(spaceship_id, Constants.ShipStatus.waiting_for_full_load);
 	}
 	public void CancelStarshipDepartingWaitForDilithiumFuelInstead (int old_origin_planetoid, int old_destination_planetoid, int old_stop_index_on_flight)
 	{
@@ -162,7 +162,7 @@ public class Starship : MonoBehaviour
 		days_of_acceleration = 0;
 		fuel_used_this_trip = 0.0f;
 		is_orbiting = false;
-		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(spaceship_id, Constants.ShipStatus.Waiting_For_Needed_Dilithium_Fuel);
+		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(spaceship_id, Constants.ShipStatus.waiting_for_dilithium_fuel);
 	}
 	// -^---- ABOVE TWO FUNCTIONS ARE FOR RESPONDING TO CANCELLATION OF DEPARTURES BY THE PLAYER;
 
@@ -174,7 +174,7 @@ public class Starship : MonoBehaviour
 		{
 			for (int i = 0; i < slot_type_1_containing.Length; i++)
 			{
-				if (slot_type_1_containing[i] != Constants.cargo_type.NO_TYPE) {
+				if (slot_type_1_containing[i] != Constants.cargo_type.cargo_empty) {
 					cargo_loaded += 1;
 				}
 			}
@@ -191,7 +191,7 @@ public class Starship : MonoBehaviour
 		{
 			for (int i = 0; i < slot_type_2_containing.Length; i++)
 			{
-				if (slot_type_2_containing[i] != Constants.cargo_type.NO_TYPE) {
+				if (slot_type_2_containing[i] != Constants.cargo_type.cargo_empty) {
 					cargo_loaded += 1;
 				}
 			}
@@ -206,7 +206,7 @@ public class Starship : MonoBehaviour
 		{
 			for (int i = 0; i < slot_type_3_containing.Length; i++)
 			{
-				if (slot_type_3_containing[i] != Constants.cargo_type.NO_TYPE) {
+				if (slot_type_3_containing[i] != Constants.cargo_type.cargo_empty) {
 					cargo_loaded += 1;
 				}
 			}
@@ -221,7 +221,7 @@ public class Starship : MonoBehaviour
 		{
 			for (int i = 0; i < slot_type_4_containing.Length; i++)
 			{
-				if (slot_type_4_containing[i] != Constants.cargo_type.NO_TYPE) {
+				if (slot_type_4_containing[i] != Constants.cargo_type.cargo_empty) {
 					cargo_loaded += 1;
 				}
 			}
@@ -496,28 +496,28 @@ public class Starship : MonoBehaviour
 		int cargo_counted = 0;
 		for (int a = 0; a < slot_type_1_containing.Length; a++)
 		{
-			if (slot_type_1_containing[a] != Constants.cargo_type.NO_TYPE)
+			if (slot_type_1_containing[a] != Constants.cargo_type.cargo_empty)
 			{
 				cargo_counted += 1;
 			}
 		}
 		for (int a = 0; a < slot_type_2_containing.Length; a++)
 		{
-			if (slot_type_2_containing[a] != Constants.cargo_type.NO_TYPE)
+			if (slot_type_2_containing[a] != Constants.cargo_type.cargo_empty)
 			{
 				cargo_counted += 1;
 			}
 		}
 		for (int a = 0; a < slot_type_3_containing.Length; a++)
 		{
-			if (slot_type_3_containing[a] != Constants.cargo_type.NO_TYPE)
+			if (slot_type_3_containing[a] != Constants.cargo_type.cargo_empty)
 			{
 				cargo_counted += 1;
 			}
 		}
 		for (int a = 0; a < slot_type_4_containing.Length; a++)
 		{
-			if (slot_type_4_containing[a] != Constants.cargo_type.NO_TYPE)
+			if (slot_type_4_containing[a] != Constants.cargo_type.cargo_empty)
 			{
 				cargo_counted += 1;
 			}
@@ -568,20 +568,20 @@ public class Starship : MonoBehaviour
 						// The first call with false only tests whether the company can pay. Fuel
 						// and stock move only if it can, and the second call with true then spends
 						// the money. If payment fails, nothing changes.
-						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, false))
+						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, false))
 						{
 							dilithium_fuel_loaded += spaceport_dilithium_in_orbit_available;
 							Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[departing_which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[owning_company, 11] -= spaceport_dilithium_in_orbit_available;
-							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, true);
+							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, true);
 							money_change += (dilithium_purchased * 75.0f);
 						}
 					} else {
 						dilithium_purchased += empty_dilithium_storage_in_fuel_load;
-						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, false))
+						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, false))
 						{
 							dilithium_fuel_loaded += empty_dilithium_storage_in_fuel_load;
 							Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[celestial_object_manager_link.celestial_objects[departing_which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_hangars[owning_company, 11] -= empty_dilithium_storage_in_fuel_load;
-							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, true);
+							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, true);
 							money_change += (dilithium_purchased * 75.0f);
 						}
 					}
@@ -602,20 +602,20 @@ public class Starship : MonoBehaviour
 					if (empty_dilithium_storage_in_fuel_load >= planetoid_dilithium_available)
 					{
 						dilithium_purchased += planetoid_dilithium_available;
-						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, false))
+						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, false))
 						{
 							dilithium_fuel_loaded += planetoid_dilithium_available;
 							celestial_object_manager_link.celestial_objects[departing_which_planetoid].GetComponent<Planetoid>().dilithium_fuel_storage -= planetoid_dilithium_available;
-							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, true);
+							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, true);
 							money_change += (dilithium_purchased * 75.0f);
 						}
 					} else {
 						dilithium_purchased += empty_dilithium_storage_in_fuel_load;
-						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, false))
+						if (Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(false, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, false))
 						{
 							dilithium_fuel_loaded += empty_dilithium_storage_in_fuel_load;
 							celestial_object_manager_link.celestial_objects[departing_which_planetoid].GetComponent<Planetoid>().dilithium_fuel_storage -= empty_dilithium_storage_in_fuel_load;
-							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.Purchase_Dilithium, true);
+							Globals.simulation_master.GetComponent<Simulation_Master>().AttemptToSpendMoney(true, owning_company, dilithium_purchased * 75.0f, Constants.money_exchanged_reason.ship_fuel, true);
 							money_change += (dilithium_purchased * 75.0f);
 						}
 					}
@@ -632,7 +632,7 @@ public class Starship : MonoBehaviour
 		// The ledger entry is written only in game modes 1 and 2, and it is written even when
 		// nothing was bought.
 		if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2)
-		{	Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.Purchase_Dilithium, money_change * -1, spaceship_id, -5, flight_assigned_to, Constants.cargo_type.NO_TYPE, -5);}
+		{	Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.ship_fuel, money_change * -1, spaceship_id, -5, flight_assigned_to, Constants.cargo_type.cargo_empty, -5);}
 	} // END LoadDilithiumFuelToWarpDriveHold
 
 	// This happens as soon as the ship gets to its destination star.
@@ -652,7 +652,7 @@ public class Starship : MonoBehaviour
 		ship_is_currently_guarded = false;
 		// Ships that are not in flight, archived ships and ships in interstellar space always
 		// count as guarded. Buildings are checked only for the remaining case.
-		if(ship_status != Constants.ShipStatus.In_Flight || is_archived || interstellar_leg_progress == starship_interstellar_flight_progress.in_interstellar_space)
+		if(ship_status != Constants.ShipStatus.in_transit || is_archived || interstellar_leg_progress == starship_interstellar_flight_progress.in_interstellar_space)
 		{
 			ship_is_currently_guarded = true;
 		}
@@ -662,11 +662,11 @@ public class Starship : MonoBehaviour
 			for (int i = 0; i < celestial_object_manager_link.celestial_objects.Count; i++)
 			{
 				// Only planetoids orbiting the star the ship is inside are considered.
-				if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.Planetoid && celestial_object_manager_link.celestial_objects[i].transform.parent.GetComponent<Celestial_Object>().celestial_object_id == inside_which_star_system)
+				if (celestial_object_manager_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid && celestial_object_manager_link.celestial_objects[i].transform.parent.GetComponent<Celestial_Object>().celestial_object_id == inside_which_star_system)
 				{
 					for (int j = 0; j < celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings.Count; j++)
 					{
-						if (celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.Missile_Battery)
+						if (celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.security_small)
 						{
 							// && binds tighter than ||. A missile battery guards its own company's
 							// ships within 400 units and guards any ship within 160 units when it
@@ -676,7 +676,7 @@ public class Starship : MonoBehaviour
 								ship_is_currently_guarded = true;
 							}
 						}
-						else if (celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.Continuous_Beam_Cannon)
+						else if (celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.security_medium)
 						{
 							// The same rule applies to the beam cannon: 900 units for its owner's
 							// ships and 360 units when unowned.
@@ -685,7 +685,7 @@ public class Starship : MonoBehaviour
 								ship_is_currently_guarded = true;
 							}
 						}
-						else if (celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.Class_4_Nuclear_Mass_Driver)
+						else if (celestial_object_manager_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.security_large)
 						{
 							// The same rule applies to the mass driver: 1800 units for its owner's
 							// ships and 720 units when unowned.

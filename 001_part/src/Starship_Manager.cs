@@ -136,16 +136,16 @@ public class Starship_Manager : MonoBehaviour {
             if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
                 Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendShipUpdate(starships[which_starship_id], null, true);
             }
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[for_which_company].controller_type == Constants.ControllerType.ai) {
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[for_which_company].controller_type == Constants.ControllerType.controller_type_ai) {
                 Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIfBuyShip(for_which_company, which_starship_id);
             }
         }
         //happens for host, single player, or the spectator/ghost/v.v. which is responsible for sending events like this to host.. they are the true source
         if (!launch_immediately) {
-            MakeStarshipUnavailable(which_starship_id, Constants.ShipStatus.refitting, unavailable_planetoid_location, unavailable_completion_date);
+            MakeStarshipUnavailable(which_starship_id, Constants.ShipStatus.on_order, unavailable_planetoid_location, unavailable_completion_date);
         }
         else {
-            MakeStarshipUnavailable(which_starship_id, Constants.ShipStatus.refitting_launch_immediately, unavailable_planetoid_location, unavailable_completion_date);
+            MakeStarshipUnavailable(which_starship_id, Constants.ShipStatus.on_order_launch_immediately, unavailable_planetoid_location, unavailable_completion_date);
         }
 
         if (for_which_company == Globals.local_computer_company_id) {
@@ -157,16 +157,16 @@ public class Starship_Manager : MonoBehaviour {
 
     public void ClearCargoContaintingForShip(int which_starship) {
         for (int i = 0; i < starships[which_starship].slot_type_1_containing.Length; i++) {
-            starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
+            starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
         }
         for (int i = 0; i < starships[which_starship].slot_type_2_containing.Length; i++) {
-            starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.none;
+            starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.cargo_empty;
         }
         for (int i = 0; i < starships[which_starship].slot_type_3_containing.Length; i++) {
-            starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.none;
+            starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_empty;
         }
         for (int i = 0; i < starships[which_starship].slot_type_4_containing.Length; i++) {
-            starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.none;
+            starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_empty;
         }
         for (int i = 0; i < starships[which_starship].slot_type_5_passengers.Length; i++) {
             starships[which_starship].slot_type_5_passengers[i] = -5;
@@ -184,7 +184,7 @@ public class Starship_Manager : MonoBehaviour {
         for (int i = 0; i < starships.Count; i++) {
             Starship starship_entry = starships[i];
             if (starship_entry.is_archived == false) {
-                if ((starship_entry.ship_status == Constants.ShipStatus.in_transit) || (starship_entry.ship_status == Constants.ShipStatus.waiting_for_gate && starship_entry.visibility_flag != Starship.starship_visible_flags.on_planet)) { //in_transit_or
+                if ((starship_entry.ship_status == Constants.ShipStatus.in_transit) || (starship_entry.ship_status == Constants.ShipStatus.stopped && starship_entry.visibility_flag != Starship.starship_visible_flags.on_planet)) { //in_transit_or
                     if (starship_entry.is_orbiting == false) {
                         if (starship_entry.current_destination_planetoid != -5) {
                             starship_entry.DailyStarshipSpeedChange();
@@ -203,7 +203,7 @@ public class Starship_Manager : MonoBehaviour {
         for (int i = 0; i < starships.Count; i++) {
             Starship starship_entry = starships[i];
             if (starship_entry.is_archived == false) {
-                if ((starship_entry.ship_status == Constants.ShipStatus.in_transit) || (starship_entry.ship_status == Constants.ShipStatus.waiting_for_gate && starship_entry.visibility_flag != Starship.starship_visible_flags.on_planet)) { //in_transit_or
+                if ((starship_entry.ship_status == Constants.ShipStatus.in_transit) || (starship_entry.ship_status == Constants.ShipStatus.stopped && starship_entry.visibility_flag != Starship.starship_visible_flags.on_planet)) { //in_transit_or
                     if (starship_entry.is_orbiting == false) {
                         if ((starship_entry.interstellar_leg_progress == Starship.starship_interstellar_flight_progress.not_on_interstellar_leg) ||
                         (starship_entry.interstellar_leg_progress == Starship.starship_interstellar_flight_progress.in_destination_system)) {
@@ -222,7 +222,7 @@ public class Starship_Manager : MonoBehaviour {
         for (int i = 0; i < starships.Count; i++) {
             Starship starship_entry = starships[i];
             if (starship_entry.is_archived == false) {
-                if ((starship_entry.ship_status == Constants.ShipStatus.in_transit) || (starship_entry.ship_status == Constants.ShipStatus.waiting_for_gate && starship_entry.visibility_flag != Starship.starship_visible_flags.on_planet)) { //in_transit_or
+                if ((starship_entry.ship_status == Constants.ShipStatus.in_transit) || (starship_entry.ship_status == Constants.ShipStatus.stopped && starship_entry.visibility_flag != Starship.starship_visible_flags.on_planet)) { //in_transit_or
                     if ((starship_entry.interstellar_leg_progress == Starship.starship_interstellar_flight_progress.not_on_interstellar_leg) ||
                         (starship_entry.interstellar_leg_progress == Starship.starship_interstellar_flight_progress.in_destination_system)) {
                         if (starship_entry.current_destination_planetoid != -5) { //shouldnt ever be -5 if in transit, but may in other circumstances
@@ -271,8 +271,8 @@ public class Starship_Manager : MonoBehaviour {
         int random_number = 0;
         for (int i = 0; i < starships.Count; i++) {
             if (starships[i].ship_status == Constants.ShipStatus.in_transit ||
-                starships[i].ship_status == Constants.ShipStatus.in_repairs ||
-                starships[i].ship_status == Constants.ShipStatus.waiting_for_repairs) {
+                starships[i].ship_status == Constants.ShipStatus.repairing_in_space ||
+                starships[i].ship_status == Constants.ShipStatus.waiting_for_repair_ship) {
                     //adding disrepair while in space
                     AddDisrepairToShip(i, .00075f);
             }
@@ -299,20 +299,20 @@ public class Starship_Manager : MonoBehaviour {
         starships[which_starship_id].unavailable_completion_date = date_of_availability;
         starships[which_starship_id].unavailable_planetoid_id_location = planetoid_location;
         starships[which_starship_id].inside_which_star_system = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planetoid_location].GetComponent<Planetoid>().parent_celestial_id;
-        if (planetoid_location != Constants.not_set) {
+        if (planetoid_location != Constants.NONE) {
             starships[which_starship_id].current_origin_planetoid = planetoid_location;
         }
 
         //set to be unavailable
-        if ((ship_status == Constants.ShipStatus.in_service) ||
-            (ship_status == Constants.ShipStatus.waiting_for_gate && starships[which_starship_id].visibility_flag != Starship.starship_visible_flags.on_planet) ||
-            (ship_status == Constants.ShipStatus.reassigned) ||
-            (ship_status == Constants.ShipStatus.repairs_completed)) {
-                starships[which_starship_id].current_destination_planetoid = Constants.not_set;
+        if ((ship_status == Constants.ShipStatus.loading_unloading) ||
+            (ship_status == Constants.ShipStatus.stopped && starships[which_starship_id].visibility_flag != Starship.starship_visible_flags.on_planet) ||
+            (ship_status == Constants.ShipStatus.waiting_for_full_load) ||
+            (ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel)) {
+                starships[which_starship_id].current_destination_planetoid = Constants.NONE;
                 starships[which_starship_id].visibility_flag = Starship.starship_visible_flags.on_planet;
         }
-        else if ((ship_status == Constants.ShipStatus.refitting) || (ship_status == Constants.ShipStatus.refitting_launch_immediately)) {
-                starships[which_starship_id].current_destination_planetoid = Constants.not_set;
+        else if ((ship_status == Constants.ShipStatus.on_order) || (ship_status == Constants.ShipStatus.on_order_launch_immediately)) {
+                starships[which_starship_id].current_destination_planetoid = Constants.NONE;
                 HideStarship(which_starship_id);
                 starships[which_starship_id].visibility_flag = Starship.starship_visible_flags.unavailable;
         }
@@ -327,10 +327,10 @@ public class Starship_Manager : MonoBehaviour {
         //set to be
         starships[which_starship_id].unavailable_completion_date = 0;
 
-        if (starships[which_starship_id].ship_status == Constants.ShipStatus.refitting) {
+        if (starships[which_starship_id].ship_status == Constants.ShipStatus.on_order) {
 
             starships[which_starship_id].visibility_flag = Starship.starship_visible_flags.on_planet;
-            ChangeStarshipStatus(which_starship_id, Constants.ShipStatus.waiting_for_gate);
+            ChangeStarshipStatus(which_starship_id, Constants.ShipStatus.stopped);
 
             if (starships[which_starship_id].owning_company == Globals.local_computer_company_id) {
                 if (starship_types[starships[which_starship_id].spaceship_type].is_single_use_ship == false) {
@@ -344,10 +344,10 @@ public class Starship_Manager : MonoBehaviour {
             }
             return true;
         }
-        else if (starships[which_starship_id].ship_status == Constants.ShipStatus.refitting_launch_immediately) {
+        else if (starships[which_starship_id].ship_status == Constants.ShipStatus.on_order_launch_immediately) {
 
             starships[which_starship_id].visibility_flag = Starship.starship_visible_flags.on_planet;
-            ChangeStarshipStatus(which_starship_id, Constants.ShipStatus.waiting_for_gate);
+            ChangeStarshipStatus(which_starship_id, Constants.ShipStatus.stopped);
 
             if (starships[which_starship_id].owning_company == Globals.local_computer_company_id) {
                 if (starship_types[starships[which_starship_id].spaceship_type].is_single_use_ship == false) {
@@ -359,8 +359,8 @@ public class Starship_Manager : MonoBehaviour {
                         + " was delivered to " + simulation_master_link.celestial_object_link.celestial_objects[starships[which_starship_id].current_origin_planetoid].name + " and is launching immediately", false);
                 }
             }
-            if (starships[which_starship_id].flight_assigned_to != Constants.not_set) {
-                if (simulation_master_link.game_mode == 2 && company_manager_link.companies[starships[which_starship_id].owning_company].controller_type == Constants.ControllerType.remote_Player) {
+            if (starships[which_starship_id].flight_assigned_to != Constants.NONE) {
+                if (simulation_master_link.game_mode == 2 && company_manager_link.companies[starships[which_starship_id].owning_company].controller_type == Constants.ControllerType.controller_type_remote_human) {
                     AttemptToSwitchShipFromStoppedToRunning(which_starship_id, true);
                 } else {
                     AttemptToSwitchShipFromStoppedToRunning(which_starship_id, false); //makes it go to the next stop on its assigned route so don't get confused later
@@ -368,9 +368,9 @@ public class Starship_Manager : MonoBehaviour {
             }
             return true;
         }
-        else if (starships[which_starship_id].ship_status == Constants.ShipStatus.in_service ||
-                 starships[which_starship_id].ship_status == Constants.ShipStatus.reassigned ||
-                 starships[which_starship_id].ship_status == Constants.ShipStatus.repairs_completed) {
+        else if (starships[which_starship_id].ship_status == Constants.ShipStatus.loading_unloading ||
+                 starships[which_starship_id].ship_status == Constants.ShipStatus.waiting_for_full_load ||
+                 starships[which_starship_id].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel) {
                 if (AdvanceRouteStops(which_starship_id, true)) { //advances the starship's next stop planetoid to whats next in the list and launches it if can
                 starships[which_starship_id].visibility_flag = Starship.starship_visible_flags.in_system_view_visible;
                 spaceport_manager_link.spaceports[simulation_master_link.celestial_object_link.celestial_objects[starships[which_starship_id].unavailable_planetoid_id_location].GetComponent<Planetoid>().spaceport_id].has_launched_ship_this_hour_already = true;
@@ -378,8 +378,8 @@ public class Starship_Manager : MonoBehaviour {
             }
             return false;
         }
-        else if (starships[which_starship_id].ship_status == Constants.ShipStatus.waiting_for_gate && starships[which_starship_id].flight_assigned_to != Constants.not_set) { //special case for ai owned ships
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship_id].owning_company].controller_type == Constants.ControllerType.ai) {
+        else if (starships[which_starship_id].ship_status == Constants.ShipStatus.stopped && starships[which_starship_id].flight_assigned_to != Constants.NONE) { //special case for ai owned ships
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship_id].owning_company].controller_type == Constants.ControllerType.controller_type_ai) {
                 return true;
             } else {
                 return false;
@@ -393,8 +393,8 @@ public class Starship_Manager : MonoBehaviour {
         starships[which_starship_id].starship_icon_object.transform.parent.gameObject.SetActive(true);
 
         //if ship is under repair, give a wrench icon
-        if (starships[which_starship_id].ship_status == Constants.ShipStatus.waiting_for_repairs ||
-            starships[which_starship_id].ship_status == Constants.ShipStatus.in_repairs) {
+        if (starships[which_starship_id].ship_status == Constants.ShipStatus.waiting_for_repair_ship ||
+            starships[which_starship_id].ship_status == Constants.ShipStatus.repairing_in_space) {
             if (starships[which_starship_id].is_archived == false) {
                 starships[which_starship_id].wrench_icon.SetActive(true);
             }
@@ -432,16 +432,16 @@ public class Starship_Manager : MonoBehaviour {
 
     public void NotifyStarshipOwnerOfChange(int which_starship) {
         if (simulation_master_link.game_mode == 1 || simulation_master_link.game_mode == 2) {
-            if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.human) {
+            if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_local_human) {
                 if (starships_window_gameobject_link.activeSelf) {
-                    starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, false, false, false);
+                    starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
                     starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateStarshipSelectedDetails(starships_window_gameobject_link.GetComponent<Ships_Window_Script>().ships_starship_id_of_selected, false);
                 }
             }
-            else if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.remote_Player) {
+            else if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_remote_human) {
                 NotifyClientOfStarshipOwnerOfChangeSendPacket(which_starship);
             }
-            else if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.ai) {
+            else if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_ai) {
                 Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfStarshipOwnerOfChange(which_starship);
             }
         }
@@ -452,8 +452,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[16];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(0u);
                 w.Write(which_starship);
             }
@@ -465,7 +465,7 @@ public class Starship_Manager : MonoBehaviour {
         int which_starship = p.ReadInt32();
         //refresh the owned ships list of the remote player who owns the ship
         if (starships_window_gameobject_link.activeSelf) {
-            starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, false, false, false);
+            starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
         }
     }
 
@@ -475,8 +475,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[61]; //change if this changes
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(3u);
                 w.Write(which_starship_type);
                 w.Write(for_which_company);
@@ -531,8 +531,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[20];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(10u);
                 w.Write(which_starship);
                 w.Write(which_route);
@@ -556,8 +556,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[20];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(11u);
                 w.Write(which_starship);
                 w.Write((int)new_ship_status);
@@ -744,30 +744,30 @@ public class Starship_Manager : MonoBehaviour {
     public void ToggleShipStatus(int which_starship) {
         if (starships[which_starship].is_archived == false) {
             if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
-                if (starships[which_starship].ship_status == Constants.ShipStatus.refitting) {
+                if (starships[which_starship].ship_status == Constants.ShipStatus.on_order) {
                     if (starships[which_starship].flight_assigned_to != -5) { //whether has a route
-                        ChangeStarshipStatus(which_starship, Constants.ShipStatus.refitting_launch_immediately);
+                        ChangeStarshipStatus(which_starship, Constants.ShipStatus.on_order_launch_immediately);
                     }
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.refitting_launch_immediately) {
-                    ChangeStarshipStatus(which_starship, Constants.ShipStatus.refitting);
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.on_order_launch_immediately) {
+                    ChangeStarshipStatus(which_starship, Constants.ShipStatus.on_order);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_gate) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.stopped) {
                     AttemptToSwitchShipFromStoppedToRunning(which_starship, false);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.inside_warp) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.in_warp) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, false);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.starting_repairs) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.repairing_at_gate) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, false);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.in_service) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.loading_unloading) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, false);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.reassigned) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_full_load) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, false);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.repairs_completed) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, false);
                 }
                 else if (starships[which_starship].ship_status == Constants.ShipStatus.in_transit) {
@@ -775,22 +775,22 @@ public class Starship_Manager : MonoBehaviour {
                 }
             }
             else if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 3) {
-                if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_gate) {
+                if (starships[which_starship].ship_status == Constants.ShipStatus.stopped) {
                     ClientRequestsShipSwitchFromStoppedToRunning(which_starship);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.inside_warp) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.in_warp) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, true);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.starting_repairs) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.repairing_at_gate) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, true);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.in_service) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.loading_unloading) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, true);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.reassigned) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_full_load) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, true);
                 }
-                else if (starships[which_starship].ship_status == Constants.ShipStatus.repairs_completed) {
+                else if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_dilithium_fuel) {
                     AttemptToSwitchShipFromRunningToStopped(which_starship, true);
                 }
                 else if (starships[which_starship].ship_status == Constants.ShipStatus.in_transit) {
@@ -810,8 +810,8 @@ public class Starship_Manager : MonoBehaviour {
                 data_to_send = new byte[16];
                 using (MemoryStream m = new MemoryStream(data_to_send)) {
                     using (BinaryWriter w = new BinaryWriter(m)) {
-                        w.Write((uint)Constants.MessageTypes.DataExchange);
-                        w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                        w.Write((uint)Constants.MsgType.Packet);
+                        w.Write((uint)Constants.PacketType.notify);
                         w.Write(12u);
                         w.Write(which_starship);
                     }
@@ -840,7 +840,7 @@ public class Starship_Manager : MonoBehaviour {
         int which_spaceport_to_depart = -5;
         if (starships[which_starship].flight_assigned_to != -5) {
             if (starships[which_starship].is_archived == false) {
-                if (starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_gate && starships[which_starship].visibility_flag == Starship.starship_visible_flags.on_planet) {
+                if (starships[which_starship].ship_status == Constants.ShipStatus.stopped && starships[which_starship].visibility_flag == Starship.starship_visible_flags.on_planet) {
                     if (starships[which_starship].flight_assigned_to != -5) {
                         if (flight_manager_link.flights[starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight.Count > 1) {
                                                         
@@ -849,7 +849,7 @@ public class Starship_Manager : MonoBehaviour {
                                 if (flight_manager_link.flights[starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[j].which_planetoid_id == starships[which_starship].current_origin_planetoid) {
                                     which_spaceport_to_depart = j;
                                     starships[which_starship].gameObject.SetActive(true);
-                                    ChangeStarshipStatus(which_starship, Constants.ShipStatus.departing);
+                                    ChangeStarshipStatus(which_starship, Constants.ShipStatus.manufacturer_waiting_for_gate);
                                     LookForOpenGateForManufacturerToMoveShipTo(which_starship, simulation_master_link.celestial_object_link.celestial_objects[flight_manager_link.flights[starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight[j].which_planetoid_id].GetComponent<Planetoid>().spaceport_id, which_spaceport_to_depart);
                                     
                                     j = flight_manager_link.flights[starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight.Count + 1;
@@ -892,7 +892,7 @@ public class Starship_Manager : MonoBehaviour {
      }
 
     public void AttemptToSwitchShipFromRunningToStopped(int which_starship, bool for_remote_client) {
-        ChangeStarshipStatus(which_starship, Constants.ShipStatus.waiting_for_gate);
+        ChangeStarshipStatus(which_starship, Constants.ShipStatus.stopped);
 
         if (for_remote_client) {
             if (starships[which_starship].owning_company != Globals.local_computer_company_id) {
@@ -915,7 +915,7 @@ public class Starship_Manager : MonoBehaviour {
 
         //Make sure it's visible in Galaxy View
         starship_entry.visibility_flag = Starship.starship_visible_flags.in_galaxy_view_visible;
-        starship_entry.inside_which_star_system = Constants.not_set;
+        starship_entry.inside_which_star_system = Constants.NONE;
 
         if (simulation_master_link.is_system_view_active == true || simulation_master_link.is_planet_view_active == true) {
             HideStarship(starship_entry.spaceship_id);
@@ -1003,9 +1003,9 @@ public class Starship_Manager : MonoBehaviour {
                     starships[which_starship].started_orbiting_date = Globals.simulation_master.GetComponent<Simulation_Master>().current_date;
                 }
                 starships[which_starship].transform.parent = Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[starships[which_starship].current_destination_planetoid].transform;
-                if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.human) {
+                if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_local_human) {
                     //orbiting
-                } else if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.ai) {
+                } else if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_ai) {
                     Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfNoFreeGate(which_starship, starships[which_starship].owning_company, which_spaceport);
                 }
             }
@@ -1026,21 +1026,21 @@ public class Starship_Manager : MonoBehaviour {
         starships[which_starship].fuel_used_this_trip += starship_types[starships[which_starship].spaceship_type].base_fuel_usage_per_day_of_acceleration * starships[which_starship].days_of_acceleration;
         starships[which_starship].fuel_used_this_trip += starships[which_starship].GetFuelUsedForDepartingPlanetoid(starships[which_starship].current_destination_planetoid) / 4;
         float fuel_cost = simulation_master_link.GetFuelCost(starships[which_starship].fuel_used_this_trip, starships[which_starship].current_destination_planetoid);
-        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, fuel_cost, Constants.money_exchanged_reason.star_bauxite_consumption, true);
+        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, fuel_cost, Constants.money_exchanged_reason.ship_fuel, true);
         if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
-            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.star_bauxite_consumption, -1 * fuel_cost, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.none, Constants.not_set);
+            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.ship_fuel, -1 * fuel_cost, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_empty, Constants.NONE);
         }
 
         //charge cargo maintenance costs for the time spent in transit... no real gate fees or docking fees for rockets, they're cheap..
         float cargo_maintenance_costs = simulation_master_link.GetInFlightCargoMaintenanceCosts(which_starship);
-        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, cargo_maintenance_costs, Constants.money_exchanged_reason.cargo_maintenance, true);
+        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, cargo_maintenance_costs, Constants.money_exchanged_reason.in_transit_cargo_maintenance, true);
         if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
-            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.cargo_maintenance, -1 * cargo_maintenance_costs, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.none, Constants.not_set);
+            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.in_transit_cargo_maintenance, -1 * cargo_maintenance_costs, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_empty, Constants.NONE);
         }
         //unload cargo on arrival
-        if (starships[which_starship].flight_assigned_to != Constants.not_set && starships[which_starship].ship_status != Constants.ShipStatus.waiting_for_gate) {
+        if (starships[which_starship].flight_assigned_to != Constants.NONE && starships[which_starship].ship_status != Constants.ShipStatus.stopped) {
             earned_from_cargo_delivery_for_callback_notification = cargo_manager_link.StarshipArrivesAtSpaceportUnloadCargo(which_starship, which_spaceport);
-        } else if (starships[which_starship].flight_assigned_to != Constants.not_set && starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_gate) {
+        } else if (starships[which_starship].flight_assigned_to != Constants.NONE && starships[which_starship].ship_status == Constants.ShipStatus.stopped) {
             earned_from_cargo_delivery_for_callback_notification = cargo_manager_link.StarshipArrivesAtSpaceportUnloadCargo(which_starship, which_spaceport);
         }
         
@@ -1049,7 +1049,7 @@ public class Starship_Manager : MonoBehaviour {
         simulation_master_link.gui_script_maingame_link.UpdateManageShipPanel(which_starship);
         if (starships[which_starship].owning_company == Globals.local_computer_company_id) {
             if (starships_window_gameobject_link.activeSelf == true) {
-                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, false, false, false);
+                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
             }
         }
 
@@ -1059,7 +1059,7 @@ public class Starship_Manager : MonoBehaviour {
         }
 
         if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode != 3) {
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.ai) {
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_ai) {
                 Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.NotifyAIOfRocketLanding(starships[which_starship].owning_company, which_starship, starships[which_starship].flight_assigned_to);
             }
         }
@@ -1071,7 +1071,7 @@ public class Starship_Manager : MonoBehaviour {
         if (which_gate != -5) {
             starships[which_starship].gameObject.SetActive(true);
             spaceport_manager_link.spaceports[which_spaceport].spaceport_gates[which_gate].PlaceShipInGate(which_starship, false, false);
-            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.in_service, spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, 
+            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.loading_unloading, spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, 
                 simulation_master_link.current_date + starship_types[starships[which_starship].spaceship_type].refit_time * (int)GetStarshipTurnaroundMultiplier(starships[which_starship].unavailable_planetoid_id_location, which_starship)); //landing at the location for the attempt to depart earlier
         }
     }
@@ -1092,38 +1092,38 @@ public class Starship_Manager : MonoBehaviour {
         starships[which_starship].fuel_used_this_trip += starship_types[starships[which_starship].spaceship_type].base_fuel_usage_per_day_of_acceleration * starships[which_starship].days_of_acceleration;
         starships[which_starship].fuel_used_this_trip += starships[which_starship].GetFuelUsedForDepartingPlanetoid(starships[which_starship].current_destination_planetoid) / 4;
         float fuel_cost = simulation_master_link.GetFuelCost(starships[which_starship].fuel_used_this_trip, starships[which_starship].current_destination_planetoid);
-        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, fuel_cost, Constants.money_exchanged_reason.star_bauxite_consumption, true);
+        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, fuel_cost, Constants.money_exchanged_reason.ship_fuel, true);
         if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
-            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.star_bauxite_consumption, -1 * fuel_cost, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.none, Constants.not_set);
+            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.ship_fuel, -1 * fuel_cost, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_empty, Constants.NONE);
         }
 
         //charge cargo maintenance costs for the time spent in transit
         float cargo_maintenance_costs = simulation_master_link.GetInFlightCargoMaintenanceCosts(which_starship);
-        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, cargo_maintenance_costs, Constants.money_exchanged_reason.cargo_maintenance, true);
+        simulation_master_link.AttemptToSpendMoney(true, starships[which_starship].owning_company, cargo_maintenance_costs, Constants.money_exchanged_reason.in_transit_cargo_maintenance, true);
         if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
-            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.cargo_maintenance, -1 * cargo_maintenance_costs, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.none, Constants.not_set);
+            company_manager_link.companies[starships[which_starship].owning_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.in_transit_cargo_maintenance, -1 * cargo_maintenance_costs, which_starship, which_spaceport, starships[which_starship].flight_assigned_to, Constants.cargo_type.cargo_empty, Constants.NONE);
         }
         //unload cargo on arrival
-        if (starships[which_starship].flight_assigned_to != Constants.not_set && starships[which_starship].ship_status != Constants.ShipStatus.waiting_for_gate) {
+        if (starships[which_starship].flight_assigned_to != Constants.NONE && starships[which_starship].ship_status != Constants.ShipStatus.stopped) {
             earned_from_cargo_delivery_for_callback_notification = cargo_manager_link.StarshipArrivesAtSpaceportUnloadCargo(which_starship, which_spaceport);
-            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.in_service, starships[which_starship].current_destination_planetoid,
+            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.loading_unloading, starships[which_starship].current_destination_planetoid,
                 simulation_master_link.current_date + (int)(starship_types[starships[which_starship].spaceship_type].refit_time * GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship))); //landing at the location for the trip just completed
 
             CheckIfLocalMaintenanceShedIsAvailableToRepairShipJustLandedAndStartRepairs(which_starship, spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host);
-        } else if (starships[which_starship].flight_assigned_to != Constants.not_set && starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_gate) {
+        } else if (starships[which_starship].flight_assigned_to != Constants.NONE && starships[which_starship].ship_status == Constants.ShipStatus.stopped) {
             earned_from_cargo_delivery_for_callback_notification = cargo_manager_link.StarshipArrivesAtSpaceportUnloadCargo(which_starship, which_spaceport);
-            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.waiting_for_gate, starships[which_starship].current_destination_planetoid,
+            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.stopped, starships[which_starship].current_destination_planetoid,
                 simulation_master_link.current_date + starship_types[starships[which_starship].spaceship_type].refit_time * (int)GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship)); //landing at the location for the trip just completed
         } else {
             //no flight to unload for
-            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.waiting_for_gate, starships[which_starship].current_destination_planetoid,
+            MakeStarshipUnavailable(which_starship, Constants.ShipStatus.stopped, starships[which_starship].current_destination_planetoid,
                 simulation_master_link.current_date + starship_types[starships[which_starship].spaceship_type].refit_time * (int)GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship)); //landing at the location for the trip just completed
         }
 
         simulation_master_link.gui_script_maingame_link.UpdateManageShipPanel(which_starship);
         if (starships[which_starship].owning_company == Globals.local_computer_company_id) {
             if (starships_window_gameobject_link.activeSelf == true) {
-                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, false, false, false);
+                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
             }
         }
 
@@ -1140,13 +1140,13 @@ public class Starship_Manager : MonoBehaviour {
 
         for (int i = 0; i < Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings.Count; i++) {
             if (which_company == Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].owning_company) {
-                if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_docks_quick_refuel) {
+                if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.taxi_services_small) {
                     turnaround_time_multiplier *= .85f;
                 }
-                else if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_docks_replace_whole_ship_fast) {
+                else if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.taxi_services_medium) {
                     turnaround_time_multiplier *= .78f;
                 }
-                else if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_docks_full_service) {
+                else if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.taxi_services_large) {
                     turnaround_time_multiplier *= .7f;
                 }
             }
@@ -1169,12 +1169,12 @@ public class Starship_Manager : MonoBehaviour {
         simulation_master_link.gui_script_maingame_link.UpdateManageShipPanel(which_starship);
         if (starships[which_starship].owning_company == Globals.local_computer_company_id) {
             if (starships_window_gameobject_link.activeSelf == true) {
-                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, false, false, false);
+                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
             }
         }
         //if ship is under repair, give a wrench icon
-        if ((starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_repairs ||
-            starships[which_starship].ship_status == Constants.ShipStatus.in_repairs) &&
+        if ((starships[which_starship].ship_status == Constants.ShipStatus.waiting_for_repair_ship ||
+            starships[which_starship].ship_status == Constants.ShipStatus.repairing_in_space) &&
             starships[which_starship].is_archived == false) {
                 starships[which_starship].wrench_icon.SetActive(true);
                 foreach (ParticleSystem p in starships[which_starship].starship_render_object.GetComponentsInChildren<ParticleSystem>(true)) {
@@ -1182,7 +1182,7 @@ public class Starship_Manager : MonoBehaviour {
                 }
         }
         else {
-            if (old_starship_status == Constants.ShipStatus.in_repairs || old_starship_status == Constants.ShipStatus.waiting_for_repairs) {
+            if (old_starship_status == Constants.ShipStatus.repairing_in_space || old_starship_status == Constants.ShipStatus.waiting_for_repair_ship) {
                 starships[which_starship].wrench_icon.SetActive(false);
                 foreach (ParticleSystem p in starships[which_starship].starship_render_object.GetComponentsInChildren<ParticleSystem>(true)) {
                     p.Play();
@@ -1205,7 +1205,7 @@ public class Starship_Manager : MonoBehaviour {
         simulation_master_link.gui_script_maingame_link.UpdateManageShipPanel(which_starship);
         if (starships[which_starship].owning_company == Globals.local_computer_company_id) {
             if (starships_window_gameobject_link.activeSelf == true) {
-                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, false, false, false);
+                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
             }
         }
     }
@@ -1213,7 +1213,7 @@ public class Starship_Manager : MonoBehaviour {
     public bool AdvanceRouteStops(int which_starship, bool launch_ship) {
         int old_stop = starships[which_starship].current_stop_index_in_flight;
         starships[which_starship].current_stop_index_in_flight++;
-        if (starships[which_starship].flight_assigned_to != Constants.not_set) {
+        if (starships[which_starship].flight_assigned_to != Constants.NONE) {
             if (flight_manager_link.flights[starships[which_starship].flight_assigned_to].flight_is_archived == false) {
                 if (starships[which_starship].current_stop_index_in_flight >= flight_manager_link.flights[starships[which_starship].flight_assigned_to].planetoid_stops_for_this_flight.Count) {
                     starships[which_starship].current_stop_index_in_flight = 0;
@@ -1238,12 +1238,12 @@ public class Starship_Manager : MonoBehaviour {
                 }
             }
             else {
-                ChangeStarshipStatus(which_starship, Constants.ShipStatus.waiting_for_gate);
+                ChangeStarshipStatus(which_starship, Constants.ShipStatus.stopped);
                 return true;
             }
         }
         else {
-            ChangeStarshipStatus(which_starship, Constants.ShipStatus.waiting_for_gate);
+            ChangeStarshipStatus(which_starship, Constants.ShipStatus.stopped);
             return true;
         }
     }
@@ -1305,7 +1305,7 @@ public class Starship_Manager : MonoBehaviour {
         int which_spaceport = simulation_master_link.celestial_object_link.celestial_objects[starships[which_starship_id].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id;
         int which_gate = Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[which_spaceport].FindGateByOccupiedShipID(which_starship_id);
 
-        if (starships[which_starship_id].flight_assigned_to != Constants.not_set) {
+        if (starships[which_starship_id].flight_assigned_to != Constants.NONE) {
             for (int i = 0; i < flight_manager_link.flights[starships[which_starship_id].flight_assigned_to].ships_assigned_to_this_flight.Count; i++) {
                 if (flight_manager_link.flights[starships[which_starship_id].flight_assigned_to].ships_assigned_to_this_flight[i] == which_starship_id) {
                     flight_manager_link.flights[starships[which_starship_id].flight_assigned_to].ships_assigned_to_this_flight.RemoveAt(i);
@@ -1313,13 +1313,13 @@ public class Starship_Manager : MonoBehaviour {
             }
         }
 
-        if (which_gate != Constants.not_set) { //single use rockets dont have gates attached
+        if (which_gate != Constants.NONE) { //single use rockets dont have gates attached
             Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[which_spaceport].spaceport_gates[which_gate].RemoveShipFromGate();
         }
 
         if (was_sold) {
             float ship_sell_value = Globals.simulation_master.GetComponent<Financial_Calculations_Script>().GetShipSellValue(which_starship_id);
-            simulation_master_link.ReceiveMoney(starships[which_starship_id].owning_company, ship_sell_value, Constants.money_exchanged_reason.sell_ship);
+            simulation_master_link.ReceiveMoney(starships[which_starship_id].owning_company, ship_sell_value, Constants.money_exchanged_reason.ship_sold);
             if (starships[which_starship_id].owning_company == Globals.local_computer_company_id) {
                 simulation_master_link.PlayCashSpendOrReceiveTextAndAudio(starships[which_starship_id].transform, ship_sell_value, true, true);
             }
@@ -1336,7 +1336,7 @@ public class Starship_Manager : MonoBehaviour {
 
         if (starships[which_starship_id].owning_company == Globals.local_computer_company_id) {
             if (starships_window_gameobject_link.activeSelf == true) {
-                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, true, false, true); //just in case
+                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, true, false, true); //just in case
             }
         }
     }
@@ -1346,8 +1346,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[16];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(19u);
                 w.Write(which_starship);
             }
@@ -1369,8 +1369,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[24];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(21u);
                 w.Write(which_starship);
                 w.Write(which_spaceport);
@@ -1455,8 +1455,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[24];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(22u);
                 w.Write(new_pirate_assault.pirate_assault_id);
                 w.Write(new_pirate_assault.assault_strength);
@@ -1510,8 +1510,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[16]; 
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(23u);
                 w.Write(which_assault_has_ended);
             }
@@ -1598,53 +1598,53 @@ public class Starship_Manager : MonoBehaviour {
         int pirates_stole_passengers = 0;
         //completely random atm, not dependent on actual pirate strength
         for (int i = 0; i < starships[which_starship].cargo_slot_type_4_size; i++) {
-            if (starships[which_starship].slot_type_4_containing[i] != Constants.cargo_type.none && pirates_took_this_many_items > 0) {
-                starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.none;
+            if (starships[which_starship].slot_type_4_containing[i] != Constants.cargo_type.cargo_empty && pirates_took_this_many_items > 0) {
+                starships[which_starship].slot_type_4_containing[i] = Constants.cargo_type.cargo_empty;
                 pirates_took_this_many_items--;
                 pirates_stole_cargo_items++;
             }
         }
         for (int i = 0; i < starships[which_starship].cargo_slot_type_2_size; i++) {
-            if (starships[which_starship].slot_type_2_containing[i] != Constants.cargo_type.none && pirates_took_this_many_items > 0) {
-                starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.none;
+            if (starships[which_starship].slot_type_2_containing[i] != Constants.cargo_type.cargo_empty && pirates_took_this_many_items > 0) {
+                starships[which_starship].slot_type_2_containing[i] = Constants.cargo_type.cargo_empty;
                 pirates_took_this_many_items--;
                 pirates_stole_cargo_items++;
             }
         }
         for (int i = 0; i < starships[which_starship].cargo_slot_type_3_size; i++) {
-            if (starships[which_starship].slot_type_3_containing[i] != Constants.cargo_type.none && pirates_took_this_many_items > 0) {
-                starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.none;
+            if (starships[which_starship].slot_type_3_containing[i] != Constants.cargo_type.cargo_empty && pirates_took_this_many_items > 0) {
+                starships[which_starship].slot_type_3_containing[i] = Constants.cargo_type.cargo_empty;
                 pirates_took_this_many_items--;
                 pirates_stole_cargo_items++;
             }
         }
         for (int i = 0; i < starships[which_starship].cargo_slot_type_1_size; i++) {
-            if (starships[which_starship].slot_type_1_containing[i] != Constants.cargo_type.none && pirates_took_this_many_items > 0) {
-                starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.none;
+            if (starships[which_starship].slot_type_1_containing[i] != Constants.cargo_type.cargo_empty && pirates_took_this_many_items > 0) {
+                starships[which_starship].slot_type_1_containing[i] = Constants.cargo_type.cargo_empty;
                 pirates_took_this_many_items--;
                 pirates_stole_cargo_items++;
             }
         }
         for (int i = 0; i < starships[which_starship].seating_slot_type_5_size; i++) {
-            if (starships[which_starship].slot_type_5_passengers[i] != Constants.not_set && pirates_took_this_many_items > 0) {
+            if (starships[which_starship].slot_type_5_passengers[i] != Constants.NONE && pirates_took_this_many_items > 0) {
                 passenger_manager_link.passengers[starships[which_starship].slot_type_5_passengers[i]].passenger_is_active = false;
-                starships[which_starship].slot_type_5_passengers[i] = Constants.not_set;
+                starships[which_starship].slot_type_5_passengers[i] = Constants.NONE;
                 pirates_took_this_many_items--;
                 pirates_stole_passengers++;
             }
         }
         for (int i = 0; i < starships[which_starship].seating_slot_type_6_size; i++) {
-            if (starships[which_starship].slot_type_6_passengers[i] != Constants.not_set && pirates_took_this_many_items > 0) {
+            if (starships[which_starship].slot_type_6_passengers[i] != Constants.NONE && pirates_took_this_many_items > 0) {
                 passenger_manager_link.passengers[starships[which_starship].slot_type_6_passengers[i]].passenger_is_active = false;
-                starships[which_starship].slot_type_6_passengers[i] = Constants.not_set;
+                starships[which_starship].slot_type_6_passengers[i] = Constants.NONE;
                 pirates_took_this_many_items--;
                 pirates_stole_passengers++;
             }
         }
         for (int i = 0; i < starships[which_starship].seating_slot_type_7_size; i++) {
-            if (starships[which_starship].slot_type_7_passengers[i] != Constants.not_set && pirates_took_this_many_items > 0) {
+            if (starships[which_starship].slot_type_7_passengers[i] != Constants.NONE && pirates_took_this_many_items > 0) {
                 passenger_manager_link.passengers[starships[which_starship].slot_type_7_passengers[i]].passenger_is_active = false;
-                starships[which_starship].slot_type_7_passengers[i] = Constants.not_set;
+                starships[which_starship].slot_type_7_passengers[i] = Constants.NONE;
                 pirates_took_this_many_items--;
                 pirates_stole_passengers++;
             }
@@ -1675,17 +1675,17 @@ public class Starship_Manager : MonoBehaviour {
             passengers_stolen += cargo_manager_link.AmountOfCargoInSlotTypeLoadedOntoShip(which_starship_id, 7);
 
             for (int i = 0; i < starships[which_starship_id].slot_type_5_passengers.Length; i++) {
-                if (starships[which_starship_id].slot_type_5_passengers[i] != Constants.not_set) {
+                if (starships[which_starship_id].slot_type_5_passengers[i] != Constants.NONE) {
                     passenger_manager_link.passengers[starships[which_starship_id].slot_type_5_passengers[i]].passenger_is_active = false;
                 }
             }
             for (int i = 0; i < starships[which_starship_id].slot_type_6_passengers.Length; i++) {
-                if (starships[which_starship_id].slot_type_6_passengers[i] != Constants.not_set) {
+                if (starships[which_starship_id].slot_type_6_passengers[i] != Constants.NONE) {
                     passenger_manager_link.passengers[starships[which_starship_id].slot_type_6_passengers[i]].passenger_is_active = false;
                 }
             }
             for (int i = 0; i < starships[which_starship_id].slot_type_7_passengers.Length; i++) {
-                if (starships[which_starship_id].slot_type_7_passengers[i] != Constants.not_set) {
+                if (starships[which_starship_id].slot_type_7_passengers[i] != Constants.NONE) {
                     passenger_manager_link.passengers[starships[which_starship_id].slot_type_7_passengers[i]].passenger_is_active = false;
                 }
             }
@@ -1701,7 +1701,7 @@ public class Starship_Manager : MonoBehaviour {
         FindRepairShipRelatedToStarshipAndRemoveIt(which_starship_id);
 
         starships[which_starship_id].is_archived = true;
-        if (starships[which_starship_id].flight_assigned_to != Constants.not_set) {
+        if (starships[which_starship_id].flight_assigned_to != Constants.NONE) {
             for (int j = 0; j < flight_manager_link.flights[starships[which_starship_id].flight_assigned_to].ships_assigned_to_this_flight.Count; j++) {
                 if (flight_manager_link.flights[starships[which_starship_id].flight_assigned_to].ships_assigned_to_this_flight[j] == which_starship_id) {
                     flight_manager_link.flights[starships[which_starship_id].flight_assigned_to].ships_assigned_to_this_flight.RemoveAt(j);
@@ -1713,7 +1713,7 @@ public class Starship_Manager : MonoBehaviour {
 
         int which_spaceport = simulation_master_link.celestial_object_link.celestial_objects[starships[which_starship_id].current_origin_planetoid].GetComponent<Planetoid>().spaceport_id;
         int which_gate = Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[which_spaceport].FindGateByOccupiedShipID(which_starship_id);
-        if (which_gate != Constants.not_set) {
+        if (which_gate != Constants.NONE) {
             Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[which_spaceport].spaceport_gates[which_gate].RemoveShipFromGate();
         } else if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
             Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendSpaceportUpdate(Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[which_spaceport], null, true);
@@ -1724,7 +1724,7 @@ public class Starship_Manager : MonoBehaviour {
 
         if (starships[which_starship_id].owning_company == Globals.local_computer_company_id) {
             if (starships_window_gameobject_link.activeSelf == true) {
-                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.not_set, true, false, true);
+                starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, true, false, true);
             }
         }
     }
@@ -1739,23 +1739,23 @@ public class Starship_Manager : MonoBehaviour {
 
     public void ShipBrokeDownMidFlight(int which_starship) {
 
-        Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(which_starship, Constants.ShipStatus.waiting_for_repairs);
+        Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus(which_starship, Constants.ShipStatus.waiting_for_repair_ship);
         CheckAllShipsForWaitingForRepairShipSendIfOneIsAvailable();
         company_manager_link.AddOrSubtractCompanyPlanetaryReputation(starships[which_starship].current_origin_planetoid, starships[which_starship].owning_company, -3e-05f);
     }
 
     private void CreateNewRepairShipIfOnesAvailable(int target_which_starship) {
-        int spawn_at_which_planetoid = Constants.not_set; int which_spaceport = Constants.not_set;
+        int spawn_at_which_planetoid = Constants.NONE; int which_spaceport = Constants.NONE;
         bool found_one_in_transit_already = false;
 
-        for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count && spawn_at_which_planetoid == Constants.not_set && which_spaceport == Constants.not_set; i++) {
+        for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count && spawn_at_which_planetoid == Constants.NONE && which_spaceport == Constants.NONE; i++) {
             if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid &&
                 simulation_master_link.celestial_object_link.celestial_objects[i].transform.parent.GetComponent<Star>().celestial_object_id == starships[target_which_starship].inside_which_star_system &&
                 simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().population > 1000) {
-                for (int j = 0; j < simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings.Count && (spawn_at_which_planetoid == Constants.not_set && which_spaceport == Constants.not_set); j++) {
+                for (int j = 0; j < simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings.Count && (spawn_at_which_planetoid == Constants.NONE && which_spaceport == Constants.NONE); j++) {
                     if (simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].owning_company == starships[target_which_starship].owning_company) {
-                        if (simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_docks_siphon_fuel ||
-                            simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_docks_replace_whole_ship) {
+                        if (simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_shed_medium ||
+                            simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_shed_large) {
                             found_one_in_transit_already = false;
                             for (int k = 0; k < active_utility_ships.Count; k++) {
                                 if (active_utility_ships[k].origin_planetoid_id == i && active_utility_ships[k].origin_surface_building_id == j) { //already an ship entering
@@ -1773,13 +1773,13 @@ public class Starship_Manager : MonoBehaviour {
         }
 
         //now look for a mfg dock if no local ones
-        if (spawn_at_which_planetoid == Constants.not_set && which_spaceport == Constants.not_set) {
-            for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count && spawn_at_which_planetoid == Constants.not_set && which_spaceport == Constants.not_set; i++) {
+        if (spawn_at_which_planetoid == Constants.NONE && which_spaceport == Constants.NONE) {
+            for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects.Count && spawn_at_which_planetoid == Constants.NONE && which_spaceport == Constants.NONE; i++) {
                 if (simulation_master_link.celestial_object_link.celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid &&
                     simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().population > 30000) {
-                    for (int j = 0; j < simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings.Count && (spawn_at_which_planetoid == Constants.not_set && which_spaceport == Constants.not_set); j++) {
+                    for (int j = 0; j < simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings.Count && (spawn_at_which_planetoid == Constants.NONE && which_spaceport == Constants.NONE); j++) {
                         if (simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].owning_company == starships[target_which_starship].owning_company) {
-                            if (simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_docks_replace_whole_ship) {
+                            if (simulation_master_link.celestial_object_link.celestial_objects[i].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_shed_large) {
                                 found_one_in_transit_already = false;
                                 for (int k = 0; k < active_utility_ships.Count; k++) {
                                     if (active_utility_ships[k].origin_planetoid_id == i && active_utility_ships[k].origin_surface_building_id == j) { //already an ship entering
@@ -1797,7 +1797,7 @@ public class Starship_Manager : MonoBehaviour {
             }
         }
 
-        if (which_spaceport != Constants.not_set && which_spaceport != Constants.not_set) {
+        if (which_spaceport != Constants.NONE && which_spaceport != Constants.NONE) {
             Starship.starship_interstellar_flight_progress create_with_interstellar_flight_progress = Starship.starship_interstellar_flight_progress.not_on_interstellar_leg;
             if (starships[target_which_starship].interstellar_leg_progress == Starship.starship_interstellar_flight_progress.in_interstellar_space) {
                 create_with_interstellar_flight_progress = Starship.starship_interstellar_flight_progress.in_origin_system;
@@ -1816,15 +1816,15 @@ public class Starship_Manager : MonoBehaviour {
 
             Vector3 entrance_of_system;
             if (create_with_interstellar_flight_progress == Starship.starship_interstellar_flight_progress.in_origin_system) {
-                entrance_of_system = simulation_master_link.celestial_object_link.GetExitSystemLocationOfCurrentInterstellarLeg(simulation_master_link.celestial_object_link.celestial_objects[spawn_at_which_planetoid].transform.parent.GetComponent<Star>().celestial_object_id, starships[target_which_starship].transform.position);
+                entrance_of_system = simulation_master_link.celestial_object_link.GetExitSystemLocationOfCurrentInterstellarLeg(simulation_master_link.celestial_object_link.celestial_objects[spawn_at_which_planetoid].transform.parent.GetComponent<Star>().celestial_object_id, simulation_master_link.celestial_object_link.celestial_objects[starships[target_which_starship].current_destination_planetoid].transform.parent.GetComponent<Star>().celestial_object_id);
             }
             else {
                 entrance_of_system = starships[target_which_starship].transform.position;
             }
 
             GameObject utility_ship_entry_gameobject = SpawnUtilityShip(starships[target_which_starship].owning_company,
-                                                               Constants.utility_ship_type.repair_ship,
-                                                               Constants.not_set,
+                                                               Constants.utility_ship_type.Repair,
+                                                               Constants.NONE,
                                                                target_which_starship,
                                                                spawn_at_which_planetoid,
                                                                which_spaceport,
@@ -1846,7 +1846,7 @@ public class Starship_Manager : MonoBehaviour {
 
     public GameObject SpawnUtilityShip(int ship_owning_company, Constants.utility_ship_type ship_type, int planetoid_target, int starship_target, int origin_planetoid, int origin_surface_building, Vector3 ship_location, Starship.starship_interstellar_flight_progress interstellar_flight_progress) { //types include repair ship, others to follow with other mechanics here
         GameObject new_utility_ship_entry_gameobject;
-        if (ship_type == Constants.utility_ship_type.repair_ship) {
+        if (ship_type == Constants.utility_ship_type.Repair) {
             new_utility_ship_entry_gameobject = Instantiate(repair_ship_prefab);
         }
         else {
@@ -1884,10 +1884,10 @@ public class Starship_Manager : MonoBehaviour {
     public void CheckAllShipsForWaitingForRepairShipSendIfOneIsAvailable() {
         bool found_one = false;
         for (int i = 0; i < starships.Count; i++) {
-            if (starships[i].ship_status == Constants.ShipStatus.waiting_for_repairs && starships[i].is_archived == false) {
+            if (starships[i].ship_status == Constants.ShipStatus.waiting_for_repair_ship && starships[i].is_archived == false) {
                 found_one = false;
                 for (int j = 0; j < active_utility_ships.Count; j++) {
-                    if (active_utility_ships[j].utility_ship_type == Constants.utility_ship_type.repair_ship && active_utility_ships[j].utility_ship_starship_target == i) {
+                    if (active_utility_ships[j].utility_ship_type == Constants.utility_ship_type.Repair && active_utility_ships[j].utility_ship_starship_target == i) {
                         found_one = true; //a repair ship is already heading to this ship
                         if (active_utility_ships[j].current_target_destination_location == new Vector3(0, 0, 0)) { //it needs to re-enter
                             RemoveUtilityShip(j);
@@ -1921,15 +1921,15 @@ public class Starship_Manager : MonoBehaviour {
         int which_planetoid = starships[starship_id].current_origin_planetoid;
         int repair_station_level = 0; // 0 = none, 1 = ship repair, 2 = fuel siphon docks, 3 = full repair docks
         for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings.Count; i++) {
-            if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.ship_repair && repair_station_level == 0) {
+            if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_shed_small && repair_station_level == 0) {
                 repair_station_level = 1;
-            } else if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_docks_siphon_fuel && (repair_station_level == 0 || repair_station_level == 1 )) {
+            } else if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_shed_medium && (repair_station_level == 0 || repair_station_level == 1 )) {
                 repair_station_level = 2;
-            } else if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_docks_replace_whole_ship && (repair_station_level == 0 || repair_station_level == 1 || repair_station_level == 2)) {
+            } else if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[i].surface_building_type == Constants.surface_building_type.maintenance_shed_large && (repair_station_level == 0 || repair_station_level == 1 || repair_station_level == 2)) {
                 repair_station_level = 3; //full repair
             }
         }
-        ChangeStarshipStatus(starship_id, Constants.ShipStatus.in_service);
+        ChangeStarshipStatus(starship_id, Constants.ShipStatus.loading_unloading);
         if (repair_station_level > 0) {
             starships[starship_id].disrepair_percentage = 0f;
         }
@@ -1946,7 +1946,7 @@ public class Starship_Manager : MonoBehaviour {
 
     public void FindRepairShipRelatedToStarshipAndRemoveIt(int for_which_starship) {
         for (int i = 0; i < active_utility_ships.Count; i++) {
-            if (active_utility_ships[i].utility_ship_type == Constants.utility_ship_type.repair_ship && active_utility_ships[i].utility_ship_starship_target == for_which_starship) {
+            if (active_utility_ships[i].utility_ship_type == Constants.utility_ship_type.Repair && active_utility_ships[i].utility_ship_starship_target == for_which_starship) {
                 RemoveUtilityShip(i);
             }
         }
@@ -1979,11 +1979,11 @@ public class Starship_Manager : MonoBehaviour {
         int num_maintenance_docks = 0;
         int num_maintenance_docks_in_use = 0;
         int which_company = starships[which_starship].owning_company;
-        if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id != Constants.not_set) {
+        if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id != Constants.NONE) {
             for (int j = 0; j < simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings.Count; j++) {
-                if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.ship_repair ||
-                    simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_docks_siphon_fuel ||
-                    simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_docks_replace_whole_ship) {
+                if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_shed_small ||
+                    simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_shed_medium ||
+                    simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].surface_building_type == Constants.surface_building_type.maintenance_shed_large) {
                     if (simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[j].owning_company == which_company) {
                         num_maintenance_docks++;
                     }
@@ -1993,7 +1993,7 @@ public class Starship_Manager : MonoBehaviour {
                 for (int i = 0; i < spaceport_manager_link.spaceports[simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_gates.Count; i++) {
                     if (spaceport_manager_link.spaceports[simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_gates[i].owning_company == which_company &&
                         spaceport_manager_link.spaceports[simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_gates[i].occupied_by_starship > -5 &&
-                        starships[spaceport_manager_link.spaceports[simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_gates[i].occupied_by_starship].ship_status == Constants.ShipStatus.starting_repairs) {
+                        starships[spaceport_manager_link.spaceports[simulation_master_link.celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().spaceport_id].spaceport_gates[i].occupied_by_starship].ship_status == Constants.ShipStatus.repairing_at_gate) {
                         num_maintenance_docks_in_use++;
                     }
                 }
@@ -2005,7 +2005,7 @@ public class Starship_Manager : MonoBehaviour {
     }
 
     public void StartRepairsToShip(int which_starship_id) {
-        ChangeStarshipStatus(which_starship_id, Constants.ShipStatus.starting_repairs);
+        ChangeStarshipStatus(which_starship_id, Constants.ShipStatus.repairing_at_gate);
         starships[which_starship_id].unavailable_completion_date = simulation_master_link.current_date + 3;
     }
 
@@ -2014,8 +2014,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[52]; //change if this changes
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(24u);
                 w.Write(ship_owning_company);
                 w.Write((int)ship_type);
@@ -2059,8 +2059,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[16];
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(25u);
                 w.Write(id);
             }
@@ -2080,8 +2080,8 @@ public class Starship_Manager : MonoBehaviour {
         data_to_send = new byte[total_packet_size]; //change if this changes
         using (MemoryStream m = new MemoryStream(data_to_send)) {
             using (BinaryWriter w = new BinaryWriter(m)) {
-                w.Write((uint)Constants.MessageTypes.DataExchange);
-                w.Write((uint)Constants.DataExchangeMessages.LaunchShip);
+                w.Write((uint)Constants.MsgType.Packet);
+                w.Write((uint)Constants.PacketType.notify);
                 w.Write(32u);
                 w.Write(which_ship_id);
                 w.Write(new_ship_name);

@@ -49,7 +49,7 @@ public class SteamClientScript : MonoBehaviour {
         byte[] bytes = new byte[4];
         using (MemoryStream ms = new MemoryStream(bytes))
         using (var writer = new BinaryWriter(ms)) {
-            writer.Write((uint)Constants.MsgType.PING_SERVER);
+            writer.Write((uint)Constants.MsgType.Ping);
         }
         SendP2PPacket(bytes, true);
     }
@@ -57,46 +57,46 @@ public class SteamClientScript : MonoBehaviour {
         byte[] bytes = new byte[4];
         using (MemoryStream ms = new MemoryStream(bytes))
         using (var writer = new BinaryWriter(ms)) {
-            writer.Write((uint)Constants.MsgType.PING_CLIENT);
+            writer.Write((uint)Constants.MsgType.PingReply);
         }
         SendP2PPacket(bytes, true);
     }
     public void SendP2PPacket(byte[] bytes, bool reliable) {
-        GetComponent<SteamNetworkingScript>().SendP2PPacket(bytes, steamIDGameServer, reliable: reliable);
+        GetComponent<SteamNetworkingScript>().SendP2PPacket(bytes, steamIDGameServer, 1, reliable);
     }
     public void ReadP2PPacket(BinaryReader b, CSteamID SteamIdRemote) {
         switch ((Constants.MsgType)b.ReadUInt32()) {
-            case Constants.MsgType.PING_SERVER:
+            case Constants.MsgType.Ping:
                 if (SteamIdRemote == steamIDGameServer) { PingReply(); } else { GetComponent<SteamLobbyP2PScript>().PingReplyUser(SteamIdRemote); }
                 break;
-            case Constants.MsgType.PING_CLIENT:
+            case Constants.MsgType.PingReply:
                 if (SteamIdRemote == steamIDGameServer) { } else { GetComponent<SteamLobbyP2PScript>().PingReplyRecievedUser(SteamIdRemote); }
                 break;
-            case Constants.MsgType.PACKET:
+            case Constants.MsgType.Packet:
                 HandlePacket(b);
                 break;
-            case Constants.MsgType.LOBBYKICK:
+            case Constants.MsgType.LobbyKick:
                 print("Client Read Packet LobbyKick");
                 GetComponent<SteamLobbyScript>().LeaveLobby(true);
                 break;
-            case Constants.MsgType.GAMEKICK:
+            case Constants.MsgType.GameKick:
                 print("Client Read Packet GameKick");
                 SteamNetworking.CloseP2PSessionWithUser(steamIDGameServer);
                 LoadingScreenProBase.LoadScene("main_menu");
                 break;
-            case Constants.MsgType.SERVERUPDATE:
+            case Constants.MsgType.GameEntityDisconnect:
                 print("Client Read Packet Game Entity Disconnect");
                 HandleGameEntityDisconnect(b);
                 break;
-            case Constants.MsgType.LOBBYCOMPANYNAMEUPDATE:
+            case Constants.MsgType.LobbyCompanyNameUpdate:
                 print("Client Read Packet Lobby Company Name Update");
                 GetComponent<SteamLobbyP2PScript>().RecieveCompanyNameUpdate(b);
                 break;
-            case Constants.MsgType.LOBBYCOMPANYCOLORUPDATE:
+            case Constants.MsgType.LobbyCompanyColorUpdate:
                 print("Client Read Packet Lobby Company Color Update");
                 GetComponent<SteamLobbyP2PScript>().RecieveCompanyColorUpdate(b);
                 break;
-            case Constants.MsgType.GAMEINVITE:
+            case Constants.MsgType.GameJoinInvite:
                 print("Client Read Packet Game Join Invite");
                 //if current scene is main menu, show button
                 if (SceneManager.GetActiveScene().buildIndex == 0) {  //main menu
@@ -109,7 +109,7 @@ public class SteamClientScript : MonoBehaviour {
                     ConnectToServer();
                 }
                 break;
-            case Constants.MsgType.LOBBYPLAYERREADYUPDATE:
+            case Constants.MsgType.LobbyPlayerReadyUpdate:
                 print("Client Read Packet Player Ready Update");
                 GetComponent<SteamLobbyP2PScript>().RecievePlayerReadyUpdate(b);
                 break;
@@ -118,78 +118,78 @@ public class SteamClientScript : MonoBehaviour {
     void HandlePacket(BinaryReader p) {
         Constants.PacketType entity_type = (Constants.PacketType)p.ReadUInt32();
         switch (entity_type) {
-            case Constants.PacketType.ENTITY_CONFIRM:
+            case Constants.PacketType.entityMovement:
                 GetComponent<SteamEntityManager>().NetworkMovementConfirmed(p);
                 break;
-            case Constants.PacketType.INITIAL_PLAYER_ID:
+            case Constants.PacketType.entityInitialPlayer:
                 //now connected properly
                 GetComponent<SteamLobbyP2PScript>().connected = true;
                 if (Globals.simulation_master != null) { //loading client's main game
                     GetComponent<SteamEntityManager>().NetworkInitialPlayerID(p);
                 }
                 break;
-            case Constants.PacketType.GAME_CHAT_MSG:
+            case Constants.PacketType.chat:
                 RecieveGameChatMSg(p);
                 break;
-            case Constants.PacketType.RECIEVE_VOICE:
+            case Constants.PacketType.voice:
                 RecieveVoice(p);
                 break;
-            case Constants.PacketType.RECIEVE_LOBBY_DATA:
+            case Constants.PacketType.lobbyData:
                 GetComponent<SteamLobbyP2PScript>().RecieveLobbyData(p);
                 break;
-            case Constants.PacketType.RECIEVE_BACK_TO_LOBBY:
+            case Constants.PacketType.backToLobby:
                 RecieveBackToLobby(p);
                 break;
-            case Constants.PacketType.MASTER:
+            case Constants.PacketType.gameGalaxyCreate:
                 break;
-            case Constants.PacketType.GAME_UPDATE:
+            case Constants.PacketType.gameUpdate:
                 RecieveGameUpdate(p);
                 break;
-            case Constants.PacketType.STAR_UPDATE:
+            case Constants.PacketType.starUpdate:
                 RecieveStarUpdate(p);
                 break;
-            case Constants.PacketType.PLANET_UPDATE:
+            case Constants.PacketType.planetUpdate:
                 RecievePlanetUpdate(p);
                 break;
-            case Constants.PacketType.PLANET_POSITION_UPDATE:
+            case Constants.PacketType.planetPositionUpdate:
                 RecievePlanetPositionUpdate(p);
                 break;
-            case Constants.PacketType.SPACEPORT_UPDATE:
+            case Constants.PacketType.spaceportUpdate:
                 RecieveSpaceportUpdate(p);
                 break;
-            case Constants.PacketType.COMPANY_UPDATE:
+            case Constants.PacketType.companyUpdate:
                 RecieveCompanyUpdate(p);
                 break;
-            case Constants.PacketType.FLIGHT_UPDATE:
+            case Constants.PacketType.flightUpdate:
                 RecieveFlightUpdate(p);
                 break;
-            case Constants.PacketType.SHIP_UPDATE:
+            case Constants.PacketType.shipUpdate:
                 RecieveShipUpdate(p);
                 break;
-            case Constants.PacketType.SHIP_POSITION_UPDATE:
+            case Constants.PacketType.shipPositionUpdate:
                 RecieveShipPositionUpdate(p);
                 break;
-            case Constants.PacketType.PASSENGER_UPDATE:
+            case Constants.PacketType.passengerUpdate:
                 RecievePassengerUpdate(p);
                 break;
-            case Constants.PacketType.NOTIFY_REMOTE_PLAYER:
+            case Constants.PacketType.notify:
                 if (Globals.simulation_master != null) {
                     HandelNotifyRemotePlayer(p);
                 }
                 break;
-            case Constants.PacketType.DUST_UPDATE:
+            case Constants.PacketType.dust:
                 RecieveDustUpdate(p);
                 break;
-            case Constants.PacketType.AI_UPDATE:
+            case Constants.PacketType.aiUpdate:
                 RecieveAIUpdate(p);
                 break;
-            case Constants.PacketType.COMPANY_DATA:
+            case Constants.PacketType.companyData:
                 RecieveCompanyData(p);
                 break;
-            case Constants.PacketType.UTILITY_SHIP_UPDATE:
+            case Constants.PacketType.shipUtilityUpdate:
                 RecieveUtilityShipUpdate(p);
                 break;
-            case Constants.PacketType.UTILITY_SHIP_POSITION_UPDATE:
+            case Constants.PacketType.shipUtilityPositionUpdate:
                 RecieveUtilityShipPositionUpdate(p);
                 break;
             }
@@ -200,43 +200,43 @@ public class SteamClientScript : MonoBehaviour {
             ///////////////////////
             // Notification Packet subtypes, entry point for remote client processing
             /////////////////////////
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_STARSHIP_OWNER_CHANGE:
+            case Constants.NotifySubPacketType.StarshipOwnerChange:
                 Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.NotifyClientOfStarshipOwnerOfChangeRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_CLIENT_OF_GAME_SPEED_CHANGE:
+            case Constants.NotifySubPacketType.GameSpeedChange:
                 Globals.simulation_master.GetComponent<Simulation_Master>().NotifyClientOfGameSpeedChangeRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_NEW_NEWS_STORY:
+            case Constants.NotifySubPacketType.NewNewsStory:
                 Globals.simulation_master.GetComponent<Simulation_Master>().NotifyClientOfNewNewsStoryRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_STARSHIP_LANDING:
+            case Constants.NotifySubPacketType.StarShipLanding:
                 Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.NotifyClientOfStarShipLandingRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_PIRATE_START_SHIP_ASSAULT:
+            case Constants.NotifySubPacketType.NewPirateAssault:
                 Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.NotifyClientOfStartPirateAssaultOnShipRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_PIRATE_REMOVE_SHIP_TO_ATTACK:
+            case Constants.NotifySubPacketType.RemovePirateAssault:
                 Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.NotifyClientOfRemovePirateShipAttackingRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_NEW_UTILITY_SHIP:
+            case Constants.NotifySubPacketType.NewUtilityShip:
                 Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.NotifyClientOfNewUtilityShipRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_REMOVE_UTILITY_SHIP:
+            case Constants.NotifySubPacketType.RemoveUtilityShip:
                 Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.NotifyClientOfRemoveUtilityShipRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_GAME_STATE_CHANGE:
+            case Constants.NotifySubPacketType.GameStateChange:
                 NotifyClientOfGameStateChangeRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_NEW_SUBSIDIES:
+            case Constants.NotifySubPacketType.NewSubsidies:
                 Globals.simulation_master.GetComponent<Simulation_Master>().conditions_and_subsidies_link.NotifyClientOfNewSubsidiesRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_REMOVE_SUBSIDIES:
+            case Constants.NotifySubPacketType.RemoveSubsidies:
                 Globals.simulation_master.GetComponent<Simulation_Master>().conditions_and_subsidies_link.NotifyClientOfRemoveSubsidiesRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_STARSHIP_LAND_AT_SPACEPORT:
+            case Constants.NotifySubPacketType.LandStarship:
                 Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.NotifyClientOfLandStarshipRecievePacket(p);
                 break;
-            case Constants.NotifySubPacketType.NOTIFY_CLIENTS_OF_STARSHIP_LAUNCH_FROM_SPACEPORT:
+            case Constants.NotifySubPacketType.LaunchStarship:
                 Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.NotifyClientOfLaunchStarshipRecievePacket(p);
                 break;
         }
@@ -246,8 +246,8 @@ public class SteamClientScript : MonoBehaviour {
         byte[] bytes = new byte[size];
         using (MemoryStream ms = new MemoryStream(bytes))
         using (var writer = new BinaryWriter(ms)) {
-            writer.Write((uint)Constants.MsgType.PACKET);
-            writer.Write((uint)Constants.PacketType.GAME_CHAT_MSG);
+            writer.Write((uint)Constants.MsgType.Packet);
+            writer.Write((uint)Constants.PacketType.chat);
             writer.Write(message);
         }
         SendP2PPacket(bytes, true);
@@ -324,7 +324,7 @@ public class SteamClientScript : MonoBehaviour {
         byte[] bytes = new byte[sizeof(uint) + (1) * sizeof(ulong)];
         using (MemoryStream ms = new MemoryStream(bytes))
         using (var writer = new BinaryWriter(ms)) {
-            writer.Write((uint)Constants.MsgType.GAMEKICK);
+            writer.Write((uint)Constants.MsgType.GameKick);
             writer.Write((ulong)player);
         }
         SendP2PPacket(bytes, true);
@@ -771,7 +771,7 @@ public class SteamClientScript : MonoBehaviour {
             }
             spawned_planet.GetComponent<Planetoid>().planetoid_interaction_handle.GetComponent<ScaleRelativeToCamera>().initialScale = spawned_planet.GetComponent<Planetoid>().planetoid_interaction_handle.transform.localScale;
             spawned_planet.GetComponent<Planetoid>().celestial_object_id = planet_id;
-            spawned_planet.GetComponent<Planetoid>().celestial_object_type = Constants.Celestial_Object_Type.PLANETOID;
+            spawned_planet.GetComponent<Planetoid>().celestial_object_type = Constants.Celestial_Object_Type.planetoid;
             Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Insert(planet_id, spawned_planet.GetComponent<Planetoid>());
 
             if (!star_parent) {
@@ -856,8 +856,8 @@ public class SteamClientScript : MonoBehaviour {
             for (int i = 0; i < existing_planet.local_company_reputation.Length; i++) {
                 existing_planet.local_company_reputation[i] = p.ReadSingle();
             }
-            existing_planet.local_company_reputation_tracker = new float[Constants.max_supported_companies];
-            existing_planet.local_company_passenger_delivery_tracker = new float[Constants.max_supported_companies];
+            existing_planet.local_company_reputation_tracker = new float[Constants.MAX_NUMBER_OF_COMPANIES];
+            existing_planet.local_company_passenger_delivery_tracker = new float[Constants.MAX_NUMBER_OF_COMPANIES];
             existing_planet.spaceport_id = p.ReadInt32();
             existing_planet.local_fuel_cost = p.ReadSingle();
             existing_planet.food_storage = p.ReadSingle();
@@ -966,9 +966,9 @@ public class SteamClientScript : MonoBehaviour {
                 } else { existing_spaceport.spaceport_gates[i].gameObject.GetComponentInChildren<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f); }
             }
 
-            existing_spaceport.gate_initial_buy_cost = new float[Constants.max_supported_companies];
-            existing_spaceport.per_gate_monthly_cost = new float[Constants.max_supported_companies];
-            for (int i = 0; i < Constants.max_supported_companies; i++) {
+            existing_spaceport.gate_initial_buy_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
+            existing_spaceport.per_gate_monthly_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
+            for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++) {
                 existing_spaceport.per_gate_monthly_cost[i] = p.ReadSingle();
                 existing_spaceport.gate_initial_buy_cost[i] = p.ReadSingle();
                 for (int z = 0; z < 13; z++) {
@@ -992,10 +992,10 @@ public class SteamClientScript : MonoBehaviour {
             new_spaceport_script.planetoid_id_of_host = actual_spaceport.planetoid_id_of_host;
             new_spaceport_script.colony_founded_by_which_company = actual_spaceport.colony_founded_by_which_company;
             new_spaceport_script.colony_founded_date = actual_spaceport.colony_founded_date;
-            new_spaceport_script.gate_initial_buy_cost = new float[Constants.max_supported_companies];
-            new_spaceport_script.per_gate_monthly_cost = new float[Constants.max_supported_companies];
+            new_spaceport_script.gate_initial_buy_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
+            new_spaceport_script.per_gate_monthly_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
             int host_celestial_id = new_spaceport_script.planetoid_id_of_host;
-            for (int i = 0; i < Constants.max_supported_companies; i++) {
+            for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++) {
 
                 for (int z = 0; z < 13; z++) {
                     new_spaceport_script.spaceport_hangars[i, z] = actual_spaceport.spaceport_hangars[i, z];
@@ -1077,9 +1077,9 @@ public class SteamClientScript : MonoBehaviour {
                 } else { stored_spaceport_script.spaceport_gates[i].gameObject.GetComponentInChildren<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f); }
             }
 
-            stored_spaceport_script.gate_initial_buy_cost = new float[Constants.max_supported_companies];
-            stored_spaceport_script.per_gate_monthly_cost = new float[Constants.max_supported_companies];
-            for (int i = 0; i < Constants.max_supported_companies; i++) {
+            stored_spaceport_script.gate_initial_buy_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
+            stored_spaceport_script.per_gate_monthly_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
+            for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++) {
                 stored_spaceport_script.gate_initial_buy_cost[i] = p.ReadSingle();
                 stored_spaceport_script.per_gate_monthly_cost[i] = p.ReadSingle();
                 for (int z = 0; z < 13; z++) {
@@ -1104,11 +1104,11 @@ public class SteamClientScript : MonoBehaviour {
             existing_company.company_owner_steam_id = (CSteamID)p.ReadUInt64();
             if (existing_company.company_owner_steam_id == SteamUser.GetSteamID()) {
                 Globals.local_computer_company_id = company_id;
-                existing_company.controller_type = Constants.ControllerType.HUMAN;    //set us to human company
+                existing_company.controller_type = Constants.ControllerType.controller_type_local_human;    //set us to human company
                 Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.company_name_ui_text.text = existing_company.company_name;
                 Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.company_name_ui_text.color = existing_company.company_color;
-            } else if (existing_company.controller_type != Constants.ControllerType.AI) {
-                existing_company.controller_type = Constants.ControllerType.REMOTE_HUMAN; // set to remote human
+            } else if (existing_company.controller_type != Constants.ControllerType.controller_type_ai) {
+                existing_company.controller_type = Constants.ControllerType.controller_type_remote_human; // set to remote human
             }
             existing_company.cash = p.ReadSingle();
             existing_company.credit_rating = p.ReadSingle();
@@ -1217,11 +1217,11 @@ public class SteamClientScript : MonoBehaviour {
             new_company_actual.company_owner_steam_id = (CSteamID)p.ReadUInt64();
             if (new_company_actual.company_owner_steam_id == SteamUser.GetSteamID()) {
                 Globals.local_computer_company_id = company_id;
-                new_company_actual.controller_type = Constants.ControllerType.HUMAN;    //set us to human company
+                new_company_actual.controller_type = Constants.ControllerType.controller_type_local_human;    //set us to human company
                 Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.company_name_ui_text.text = new_company_actual.company_name;
                 Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.company_name_ui_text.color = new_company_actual.company_color;
-            } else if (new_company_actual.controller_type != Constants.ControllerType.AI) {
-                new_company_actual.controller_type = Constants.ControllerType.REMOTE_HUMAN; // set to remote human
+            } else if (new_company_actual.controller_type != Constants.ControllerType.controller_type_ai) {
+                new_company_actual.controller_type = Constants.ControllerType.controller_type_remote_human; // set to remote human
             }
             new_company_actual.cash = p.ReadSingle();
             new_company_actual.credit_rating = p.ReadSingle();
@@ -1495,7 +1495,7 @@ public class SteamClientScript : MonoBehaviour {
         if ((Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[starship_id].owning_company == Globals.local_computer_company_id) && (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships_window_gameobject_link.activeSelf)) {
             Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(-5, false, false, false);
         }
-        if (temp_starship.ship_status == Constants.ShipStatus.DISABLED || temp_starship.ship_status == Constants.ShipStatus.REPAIR) {
+        if (temp_starship.ship_status == Constants.ShipStatus.waiting_for_repair_ship || temp_starship.ship_status == Constants.ShipStatus.repairing_in_space) {
             if (!temp_starship.is_archived) {
                 temp_starship.wrench_icon.SetActive(true);
             } else {
@@ -1884,7 +1884,7 @@ public class SteamClientScript : MonoBehaviour {
         SteamNetworking.CloseP2PSessionWithUser(steamidremote);
     }
     void RecieveCompanyData(BinaryReader p) {
-        for (int i = 0; i < Constants.max_supported_companies; i++) {
+        for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++) {
             Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type = (Constants.ControllerType)p.ReadInt32();
             Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].company_name = p.ReadString();
             Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].difficulty = (Constants.Difficulty)p.ReadInt32();
@@ -1893,11 +1893,11 @@ public class SteamClientScript : MonoBehaviour {
             ColorUtility.TryParseHtmlString("#" + playerColor, out compColor);
             Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].company_color = compColor;
             Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].owner = (CSteamID)p.ReadUInt64();
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN || Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.REMOTE_HUMAN) {
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human || Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human) {
                 if (Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].owner == SteamUser.GetSteamID()) {
-                    Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type = Constants.ControllerType.HUMAN;
+                    Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_local_human;
                 } else {
-                    Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type = Constants.ControllerType.REMOTE_HUMAN;
+                    Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_remote_human;
                 }
             }
             for (int j = 0; j < Globals.simulation_master.GetComponent<Simulation_Master>().game_settings_script_link.possible_colors.Length; j++) {

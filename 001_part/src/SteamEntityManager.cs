@@ -444,7 +444,7 @@ public class SteamEntityManager : MonoBehaviour
                 // applied.
                 Constants.EntityState recieved_entity_state = (Constants.EntityState)p.ReadInt32();
                 //Only change it if it is not in the configuration editor state
-                if (steam_entity_iterator.entity_state != Constants.EntityState.IN_MENUS_AND_EDITORS) {
+                if (steam_entity_iterator.entity_state != Constants.EntityState.in_menus_and_editors) {
                     steam_entity_iterator.entity_state = recieved_entity_state;
                 }
                 steam_entity_iterator.entity_name = p.ReadString();

@@ -144,7 +144,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 			for (int i = 0; i < 8; i++)
 			{
 
-				if (game_settings_link.companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN_MULTIPLAYER)
+				if (game_settings_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 				{
 
 					bool found = false;
@@ -201,17 +201,17 @@ public class SteamLobbyP2PScript : MonoBehaviour
 					{
 						found = true;
 
-						if (game_settings_link.companies_to_setup[j].controller_type == Constants.ControllerType.UNCLAIMED)
+						if (game_settings_link.companies_to_setup[j].controller_type == Constants.ControllerType.no_company_to_control)
 						{
 							if (current_player != SteamUser.GetSteamID())
 							{
-								game_settings_link.companies_to_setup[j].controller_type = Constants.ControllerType.HUMAN_MULTIPLAYER;
+								game_settings_link.companies_to_setup[j].controller_type = Constants.ControllerType.controller_type_remote_human;
 								game_settings_link.companies_to_setup[j].ready = false;
 
 							}
 							else
 							{
-								game_settings_link.companies_to_setup[j].controller_type = Constants.ControllerType.HUMAN_LOCAL_PLAYER;
+								game_settings_link.companies_to_setup[j].controller_type = Constants.ControllerType.controller_type_local_human;
 								game_settings_link.companies_to_setup[j].ready = true;
 							}
 
@@ -219,7 +219,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 							game_settings_link.companies_to_setup[j].owner = current_player;
 						}
 
-						else if (game_settings_link.companies_to_setup[j].controller_type == Constants.ControllerType.HUMAN_LOCAL_PLAYER) //Just auto ready up host as he can force start if needed
+						else if (game_settings_link.companies_to_setup[j].controller_type == Constants.ControllerType.controller_type_local_human) //Just auto ready up host as he can force start if needed
 						{
 							game_settings_link.companies_to_setup[j].ready = true;
 						}
@@ -234,7 +234,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 					//Someone joined lobby
 					for (int k = 0; k < 8; k++)
 					{
-						if (game_settings_link.companies_to_setup[k].controller_type == Constants.ControllerType.AI || game_settings_link.companies_to_setup[k].controller_type == Constants.ControllerType.UNCLAIMED)
+						if (game_settings_link.companies_to_setup[k].controller_type == Constants.ControllerType.controller_type_ai || game_settings_link.companies_to_setup[k].controller_type == Constants.ControllerType.no_company_to_control)
 						{
 							if (!game_settings_link.LobbyLoaded)
 							{
@@ -246,12 +246,12 @@ public class SteamLobbyP2PScript : MonoBehaviour
 
 								if (current_player != SteamUser.GetSteamID())
 								{
-									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.HUMAN_MULTIPLAYER;
+									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.controller_type_remote_human;
 									game_settings_link.companies_to_setup[k].ready = false;
 								}
 								else
 								{
-									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.HUMAN_LOCAL_PLAYER;
+									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.controller_type_local_human;
 
 									if (SteamMatchmaking.GetLobbyOwner(gameObject.GetComponent<SteamLobbyScript>().m_Lobby) == SteamUser.GetSteamID())
 									{
@@ -271,13 +271,13 @@ public class SteamLobbyP2PScript : MonoBehaviour
 							{
 								if (current_player != SteamUser.GetSteamID())
 								{
-									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.HUMAN_MULTIPLAYER;
+									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.controller_type_remote_human;
 									game_settings_link.companies_to_setup[k].ready = false;
 
 								}
 								else
 								{
-									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.HUMAN_LOCAL_PLAYER;
+									game_settings_link.companies_to_setup[k].controller_type = Constants.ControllerType.controller_type_local_human;
 									game_settings_link.companies_to_setup[k].ready = true;
 								}
 
@@ -421,7 +421,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 	{
 		for (int i = 0; i < 8; i++)
 		{
-			if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[i].controller_type == Constants.ControllerType.HUMAN_MULTIPLAYER)
+			if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 			{
 				//kinda have a deadlock here if all disconnect
 
@@ -431,7 +431,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 				}
 			}
 
-			if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[i].controller_type == Constants.ControllerType.HUMAN_LOCAL_PLAYER)
+			if (Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.companies[i].controller_type == Constants.ControllerType.controller_type_local_human)
 			{
 				return true;
 			}
@@ -536,11 +536,11 @@ public class SteamLobbyP2PScript : MonoBehaviour
 			game_settings_link.companies_to_setup[i].owner = (CSteamID)p.ReadUInt64();
 			bool ready = p.ReadBoolean();
 
-			if (game_settings_link.companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN_LOCAL_PLAYER || game_settings_link.companies_to_setup[i].controller_type == Constants.ControllerType.HUMAN_MULTIPLAYER)
+			if (game_settings_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_local_human || game_settings_link.companies_to_setup[i].controller_type == Constants.ControllerType.controller_type_remote_human)
 			{
 				if (game_settings_link.companies_to_setup[i].owner == SteamUser.GetSteamID())
 				{
-					game_settings_link.companies_to_setup[i].controller_type = Constants.ControllerType.HUMAN_LOCAL_PLAYER;
+					game_settings_link.companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_local_human;
 
 					if (game_settings_link.companies_to_setup[i].company_name == string.Empty)
 					{
@@ -555,7 +555,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 				}
 				else
 				{
-					game_settings_link.companies_to_setup[i].controller_type = Constants.ControllerType.HUMAN_MULTIPLAYER;
+					game_settings_link.companies_to_setup[i].controller_type = Constants.ControllerType.controller_type_remote_human;
 					game_settings_link.companies_to_setup[i].company_name = company_name;
 					game_settings_link.companies_to_setup[i].ready = ready;
 					game_settings_link.companies_to_setup[i].company_color = color_converted;
@@ -651,7 +651,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 		int num_of_players = 0;
 		for (int i = 0; i < 8; i++)
 		{
-			if (game_settings_link.companies_to_setup[i].controller_type != Constants.ControllerType.UNCLAIMED)
+			if (game_settings_link.companies_to_setup[i].controller_type != Constants.ControllerType.no_company_to_control)
 			{
 				num_of_players += 1;
 			}
@@ -659,8 +659,8 @@ public class SteamLobbyP2PScript : MonoBehaviour
 
 		AI_Difficulty_Button.GetComponentInChildren<TextMeshProUGUI>().text = "AI Difficulty: Normal";
 		Player_Difficulty_Button.GetComponentInChildren<TextMeshProUGUI>().text = "Player Difficulty: Normal";
-		game_settings_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.NORMAL);
-		game_settings_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.NORMAL);
+		game_settings_link.ChangeAIDifficultyForCustomGame(Constants.Difficulty.difficulty_normal);
+		game_settings_link.ChangePlayerDifficultyForCustomGame(Constants.Difficulty.difficulty_normal);
 
 		Galaxy_Size_Slider.GetComponentInChildren<Slider>().value = 10000 + 1000 * num_of_players;
 		Number_Of_Stars_Slider.GetComponentInChildren<Slider>().value = 10 + 5 * num_of_players;

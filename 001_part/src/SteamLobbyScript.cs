@@ -144,7 +144,7 @@ public class SteamLobbyScript : MonoBehaviour
 						startGameButtonMultiplayer.GetComponent<Button> ().interactable = true;
 
 						for (int i = 0; i < game_settings.companies_to_setup.Length; i++) {
-							if (game_settings.companies_to_setup [i].controller_type == Constants.ControllerType.HUMAN) {
+							if (game_settings.companies_to_setup [i].controller_type == Constants.ControllerType.controller_type_local_human) {
 								if (!game_settings.companies_to_setup [i].ready) {
 									startGameButtonMultiplayer.GetComponent<Button> ().interactable = false;
 								}
@@ -369,7 +369,7 @@ public class SteamLobbyScript : MonoBehaviour
 				OnLobbyCreatedCallResult.Set(nugget);
 
 				game_settings.game_mode_to_pass = 2;
-				game_settings.player_difficulty = Constants.Difficulty.NORMAL;
+				game_settings.player_difficulty = Constants.Difficulty.difficulty_normal;
 				game_settings.SetSettingsForCustomGame (10000f, 6f, 250000f, 0f, false);
 				if (UnityEngine.Random.Range (0, 2) == 0) {
 					game_settings.use_random_sol_galaxy = false;
@@ -713,7 +713,7 @@ public class SteamLobbyScript : MonoBehaviour
 
 		int human_count = 0;
 		foreach (Game_Settings_Script.class_company_setup_data data in game_settings.companies_to_setup) {
-			if (data.controller_type != Constants.ControllerType.NONE) {
+			if (data.controller_type != Constants.ControllerType.no_company_to_control) {
 				human_count++;
 			}
 		}

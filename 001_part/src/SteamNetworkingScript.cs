@@ -83,7 +83,7 @@ public class SteamNetworkingScript : MonoBehaviour
         uint dwSize;
         // Client packets are only drained while the multiplayer scene is not loaded; until then
         // they stay queued in Steam rather than being dropped.
-        while (SteamNetworking.IsP2PPacketAvailable(out dwSize, 0) && !SceneManager.GetSceneByBuildIndex(Constants.multiplayer_scene_index).isLoaded)
+        while (SteamNetworking.IsP2PPacketAvailable(out dwSize, 0) && !SceneManager.GetSceneByBuildIndex(Constants.MULTIPLAYER_SCENE_INDEX).isLoaded)
         {   // We have P2P packets, and we are now in space.
             var data = new Byte[dwSize];
             uint length;

@@ -10,7 +10,7 @@ public class SteamServerScript : MonoBehaviour
 	public Game_Settings_Script game_settings_script_link;
 	public GameObject clientPrefab;
 	public int last_entity_id;
-	public Constants.GameState gameState = Constants.GameState.None;
+	public Constants.GameState gameState = Constants.GameState.players_in_lobby;
 	public int expected_players;
 	public List<SteamServerEntity> entity_list = new List<SteamServerEntity> ();
 
@@ -126,7 +126,7 @@ public class SteamServerScript : MonoBehaviour
 			next_movement_send_timer = Globals.client_game_timer + 333;
 			SendMovementVariables ();
 
-			if (gameState == Constants.GameState.GameActive) {
+			if (gameState == Constants.GameState.players_ready) {
 				SendPlanetPositionUpdate ();
 				SendShipPositionUpdate ();
 				SendUtilityShipPositionUpdate ();
@@ -140,7 +140,7 @@ public class SteamServerScript : MonoBehaviour
 			CheckGameState ();
 			NotifyClientOfGameStateChangeSendPacket ();
 
-			if (gameState == Constants.GameState.GameActive) {
+			if (gameState == Constants.GameState.players_ready) {
 				SendGameUpdates ();
 			}
 		}
@@ -151,7 +151,7 @@ public class SteamServerScript : MonoBehaviour
 			next_join_send_timer = Globals.client_game_timer + 5000;
 		}
 
-		if (gameState != Constants.GameState.GameActive) {
+		if (gameState != Constants.GameState.players_ready) {
 			if (Globals.simulation_master != null) {
 				Globals.simulation_master.GetComponent<Simulation_Master> ().UpdateGameSpeed (0);
 				Globals.simulation_master.GetComponent<Simulation_Master> ().game_is_paused = true;
@@ -273,7 +273,7 @@ public class SteamServerScript : MonoBehaviour
 		case Constants.MsgType.Packet:
 			HandlePacket (b, SteamIdRemote);
 			break;
-		case Constants.MsgType.Kick:
+		case Constants.MsgType.GameKick:
 			KickPlayer (b, SteamIdRemote);
 			break;
 		}
@@ -284,16 +284,16 @@ public class SteamServerScript : MonoBehaviour
 
 		Constants.PacketType type = (Constants.PacketType)p.ReadUInt32 ();
 		switch (type) {
-		case Constants.PacketType.Chat:
+		case Constants.PacketType.chat:
 			RecieveGameChatMSG (p, SteamIdRemote);
 			break;
-		case Constants.PacketType.MovementUpdate:
+		case Constants.PacketType.entityMovement:
 			NetworkPlayerMovementRequest (p, SteamIdRemote);
 			break;
-		case Constants.PacketType.VoiceUpdate:
+		case Constants.PacketType.voice:
 			RelayVoice (p, SteamIdRemote);
 			break;
-		case Constants.PacketType.NotifyHost:
+		case Constants.PacketType.notify:
 			HandelNotifyRemotePlayer (p, SteamIdRemote);
 			break;
 		default:
@@ -306,15 +306,15 @@ public class SteamServerScript : MonoBehaviour
 		Constants.NotifySubPacketType type = (Constants.NotifySubPacketType)p.ReadUInt32 ();
 		print ("Server Handle Notify Sub Packet: " + type);
 		switch (type) {
-		case Constants.NotifySubPacketType.UpdateRouteStopRules:
+		case Constants.NotifySubPacketType.updatedCargoRuleForRouteStop:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().flight_manager_link.NotifyHostOfUpdatedRouteStopCargoRulesReceivePacket (p);
 			break;
-		case Constants.NotifySubPacketType.RouteAddStop:
+		case Constants.NotifySubPacketType.NewStopOnRoute:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().flight_manager_link.NotifyHostOfNewStopOnRouteRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.GateLease:
+		case Constants.NotifySubPacketType.GateLeaseChange:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().spaceport_manager_link.NotifyHostOfGateLeaseChangeRecievePacket (p);
 			break;
@@ -322,11 +322,11 @@ public class SteamServerScript : MonoBehaviour
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().starship_manager_link.NotifyHostOfBuyShipRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.CreateRoute:
+		case Constants.NotifySubPacketType.NewFlight:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().flight_manager_link.NotifyHostOfNewFlightRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.RouteRename:
+		case Constants.NotifySubPacketType.RouteNameChange:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().flight_manager_link.NotifyHostOfRouteNameChangeRecievePacket (p);
 			break;
@@ -334,51 +334,51 @@ public class SteamServerScript : MonoBehaviour
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().flight_manager_link.NotifyHostOfRouteDeleteRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.RouteRemoveStop:
+		case Constants.NotifySubPacketType.RouteStopDelete:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().flight_manager_link.NotifyHostOfRouteStopDeleteRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.AssignShip:
+		case Constants.NotifySubPacketType.AssignStarshipToRoute:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().starship_manager_link.NotifyHostOfAssignStarshipToRouteRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.ShipStatus:
+		case Constants.NotifySubPacketType.ChangeStarshipStatus:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().starship_manager_link.NotifyHostOfChangeStarshipStatusRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.ResumeShip:
+		case Constants.NotifySubPacketType.RequestStarshipChangeToRunning:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().starship_manager_link.NotifyHostOfAttemptToSwitchShipFromStoppedToRunningReceivePacket (p);
 			break;
-		case Constants.NotifySubPacketType.Colonize:
+		case Constants.NotifySubPacketType.ColonizePlanetoid:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.NotifyHostOfColonizePlanetoidRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.Loan:
+		case Constants.NotifySubPacketType.NewLoan:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().company_manager_link.NotifyHostOfNewLoanRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.PayOffLoan:
+		case Constants.NotifySubPacketType.PayoffLoan:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().company_manager_link.NotifyHostOfPayoffLoanRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.LineOfCredit:
+		case Constants.NotifySubPacketType.ChangeLineOfCredit:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().company_manager_link.NotifyHostOfLineOfCreditChangeRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.ShipRetirement:
+		case Constants.NotifySubPacketType.RetireShip:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().starship_manager_link.NotifyHostOfRetireStarShipRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.BuildSurfaceBuilding:
+		case Constants.NotifySubPacketType.SurfaceBuildingChange:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().NotifyHostOfSurfaceBuildingChangeRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.SpaceportUpgrade:
+		case Constants.NotifySubPacketType.UpgradeSpaceport:
 
 			Globals.simulation_master.GetComponent<Simulation_Master> ().spaceport_manager_link.NotifyHostOfUpgradeSpaceportRecievePacket (p);
 			break;
-		case Constants.NotifySubPacketType.RenameShip:
+		case Constants.NotifySubPacketType.ShipNameChange:
 			Globals.simulation_master.GetComponent<Simulation_Master> ().starship_manager_link.NotifyHostOfShipNameChangeRecievePacket (p);
 			break;
 		}
@@ -448,8 +448,8 @@ public class SteamServerScript : MonoBehaviour
 			SteamServerEntity script = tempClient.GetComponent<SteamServerEntity> ();
 			entity_list.Add (script);
 			script.SteamID = SteamIdRemote;
-			script.entity_state = Constants.EntityState.None;
-			gameState = Constants.GameState.WaitingForAllPlayersToConnect;
+			script.entity_state = Constants.EntityState.connecting;
+			gameState = Constants.GameState.players_connecting;
 			SteamMatchmaking.SetLobbyData(this.gameObject.GetComponent<SteamLobbyScript>().m_Lobby,  "status", "Players Connecting");
 
 			last_entity_id = last_entity_id +1;
@@ -532,7 +532,7 @@ public class SteamServerScript : MonoBehaviour
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
 				binaryWriter.Write ((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.Chat);
+				binaryWriter.Write ((UInt32)Constants.PacketType.chat);
 				binaryWriter.Write ((UInt64)(SteamIdRemote));
 				binaryWriter.Write (Message);
 			}
@@ -563,7 +563,7 @@ public class SteamServerScript : MonoBehaviour
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
 				binaryWriter.Write ((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.Chat);
+				binaryWriter.Write ((UInt32)Constants.PacketType.chat);
 				binaryWriter.Write ((UInt64)(CSteamID.Nil));
 				binaryWriter.Write (message);
 			}
@@ -588,7 +588,7 @@ public class SteamServerScript : MonoBehaviour
 				continue;
 			}
 
-			if (Entity.entity_state != Constants.EntityState.None)
+			if (Entity.entity_state != Constants.EntityState.connecting)
 			{
 				byte[] array;
 
@@ -606,7 +606,7 @@ public class SteamServerScript : MonoBehaviour
 					using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 					{
 						binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-						binaryWriter.Write((UInt32)Constants.PacketType.MovementUpdate);
+						binaryWriter.Write((UInt32)Constants.PacketType.entityMovement);
 						binaryWriter.Write(Entity.server_entity_id);
 						binaryWriter.Write((int)Entity.entity_state);
 						binaryWriter.Write(Entity.entity_name);
@@ -660,12 +660,12 @@ public class SteamServerScript : MonoBehaviour
 		if (entity != null) {
 
 			Constants.EntityState Entity_State = (Constants.EntityState)p.ReadInt32 ();
-			if (entity.entity_state == Constants.EntityState.None) {
-				entity.entity_state = Constants.EntityState.Connecting;
+			if (entity.entity_state == Constants.EntityState.connecting) {
+				entity.entity_state = Constants.EntityState.connected;
 			}
-			if (Entity_State == Constants.EntityState.Player && entity.entity_state != Constants.EntityState.Player) {
+			if (Entity_State == Constants.EntityState.ready && entity.entity_state != Constants.EntityState.ready) {
 				SendGameChatMSG (SteamFriends.GetFriendPersonaName (SteamIdRemote) + " Joined");
-				entity.entity_state = Constants.EntityState.Player;
+				entity.entity_state = Constants.EntityState.ready;
 			}
 			entity.current_system_id = p.ReadInt32 ();
 			entity.actual_head_position_x = p.ReadSingle ();
@@ -710,9 +710,9 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write((UInt32)Constants.PacketType.IdReply);
+				binaryWriter.Write((UInt32)Constants.PacketType.entityInitialPlayer);
 				binaryWriter.Write(entity.server_entity_id);
-				binaryWriter.Write((int)Constants.EntityState.None);
+				binaryWriter.Write((int)Constants.EntityState.connecting);
 				binaryWriter.Write(entity.entity_name);
 				binaryWriter.Write(entity.company_id);
 			}
@@ -742,7 +742,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write((UInt32)Constants.PacketType.VoiceUpdate);
+				binaryWriter.Write((UInt32)Constants.PacketType.voice);
 				binaryWriter.Write(GetEntityFromSteamId(SteamIdRemote).server_entity_id);
 				binaryWriter.Write(VoiceBytes);
 				binaryWriter.Write(VoiceData);
@@ -761,13 +761,13 @@ public class SteamServerScript : MonoBehaviour
 
 	private void CheckGameState()
 	{
-		if (gameState == Constants.GameState.WaitingForAllPlayersToConnect) {
+		if (gameState == Constants.GameState.players_connecting) {
 
 			bool all_connected = true;
 			int players_connected = 0;
 			foreach (SteamServerEntity Entity in entity_list) {
 				players_connected++;
-				if (Entity.entity_state == Constants.EntityState.None) {
+				if (Entity.entity_state == Constants.EntityState.connecting) {
 					SendInitialPlayerPacket (Entity);
 					all_connected = false;
 				}
@@ -776,33 +776,33 @@ public class SteamServerScript : MonoBehaviour
 			Debug.Log ("connected: " + all_connected + " expected players: " + expected_players + " players: " + players_connected);
 
 			if (all_connected && players_connected >= expected_players) {
-				gameState = Constants.GameState.GetGameSetupValues;
+				gameState = Constants.GameState.players_connected;
 				SteamMatchmaking.SetLobbyData(this.gameObject.GetComponent<SteamLobbyScript>().m_Lobby,  "status", "Players Connected");
 			}
 		}
 
-		if (gameState == Constants.GameState.GetGameSetupValues) {
-			gameState = Constants.GameState.CreateWorld;
+		if (gameState == Constants.GameState.players_connected) {
+			gameState = Constants.GameState.players_creating;
 			SteamMatchmaking.SetLobbyData(this.gameObject.GetComponent<SteamLobbyScript>().m_Lobby,  "status", "Players Creating");
 			foreach (SteamServerEntity Entity in entity_list) {
 
 				if (Entity.SteamID != SteamUser.GetSteamID ()) {
-					Entity.entity_state = Constants.EntityState.Loading;
+					Entity.entity_state = Constants.EntityState.creating;
 					SendFullGameUpdateToClient (Entity);
 				} else {
-					Entity.entity_state = Constants.EntityState.Player;
+					Entity.entity_state = Constants.EntityState.ready;
 				}
 			}
 		}
-		if (gameState == Constants.GameState.CreateWorld) {
+		if (gameState == Constants.GameState.players_creating) {
 			bool all_players_loaded = true;
 			foreach (SteamServerEntity Entity in entity_list) {
-				if (Entity.entity_state != Constants.EntityState.Player) {
+				if (Entity.entity_state != Constants.EntityState.ready) {
 					all_players_loaded = false;
 				}
 			}
 			if (all_players_loaded) {
-				gameState = Constants.GameState.GameActive;
+				gameState = Constants.GameState.players_ready;
 				SteamMatchmaking.SetLobbyData(this.gameObject.GetComponent<SteamLobbyScript>().m_Lobby,  "status", "Game Started");
 			}
 		}
@@ -814,7 +814,7 @@ public class SteamServerScript : MonoBehaviour
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
 				binaryWriter.Write ((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.ReloadSceneRequest);
+				binaryWriter.Write ((UInt32)Constants.PacketType.backToLobby);
 				binaryWriter.Write ((UInt64)(this.GetComponent<SteamLobbyScript> ().m_Lobby));
 			}
 		}
@@ -834,7 +834,7 @@ public class SteamServerScript : MonoBehaviour
 		byte[] array = new byte[4];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
-				binaryWriter.Write((UInt32)Constants.MsgType.Kick);
+				binaryWriter.Write((UInt32)Constants.MsgType.GameKick);
 			}
 		}
 		SendP2PPacket (array, user, true);
@@ -852,7 +852,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.GameUpdate);
+				binaryWriter.Write ((UInt32)Constants.PacketType.gameUpdate);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().current_date);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().current_day);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().current_month);
@@ -885,9 +885,9 @@ public class SteamServerScript : MonoBehaviour
 		//prevent sending too many packets if lots of active celestial_objects or else the system becomes overloaded.
 		for (int i = last_obj_send_index+max_obj_send_per_pacekt, j = last_obj_send_index ; j < Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects.Count && j < i ; j++) {
 			last_obj_send_index = j+1;
-			if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [j].celestial_object_type == Constants.Celestial_Object_Type.Star) {
+			if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [j].celestial_object_type == Constants.Celestial_Object_Type.star) {
 				SendStarUpdate (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [j].GetComponent<Star> (), null, false);
-			} else if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [j].celestial_object_type == Constants.Celestial_Object_Type.Planet) {
+			} else if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [j].celestial_object_type == Constants.Celestial_Object_Type.planetoid) {
 				SendPlanetUpdate (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [j].GetComponent<Planetoid> (), null, false);
 			}
 		}
@@ -973,7 +973,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.GameUpdate);
+				binaryWriter.Write ((UInt32)Constants.PacketType.gameUpdate);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().current_date);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().current_day);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().current_month);
@@ -995,9 +995,9 @@ public class SteamServerScript : MonoBehaviour
 		Debug.Log ("transmit game update");
 		SendP2PPacket (array, Entity.SteamID, true);
 		for (int i = 0; i < Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects.Count; i++) {
-			if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [i].celestial_object_type == Constants.Celestial_Object_Type.Star) {
+			if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [i].celestial_object_type == Constants.Celestial_Object_Type.star) {
 				SendStarUpdate (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [i].GetComponent<Star> (), Entity, true);
-			} else if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [i].celestial_object_type == Constants.Celestial_Object_Type.Planet) {
+			} else if (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [i].celestial_object_type == Constants.Celestial_Object_Type.planetoid) {
 				SendPlanetUpdate (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects [i].GetComponent<Planetoid> (), Entity, true);
 			}
 		}
@@ -1055,7 +1055,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendDust);
+				binaryWriter.Write ((UInt32)Constants.PacketType.dust);
 				binaryWriter.Write (id);
 				binaryWriter.Write (dust.name);
 				binaryWriter.Write (dust.gameObject.transform.position.x);
@@ -1114,7 +1114,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendStar);
+				binaryWriter.Write ((UInt32)Constants.PacketType.starUpdate);
 				binaryWriter.Write (star.star_class);
 				binaryWriter.Write (star.transform.position.x);
 				binaryWriter.Write (star.transform.position.y);
@@ -1178,7 +1178,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendPlanet);
+				binaryWriter.Write ((UInt32)Constants.PacketType.planetUpdate);
 				binaryWriter.Write (planet.celestial_object_id);
 				binaryWriter.Write (planet.planetoid_type);
 				binaryWriter.Write (planet.parent_celestial_id);
@@ -1312,7 +1312,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendPlanetPositionUpdate);
+				binaryWriter.Write ((UInt32)Constants.PacketType.planetPositionUpdate);
 				binaryWriter.Write (planet.celestial_object_id);
 				binaryWriter.Write (planet.transform.position.x);
 				binaryWriter.Write (planet.transform.position.y);
@@ -1344,7 +1344,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendSpaceport);
+				binaryWriter.Write ((UInt32)Constants.PacketType.spaceportUpdate);
 				binaryWriter.Write (spaceport.spaceport_id);
 				binaryWriter.Write (spaceport.spaceport_type);
 				binaryWriter.Write (spaceport.planetoid_id_of_host);
@@ -1392,7 +1392,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendCompany);
+				binaryWriter.Write ((UInt32)Constants.PacketType.companyUpdate);
 
 				binaryWriter.Write (company.company_id);
 				binaryWriter.Write (((int) company.controller_type));
@@ -1506,7 +1506,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendCompanyData);
+				binaryWriter.Write ((UInt32)Constants.PacketType.companyData);
 
 				for (int i = 0; i < 8; i++) {
 					binaryWriter.Write (((int) game_settings_script_link.companies_to_setup [i].controller_type));
@@ -1536,7 +1536,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendFlight);
+				binaryWriter.Write ((UInt32)Constants.PacketType.flightUpdate);
 				binaryWriter.Write (flight.flight_id);
 				binaryWriter.Write (flight.owning_company_id);
 				binaryWriter.Write (flight.company_flight_id);
@@ -1586,7 +1586,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendShip);
+				binaryWriter.Write ((UInt32)Constants.PacketType.shipUpdate);
 				binaryWriter.Write (ship.spaceship_id);
 				binaryWriter.Write (ship.spaceship_type);
 				binaryWriter.Write (ship.is_archived);
@@ -1696,7 +1696,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendUtilityShip);
+				binaryWriter.Write ((UInt32)Constants.PacketType.shipUtilityUpdate);
 				binaryWriter.Write (id);
 				binaryWriter.Write (utility_ship.utility_ship_owning_company);
 				binaryWriter.Write (((int)utility_ship.utility_ship_type));
@@ -1740,7 +1740,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendShipPositionUpdate);
+				binaryWriter.Write ((UInt32)Constants.PacketType.shipPositionUpdate);
 				binaryWriter.Write (ship.spaceship_id);
 				binaryWriter.Write (ship.gameObject.transform.position.x);
 				binaryWriter.Write (ship.gameObject.transform.position.y);
@@ -1774,7 +1774,7 @@ public class SteamServerScript : MonoBehaviour
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
 
-				binaryWriter.Write ((UInt32)Constants.PacketType.SendUtilityShipPositionUpdate);
+				binaryWriter.Write ((UInt32)Constants.PacketType.shipUtilityPositionUpdate);
 				binaryWriter.Write (id);
 				binaryWriter.Write (ship.gameObject.transform.position.x);
 				binaryWriter.Write (ship.gameObject.transform.position.y);
@@ -1807,7 +1807,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write((UInt32)Constants.PacketType.PassengerUpdate);
+				binaryWriter.Write((UInt32)Constants.PacketType.passengerUpdate);
 				binaryWriter.Write (passenger.passenger_id);
 				binaryWriter.Write (passenger.passenger_is_active);
 				binaryWriter.Write (((int)passenger.which_passenger_type));
@@ -1858,7 +1858,7 @@ public class SteamServerScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 				binaryWriter.Write((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write((UInt32)Constants.PacketType.AIUpdate);
+				binaryWriter.Write((UInt32)Constants.PacketType.aiUpdate);
 				binaryWriter.Write (ai.company_id);
 				binaryWriter.Write (((int)ai.difficulty));
 				binaryWriter.Write (((int)ai.motivation_type));
@@ -1950,7 +1950,7 @@ public class SteamServerScript : MonoBehaviour
 		byte[] array = new byte[16];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
-				binaryWriter.Write ((UInt32)Constants.MsgType.Disconnect);
+				binaryWriter.Write ((UInt32)Constants.MsgType.GameEntityDisconnect);
 				binaryWriter.Write (entityIDRemoved);
 				binaryWriter.Write ((UInt64)(SteamIdRemote));
 			}
@@ -1971,7 +1971,7 @@ public class SteamServerScript : MonoBehaviour
 		expected_players = 1;
 
 		foreach (Company company in Globals.simulation_master.GetComponent<Simulation_Master> ().company_manager_link.companies) {
-			if (company.controller_type == Constants.ControllerType.Player_Disconnected) {
+			if (company.controller_type == Constants.ControllerType.controller_type_remote_human) {
 				disconnected_players = true;
 			}
 		}
@@ -2009,7 +2009,7 @@ public class SteamServerScript : MonoBehaviour
 		disconnected_players = false;
 		print ("Send Reconnect Request To Disconnected Players");
 		foreach (Company company in Globals.simulation_master.GetComponent<Simulation_Master> ().company_manager_link.companies) {
-			if (company.controller_type == Constants.ControllerType.Player_Disconnected || company.controller_type == Constants.ControllerType.Human) {
+			if (company.controller_type == Constants.ControllerType.controller_type_remote_human || company.controller_type == Constants.ControllerType.controller_type_remote_human) {
 				bool still_has_connection = false;
 				foreach (SteamServerEntity Entity in entity_list)
 				{
@@ -2034,7 +2034,7 @@ public class SteamServerScript : MonoBehaviour
 		byte[] array = new byte[4];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
-				binaryWriter.Write ((UInt32)Constants.MsgType.SendInviteToReconnect);
+				binaryWriter.Write ((UInt32)Constants.MsgType.GameJoinInvite);
 			}
 		}
 		SendP2PPacket (array, entity, true);
@@ -2044,9 +2044,9 @@ public class SteamServerScript : MonoBehaviour
 	{
 		bool available = false;
 		for (int i = 0; i < 8; i++) {
-			if (game_settings_script_link.companies_to_setup [i].controller_type == Constants.ControllerType.None) {
+			if (game_settings_script_link.companies_to_setup [i].controller_type == Constants.ControllerType.no_company_to_control) {
 				available = true;
-				game_settings_script_link.companies_to_setup [i].controller_type = Constants.ControllerType.Human;
+				game_settings_script_link.companies_to_setup [i].controller_type = Constants.ControllerType.controller_type_remote_human;
 				int color = game_settings_script_link.FindAvailableColorForCompany ();
 				game_settings_script_link.available_colors [color] = false;
 				game_settings_script_link.companies_to_setup [i].company_color = game_settings_script_link.possible_colors [color];
@@ -2066,8 +2066,8 @@ public class SteamServerScript : MonoBehaviour
 		}
 		if (!available) {
 			for (int i = 8-1; i >= 0; i--) {
-				if (game_settings_script_link.companies_to_setup [i].controller_type == Constants.ControllerType.GrayAI) {
-					game_settings_script_link.companies_to_setup [i].controller_type = Constants.ControllerType.Human;
+				if (game_settings_script_link.companies_to_setup [i].controller_type == Constants.ControllerType.controller_type_ai) {
+					game_settings_script_link.companies_to_setup [i].controller_type = Constants.ControllerType.controller_type_remote_human;
 					game_settings_script_link.companies_to_setup [i].owner = entity.SteamID;
 					game_settings_script_link.companies_to_setup [i].difficulty = game_settings_script_link.player_difficulty;
 					Globals.simulation_master.GetComponent<Simulation_Master> ().company_manager_link.companies [i].company_owner_steam_id = entity.SteamID;
@@ -2087,8 +2087,8 @@ public class SteamServerScript : MonoBehaviour
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
 				binaryWriter.Write ((UInt32)Constants.MsgType.Packet);
-				binaryWriter.Write ((UInt32)Constants.PacketType.NotifyHost);
-				binaryWriter.Write ((UInt32)Constants.NotifySubPacketType.GameState);
+				binaryWriter.Write ((UInt32)Constants.PacketType.notify);
+				binaryWriter.Write ((UInt32)Constants.NotifySubPacketType.GameStateChange);
 				binaryWriter.Write ((int)gameState);
 			}
 		}

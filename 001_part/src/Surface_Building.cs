@@ -94,7 +94,7 @@ public class Surface_Building : MonoBehaviour
         // Blank plots always keep this grey, and company -5 is grey too; any other owner must be a
         // valid index into the company list or the lookup throws.
         Color company_color = new Color(.7f, .7f, .7f); // Light grey
-        if (surface_building_type != Constants.surface_building_type.blank_plot)
+        if (surface_building_type != Constants.surface_building_type.empty)
         {
         // The company list is read only for non-blank types, so a blank plot never touches
         // owning_company.
@@ -111,7 +111,7 @@ public class Surface_Building : MonoBehaviour
 
         switch (surface_building_type)
         {
-            case Constants.surface_building_type.blank_plot:
+            case Constants.surface_building_type.empty:
                 // Blank plots spin only when allowed; otherwise the plot is hidden.
                 if (ok_to_show_spinning_blank_plot)  // set to false normally after initialization unless it's one of many spinning blank plots 
                 {
@@ -123,7 +123,7 @@ public class Surface_Building : MonoBehaviour
                 }
                 break;
 
-            case Constants.surface_building_type.small_maintenance_hangar:
+            case Constants.surface_building_type.maintenance_shed_small:
                 small_maintenance_hangar.SetActive(true);
                 // Colouring is skipped for prefabs that have no building_color_changing_bits, so
                 // those keep their own materials.
@@ -132,77 +132,77 @@ public class Surface_Building : MonoBehaviour
                     small_maintenance_hangar.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.medium_maintenance_hangar:
+            case Constants.surface_building_type.maintenance_shed_medium:
                 medium_maintenance_hangar.SetActive(true);
                 if (medium_maintenance_hangar.GetComponent(typeof(building_color_changing_bits)))
                 {
                     medium_maintenance_hangar.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_maintenance_hangar:
+            case Constants.surface_building_type.maintenance_shed_large:
                 large_maintenance_hangar.SetActive(true);
                 if (large_maintenance_hangar.GetComponent(typeof(building_color_changing_bits)))
                 {
                     large_maintenance_hangar.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.small_office:
+            case Constants.surface_building_type.office_small:
                 small_office.SetActive(true);
                 if (small_office.GetComponent(typeof(building_color_changing_bits)))
                 {
                     small_office.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.medium_office:
+            case Constants.surface_building_type.office_medium:
                 medium_office.SetActive(true);
                 if (medium_office.GetComponent(typeof(building_color_changing_bits)))
                 {
                     medium_office.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.small_taxi_service:
+            case Constants.surface_building_type.taxi_services_small:
                 small_taxi_service.SetActive(true);
                 if (small_taxi_service.GetComponent(typeof(building_color_changing_bits)))
                 {
                     small_taxi_service.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.small_machinery_factory:
+            case Constants.surface_building_type.heavy_machinery_factory_small:
                 small_machinery_factory.SetActive(true);
                 if (small_machinery_factory.GetComponent(typeof(building_color_changing_bits)))
                 {
                     small_machinery_factory.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_machinery_factory:
+            case Constants.surface_building_type.heavy_machinery_factory_large:
                 large_machinery_factory.SetActive(true);
                 if (large_machinery_factory.GetComponent(typeof(building_color_changing_bits)))
                 {
                     large_machinery_factory.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.small_rare_resources_mine:
+            case Constants.surface_building_type.rare_resources_mine_small:
                 small_rare_resources_mine.SetActive(true);
                 if (small_rare_resources_mine.GetComponent(typeof(building_color_changing_bits)))
                 {
                     small_rare_resources_mine.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_rare_resources_mine:
+            case Constants.surface_building_type.rare_resources_mine_large:
                 large_rare_resources_mine.SetActive(true);
                 if (large_rare_resources_mine.GetComponent(typeof(building_color_changing_bits)))
                 {
                     large_rare_resources_mine.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.small_dilithium_crystal_mine:
+            case Constants.surface_building_type.dilithium_crystal_mine_small:
                 small_dilithium_crystal_mine.SetActive(true);
                 if (small_dilithium_crystal_mine.GetComponent(typeof(building_color_changing_bits)))
                 {
                     small_dilithium_crystal_mine.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_dilithium_crystal_mine:
+            case Constants.surface_building_type.dilithium_crystal_mine_large:
                 large_dilithium_crystal_mine.SetActive(true);
                 if (large_dilithium_crystal_mine.GetComponent(typeof(building_color_changing_bits)))
                 {
@@ -223,42 +223,42 @@ public class Surface_Building : MonoBehaviour
                     large_dilithium_fuel_refinery.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.small_security_center:
+            case Constants.surface_building_type.security_small:
                 small_security_center.SetActive(true);
                 if (small_security_center.GetComponent(typeof(building_color_changing_bits)))
                 {
                     small_security_center.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.medium_security_center:
+            case Constants.surface_building_type.security_medium:
                 medium_security_center.SetActive(true);
                 if (medium_security_center.GetComponent(typeof(building_color_changing_bits)))
                 {
                     medium_security_center.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_security_center:
+            case Constants.surface_building_type.security_large:
                 large_security_center.SetActive(true);
                 if (large_security_center.GetComponent(typeof(building_color_changing_bits)))
                 {
                     large_security_center.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_office:
+            case Constants.surface_building_type.office_large:
                 large_office.SetActive(true);
                 if (large_office.GetComponent(typeof(building_color_changing_bits)))
                 {
                     large_office.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.medium_taxi_service:
+            case Constants.surface_building_type.taxi_services_medium:
                 medium_taxi_service.SetActive(true);
                 if (medium_taxi_service.GetComponent(typeof(building_color_changing_bits)))
                 {
                     medium_taxi_service.GetComponent<building_color_changing_bits>().ColorTheBits(company_color);
                 }
                 break;
-            case Constants.surface_building_type.large_taxi_service:
+            case Constants.surface_building_type.taxi_services_large:
                 large_taxi_service.SetActive(true);
                 if (large_taxi_service.GetComponent(typeof(building_color_changing_bits)))
                 {
@@ -310,7 +310,7 @@ public class Surface_Building : MonoBehaviour
     {
             ShowActiveBuilding(true);
 
-        if (surface_building_type == Constants.surface_building_type.blank_plot)
+        if (surface_building_type == Constants.surface_building_type.empty)
         {
             spinning_blank_plot.SetActive(true);
             spinning_blank_plot.GetComponent<spinning_y_axis>().enabled = true;
@@ -323,7 +323,7 @@ public class Surface_Building : MonoBehaviour
     /// </summary>
     public void CameraLeftHostPlanetoid()
     {
-        if (surface_building_type == Constants.surface_building_type.blank_plot)
+        if (surface_building_type == Constants.surface_building_type.empty)
         {
             spinning_blank_plot.SetActive(false);
             spinning_blank_plot.GetComponent<spinning_y_axis>().enabled = false;

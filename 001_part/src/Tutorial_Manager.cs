@@ -481,14 +481,14 @@ public class Tutorial_Manager : MonoBehaviour {
 		case 31:
 			// starships[0] is indexed without a count check; it relies on the ship ordered in case
 			// 17.
-			if (simulation_master_link.starship_manager_link.starships [0].ship_status == Constants.ShipStatus.in_transit_passive) {
+			if (simulation_master_link.starship_manager_link.starships [0].ship_status == Constants.ShipStatus.in_transit) {
 				current_step_objectives_completed [0] = true;
 			}
 			break;
 		
 		case 34:
 			if (simulation_master_link.starship_manager_link.starships [0].is_archived == true 
-			    || simulation_master_link.starship_manager_link.starships [0].ship_status == Constants.ShipStatus.docking) {
+			    || simulation_master_link.starship_manager_link.starships [0].ship_status == Constants.ShipStatus.loading_unloading) {
 				current_step_objectives_completed [0] = true;
 			}
 			break;
@@ -511,7 +511,7 @@ public class Tutorial_Manager : MonoBehaviour {
 		
 		case 37: 
 			for (int i = 0; i < simulation_master_link.celestial_object_link.celestial_objects [Globals.earth_celestial_object_id].GetComponent<Planetoid>().surface_buildings.Count; i++) {
-				if (simulation_master_link.celestial_object_link.celestial_objects [Globals.earth_celestial_object_id].GetComponent<Planetoid>().surface_buildings [i].surface_building_type == Constants.surface_building_type.apartment_complex) { //construct and if it's value is 7 it's good to go
+				if (simulation_master_link.celestial_object_link.celestial_objects [Globals.earth_celestial_object_id].GetComponent<Planetoid>().surface_buildings [i].surface_building_type == Constants.surface_building_type.taxi_services_small) { //construct and if it's value is 7 it's good to go
 					current_step_objectives_completed [0] = true;
 				}
 			}
@@ -524,7 +524,7 @@ public class Tutorial_Manager : MonoBehaviour {
 		
 		case 39: 
 			// Slot 2 of Earth's surface buildings must exist; the index is not range-checked.
-			if (simulation_master_link.celestial_object_link.celestial_objects [Globals.earth_celestial_object_id].GetComponent<Planetoid>().surface_buildings [2].surface_building_type == Constants.surface_building_type.kibbet_processing_plant) { 
+			if (simulation_master_link.celestial_object_link.celestial_objects [Globals.earth_celestial_object_id].GetComponent<Planetoid>().surface_buildings [2].surface_building_type == Constants.surface_building_type.office_medium) { 
 				current_step_objectives_completed [0] = true;
 			}
 			break;

@@ -152,8 +152,8 @@ public class UtilityShipScript : MonoBehaviour {
 						// unavailable until 6 days after the current date; the status check stops
 						// a repeat arrival from pushing the date back.
 						if( Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2 ) {
-							if( Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ active_utility_ship_link.utility_ship_starship_target ].ship_status != Constants.ShipStatus.BeingProduced ) {
-								Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus( active_utility_ship_link.utility_ship_starship_target, Constants.ShipStatus.BeingProduced );
+							if( Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ active_utility_ship_link.utility_ship_starship_target ].ship_status != Constants.ShipStatus.repairing_in_space ) {
+								Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus( active_utility_ship_link.utility_ship_starship_target, Constants.ShipStatus.repairing_in_space );
 								Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ active_utility_ship_link.utility_ship_starship_target ].unavailable_completion_date = Globals.simulation_master.GetComponent<Simulation_Master>().current_date + 6;
 							}
 						}
@@ -182,8 +182,8 @@ public class UtilityShipScript : MonoBehaviour {
 				active_utility_ship_link.base_move_rate_intrasystem = 0;
 			} else if( active_utility_ship_link.utility_ship_starship_target > -5 ) {
 				if( Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 1 || Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2 ) {
-					if( Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ active_utility_ship_link.utility_ship_starship_target ].ship_status != Constants.ShipStatus.BeingProduced ) {
-						Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus( active_utility_ship_link.utility_ship_starship_target, Constants.ShipStatus.BeingProduced );
+					if( Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ active_utility_ship_link.utility_ship_starship_target ].ship_status != Constants.ShipStatus.repairing_in_space ) {
+						Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ChangeStarshipStatus( active_utility_ship_link.utility_ship_starship_target, Constants.ShipStatus.repairing_in_space );
 						Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ active_utility_ship_link.utility_ship_starship_target ].unavailable_completion_date = Globals.simulation_master.GetComponent<Simulation_Master>().current_date + 6;
 					}
 				}

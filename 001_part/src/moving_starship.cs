@@ -70,7 +70,7 @@ public class moving_starship : MonoBehaviour {
         // pinned and never moves ships.
         if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode != 3) {
 
-            if (starship_script_link.ship_status != Constants.ShipStatus.GalacticFlight && starship_script_link.ship_status != Constants.ShipStatus.LocalFlight) {
+            if (starship_script_link.ship_status != Constants.ShipStatus.in_warp && starship_script_link.ship_status != Constants.ShipStatus.in_warp) {
 
                 // if ship is not orbiting
                 if (starship_script_link.is_orbiting == false) {

@@ -16,7 +16,8 @@ public static class Constants {
 		connecting,
 		connected,
 		creating,
-		ready
+		ready,
+		in_menus_and_editors
 	}
 
 	public enum GameState {
@@ -121,6 +122,12 @@ public static class Constants {
 
 	//Core
 	public const int MAX_NUMBER_OF_COMPANIES = 8;
+	public const int GAME_MODE_SINGLE_PLAYER = 1;
+	public const int GAME_MODE_HOST = 2;
+	public const int GAME_MODE_CLIENT = 3;
+	public const int NONE = -5;
+	public const int NEWS_STORY_GENERAL = 0;
+	public const int NEWS_STORY_SPACEPORT = 3;
 	public const int MAX_POSSIBLE_PLANETS_BROWN_DWARF = 4;
 	public const int MAX_POSSIBLE_PLANETS_RED_DWARF = 6;
 	public const int MAX_POSSIBLE_PLANETS_WHITE_DWARF = 8;
@@ -170,6 +177,12 @@ public static class Constants {
 	/// Ranked games use a fixed 1.5, which lies between speed 1 (0.65) and speed 2 (1.1).
 	/// </summary>
 	public const float GAME_SPEED_RANKED = 1.5f;
+	public const int GAME_SPEED_SETTING_PAUSE = 0;
+	public const int GAME_SPEED_SETTING_1 = 1;
+	public const int GAME_SPEED_SETTING_2 = 2;
+	public const int GAME_SPEED_SETTING_3 = 3;
+	public const int GAME_SPEED_SETTING_4 = 4;
+	public const int GAME_SPEED_SETTING_RANKED = -1;
 	public const int OUT_OF_FOCUS_SYSTEM_TIME_DIVISION = 100;
 	public const float LENGTH_OF_DAY_GAME_TIME = 3f;
 
@@ -187,12 +200,13 @@ public static class Constants {
 	public enum ShipStatus {
 		in_transit, stopped, on_order, hold_at_next_stop, repairing_at_gate, loading_unloading,
 		waiting_for_full_load, waiting_for_dilithium_fuel, waiting_for_repair_ship, repairing_in_space,
-		on_order_launch_immediately, manufacturer_waiting_for_gate
+		on_order_launch_immediately, manufacturer_waiting_for_gate, in_warp
 	};
 	public enum ships_window_order_by { name, type, profit, route, purchase_date };
 
 	//Routes
 	public enum route_stop_status { active, skip };
+	public enum RoutesLineColors { playercompany, company1, company2, company3, company4, company5, company6, company7, company8, company9 };
 	public enum cargo_delivery_rules { deliver_all, deliver_and_store, deliver_and_hold, deliver_none, store_all };
 	public enum cargo_pickup_rules { wait_for_full_load, dont_wait, pickup_next_hop_demand, pickup_none };
 
@@ -216,6 +230,9 @@ public static class Constants {
 	/// passenger_type_tourist (1) maps to cargo_type_passenger_type_tourist.
 	/// </summary>
 	public static readonly cargo_type[] passenger_type_to_cargo_type = { cargo_type.cargo_type_passenger_type_colonist, cargo_type.cargo_type_passenger_type_tourist, cargo_type.cargo_type_passenger_type_business };
+	public const int SEATING_TYPE_ECONOMY = 7;
+	public const int SEATING_TYPE_BUSINESS = 8;
+	public const int SEATING_TYPE_FIRST_CLASS = 9;
 
 	//Colonization
 	public const long MINIMUM_POPULATION_TO_ORIGINATE_COLONIZATION = 55000000;
@@ -261,6 +278,9 @@ public static class Constants {
 
 
 	//Credit
+	public const int LOAN_TYPE_LOAN = 1;
+	public const int LOAN_TYPE_BOND = 2;
+	public const int LOAN_TYPE_LINE_OF_CREDIT = 3;
 	public const float MINIMUM_LOAN_INTEREST_RATE = .019f;
 	public const float MAXIMUM_LOAN_INTEREST_RATE = .95f;
 	public const float MINIMUM_LOAN_AMOUNT = 1000;
@@ -304,6 +324,7 @@ public static class Constants {
 	public const float MULTIPLAYER_POINT_DIVISION_GAME_RANK = 0.5f;
 	public const float MULTIPLAYER_POINT_DIVISION_GAME_RANK_EXPONENT = 1.8f;
 	public const int RANKED_GAME_END_DATE = 18000;
+	public const int MULTIPLAYER_SCENE_INDEX = 2;
 
 	//AI
 

@@ -1,0 +1,181 @@
+// Unity's part at run time: loads a scene, runs frames, and carries out a player's input lines.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+	public class GameHost
+	{
+		/// <summary>Length of one frame in real (unscaled) seconds.</summary>
+		public float frame_seconds = 1f / 60f;
+
+		public bool QuitRequested => Engine.quitRequested;
+
+		/// <summary>Resets the engine and loads the scene as the player's game would start it.</summary>
+		public void Start(string scene = "main_menu")
+		{
+			Engine.Reset();
+			SceneManager.sceneNames = new[] { "main_menu", "loading_screen", "main_game" };
+			SceneManager.sceneBuilder = Scenes.Build;
+			SceneManager.LoadScene(scene);
+			Frame();
+		}
+
+		public void Frame()
+		{
+			Engine.Frame(frame_seconds);
+			Steamworks.SteamAPI.RunCallbacks();
+			Steamworks.GameServer.RunCallbacks();
+		}
+
+		/// <summary>Runs game frames for that much unscaled time (the game's speed changes Time.timeScale only).</summary>
+		public void Wait(float seconds)
+		{
+			int frames = (int)Math.Round(seconds / frame_seconds);
+			for (int i = 0; i < frames && !Engine.quitRequested; i++) Frame();
+		}
+
+		/// <summary>Carries out one input line; returns what a show line printed (else "").</summary>
+		public string Run(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) return "";
+			string[] words = Split(line);
+			try
+			{
+				switch (words[0])
+				{
+					case "click": Click(words); return "";
+					case "key":
+						Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+						Frame();
+						return "";
+					case "text": Text(words[1], string.Join(" ", words.Skip(2))); return "";
+					case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return "";
+					case "show": return Show(words[1]);
+					default: Console.Error.WriteLine("host: unknown input line: " + line); return "";
+				}
+			}
+			catch (HostException e)
+			{
+				Console.Error.WriteLine("host: " + e.Message + " (" + line + ")");
+				return "";
+			}
+		}
+
+		class HostException : Exception { public HostException(string m) : base(m) { } }
+
+		static string[] Split(string line)
+		{
+			var words = new System.Collections.Generic.List<string>();
+			var sb = new StringBuilder();
+			bool quoted = false, any = false;
+			foreach (char ch in line)
+			{
+				if (ch == '"') { quoted = !quoted; any = true; }
+				else if (char.IsWhiteSpace(ch) && !quoted) { if (any) words.Add(sb.ToString()); sb.Clear(); any = false; }
+				else { sb.Append(ch); any = true; }
+			}
+			if (any) words.Add(sb.ToString());
+			return words.ToArray();
+		}
+
+		/// <summary>A GameObject by name, inactive ones too: the scene's roots searched first, in hierarchy order.</summary>
+		public static GameObject Find(string name)
+		{
+			var roots = SceneManager.GetActiveScene().GetRootGameObjects().ToList();
+			if (Scenes.PersistentRoot != null) roots.Insert(0, Scenes.PersistentRoot);
+			foreach (GameObject root in roots)
+			{
+				GameObject go = Wiring.FindNamed(root.transform, name);
+				if (go != null) return go;
+			}
+			return GameObject.Find(name) ?? throw new HostException("no object named " + name);
+		}
+
+		void Click(string[] words)
+		{
+			if (words.Length < 3) throw new HostException("click OBJECT COMPONENT.METHOD [ARG...]");
+			GameObject go = Find(words[1]);
+			int dot = words[2].LastIndexOf('.');
+			if (dot < 0) throw new HostException("COMPONENT.METHOD expected");
+			string type_name = words[2].Substring(0, dot), member = words[2].Substring(dot + 1);
+			Component target = go.GetComponents<Component>().FirstOrDefault(c => c != null && (c.GetType().Name == type_name || c.GetType().FullName == type_name))
+				?? go.GetComponent(Wiring.FindType(type_name) ?? typeof(void))
+				?? throw new HostException(words[1] + " has no component " + type_name);
+			string[] args = words.Skip(3).ToArray();
+			Type type = target.GetType();
+
+			MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length);
+			try
+			{
+				if (method != null)
+				{
+					ParameterInfo[] ps = method.GetParameters();
+					object[] values = new object[args.Length];
+					for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+					method.Invoke(target, values);
+				}
+				else if (args.Length == 1 && type.GetProperty(member, BindingFlags.Instance | BindingFlags.Public) is PropertyInfo p && p.CanWrite)
+					p.SetValue(target, Convert(args[0], p.PropertyType));
+				else if (args.Length == 1 && type.GetField(member, BindingFlags.Instance | BindingFlags.Public) is FieldInfo f)
+					f.SetValue(target, Convert(args[0], f.FieldType));
+				else throw new HostException(type.Name + " has no " + member + " taking " + args.Length + " argument(s)");
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
+			Frame();
+		}
+
+		static object Convert(string s, Type t)
+		{
+			if (t == typeof(string)) return s;
+			if (t == typeof(GameObject)) return Find(s);
+			if (typeof(Component).IsAssignableFrom(t))
+				return Find(s).GetComponent(t) ?? throw new HostException(s + " has no " + t.Name);
+			if (t.IsEnum) return Enum.Parse(t, s, true);
+			if (t == typeof(bool)) return bool.Parse(s);
+			return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+		}
+
+		void Text(string name, string text)
+		{
+			GameObject go = Find(name);
+			Component field = go.GetComponentInChildren<TMPro.TMP_InputField>(true)
+				?? throw new HostException(name + " has no input field");
+			PropertyInfo p = field.GetType().GetProperty("text");
+			p.SetValue(field, text);
+			object end = field.GetType().GetField("onEndEdit")?.GetValue(field);
+			end?.GetType().GetMethod("Invoke", new[] { typeof(string) })?.Invoke(end, new object[] { text });
+			Frame();
+		}
+
+		/// <summary>The texts shown under the object, active ones only, in hierarchy order, one a line.</summary>
+		public static string Show(string name)
+		{
+			GameObject go = Find(name);
+			StringBuilder sb = new StringBuilder();
+			if (!go.activeInHierarchy) return "";
+			foreach (Transform t in Wiring.Descendants(go.transform))
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				foreach (Component c in t.gameObject.GetComponents<Component>())
+				{
+					string s = c is TMPro.TMP_Text tmp && tmp.enabled ? tmp.text
+						: c is UnityEngine.UI.Text txt && txt.enabled ? txt.text : null;
+					if (!string.IsNullOrEmpty(s)) sb.Append(s).Append('\n');
+				}
+			}
+			return sb.ToString();
+		}
+	}
+}

@@ -1,0 +1,40 @@
+// Stand-in for Steamworks.NET's SteamAPI and GameServer entry points (Steam is not available here).
+namespace Steamworks
+{
+	public static class SteamAPI
+	{
+		public static bool Init() { return true; }
+
+		/// <summary>Hands out the user-side callbacks queued since the last call; the host calls it every frame.</summary>
+		public static void RunCallbacks() { CallbackDispatcher.RunFrame(false); }
+
+		public static void Shutdown()
+		{
+			SteamStandIn.RemoveEndpoint(false);
+			CallbackDispatcher.Clear(false);
+		}
+
+		public static bool RestartAppIfNecessary(AppId_t unOwnAppID) { return false; }
+	}
+
+	public static class GameServer
+	{
+		public static bool Init(uint unIP, ushort usSteamPort, ushort usGamePort, ushort usQueryPort, EServerMode eServerMode, string pchVersionString)
+		{
+			SteamStandIn.game_server_running = true;
+			SteamStandIn.Endpoint(true);
+			return true;
+		}
+
+		/// <summary>Hands out the game-server callbacks queued since the last call.</summary>
+		public static void RunCallbacks() { CallbackDispatcher.RunFrame(true); }
+
+		public static void Shutdown()
+		{
+			SteamStandIn.game_server_running = false;
+			SteamStandIn.game_server_logged_on = false;
+			SteamStandIn.RemoveEndpoint(true);
+			CallbackDispatcher.Clear(true);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for Steamworks.NET's SteamUtils (avatar images, app id); Steam is not available here.
+namespace Steamworks
+{
+	public static class SteamUtils
+	{
+		public static bool GetImageSize(int iImage, out uint pnWidth, out uint pnHeight)
+		{
+			pnWidth = 0;
+			pnHeight = 0;
+			return false;
+		}
+
+		public static bool GetImageRGBA(int iImage, byte[] pubDest, int nDestBufferSize) { return false; }
+
+		public static AppId_t GetAppID() { return SteamStandIn.AppId; }
+	}
+}

@@ -1,0 +1,157 @@
+// Stand-in for Unity's UnityEngine.SceneManagement (engine not available here): scenes are built by the host's sceneBuilder.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene
+    {
+        internal int scene_handle;
+        internal string scene_name;
+        internal int build_index;
+
+        public string name => scene_name;
+        public int buildIndex => build_index;
+        public int handle => scene_handle;
+        public string path => scene_name == null ? null : "Assets/Scenes/" + scene_name + ".unity";
+        public bool isLoaded => scene_handle != 0 && (scene_handle == -1 || scene_handle == SceneManager.active_scene_handle);
+        public bool IsValid() => scene_handle != 0;
+
+        public GameObject[] GetRootGameObjects()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            foreach (GameObject go in GameObject.registry)
+                if (!go.destroyed_flag && go.transform.parent == null && go.scene.scene_handle == scene_handle) roots.Add(go);
+            return roots.ToArray();
+        }
+
+        public int rootCount => GetRootGameObjects().Length;
+
+        public static bool operator ==(Scene a, Scene b) => a.scene_handle == b.scene_handle;
+        public static bool operator !=(Scene a, Scene b) => a.scene_handle != b.scene_handle;
+        public override bool Equals(object o) => o is Scene s && s.scene_handle == scene_handle;
+        public override int GetHashCode() => scene_handle;
+    }
+
+    public static class SceneManager
+    {
+        // Set by the host: builds the named scene's objects (called between Engine.BeginLoad and Engine.EndLoad).
+        public static Action<string> sceneBuilder;
+        // Set by the host: scene names in build order, for loads by index and Scene.buildIndex.
+        public static string[] sceneNames = new string[0];
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static int active_scene_handle = 1;
+        static int next_handle = 1;
+        static string active_name = "";
+        static int active_index = -1;
+        static string pending_load;
+        static bool loading_now;
+
+        public static int sceneCount => 1;
+        public static int sceneCountInBuildSettings => sceneNames.Length;
+
+        internal static Scene SceneForHandle(int handle)
+        {
+            if (handle == -1) return new Scene { scene_handle = -1, scene_name = "DontDestroyOnLoad", build_index = -1 };
+            if (handle == active_scene_handle) return GetActiveScene();
+            return new Scene { scene_handle = handle, scene_name = null, build_index = -1 };
+        }
+
+        public static Scene GetActiveScene() => new Scene { scene_handle = active_scene_handle, scene_name = active_name, build_index = active_index };
+
+        public static Scene GetSceneByBuildIndex(int buildIndex)
+        {
+            if (buildIndex == active_index) return GetActiveScene();
+            string n = buildIndex >= 0 && buildIndex < sceneNames.Length ? sceneNames[buildIndex] : null;
+            return new Scene { scene_handle = 0, scene_name = n, build_index = buildIndex };
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            if (name == active_name) return GetActiveScene();
+            return new Scene { scene_handle = 0, scene_name = name, build_index = Array.IndexOf(sceneNames, name) };
+        }
+
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            if (sceneBuildIndex < 0 || sceneBuildIndex >= sceneNames.Length)
+            {
+                Debug.LogError("Scene with build index: " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            LoadScene(sceneNames[sceneBuildIndex]);
+        }
+
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            if (sceneNames.Length > 0 && Array.IndexOf(sceneNames, sceneName) < 0)
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            pending_load = sceneName;
+            if (!Engine.InFrame && !Engine.IsLoading && !loading_now) RunPendingLoad();
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            LoadScene(sceneName);
+            return new AsyncOperation();
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            LoadScene(sceneName, mode);
+            return new AsyncOperation();
+        }
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+        {
+            LoadScene(sceneBuildIndex);
+            return new AsyncOperation();
+        }
+
+        internal static void RunPendingLoad()
+        {
+            while (pending_load != null && !loading_now)
+            {
+                string name = pending_load;
+                pending_load = null;
+                loading_now = true;
+                try { DoLoad(name); }
+                finally { loading_now = false; }
+            }
+        }
+
+        static void DoLoad(string name)
+        {
+            foreach (GameObject go in GameObject.registry.ToArray())
+                if (!go.destroyed_flag && !go.dont_destroy_on_load && go.transform.parent == null) Engine.DestroyNow(go);
+            active_scene_handle = ++next_handle;
+            active_name = name;
+            active_index = Array.IndexOf(sceneNames, name);
+            Time.LevelLoaded();
+            Engine.BeginLoad();
+            try { sceneBuilder?.Invoke(name); }
+            catch (Exception e) { Debug.LogException(e); }
+            finally { Engine.EndLoad(); }
+            try { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        internal static void Reset()
+        {
+            active_scene_handle = ++next_handle;
+            active_name = "";
+            active_index = -1;
+            pending_load = null;
+            loading_now = false;
+        }
+    }
+}
