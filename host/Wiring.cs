@@ -38,7 +38,7 @@ namespace Host
 
 		public static string Locate()
 		{
-			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 					if (File.Exists(Path.Combine(d.FullName, "data", "scenes.json"))) return Path.Combine(d.FullName, "data");
 			throw new DirectoryNotFoundException("data/scenes.json not found");

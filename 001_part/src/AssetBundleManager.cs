@@ -162,7 +162,7 @@ public class AssetBundleManager : MonoBehaviour
             new_starship_type.interstellar_speed = 0f;
             new_starship_type.time_to_reach_top_speed = 30;
             new_starship_type.day_to_begin_sales = 0;
-            new_starship_type.day_to_begin_sales = 7200;
+            new_starship_type.day_to_end_sales = 7200;
             new_starship_type.price_of_ship = 2000;
             new_starship_type.base_fuel_usage_escaping_gravity_per_earth_mass = 10f;
             new_starship_type.fuel_usage_escaping_gravity_per_occupied_cargo_per_earth_mass = 0.02f;

@@ -84,7 +84,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 				return i;
 			}
 		}
-		return -5;
+		return -1;
 	}
 
 	Star GetStarOfPlanetoid(Planetoid which_planetoid) {

@@ -202,9 +202,6 @@ public class GateHoverDetailsScript : MonoBehaviour
 					break;
 				}
 
-			case 10:
-			case 11:
-			case 12:
 			case 13:
 				{
 					// The protection size is shown through the percent format as well, so
@@ -268,9 +265,6 @@ public class GateHoverDetailsScript : MonoBehaviour
 					break;
 				}
 
-			case 22:
-			case 23:
-			case 24:
 			case 25:
 				{
 					text = "Up to <color=green>" + Constants.SMALL_DILITHIUM_REFINERY_BASE_OUTPUT.ToString("n1") + " /week </color> of dilithium fuel created on this planet, dependant upon planetoid development and availability of Rare Resources" +

@@ -939,9 +939,9 @@ public class LoadOptionsScript : MonoBehaviour
         }
 
         //toggle orbits key
-        if (ES2.Exists("UserSettings.txt?tag=toggle orbits key"))
+        if (ES2.Exists("UserSettings.txt?tag=toggle orbit lines key"))
         {
-            input_control_manager_script.ToggleOrbitLinesKey = ES2.Load<KeyCode>("UserSettings.txt?tag=toggle orbits key");
+            input_control_manager_script.ToggleOrbitLinesKey = ES2.Load<KeyCode>("UserSettings.txt?tag=toggle orbit lines key");
             OptionsToggleOrbitsKey.GetComponentInChildren<TextMeshProUGUI>().text = "Toggle orbits Key: " + input_control_manager_script.ToggleOrbitLinesKey;
         }
         else

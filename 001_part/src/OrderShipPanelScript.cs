@@ -213,7 +213,7 @@ public class OrderShipPanelScript : MonoBehaviour
 
                 temp_slot_icon_prefab = Instantiate(slot_type_icon_prefabs[temp_slot_type]);
 
-                temp_slot_icon_prefab.transform.SetParent(cargo_slot_assignment_panel_background.transform);
+                temp_slot_icon_prefab.transform.SetParent(cargo_slot_assignment_panel);
                 temp_slot_icon_prefab.transform.localPosition = new Vector2(temp_middle_seed_x, temp_middle_seed_y);
 
                 temp_slot_type_used_onto_count++;
@@ -355,9 +355,8 @@ public class OrderShipPanelScript : MonoBehaviour
         new_object.GetComponent<OrderShip_TypePaneScript>().which_ship_type_is_this = 0;
         new_object.transform.SetParent(order_ship_panel_scrollview_content_transform, false);
         new_object.name = "order_ship_type_selection_panel_" + which_ship_type_to_add;
-        // The pane stores the type's own starship_type_id, which is then used as an index into
-        // starship_types when selected.
-        new_object.GetComponent<OrderShip_TypePaneScript>().which_ship_type_is_this = starship_manager_link.starship_types[which_ship_type_to_add].starship_type_id;
+        // The pane stores the type's index into starship_types, used when selected.
+        new_object.GetComponent<OrderShip_TypePaneScript>().which_ship_type_is_this = which_ship_type_to_add;
         new_object.GetComponent<OrderShip_TypePaneScript>().ship_type_name_text.text = starship_manager_link.starship_types[which_ship_type_to_add].starship_type_name;
         new_object.GetComponent<OrderShip_TypePaneScript>().ship_price_text.text = "$" + starship_manager_link.starship_types[which_ship_type_to_add].price_of_ship.ToString();
         new_object.GetComponent<OrderShip_TypePaneScript>().introduction_date_text.text = "2050";

@@ -1094,6 +1094,7 @@ public class SaveLoadManagerScript : MonoBehaviour {
 		int parent_index = simulation_master_script.celestial_object_link.FindCelestialObjectIndexFromID (parent_celestial_id);
 		if (parent_index == -1) {
 			Debug.LogError ("load planet, can't create planet of unknow parent, id " + celestial_object_id + ", parent id " + parent_celestial_id);
+			b.Read<string> (); b.Read<float> (); b.Read<float> (); b.Read<float> (); b.Read<float> (); b.Read<int> ();
 		} else {
 			GameObject parent = simulation_master_script.celestial_object_link.celestial_objects [parent_index].gameObject;
 
@@ -1918,9 +1919,7 @@ public class SaveLoadManagerScript : MonoBehaviour {
 		case "Galaxy_Dust_9_red_nebula_a(Clone)":
 			Instantiate(Globals.simulation_master.GetComponent<Random_Galaxy_Generator>().galaxy_dust_9_nebula_a, new Vector3(posX, posY, posZ), Quaternion.Euler(new Vector3(rotX, rotY, rotZ)), Globals.simulation_master.transform);
 			break;
-		// This case has no "(Clone)" suffix, unlike the others, so it only matches an object whose
-		// saved name has no suffix.
-		case "Galaxy_Dust_10_red_nebula_b":
+		case "Galaxy_Dust_10_red_nebula_b(Clone)":
 			Instantiate(Globals.simulation_master.GetComponent<Random_Galaxy_Generator>().galaxy_dust_10_nebula_b, new Vector3(posX, posY, posZ), Quaternion.Euler(new Vector3(rotX, rotY, rotZ)), Globals.simulation_master.transform);
 			break;
 		case "Galaxy_Dust_11_edge_blue(Clone)":

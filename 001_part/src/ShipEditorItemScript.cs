@@ -56,7 +56,7 @@ public class ShipEditorItemScript : MonoBehaviour, IBeginDragHandler, IDragHandl
                 {
                     for (int part_index = 0; part_index < ship_editor_script_link.lists[list_index].Count; part_index++)
                     {
-                        if (ship_editor_script_link.lists[list_index][part_index].name == element.name)
+                        if (ship_editor_script_link.lists[list_index][part_index].name == element.name.Replace("(Clone)", ""))
                         {
                             element.id = part_index;
                             // list_index is cast directly, so the order of lists must match the

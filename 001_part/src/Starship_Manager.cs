@@ -970,7 +970,7 @@ public class Starship_Manager : MonoBehaviour {
         Debug.Log("Starship arrived at destination system on interstellar leg " + starship_entry.name);
 
         //move ship to the system entry location
-        starship_entry.transform.position = simulation_master_link.GetComponent<Simulation_Master>().celestial_object_link.GetExitSystemLocationOfCurrentInterstellarLeg(simulation_master_link.celestial_object_link.celestial_objects[starship_entry.current_origin_planetoid].transform.parent.GetComponent<Star>().celestial_object_id, starship_entry.inside_which_star_system);
+        starship_entry.transform.position = simulation_master_link.GetComponent<Simulation_Master>().celestial_object_link.GetExitSystemLocationOfCurrentInterstellarLeg(starship_entry.inside_which_star_system, simulation_master_link.celestial_object_link.celestial_objects[starship_entry.current_origin_planetoid].transform.parent.GetComponent<Star>().celestial_object_id);
 
         //set ship for intra-system speed
         starship_entry.GetComponent<moving_starship>().ResetShipSpeedAndRate(starship_types[starship_entry.spaceship_type].star_system_top_speed, 1);

@@ -500,7 +500,7 @@ public class SteamClientScript : MonoBehaviour {
                 case "Galaxy_Dust_9_red_nebula_a(Clone)":
                     Instantiate(Globals.simulation_master.GetComponent<Random_Galaxy_Generator>().galaxy_dust_9_nebula_a, new Vector3(dust_x, dust_y, dust_z), Quaternion.Euler(new Vector3(dust_euler_x, dust_euler_y, dust_euler_z)), Globals.simulation_master.transform);
                     break;
-                case "Galaxy_Dust_10_red_nebula_b":
+                case "Galaxy_Dust_10_red_nebula_b(Clone)":
                     Instantiate(Globals.simulation_master.GetComponent<Random_Galaxy_Generator>().galaxy_dust_10_nebula_b, new Vector3(dust_x, dust_y, dust_z), Quaternion.Euler(new Vector3(dust_euler_x, dust_euler_y, dust_euler_z)), Globals.simulation_master.transform);
                     break;
                 case "Galaxy_Dust_11_edge_blue(Clone)":
