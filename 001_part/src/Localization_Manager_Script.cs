@@ -34,6 +34,8 @@ public class Localization_Manager_Script : MonoBehaviour
     {
         Translate(language);
         this.language = language;
+        foreach (Text_Localization_Script label in FindObjectsOfType<Text_Localization_Script>())
+            label.Translate(this);
     }
     
 

@@ -349,6 +349,7 @@ public class SteamClientScript : MonoBehaviour {
 
         Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.EndOfDayUIUpdate();
 
+        Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations = new float[ReadElementCount(p, sizeof(float))];
         for (int i = 0; i < Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length; i++) {
             Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations[i] = p.ReadSingle();
         }
@@ -772,7 +773,7 @@ public class SteamClientScript : MonoBehaviour {
             spawned_planet.GetComponent<Planetoid>().planetoid_interaction_handle.GetComponent<ScaleRelativeToCamera>().initialScale = spawned_planet.GetComponent<Planetoid>().planetoid_interaction_handle.transform.localScale;
             spawned_planet.GetComponent<Planetoid>().celestial_object_id = planet_id;
             spawned_planet.GetComponent<Planetoid>().celestial_object_type = Constants.Celestial_Object_Type.planetoid;
-            Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Insert(planet_id, spawned_planet.GetComponent<Planetoid>());
+            Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Insert(Mathf.Min(planet_id, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Count), spawned_planet.GetComponent<Planetoid>());
 
             if (!star_parent) {
                 parent.GetComponent<Star>().DeactivateSystem(false);
@@ -1039,7 +1040,7 @@ public class SteamClientScript : MonoBehaviour {
             Spaceport stored_spaceport_script = stored_spaceport_game_object.GetComponent<Spaceport>();
 
             stored_spaceport_script.spaceport_id = spaceport_id;
-            Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports.Insert(spaceport_id, stored_spaceport_script);
+            Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports.Insert(Mathf.Min(spaceport_id, Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports.Count), stored_spaceport_script);
             stored_spaceport_script.spaceport_type = new_type;
             stored_spaceport_script.planetoid_id_of_host = planetoid_id;
             stored_spaceport_script.colony_founded_by_which_company = p.ReadInt32();
@@ -1080,8 +1081,8 @@ public class SteamClientScript : MonoBehaviour {
             stored_spaceport_script.gate_initial_buy_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
             stored_spaceport_script.per_gate_monthly_cost = new float[Constants.MAX_NUMBER_OF_COMPANIES];
             for (int i = 0; i < Constants.MAX_NUMBER_OF_COMPANIES; i++) {
-                stored_spaceport_script.gate_initial_buy_cost[i] = p.ReadSingle();
                 stored_spaceport_script.per_gate_monthly_cost[i] = p.ReadSingle();
+                stored_spaceport_script.gate_initial_buy_cost[i] = p.ReadSingle();
                 for (int z = 0; z < 13; z++) {
                     stored_spaceport_script.spaceport_hangars[i, z] = p.ReadInt32();
                 }
@@ -1199,7 +1200,7 @@ public class SteamClientScript : MonoBehaviour {
                     new_cfh.current_credit_rating = p.ReadSingle();
                     existing_company.financial_history.Add(new_cfh);
                 }
-                Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.RemoteClientAfterCompanyUpdateUpdateUI(history_index);
+                Globals.simulation_master.GetComponent<Simulation_Master>().company_manager_link.RemoteClientAfterCompanyUpdateUpdateUI(company_id);
             }
         } else {
             GameObject new_company_holder = new GameObject();
@@ -1324,7 +1325,7 @@ public class SteamClientScript : MonoBehaviour {
             Debug.Log("Flight update for unkown flight, creating flight id " + flight_id);
             temp_flight = new Flight_Manager.class_flights();
             temp_flight.flight_id = flight_id;
-            Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights.Insert(flight_id, temp_flight);
+            Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights.Insert(Mathf.Min(flight_id, Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights.Count), temp_flight);
             actual_index = Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.FindFlightIndexFromID(flight_id);
         }
         temp_flight = Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights[actual_index];
@@ -1492,7 +1493,7 @@ public class SteamClientScript : MonoBehaviour {
         temp_starship.gameObject.SetActive(p.ReadBoolean());
         Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.EvaluateShipHiddenStatus(starship_id);
         Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.UpdateManageShipPanel(starship_id);
-        if ((Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[starship_id].owning_company == Globals.local_computer_company_id) && (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships_window_gameobject_link.activeSelf)) {
+        if ((Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[actual_index].owning_company == Globals.local_computer_company_id) && (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships_window_gameobject_link.activeSelf)) {
             Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(-5, false, false, false);
         }
         if (temp_starship.ship_status == Constants.ShipStatus.waiting_for_repair_ship || temp_starship.ship_status == Constants.ShipStatus.repairing_in_space) {
@@ -1658,9 +1659,9 @@ public class SteamClientScript : MonoBehaviour {
         ai_id = p.ReadInt32();
         actual_index = Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.FindAIIndexFromID(ai_id);
         if (actual_index != -1) {
-            int company_id = p.ReadInt32();
-            int difficulty = p.ReadInt32();
             AI existing_ai = Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.ai_list[actual_index];
+            existing_ai.difficulty = (Constants.Difficulty)p.ReadInt32();
+            existing_ai.motivation_type = (AI_Manager.AI_Motivation_Type)p.ReadInt32();
             int bases_size = p.ReadInt32();
             for (int i = 0; i < bases_size; i++) {
                 if (i < existing_ai.bases.Count) {
@@ -1774,6 +1775,7 @@ public class SteamClientScript : MonoBehaviour {
                     existing_ai.opportunities[i].origin_planet_id = p.ReadInt32();
                     existing_ai.opportunities[i].destination_planet_id = p.ReadInt32();
                     existing_ai.opportunities[i].score = p.ReadSingle();
+                    existing_ai.opportunities[i].scores = new float[ReadElementCount(p, sizeof(float))];
                     for (int j = 0; j < existing_ai.opportunities[i].scores.Length; j++) {
                         existing_ai.opportunities[i].scores[j] = p.ReadSingle();
                     }
@@ -1782,7 +1784,7 @@ public class SteamClientScript : MonoBehaviour {
                     int origin_planet_id = p.ReadInt32();
                     int destination_planet_id = p.ReadInt32();
                     float score = p.ReadSingle();
-                    float[] scores = new float[11];
+                    float[] scores = new float[ReadElementCount(p, sizeof(float))];
                     for (int j = 0; j < scores.Length; j++) {
                         scores[j] = p.ReadSingle();
                     }
@@ -1859,7 +1861,7 @@ public class SteamClientScript : MonoBehaviour {
                 int origin_planet_id = p.ReadInt32();
                 int destination_planet_id = p.ReadInt32();
                 float score = p.ReadSingle();
-                float[] scores = new float[9];
+                float[] scores = new float[ReadElementCount(p, sizeof(float))];
                 for (int j = 0; j < scores.Length; j++) {
                     scores[j] = p.ReadSingle();
                 }

@@ -201,6 +201,8 @@ public class SteamEntity : MonoBehaviour
             packetData = new byte[numBytes];
         }
 
+        // Once every celestial object the server announced has been created here, this client reports ready.
+        if (entity_state == Constants.EntityState.creating && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.total_expected_objects != 0 && Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Count >= Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.total_expected_objects) { entity_state = Constants.EntityState.ready; }
         using (MemoryStream stream = new MemoryStream(packetData))
         {
             using (BinaryWriter writer = new BinaryWriter(stream))

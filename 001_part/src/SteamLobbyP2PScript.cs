@@ -177,6 +177,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 		}
 
 
+		int player_slot = 0;
 		for (int i = 0; i < SteamMatchmaking.GetNumLobbyMembers(lobby_id); i++)
 		{
 			CSteamID current_player = SteamMatchmaking.GetLobbyMemberByIndex(lobby_id, i);
@@ -184,7 +185,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 			if (current_player != SteamUser.GetSteamID())
 			{
 
-				players[i] = current_player;
+				players[player_slot++] = current_player;
 				PingUser(current_player);
 
 			}
@@ -323,7 +324,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 			using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
 			{
 
-				uint packet_type = 0;
+				uint packet_type = (uint)Constants.MsgType.PingReply;
 
 				//header here
 				binaryWriter.Write(packet_type); //type 
@@ -448,9 +449,9 @@ public class SteamLobbyP2PScript : MonoBehaviour
 			len_of_names += game_settings_link.companies_to_setup[i].company_name.Length;
 
 		}
-		int packet_size = 297 + len_of_names * 2 + 2 * AI_Difficulty_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length+ 2 * Player_Difficulty_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length + 2 * Gamemode_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length 
-																		   + 2 * LobbyMode_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length + 2 * Lobby_Name_Input.GetComponentInChildren<TMP_InputField>().text.Length + 2 * Password_Input.GetComponentInChildren<TMP_InputField>().text.Length
-																		   + 2 *LobbyLoadGame.GetComponentInChildren<TMP_Dropdown>().captionText.text.Length;
+		int packet_size = 297 + System.Text.Encoding.UTF8.GetMaxByteCount(len_of_names) + System.Text.Encoding.UTF8.GetMaxByteCount(AI_Difficulty_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length)+ System.Text.Encoding.UTF8.GetMaxByteCount(Player_Difficulty_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length) + System.Text.Encoding.UTF8.GetMaxByteCount(Gamemode_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length) 
+																		   + System.Text.Encoding.UTF8.GetMaxByteCount(LobbyMode_Button.GetComponentInChildren<TextMeshProUGUI>().text.Length) + System.Text.Encoding.UTF8.GetMaxByteCount(Lobby_Name_Input.GetComponentInChildren<TMP_InputField>().text.Length) + System.Text.Encoding.UTF8.GetMaxByteCount(Password_Input.GetComponentInChildren<TMP_InputField>().text.Length)
+																		   + System.Text.Encoding.UTF8.GetMaxByteCount(LobbyLoadGame.GetComponentInChildren<TMP_Dropdown>().captionText.text.Length);
 
 
 		byte[] packet = new byte[packet_size];
@@ -697,7 +698,7 @@ public class SteamLobbyP2PScript : MonoBehaviour
 
 	public void SendCompanyNameUpdate(int company_id, string name)
 	{
-		int packet_size = 8 + 2 * name.Length;
+		int packet_size = 8 + System.Text.Encoding.UTF8.GetMaxByteCount(name.Length);
 		byte[] packet = new byte[packet_size];
 
 		using (MemoryStream memoryStream = new MemoryStream(packet))

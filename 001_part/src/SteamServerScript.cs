@@ -524,10 +524,10 @@ public class SteamServerScript : MonoBehaviour
 		String Message = p.ReadString ();
 		print ("Relay chat");
 
-		int length = 18 + (2 * Message.Length);
+		int length = 18 + System.Text.Encoding.UTF8.GetMaxByteCount(Message.Length);
 
 			
-		//size is 18 = 4byte msgtype + 4byte packettype + 8byte steamid (unity representation as uint64) + 2 bytes per char in the string.
+		//size is 18 = 4byte msgtype + 4byte packettype + 8byte steamid (unity representation as uint64) + at most 3 bytes per char in the string plus its length prefix.
 		byte[] array = new byte[length];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
@@ -555,10 +555,10 @@ public class SteamServerScript : MonoBehaviour
 
 		print ("Relay chat");
 
-		int length = 16 + (2 * message.Length);
+		int length = 16 + System.Text.Encoding.UTF8.GetMaxByteCount(message.Length);
 
 
-		//size is 16 = 4byte msgtype + 4byte packettype + 8byte steamid (unity representation as uint64) + 2 bytes per char in the string.
+		//size is 16 = 4byte msgtype + 4byte packettype + 8byte steamid (unity representation as uint64) + at most 3 bytes per char in the string plus its length prefix.
 		byte[] array = new byte[length];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
 			using (BinaryWriter binaryWriter = new BinaryWriter (memoryStream)) {
@@ -593,10 +593,10 @@ public class SteamServerScript : MonoBehaviour
 				byte[] array;
 
 				if (Entity.vr) {
-					int length = 98 + (2 * Entity.entity_name.Length);
+					int length = 98 + System.Text.Encoding.UTF8.GetMaxByteCount(Entity.entity_name.Length);
 					array = new byte[length];
 				} else {
-					int length = 50 + (2 * Entity.entity_name.Length);
+					int length = 50 + System.Text.Encoding.UTF8.GetMaxByteCount(Entity.entity_name.Length);
 					array = new byte[length];
 				}
 
@@ -703,7 +703,7 @@ public class SteamServerScript : MonoBehaviour
 	{
 		//send the id reply
 		// upon connecting, send client their id
-		int length = (5 * sizeof(int)) + (2 * entity.entity_name.Length);
+		int length = (5 * sizeof(int)) + System.Text.Encoding.UTF8.GetMaxByteCount(entity.entity_name.Length);
 		byte[] array = new byte[length];
 		using (MemoryStream memoryStream = new MemoryStream(array))
 		{
@@ -844,7 +844,7 @@ public class SteamServerScript : MonoBehaviour
 	{
 		//game state sending
 
-		int length = 45 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
+		int length = 49 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
 		byte[] array = new byte[length];
 
 		using (MemoryStream memoryStream = new MemoryStream(array))
@@ -862,6 +862,7 @@ public class SteamServerScript : MonoBehaviour
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().game_is_paused);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects.Count);
 
+				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length);
 				foreach (float reputation in Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations) {
 					binaryWriter.Write (reputation);
 				}
@@ -965,7 +966,7 @@ public class SteamServerScript : MonoBehaviour
 	private void SendFullGameUpdateToClient(SteamServerEntity Entity)
 	{
 		Debug.Log ("Send Full Game Update");
-		int length = 45 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
+		int length = 49 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
 		byte[] array = new byte[length];
 
 		using (MemoryStream memoryStream = new MemoryStream(array))
@@ -983,6 +984,7 @@ public class SteamServerScript : MonoBehaviour
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().game_is_paused);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects.Count);
 
+				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length);
 				foreach (float reputation in Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations) {
 					binaryWriter.Write (reputation);
 				}
@@ -1047,7 +1049,7 @@ public class SteamServerScript : MonoBehaviour
 
 	private void SendDust(int id, Transform dust, SteamServerEntity Entity)
 	{
-		int length = (9 * sizeof(int))  + (2 * dust.name.Length);
+		int length = (9 * sizeof(int))  + System.Text.Encoding.UTF8.GetMaxByteCount(dust.name.Length);
 		byte[] array = new byte[length];
 
 		using (MemoryStream memoryStream = new MemoryStream(array))
@@ -1104,7 +1106,7 @@ public class SteamServerScript : MonoBehaviour
 
 	private void SendStarUpdate(Star star, SteamServerEntity Entity, bool reliable)
 	{
-		int length = (42 * sizeof(int)) + (4 *star.system_company_reputations.Length) + (2 * star.name.Length);
+		int length = (42 * sizeof(int)) + (4 *star.system_company_reputations.Length) + System.Text.Encoding.UTF8.GetMaxByteCount(star.name.Length);
 
 		byte[] array = new byte[length];
 
@@ -1168,7 +1170,7 @@ public class SteamServerScript : MonoBehaviour
 
 	public void SendPlanetUpdate(Planetoid planet, SteamServerEntity Entity, bool reliable)
 	{
-		int length = (90 * sizeof(int)) + (4 *planet.local_company_reputation.Length) + (4 *planet.passengers_waiting.Count) + (2 * planet.name.Length) + (28 * planet.surface_buildings.Count);
+		int length = (90 * sizeof(int)) + (4 *planet.local_company_reputation.Length) + (4 *planet.passengers_waiting.Count) + System.Text.Encoding.UTF8.GetMaxByteCount(planet.name.Length) + (28 * planet.surface_buildings.Count);
 
 		byte[] array = new byte[length];
 
@@ -1379,9 +1381,9 @@ public class SteamServerScript : MonoBehaviour
 	{
 		int length = 0;
 		if (send_full_history) {
-			length = 67 + (25 * company.loans.Count) + (48 * company.company_ledger.Count) + (36 * company.financial_history.Count) + (2 * company.company_name.Length);
+			length = 67 + (25 * company.loans.Count) + (48 * company.company_ledger.Count) + (36 * company.financial_history.Count) + System.Text.Encoding.UTF8.GetMaxByteCount(company.company_name.Length);
 		} else {
-			length = 67 + (25 * company.loans.Count) + (48 * company.company_ledger_to_send.Count) + (36 * company.financial_history_to_send.Count) + (2 * company.company_name.Length);
+			length = 67 + (25 * company.loans.Count) + (48 * company.company_ledger_to_send.Count) + (36 * company.financial_history_to_send.Count) + System.Text.Encoding.UTF8.GetMaxByteCount(company.company_name.Length);
 		}
 
 		byte[] array = new byte[length];
@@ -1497,7 +1499,7 @@ public class SteamServerScript : MonoBehaviour
 		for (int i = 0; i < 8; i++) {
 			string_sizes += game_settings_script_link.companies_to_setup [i].company_name.Length;
 		}
-		int length = 264 + (2 * string_sizes);
+		int length = 264 + System.Text.Encoding.UTF8.GetMaxByteCount(string_sizes);
 		byte[] array = new byte[length];
 
 		using (MemoryStream memoryStream = new MemoryStream(array))
@@ -1527,7 +1529,7 @@ public class SteamServerScript : MonoBehaviour
 
 	public void SendFlightUpdate(Flight_Manager.class_flights flight, SteamServerEntity Entity, bool reliable)
 	{
-		int length = (7 * sizeof(int)) + (4 * flight.ships_assigned_to_this_flight.Count) + (168 * flight.planetoid_stops_for_this_flight.Count) + (2 * flight.flight_name.Length);
+		int length = (7 * sizeof(int)) + (4 * flight.ships_assigned_to_this_flight.Count) + (168 * flight.planetoid_stops_for_this_flight.Count) + System.Text.Encoding.UTF8.GetMaxByteCount(flight.flight_name.Length);
 
 		byte[] array = new byte[length];
 
@@ -1576,7 +1578,7 @@ public class SteamServerScript : MonoBehaviour
 
 	public void SendShipUpdate(Starship ship, SteamServerEntity Entity, bool reliable)
 	{
-		int length = 229 + (2 * ship.spaceship_name.Length) + (4 * ship.slot_type_1_containing.Length) + (4 * ship.slot_type_2_containing.Length) + (4 * ship.slot_type_3_containing.Length) + (4 * ship.slot_type_4_containing.Length) + (4 * ship.slot_type_5_passengers.Length) + (4 * ship.slot_type_6_passengers.Length) + (4 * ship.slot_type_7_passengers.Length);
+		int length = 229 + System.Text.Encoding.UTF8.GetMaxByteCount(ship.spaceship_name.Length) + (4 * ship.slot_type_1_containing.Length) + (4 * ship.slot_type_2_containing.Length) + (4 * ship.slot_type_3_containing.Length) + (4 * ship.slot_type_4_containing.Length) + (4 * ship.slot_type_5_passengers.Length) + (4 * ship.slot_type_6_passengers.Length) + (4 * ship.slot_type_7_passengers.Length);
 
 		byte[] array = new byte[length];
 
@@ -1849,7 +1851,7 @@ public class SteamServerScript : MonoBehaviour
 			cargo_types += ai.ships [i].ai_cargo_types.Count;
 		}
 
-		int length = (10 * sizeof(int)) + (3 * sizeof(int) * ai.bases.Count) + (2 * sizeof(int) * ai.actions.Count) + (9 * sizeof(int) * ai.flights.Count) + (3 * sizeof(int) * ai.ships.Count) + (16 * sizeof(int) * ai.opportunities.Count) + (4 * ids) + (4 * gate_ids) + (4 * cargo_types);
+		int length = (10 * sizeof(int)) + (3 * sizeof(int) * ai.bases.Count) + (2 * sizeof(int) * ai.actions.Count) + (9 * sizeof(int) * ai.flights.Count) + (3 * sizeof(int) * ai.ships.Count) + (17 * sizeof(int) * ai.opportunities.Count) + (4 * ids) + (4 * gate_ids) + (4 * cargo_types);
 
 		byte[] array = new byte[length];
 
@@ -1908,7 +1910,8 @@ public class SteamServerScript : MonoBehaviour
 					binaryWriter.Write (ai.opportunities [i].origin_planet_id);
 					binaryWriter.Write (ai.opportunities [i].destination_planet_id);
 					binaryWriter.Write (ai.opportunities [i].score);
-					foreach(float score in ai.opportunities [i].scores){
+					binaryWriter.Write (ai.opportunities [i].scores == null ? 0 : ai.opportunities [i].scores.Length);
+					foreach(float score in ai.opportunities [i].scores ?? new float[0]){
 						binaryWriter.Write (score);
 					}
 					binaryWriter.Write (ai.opportunities [i].distance);
@@ -2028,8 +2031,6 @@ public class SteamServerScript : MonoBehaviour
 
 	public void SendGameJoinInvite (CSteamID entity)
 	{
-		Ping (entity);
-
 		print ("Send Reconnect Request To Disconnected Player: " + SteamFriends.GetFriendPersonaName(entity));
 		byte[] array = new byte[4];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
@@ -2038,6 +2039,7 @@ public class SteamServerScript : MonoBehaviour
 			}
 		}
 		SendP2PPacket (array, entity, true);
+		Ping (entity); // after the invite, so the invited client already knows this server and answers on the server's channel
 	}
 
 	private void CreateCompany(SteamServerEntity entity)

@@ -13,33 +13,33 @@ namespace Steamworks
 	public struct LobbyKicked_t { public const int k_iCallback = 512; public ulong m_ulSteamIDLobby; public ulong m_ulSteamIDAdmin; public byte m_bKickedDueToDisconnect; }
 	public struct LobbyCreated_t { public const int k_iCallback = 513; public EResult m_eResult; public ulong m_ulSteamIDLobby; }
 	public struct FavoritesListAccountsUpdated_t { public const int k_iCallback = 516; public EResult m_eResult; }
-	public struct GameLobbyJoinRequested_t { public const int k_iCallback = 333; public CSteamID m_steamIDLobby; public CSteamID m_steamIDFriend; }
+	public struct GameLobbyJoinRequested_t { public const int k_iCallback = 333; public CSteamID m_steamIDLobby; }
 
 	// Networking
 	public struct P2PSessionRequest_t { public CSteamID m_steamIDRemote; }
-	public struct P2PSessionConnectFail_t { public CSteamID m_steamIDRemote; public byte m_eP2PSessionError; }
+	public struct P2PSessionConnectFail_t { public CSteamID m_steamIDRemote; }
 
 	// Game server
 	public struct SteamServersConnected_t { }
-	public struct SteamServerConnectFailure_t { public EResult m_eResult; public bool m_bStillRetrying; }
-	public struct SteamServersDisconnected_t { public EResult m_eResult; }
-	public struct GSPolicyResponse_t { public byte m_bSecure; }
+	public struct SteamServerConnectFailure_t { }
+	public struct SteamServersDisconnected_t { }
+	public struct GSPolicyResponse_t { }
 	public struct ValidateAuthTicketResponse_t { public CSteamID m_SteamID; }
 
 	// Stats, achievements, leaderboards
 	public struct UserStatsReceived_t { public ulong m_nGameID; public EResult m_eResult; public CSteamID m_steamIDUser; }
-	public struct UserStatsStored_t { public ulong m_nGameID; public EResult m_eResult; }
-	public struct UserAchievementStored_t { public ulong m_nGameID; public string m_rgchAchievementName; }
+	public struct UserStatsStored_t { }
+	public struct UserAchievementStored_t { }
 	public struct UserStatsUnloaded_t { public const int k_iCallback = 1108; public CSteamID m_steamIDUser; }
 	public struct UserAchievementIconFetched_t { }
 	public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public byte m_bLeaderboardFound; }
 	public struct LeaderboardScoresDownloaded_t { public SteamLeaderboard_t m_hSteamLeaderboard; public SteamLeaderboardEntries_t m_hSteamLeaderboardEntries; public int m_cEntryCount; }
-	public struct LeaderboardScoreUploaded_t { public byte m_bSuccess; public SteamLeaderboard_t m_hSteamLeaderboard; public int m_nScore; public byte m_bScoreChanged; public int m_nGlobalRankNew; public int m_nGlobalRankPrevious; }
+	public struct LeaderboardScoreUploaded_t { public byte m_bScoreChanged; public int m_nGlobalRankNew; }
 	public struct NumberOfCurrentPlayers_t { public const int k_iCallback = 1107; public byte m_bSuccess; public int m_cPlayers; }
 	public struct GlobalAchievementPercentagesReady_t { public const int k_iCallback = 1110; public ulong m_nGameID; public EResult m_eResult; }
 	public struct LeaderboardUGCSet_t { public const int k_iCallback = 1111; public EResult m_eResult; public SteamLeaderboard_t m_hSteamLeaderboard; }
 	public struct GlobalStatsReceived_t { public const int k_iCallback = 1112; public ulong m_nGameID; public EResult m_eResult; }
-	public struct LeaderboardEntry_t { public CSteamID m_steamIDUser; public int m_nGlobalRank; public int m_nScore; public int m_cDetails; }
+	public struct LeaderboardEntry_t { public CSteamID m_steamIDUser; public int m_nGlobalRank; public int m_nScore; }
 
 	// Workshop (UGC) and remote storage
 	public struct SteamUGCDetails_t
@@ -74,7 +74,7 @@ namespace Steamworks
 	public struct SteamUGCQueryCompleted_t { public const int k_iCallback = 3401; public UGCQueryHandle_t m_handle; public EResult m_eResult; public uint m_unNumResultsReturned; public uint m_unTotalMatchingResults; public bool m_bCachedData; }
 	public struct SteamUGCRequestUGCDetailsResult_t { public const int k_iCallback = 3402; public SteamUGCDetails_t m_details; public bool m_bCachedData; }
 	public struct CreateItemResult_t { public const int k_iCallback = 3403; public EResult m_eResult; public PublishedFileId_t m_nPublishedFileId; public bool m_bUserNeedsToAcceptWorkshopLegalAgreement; }
-	public struct SubmitItemUpdateResult_t { public const int k_iCallback = 3404; public EResult m_eResult; public bool m_bUserNeedsToAcceptWorkshopLegalAgreement; public PublishedFileId_t m_nPublishedFileId; }
+	public struct SubmitItemUpdateResult_t { public const int k_iCallback = 3404; public EResult m_eResult; public bool m_bUserNeedsToAcceptWorkshopLegalAgreement; }
 	public struct ItemInstalled_t { public const int k_iCallback = 3405; public AppId_t m_unAppID; public PublishedFileId_t m_nPublishedFileId; }
 	public struct DownloadItemResult_t { public const int k_iCallback = 3406; public AppId_t m_unAppID; public PublishedFileId_t m_nPublishedFileId; public EResult m_eResult; }
 	public struct UserFavoriteItemsListChanged_t { public const int k_iCallback = 3407; public PublishedFileId_t m_nPublishedFileId; public EResult m_eResult; public bool m_bWasAddRequest; }

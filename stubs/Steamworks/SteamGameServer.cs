@@ -29,7 +29,7 @@ namespace Steamworks
 		{
 			if (!SteamStandIn.game_server_logged_on) return;
 			SteamStandIn.game_server_logged_on = false;
-			CallbackDispatcher.Post(new SteamServersDisconnected_t { m_eResult = EResult.k_EResultOK }, true);
+			CallbackDispatcher.Post(new SteamServersDisconnected_t(), true);
 		}
 
 		// Not VAC-secured: there is no anti-cheat here.

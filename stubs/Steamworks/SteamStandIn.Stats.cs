@@ -54,7 +54,7 @@ namespace Steamworks
 
 		internal static bool StoreStats()
 		{
-			CallbackDispatcher.Post(new UserStatsStored_t { m_nGameID = AppId.m_AppId, m_eResult = EResult.k_EResultOK });
+			CallbackDispatcher.Post(new UserStatsStored_t());
 			StatsChanged?.Invoke();
 			return true;
 		}
@@ -101,16 +101,14 @@ namespace Steamworks
 		internal static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t handle, ELeaderboardUploadScoreMethod method, int score)
 		{
 			SteamAPICall_t call = CallbackDispatcher.NewCall();
-			LeaderboardScoreUploaded_t result = new LeaderboardScoreUploaded_t { m_hSteamLeaderboard = handle, m_nScore = score };
+			LeaderboardScoreUploaded_t result = new LeaderboardScoreUploaded_t();
 			lock (gate) {
 				if (leaderboards.TryGetValue(handle.m_SteamLeaderboard, out Leaderboard board)) {
 					ulong me = LocalUser.m_SteamID;
 					bool had = board.scores.TryGetValue(me, out int old);
-					result.m_nGlobalRankPrevious = had ? Ranked(board).FindIndex(kv => kv.Key == me) + 1 : 0;
-					bool change = !had || method == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate || score > old;
-					if (change) board.scores[me] = score;
-					result.m_bSuccess = 1;
-					result.m_bScoreChanged = (byte)(change && (!had || old != score) ? 1 : 0);
+					bool replace = !had || method == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate || score > old;
+					if (replace) board.scores[me] = score;
+					result.m_bScoreChanged = (byte)(replace && (!had || old != score) ? 1 : 0);
 					result.m_nGlobalRankNew = Ranked(board).FindIndex(kv => kv.Key == me) + 1;
 				}
 			}

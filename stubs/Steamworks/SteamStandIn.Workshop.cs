@@ -132,7 +132,7 @@ namespace Steamworks
 				}
 				WorkshopChanged?.Invoke(item);
 			}
-			CallbackDispatcher.PostResult(call, new SubmitItemUpdateResult_t { m_eResult = result, m_nPublishedFileId = new PublishedFileId_t(item != null ? item.id : 0) });
+			CallbackDispatcher.PostResult(call, new SubmitItemUpdateResult_t { m_eResult = result });
 			return call;
 		}
 

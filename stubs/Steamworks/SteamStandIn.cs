@@ -1,7 +1,11 @@
-// Stand-in for the Steam client itself: who the local user is, this host's game server id and the stand-in's shared folder (Steam is not available here).
+// Stand-in for the Steam client itself: who the local user is, this host's game server id, the stand-in's shared folder and the other users on this machine (Steam is not available here).
+// Each host writes Folder/users/<steamid>.json = {"id", "name", "pid"} at start; other hosts read it for GetFriendPersonaName,
+// and a user counts as online (a friend, a live lobby member) while that process runs.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json;
 
 namespace Steamworks
 {
@@ -43,6 +47,91 @@ namespace Steamworks
 		/// <summary>Recorded voice bytes waiting for GetVoice; filled by whatever records.</summary>
 		internal static readonly List<byte> voice_buffer = new List<byte>();
 
+		internal sealed class UserFile
+		{
+			public ulong id;
+			public string name;
+			public int pid;
+		}
+
+		private static bool started;
+		private static readonly HashSet<ulong> online_users = new HashSet<ulong>();
+		private static readonly Stopwatch since_user_scan = new Stopwatch();
+
+		/// <summary>Writes this user's file and opens the user's P2P port; done once, from SteamAPI.Init or the first pump.</summary>
+		internal static void Start()
+		{
+			lock (gate) {
+				if (started) return;
+				started = true;
+			}
+			UserFile me = new UserFile { id = LocalUser.m_SteamID, name = LocalUserName, pid = Environment.ProcessId };
+			WriteFileAtomic(Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "users")).FullName, LocalUser.m_SteamID + ".json"), JsonConvert.SerializeObject(me));
+			Endpoint(false);
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => { RemoveEndpoint(true); RemoveEndpoint(false); };
+		}
+
+		/// <summary>Writes through a temporary file and a rename, so readers never see half a file.</summary>
+		internal static void WriteFileAtomic(string path, string text)
+		{
+			string temp = path + "." + Environment.ProcessId + ".tmp";
+			File.WriteAllText(temp, text);
+			File.Move(temp, path, true);
+		}
+
+		internal static UserFile ReadUser(ulong id)
+		{
+			try {
+				return JsonConvert.DeserializeObject<UserFile>(File.ReadAllText(Path.Combine(Folder, "users", id + ".json")));
+			} catch (IOException) {
+				return null;
+			} catch (JsonException) {
+				return null;
+			}
+		}
+
+		private static bool ProcessRuns(int pid)
+		{
+			try {
+				using (Process p = Process.GetProcessById(pid)) return !p.HasExited;
+			} catch (ArgumentException) {
+				return false;
+			} catch (InvalidOperationException) {
+				return false;
+			}
+		}
+
+		/// <summary>Once a second (true when it ran): who of the users on this machine still runs (friends list, online state).</summary>
+		internal static bool ScanUsers()
+		{
+			if (since_user_scan.IsRunning && since_user_scan.ElapsedMilliseconds < 1000) return false;
+			since_user_scan.Restart();
+			HashSet<ulong> now = new HashSet<ulong>();
+			string dir = Path.Combine(Folder, "users");
+			if (Directory.Exists(dir)) {
+				foreach (string file in Directory.GetFiles(dir, "*.json")) {
+					if (!ulong.TryParse(Path.GetFileNameWithoutExtension(file), out ulong id) || id == LocalUser.m_SteamID) continue;
+					UserFile u = ReadUser(id);
+					if (u != null && ProcessRuns(u.pid)) now.Add(id);
+				}
+			}
+			lock (gate) {
+				online_users.Clear();
+				online_users.UnionWith(now);
+				friends.Clear();
+				foreach (ulong id in now) friends.Add(new CSteamID(id));
+			}
+			return true;
+		}
+
+		/// <summary>False only for a user whose file names a process that no longer runs.</summary>
+		internal static bool UserAlive(ulong id)
+		{
+			if (id == LocalUser.m_SteamID) return true;
+			UserFile u = ReadUser(id);
+			return u == null || ProcessRuns(u.pid);
+		}
+
 		private static ulong ReadUserId()
 		{
 			string s = Environment.GetEnvironmentVariable("STEAM_USER_ID");
@@ -54,12 +143,16 @@ namespace Steamworks
 			lock (gate) {
 				if (persona_names.TryGetValue(id.m_SteamID, out string name)) return name;
 			}
-			return id == GameServerId ? "Server" : "[unknown]";
+			if (id == GameServerId) return "Server";
+			UserFile u = ReadUser(id.m_SteamID);
+			if (u == null || u.name == null) return "[unknown]";
+			lock (gate) { persona_names[id.m_SteamID] = u.name; }
+			return u.name;
 		}
 
 		internal static bool IsOnline(CSteamID id)
 		{
-			lock (gate) { return persona_names.ContainsKey(id.m_SteamID); }
+			lock (gate) { return id == LocalUser || online_users.Contains(id.m_SteamID); }
 		}
 	}
 }
