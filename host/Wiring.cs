@@ -56,6 +56,7 @@ namespace Host
 		readonly List<GameObject> existing = new List<GameObject>();
 		readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 		readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		readonly List<(Component, JToken)> pending = new List<(Component, JToken)>();
 		readonly Queue<(Component, int)> to_wire = new Queue<(Component, int)>();
 		readonly HashSet<Component> wired = new HashSet<Component>(ReferenceEqualityComparer.Instance);
 		readonly JsonSerializer serializer;
@@ -165,9 +166,17 @@ namespace Host
 				foreach (var pair in values)
 				{
 					Component c = go.GetComponent(FindType(pair.Key));
-					if (c != null) Populate(c, pair.Value);
+					if (c != null) pending.Add((c, pair.Value));
 				}
 			return go;
+		}
+
+		/// <summary>Values of the specs, put on once every object they may name exists.</summary>
+		void ApplyPending()
+		{
+			var list = pending.ToArray();
+			pending.Clear();
+			foreach (var (c, v) in list) Populate(c, v);
 		}
 
 		public void Populate(object target, JToken values)
@@ -199,7 +208,7 @@ namespace Host
 		static bool IsObjectType(Type t) => typeof(Object).IsAssignableFrom(t);
 
 		static bool IsSerializableClass(Type t) =>
-			t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsSerializable && !IsObjectType(t) && t != typeof(string) && !t.IsArray;
+			t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && !IsObjectType(t) && t != typeof(string) && !t.IsArray;
 
 		static bool CanSerialize(Type t)
 		{
@@ -209,7 +218,7 @@ namespace Host
 		}
 
 		static bool CanSerializeElement(Type t) =>
-			t.IsPrimitive || t.IsEnum || t == typeof(string) || IsObjectType(t) || IsSerializableClass(t) || (t.IsValueType && (t.IsSerializable || t.Assembly == engine_assembly));
+			t.IsPrimitive || t.IsEnum || t == typeof(string) || IsObjectType(t) || IsSerializableClass(t) || (t.IsValueType && (t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == engine_assembly));
 
 		public static IEnumerable<FieldInfo> SerializedFields(Type t)
 		{
@@ -217,7 +226,7 @@ namespace Host
 			for (; t != null && t != typeof(object) && t.Assembly != engine_assembly; t = t.BaseType) stack.Insert(0, t);
 			foreach (Type k in stack)
 				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && !f.IsDefined(typeof(CompilerGeneratedAttribute))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsDefined(typeof(CompilerGeneratedAttribute))
 						&& (f.IsPublic || f.IsDefined(typeof(SerializeField))) && CanSerialize(f.FieldType))
 						yield return f;
 		}
@@ -270,6 +279,7 @@ namespace Host
 		/// <summary>Applies data/&lt;Component&gt;.json to each component, then wires every built object's components.</summary>
 		public void Finish()
 		{
+			ApplyPending();
 			foreach (GameObject go in built.ToArray())
 				foreach (Transform t in Descendants(go.transform))
 					foreach (Component c in t.gameObject.GetComponents<Component>())
@@ -337,6 +347,7 @@ namespace Host
 				Type t = FindType(name);
 				if (t != null && go.GetComponentInChildren(t, true) == null) go.AddComponent(t);
 			}
+			Queue(go, 2);
 		}
 
 		Object Resolve(Component owner, string key, string name, Type type, int depth)
@@ -344,7 +355,7 @@ namespace Host
 			if (Rule(data.fields, key) is JToken rule && rule.Type != JTokenType.Array) return FromRule(owner, rule, name, type, depth);
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = FindNamed(Root(owner.transform), name) ?? (named.TryGetValue(name, out GameObject n) ? n : null);
+				GameObject go = Local(owner, name) ?? (named.TryGetValue(name, out GameObject n) ? n : null);
 				if (go != null) return As(go, type);
 				if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && Singleton(type))
 				{
@@ -359,7 +370,8 @@ namespace Host
 		Object FromRule(Component owner, JToken rule, string name, Type type, int depth)
 		{
 			if (rule.Type == JTokenType.Null) return null;
-			if (rule.Type == JTokenType.String) return Reference((string)rule, type, owner);
+			if (rule.Type == JTokenType.String)
+				return Reference((string)rule, type, owner, false) ?? Create(owner, name, type, IsPrefabName(name), true, null, depth);
 			JObject o = (JObject)rule;
 			return Create(owner, (string)o["name"] ?? name, type, (bool?)o["prefab"] ?? IsPrefabName(name), (bool?)o["active"] ?? true,
 				o["c"]?.ToObject<List<string>>(), depth);
@@ -420,9 +432,15 @@ namespace Host
 
 		Object Placeholder(Type type, string name)
 		{
-			Object o = typeof(ScriptableObject).IsAssignableFrom(type)
-				? ScriptableObject.CreateInstance(type)
-				: (Object)Activator.CreateInstance(type, true);
+			Object o;
+			if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+			else
+			{
+				ConstructorInfo ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.OrderBy(c => c.GetParameters().Length).First();
+				o = (Object)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1
+					: p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+			}
 			o.name = name;
 			if (data.values.TryGetValue(type.Name, out JToken v)) Populate(o, v);
 			Normalize(o, 0);
@@ -454,13 +472,13 @@ namespace Host
 		}
 
 		/// <summary>A name in data: an object of the owner's hierarchy, a prefab of prefabs.json, a scene object, or art.</summary>
-		public Object Reference(string name, Type type, Component owner)
+		public Object Reference(string name, Type type, Component owner, bool must = true)
 		{
-			GameObject go = (owner != null ? FindNamed(Root(owner.transform), name) : null) ?? Prefab(name, owner)
+			GameObject go = (owner != null ? Local(owner, name) : null) ?? Prefab(name, owner)
 				?? (named.TryGetValue(name, out GameObject n) ? n : null);
 			if (go != null) return As(go, type);
 			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Placeholder(type, name);
-			Debug.LogError("host: data names unknown object " + name);
+			if (must) Debug.LogError("host: data names unknown object " + name);
 			return null;
 		}
 
@@ -470,8 +488,12 @@ namespace Host
 			if (data.prefabs?[name] is not JObject spec) return null;
 			JObject s = (JObject)spec.DeepClone();
 			s["name"] = name;
+			var outer = pending.ToArray();
+			pending.Clear();
 			GameObject go = Build(s, PrefabRoot(owner ?? built[0].transform));
 			prefabs[name] = go;
+			ApplyPending();
+			pending.AddRange(outer);
 			foreach (Transform t in Descendants(go.transform))
 			{
 				foreach (Component c in t.gameObject.GetComponents<Component>())
@@ -479,6 +501,15 @@ namespace Host
 				Queue(t.gameObject, 1);
 			}
 			return go;
+		}
+
+		/// <summary>An object of that name under the owner, or anywhere in the owner's prefab.</summary>
+		static GameObject Local(Component owner, string name)
+		{
+			GameObject go = FindNamed(owner.transform, name);
+			if (go != null) return go;
+			Transform root = Root(owner.transform);
+			return root.parent != null ? FindNamed(root, name) : null;
 		}
 
 		/// <summary>The scene root above t, or the prefab root when t is inside a prefab.</summary>

@@ -1,0 +1,59 @@
+using Host;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("host")]
+	public class HostStartTests
+	{
+		[Fact]
+		public void PredefinedNormalGameStartsAndTheClockRuns()
+		{
+			GameHost host = new GameHost();
+			host.Start();
+			Assert.Contains("Single Player", host.Run("show Main_Menu"));
+
+			host.Run("click Canvas MenuScript.Single_Player_Button_Press");
+			host.Run("click Canvas MenuScript.Predefined_New_Game_Button_Press");
+			host.Run("click Canvas MenuScript.PredefinedNormalButtonPressed");
+			host.Run("click Canvas MenuScript.PredefinedOptionsAcceptButtonPress");
+			host.Wait(1);
+
+			Assert.Equal(4, UnityEngine.GameObject.Find("Simulation_Master").GetComponent<Company_Manager>().companies.Count);
+			Assert.True(UnityEngine.GameObject.Find("Simulation_Master").GetComponent<Celestial_Object_Manager>().celestial_objects.Count > 25);
+			string hud = host.Run("show HUD");
+			Assert.Contains("Interstellar Transport", hud);
+			Assert.Contains("$225,000.00", hud);
+			Assert.Contains("1/1/2050", hud);
+
+			host.Wait(10);
+			Assert.Contains("3/1/2050", host.Run("show HUD"));
+
+			host.Run("click Simulation_Master Simulation_Master.PauseButtonClicked");
+			host.Wait(10);
+			Assert.Contains("3/1/2050", host.Run("show HUD"));
+
+			host.Run("click InGame_Menu InGame_Menu_Script.ExitGameButtonPress");
+			Assert.True(host.QuitRequested);
+		}
+
+		[Fact]
+		public void CustomGameWithTwentyStarsAndThreeAICompaniesStarts()
+		{
+			GameHost host = new GameHost();
+			host.Start();
+			host.Run("click Canvas MenuScript.Single_Player_Button_Press");
+			host.Run("click Canvas MenuScript.Custom_Game_Button_Press");
+			host.Run("click StarsSlider_Slider Slider.value 20");
+			host.Run("click Custom_Select_Button CustomGameButtonScript.Custom_Select_Button_Press");
+			for (int i = 1; i <= 3; i++) host.Run("click Canvas MenuScript.Lobby_Add_Company Company_" + i);
+			host.Run("click Canvas MenuScript.Lobby_Start_Game_Button");
+			host.Wait(1);
+
+			UnityEngine.GameObject master = UnityEngine.GameObject.Find("Simulation_Master");
+			Assert.Equal(4, master.GetComponent<Company_Manager>().companies.Count);
+			Assert.Equal(20, master.GetComponent<Celestial_Object_Manager>().celestial_objects.FindAll(o => o is Star).Count);
+			Assert.Contains("$300,000.00", host.Run("show HUD"));
+		}
+	}
+}
