@@ -20,8 +20,11 @@ namespace Host
 		/// <summary>Resets the engine and loads the scene as the player's game would start it.</summary>
 		public void Start(string scene = "main_menu")
 		{
+			// A game run before in this process quits first: its Steam session ends (lobbies left, P2P closed), as on a game's exit.
+			Steamworks.GameServer.Shutdown();
+			Steamworks.SteamAPI.Shutdown();
 			Engine.Reset();
-			SceneManager.sceneNames = new[] { "main_menu", "loading_screen", "main_game" };
+			SceneManager.sceneNames = new[] { "main_menu", "main_game", "loading_screen" };
 			SceneManager.sceneBuilder = Scenes.Build;
 			SceneManager.LoadScene(scene);
 			Frame();
@@ -41,6 +44,27 @@ namespace Host
 			for (int i = 0; i < frames && !Engine.quitRequested; i++) Frame();
 		}
 
+		/// <summary>Runs frames at real-time pace (so another host process can act meanwhile) until the texts shown
+		/// under the object contain the text, or the seconds run out; false on time out.</summary>
+		public bool WaitFor(string name, string text, float seconds)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			double last = 0;
+			while (clock.Elapsed.TotalSeconds < seconds && !Engine.quitRequested)
+			{
+				// A frame lasts as long as it really took (at least frame_seconds, at most 0.1 s as Unity caps a slow frame).
+				double now = clock.Elapsed.TotalSeconds;
+				Engine.Frame((float)Math.Min(Math.Max(now - last, frame_seconds), 0.1));
+				last = now;
+				Steamworks.SteamAPI.RunCallbacks();
+				Steamworks.GameServer.RunCallbacks();
+				try { if (Show(name).Contains(text)) return true; } catch (HostException) { }
+				int rest = (int)((last + frame_seconds - clock.Elapsed.TotalSeconds) * 1000);
+				if (rest > 0) System.Threading.Thread.Sleep(rest);
+			}
+			return false;
+		}
+
 		/// <summary>Carries out one input line; returns what a show line printed (else "").</summary>
 		public string Run(string line)
 		{
@@ -57,7 +81,18 @@ namespace Host
 						Frame();
 						return "";
 					case "text": Text(words[1], string.Join(" ", words.Skip(2))); return "";
+					case "hold":
+						Input.SetKeyHeld((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words.Length < 3 || bool.Parse(words[2]));
+						Frame();
+						return "";
+					case "drag": Drag(words); return "";
+					case "hover": Hover(words.Length > 1 ? Find(words[1]) : null); return "";
+					case "scroll":
+						Input.SetMouseScrollDelta(new Vector2(0f, float.Parse(words[1], CultureInfo.InvariantCulture)));
+						Frame();
+						return "";
 					case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return "";
+					case "waitfor": return WaitFor(words[1], words[2], words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 30f) ? "" : TimedOut(line);
 					case "show": return Show(words[1]);
 					default: Console.Error.WriteLine("host: unknown input line: " + line); return "";
 				}
@@ -68,6 +103,31 @@ namespace Host
 				return "";
 			}
 		}
+
+		GameObject hovered;
+
+		/// <summary>The pointer moves onto the object (none: off everything): OnMouseExit on the one it leaves,
+		/// OnMouseEnter and OnMouseOver on the new one's components, as Unity's mouse events call them.</summary>
+		void Hover(GameObject go)
+		{
+			if (hovered != null && hovered != go) MouseEvent(hovered, "OnMouseExit");
+			if (go != null && hovered != go) MouseEvent(go, "OnMouseEnter");
+			hovered = go;
+			if (go != null) MouseEvent(go, "OnMouseOver");
+			Frame();
+		}
+
+		static void MouseEvent(GameObject go, string name)
+		{
+			foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
+			{
+				if (m == null || !m.enabled) continue;
+				try { m.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(m, null); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			}
+		}
+
+		static string TimedOut(string line) { Console.Error.WriteLine("host: timed out (" + line + ")"); return ""; }
 
 		class HostException : Exception { public HostException(string m) : base(m) { } }
 
@@ -86,9 +146,19 @@ namespace Host
 			return words.ToArray();
 		}
 
-		/// <summary>A GameObject by name, inactive ones too: the scene's roots searched first, in hierarchy order.</summary>
+		/// <summary>A GameObject by name, inactive ones too: the scene's roots searched first, in hierarchy order.
+		/// "Outer/inner" names an object inside another (e.g. a gate of one planet's spaceport), "Outer/inner[2]" the third such.</summary>
 		public static GameObject Find(string name)
 		{
+			int slash = name.LastIndexOf('/');
+			if (slash > 0)
+			{
+				string inner = name.Substring(slash + 1);
+				int nth = 0, bracket = inner.LastIndexOf('[');
+				if (bracket > 0 && inner.EndsWith("]") && int.TryParse(inner.Substring(bracket + 1, inner.Length - bracket - 2), out nth)) inner = inner.Substring(0, bracket);
+				return Wiring.Descendants(Find(name.Substring(0, slash)).transform).Where(t => t.gameObject.name == inner).Skip(nth).FirstOrDefault()?.gameObject
+					?? throw new HostException("no object named " + name);
+			}
 			var roots = SceneManager.GetActiveScene().GetRootGameObjects().ToList();
 			if (Scenes.PersistentRoot != null) roots.Insert(0, Scenes.PersistentRoot);
 			foreach (GameObject root in roots)
@@ -108,6 +178,7 @@ namespace Host
 			string type_name = words[2].Substring(0, dot), member = words[2].Substring(dot + 1);
 			Component target = go.GetComponents<Component>().FirstOrDefault(c => c != null && (c.GetType().Name == type_name || c.GetType().FullName == type_name))
 				?? go.GetComponent(Wiring.FindType(type_name) ?? typeof(void))
+				?? (Wiring.FindType(type_name) is Type child_type ? go.GetComponentInChildren(child_type) : null)
 				?? throw new HostException(words[1] + " has no component " + type_name);
 			string[] args = words.Skip(3).ToArray();
 			Type type = target.GetType();
@@ -147,6 +218,38 @@ namespace Host
 			return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>A mouse drag from the object to the screen point X Y, as the event system and the physics
+		/// raycaster deliver it: begin, drag and end handlers (from the object up), and OnMouseDrag on the object.</summary>
+		void Drag(string[] words)
+		{
+			if (words.Length < 4) throw new HostException("drag OBJECT X Y");
+			GameObject go = Find(words[1]);
+			Vector3 to = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), 0f);
+			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = to };
+			try
+			{
+				Handler<UnityEngine.EventSystems.IBeginDragHandler>(go)?.OnBeginDrag(data);
+				Input.SetMousePosition(to);
+				Handler<UnityEngine.EventSystems.IDragHandler>(go)?.OnDrag(data);
+				foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
+					m.GetType().GetMethod("OnMouseDrag", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(m, null);
+				Handler<UnityEngine.EventSystems.IEndDragHandler>(go)?.OnEndDrag(data);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e);
+			}
+			Frame();
+		}
+
+		static T Handler<T>(GameObject go) where T : class
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.GetComponents<Component>())
+					if (c is T handler && (c is not Behaviour b || b.isActiveAndEnabled)) return handler;
+			return null;
+		}
+
 		void Text(string name, string text)
 		{
 			GameObject go = Find(name);
@@ -154,6 +257,8 @@ namespace Host
 				?? throw new HostException(name + " has no input field");
 			PropertyInfo p = field.GetType().GetProperty("text");
 			p.SetValue(field, text);
+			TMPro.TMP_Text shown = field.GetComponentInChildren<TMPro.TMP_Text>(true);
+			if (shown != null) shown.text = text;
 			object end = field.GetType().GetField("onEndEdit")?.GetValue(field);
 			end?.GetType().GetMethod("Invoke", new[] { typeof(string) })?.Invoke(end, new object[] { text });
 			Frame();
@@ -172,6 +277,7 @@ namespace Host
 				{
 					string s = c is TMPro.TMP_Text tmp && tmp.enabled ? tmp.text
 						: c is UnityEngine.UI.Text txt && txt.enabled ? txt.text : null;
+					if (s != null) s = s.Replace("\0", "").TrimEnd();
 					if (!string.IsNullOrEmpty(s)) sb.Append(s).Append('\n');
 				}
 			}

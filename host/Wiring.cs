@@ -474,6 +474,13 @@ namespace Host
 		/// <summary>A name in data: an object of the owner's hierarchy, a prefab of prefabs.json, a scene object, or art.</summary>
 		public Object Reference(string name, Type type, Component owner, bool must = true)
 		{
+			// "Parent/Child": the child of that name under the named object (for names used more than once, e.g. "Content").
+			int slash = name.IndexOf('/');
+			if (slash > 0 && Reference(name.Substring(0, slash), typeof(GameObject), owner, must) is GameObject top)
+			{
+				GameObject child = FindNamed(top.transform, name.Substring(slash + 1));
+				if (child != null) return As(child, type);
+			}
 			GameObject go = (owner != null ? Local(owner, name) : null) ?? Prefab(name, owner)
 				?? (named.TryGetValue(name, out GameObject n) ? n : null);
 			if (go != null) return As(go, type);

@@ -34,7 +34,7 @@ public class Localization_Manager_Script : MonoBehaviour
     {
         Translate(language);
         this.language = language;
-        foreach (Text_Localization_Script label in FindObjectsOfType<Text_Localization_Script>())
+        foreach (Text_Localization_Script label in FindObjectsOfType<Text_Localization_Script>(true))
             label.Translate(this);
     }
     

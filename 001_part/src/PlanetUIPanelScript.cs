@@ -817,6 +817,10 @@ public class PlanetUIPanelScript : MonoBehaviour {
                             break;
 
                     }
+                    if (Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planetoid].GetComponent<Planetoid>().surface_buildings[which_surface_building].owning_company == Globals.local_computer_company_id)
+                    {
+                        build_buttons[8].GetComponent<surface_building_build_button>().surface_building_button_type = Constants.surface_building_build_button_type.sell_existing_building_to_planetary_authority;
+                    }
 
                     // Button text depends on the types set above, so it must run after the switch.
                     PopulateTextOnBuildButtons();

@@ -49,7 +49,7 @@ public class Planetoid_Interaction : MonoBehaviour {
             GetComponent<SpriteRenderer>().color = transform.parent.GetComponent<Planetoid>().planetoid_original_color;
 
             //turn off the info box so it doesnt appear in the background
-            gameObject.GetComponentInParent<Simulation_Master>().star_hover_details_link.gameObject.SetActive(false);
+            Globals.simulation_master.GetComponent<Simulation_Master>().star_hover_details_link.gameObject.SetActive(false);
             Globals.simulation_master.GetComponent<SoundManagerRelayScript>().TriggerUIInvestigateSound(transform.position);
         }
     }

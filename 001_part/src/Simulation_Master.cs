@@ -855,7 +855,7 @@ public class Simulation_Master : MonoBehaviour {
                 if (game_mode == Constants.GAME_MODE_HOST || game_mode == Constants.GAME_MODE_SINGLE_PLAYER)
                 {
                     company_manager_link.AddOrSubtractCompanyPlanetaryReputation(which_planet_id, which_company, 0.075f);
-                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.infrastructure_costs, -1 * Constants.cost_to_upgrade_to_next_spaceport_level[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id].spaceport_type], -5, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id, -5, Constants.cargo_type.cargo_empty, -5);
+                    company_manager_link.companies[which_company].AddItemToCompanyLedger(Constants.money_exchanged_reason.infrastructure_costs, -1 * Constants.cost_to_upgrade_to_next_spaceport_level[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id].spaceport_type - 1], -5, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[which_planet_id].GetComponent<Planetoid>().spaceport_id, -5, Constants.cargo_type.cargo_empty, -5);
                 }
             }
 

@@ -137,7 +137,7 @@ public class Tutorial_Manager : MonoBehaviour {
 			ClearAndSizeCurrentStepObjectives (1);
 			break;
 		case 12:
-			ClearAndSizeCurrentStepObjectives (1);
+			ClearAndSizeCurrentStepObjectives (2);
 			break;
 		case 13:
 			ClearAndSizeCurrentStepObjectives (1);

@@ -87,7 +87,8 @@ namespace Steamworks
 					if (queue.Count == 0) return;
 					a = queue.Dequeue();
 				}
-				a();
+				// As Steamworks.NET does, a handler's exception is reported and the other callbacks still run.
+				try { a(); } catch (Exception e) { UnityEngine.Debug.LogException(e); }
 			}
 		}
 

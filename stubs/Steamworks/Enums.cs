@@ -15,7 +15,7 @@ namespace Steamworks
 	public enum ELeaderboardDataRequest { k_ELeaderboardDataRequestGlobalAroundUser = 1 }
 	[System.Flags]
 	public enum EItemState { k_EItemStateNone = 0, k_EItemStateSubscribed = 1, k_EItemStateInstalled = 4, k_EItemStateNeedsUpdate = 8 }
-	public enum EItemUpdateStatus { k_EItemUpdateStatusInvalid = 0 }
+	public enum EItemUpdateStatus { k_EItemUpdateStatusInvalid = 0, k_EItemUpdateStatusPreparingConfig = 1, k_EItemUpdateStatusUploadingContent = 3, k_EItemUpdateStatusCommittingChanges = 5 }
 	public enum EWorkshopFileType { k_EWorkshopFileTypeFirst = 0 }
 	public enum ERemoteStoragePublishedFileVisibility { k_ERemoteStoragePublishedFileVisibilityPublic = 0 }
 	public enum EUserUGCList { k_EUserUGCList_Published = 0 }

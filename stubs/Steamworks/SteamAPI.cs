@@ -20,7 +20,7 @@ namespace Steamworks
 
 		public static void Shutdown()
 		{
-			SteamStandIn.RemoveEndpoint(false);
+			SteamStandIn.Stop();
 			CallbackDispatcher.Clear(false);
 		}
 

@@ -289,7 +289,7 @@ namespace Steamworks
 			int count;
 			lock (gate) {
 				IEnumerable<Lobby> found = all.Where(l =>
-					l.type == ELobbyType.k_ELobbyTypePublic
+					(l.type == ELobbyType.k_ELobbyTypePublic || l.type == ELobbyType.k_ELobbyTypeInvisible)
 					&& l.members.Count > 0
 					&& l.max_members - l.members.Count >= lobby_slots_filter
 					&& lobby_filters.All(f => f.near || Matches(l, f)));

@@ -1,78 +1,133 @@
-// Stand-in for Steam's stats, achievements and leaderboards service (Steam is not available here), kept in this process.
+// Stand-in for Steam's stats, achievements and leaderboards service (Steam is not available here), kept as files in the stand-in's folder.
+// Folder/stats/<steamid>.json = {"stats": {name: value}, "achievements": [name]} (written by StoreStats and ResetAllStats),
+// Folder/leaderboards/<board name>.json = {"name", "scores": {steamid: score}}; every host on this machine reads the same files.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace Steamworks
 {
 	internal static partial class SteamStandIn
 	{
-		internal sealed class Leaderboard
+		internal sealed class StatsFile
 		{
-			public ulong handle;
-			public string name;
-			public readonly Dictionary<ulong, int> scores = new Dictionary<ulong, int>();
+			public Dictionary<string, double> stats = new Dictionary<string, double>();
+			public HashSet<string> achievements = new HashSet<string>();
 		}
 
-		/// <summary>Stats by user, then by stat name.</summary>
-		internal static readonly Dictionary<ulong, Dictionary<string, double>> user_stats = new Dictionary<ulong, Dictionary<string, double>>();
-		internal static readonly HashSet<string> achievements = new HashSet<string>();
-		internal static readonly Dictionary<ulong, Leaderboard> leaderboards = new Dictionary<ulong, Leaderboard>();
+		internal sealed class LeaderboardFile
+		{
+			public string name;
+			public Dictionary<ulong, int> scores = new Dictionary<ulong, int>();
+		}
+
+		/// <summary>The local user's stats as this host holds them: read by RequestCurrentStats, written by StoreStats.</summary>
+		private static StatsFile local_stats;
+		/// <summary>Leaderboard handles of this process and the board names they stand for.</summary>
+		private static readonly Dictionary<ulong, string> leaderboard_names = new Dictionary<ulong, string>();
 		private static readonly Dictionary<ulong, List<LeaderboardEntry_t>> downloaded_entries = new Dictionary<ulong, List<LeaderboardEntry_t>>();
 		private static ulong next_leaderboard_handle = 1;
 
-		/// <summary>Called after StoreStats and after a leaderboard upload; null does nothing.</summary>
-		internal static Action StatsChanged;
+		private static string StatsPath(ulong user) { return Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "stats")).FullName, user + ".json"); }
 
-		internal static Dictionary<string, double> StatsOf(ulong user, bool create)
+		private static string BoardPath(string name)
 		{
-			lock (gate) {
-				if (!user_stats.TryGetValue(user, out Dictionary<string, double> stats) && create) {
-					stats = new Dictionary<string, double>();
-					user_stats[user] = stats;
-				}
-				return stats;
+			string file = string.Concat(name.Select(ch => Path.GetInvalidFileNameChars().Contains(ch) ? '_' : ch));
+			return Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "leaderboards")).FullName, file + ".json");
+		}
+
+		private static T ReadJson<T>(string path) where T : class
+		{
+			try {
+				return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path)) : null;
+			} catch (IOException) {
+				return null;
+			} catch (JsonException) {
+				return null;
 			}
+		}
+
+		/// <summary>The stats file of a user; null for another user who never stored any.</summary>
+		private static StatsFile StatsOf(ulong user)
+		{
+			if (user == LocalUser.m_SteamID) {
+				lock (gate) { return local_stats ??= ReadJson<StatsFile>(StatsPath(user)) ?? new StatsFile(); }
+			}
+			return ReadJson<StatsFile>(StatsPath(user));
+		}
+
+		/// <summary>Reads the local user's stored stats and achievements afresh.</summary>
+		internal static void LoadLocalStats()
+		{
+			StatsFile read = ReadJson<StatsFile>(StatsPath(LocalUser.m_SteamID)) ?? new StatsFile();
+			lock (gate) { local_stats = read; }
 		}
 
 		internal static bool GetStat(ulong user, string name, out double value)
 		{
 			value = 0;
-			Dictionary<string, double> stats = StatsOf(user, user == LocalUser.m_SteamID);
+			StatsFile stats = StatsOf(user);
 			if (stats == null || name == null) return false;
-			lock (gate) { stats.TryGetValue(name, out value); }
+			lock (gate) { stats.stats.TryGetValue(name, out value); }
 			return true;
 		}
 
 		internal static bool SetStat(string name, double value)
 		{
 			if (name == null) return false;
-			Dictionary<string, double> stats = StatsOf(LocalUser.m_SteamID, true);
-			lock (gate) { stats[name] = value; }
+			StatsFile stats = StatsOf(LocalUser.m_SteamID);
+			lock (gate) { stats.stats[name] = value; }
 			return true;
+		}
+
+		internal static bool GetAchievement(string name, out bool achieved)
+		{
+			StatsFile stats = StatsOf(LocalUser.m_SteamID);
+			lock (gate) { achieved = name != null && stats.achievements.Contains(name); }
+			return name != null;
+		}
+
+		internal static bool SetAchievement(string name)
+		{
+			if (name == null) return false;
+			StatsFile stats = StatsOf(LocalUser.m_SteamID);
+			lock (gate) { stats.achievements.Add(name); }
+			return true;
+		}
+
+		private static void WriteLocalStats()
+		{
+			StatsFile stats = StatsOf(LocalUser.m_SteamID);
+			string text;
+			lock (gate) { text = JsonConvert.SerializeObject(stats, Formatting.Indented); }
+			WriteFileAtomic(StatsPath(LocalUser.m_SteamID), text);
 		}
 
 		internal static bool StoreStats()
 		{
+			WriteLocalStats();
 			CallbackDispatcher.Post(new UserStatsStored_t());
-			StatsChanged?.Invoke();
 			return true;
 		}
 
 		internal static bool ResetAllStats(bool achievementsToo)
 		{
+			StatsFile stats = StatsOf(LocalUser.m_SteamID);
 			lock (gate) {
-				StatsOf(LocalUser.m_SteamID, true).Clear();
-				if (achievementsToo) achievements.Clear();
+				stats.stats.Clear();
+				if (achievementsToo) stats.achievements.Clear();
 			}
+			WriteLocalStats();
 			return true;
 		}
 
 		internal static SteamAPICall_t RequestUserStats(CSteamID user)
 		{
 			SteamAPICall_t call = CallbackDispatcher.NewCall();
-			// Stats of a user this host knows nothing of never arrive (as when Steam times out).
-			if (StatsOf(user.m_SteamID, user == LocalUser) != null) {
+			// Stats of a user who never stored any never arrive (as when Steam times out).
+			if (StatsOf(user.m_SteamID) != null) {
 				CallbackDispatcher.PostResult(call, new UserStatsReceived_t { m_nGameID = AppId.m_AppId, m_eResult = EResult.k_EResultOK, m_steamIDUser = user });
 			}
 			return call;
@@ -81,19 +136,24 @@ namespace Steamworks
 		internal static SteamAPICall_t FindLeaderboard(string name)
 		{
 			SteamAPICall_t call = CallbackDispatcher.NewCall();
-			Leaderboard board;
+			ulong handle;
 			lock (gate) {
-				board = leaderboards.Values.FirstOrDefault(b => b.name == name);
-				if (board == null) {
-					board = new Leaderboard { handle = next_leaderboard_handle++, name = name };
-					leaderboards[board.handle] = board;
+				handle = leaderboard_names.FirstOrDefault(kv => kv.Value == name).Key;
+				if (handle == 0) {
+					handle = next_leaderboard_handle++;
+					leaderboard_names[handle] = name;
 				}
 			}
-			CallbackDispatcher.PostResult(call, new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t(board.handle), m_bLeaderboardFound = 1 });
+			CallbackDispatcher.PostResult(call, new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t(handle), m_bLeaderboardFound = 1 });
 			return call;
 		}
 
-		private static List<KeyValuePair<ulong, int>> Ranked(Leaderboard board)
+		private static string BoardName(SteamLeaderboard_t handle)
+		{
+			lock (gate) { return leaderboard_names.TryGetValue(handle.m_SteamLeaderboard, out string name) ? name : null; }
+		}
+
+		private static List<KeyValuePair<ulong, int>> Ranked(LeaderboardFile board)
 		{
 			return board.scores.OrderByDescending(kv => kv.Value).ThenBy(kv => kv.Key).ToList();
 		}
@@ -102,18 +162,19 @@ namespace Steamworks
 		{
 			SteamAPICall_t call = CallbackDispatcher.NewCall();
 			LeaderboardScoreUploaded_t result = new LeaderboardScoreUploaded_t();
-			lock (gate) {
-				if (leaderboards.TryGetValue(handle.m_SteamLeaderboard, out Leaderboard board)) {
-					ulong me = LocalUser.m_SteamID;
-					bool had = board.scores.TryGetValue(me, out int old);
-					bool replace = !had || method == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate || score > old;
-					if (replace) board.scores[me] = score;
-					result.m_bScoreChanged = (byte)(replace && (!had || old != score) ? 1 : 0);
-					result.m_nGlobalRankNew = Ranked(board).FindIndex(kv => kv.Key == me) + 1;
-				}
+			string name = BoardName(handle);
+			if (name != null) {
+				string path = BoardPath(name);
+				LeaderboardFile board = ReadJson<LeaderboardFile>(path) ?? new LeaderboardFile { name = name };
+				ulong me = LocalUser.m_SteamID;
+				bool had = board.scores.TryGetValue(me, out int old);
+				bool replace = !had || method == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate || score > old;
+				if (replace) board.scores[me] = score;
+				WriteFileAtomic(path, JsonConvert.SerializeObject(board, Formatting.Indented));
+				result.m_bScoreChanged = (byte)(replace && (!had || old != score) ? 1 : 0);
+				result.m_nGlobalRankNew = Ranked(board).FindIndex(kv => kv.Key == me) + 1;
 			}
 			CallbackDispatcher.PostResult(call, result);
-			StatsChanged?.Invoke();
 			return call;
 		}
 
@@ -121,17 +182,19 @@ namespace Steamworks
 		{
 			SteamAPICall_t call = CallbackDispatcher.NewCall();
 			List<LeaderboardEntry_t> entries = new List<LeaderboardEntry_t>();
-			ulong entries_handle;
-			lock (gate) {
-				if (leaderboards.TryGetValue(handle.m_SteamLeaderboard, out Leaderboard board)) {
-					List<KeyValuePair<ulong, int>> ranked = Ranked(board);
-					int me = ranked.FindIndex(kv => kv.Key == LocalUser.m_SteamID);
-					if (me >= 0) {
-						for (int i = Math.Max(0, me + start); i <= Math.Min(ranked.Count - 1, me + end); i++) {
-							entries.Add(new LeaderboardEntry_t { m_steamIDUser = new CSteamID(ranked[i].Key), m_nGlobalRank = i + 1, m_nScore = ranked[i].Value });
-						}
+			string name = BoardName(handle);
+			LeaderboardFile board = name != null ? ReadJson<LeaderboardFile>(BoardPath(name)) : null;
+			if (board != null) {
+				List<KeyValuePair<ulong, int>> ranked = Ranked(board);
+				int me = ranked.FindIndex(kv => kv.Key == LocalUser.m_SteamID);
+				if (me >= 0) {
+					for (int i = Math.Max(0, me + start); i <= Math.Min(ranked.Count - 1, me + end); i++) {
+						entries.Add(new LeaderboardEntry_t { m_steamIDUser = new CSteamID(ranked[i].Key), m_nGlobalRank = i + 1, m_nScore = ranked[i].Value });
 					}
 				}
+			}
+			ulong entries_handle;
+			lock (gate) {
 				entries_handle = next_leaderboard_handle++;
 				downloaded_entries[entries_handle] = entries;
 			}

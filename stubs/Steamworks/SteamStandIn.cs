@@ -68,7 +68,30 @@ namespace Steamworks
 			UserFile me = new UserFile { id = LocalUser.m_SteamID, name = LocalUserName, pid = Environment.ProcessId };
 			WriteFileAtomic(Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "users")).FullName, LocalUser.m_SteamID + ".json"), JsonConvert.SerializeObject(me));
 			Endpoint(false);
+			if (exit_hooked) return;
+			exit_hooked = true;
 			AppDomain.CurrentDomain.ProcessExit += (s, e) => { RemoveEndpoint(true); RemoveEndpoint(false); };
+		}
+
+		private static bool exit_hooked;
+
+		/// <summary>From SteamAPI.Shutdown: the user signs off as a quitting game does; it leaves its lobbies, its P2P port closes
+		/// and what it knew is forgotten, so a game started again in this process begins as a new one would.</summary>
+		internal static void Stop()
+		{
+			List<ulong> mine;
+			lock (gate) {
+				mine = new List<ulong>();
+				foreach (Lobby l in lobbies.Values) if (l.members.Contains(LocalUser.m_SteamID)) mine.Add(l.id);
+				lobbies.Clear();
+				lobby_search_result.Clear();
+				lobby_filters.Clear();
+				voice_recording = false;
+				voice_buffer.Clear();
+				started = false;
+			}
+			foreach (ulong id in mine) ModifyLobby(id, x => RemoveMembers(x, new List<ulong> { LocalUser.m_SteamID }));
+			RemoveEndpoint(false);
 		}
 
 		/// <summary>Writes through a temporary file and a rename, so readers never see half a file.</summary>

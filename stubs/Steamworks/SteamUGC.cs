@@ -25,19 +25,9 @@ namespace Steamworks
 		public static SteamAPICall_t SubscribeItem(PublishedFileId_t nPublishedFileID) { return SteamStandIn.SetSubscribed(nPublishedFileID, true); }
 		public static SteamAPICall_t UnsubscribeItem(PublishedFileId_t nPublishedFileID) { return SteamStandIn.SetSubscribed(nPublishedFileID, false); }
 
-		public static uint GetNumSubscribedItems()
-		{
-			lock (SteamStandIn.gate) { return (uint)SteamStandIn.subscribed_items.Count; }
-		}
+		public static uint GetNumSubscribedItems() { return SteamStandIn.GetNumSubscribedItems(); }
 
-		public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries)
-		{
-			lock (SteamStandIn.gate) {
-				uint n = System.Math.Min(System.Math.Min(cMaxEntries, (uint)pvecPublishedFileID.Length), (uint)SteamStandIn.subscribed_items.Count);
-				for (int i = 0; i < n; i++) pvecPublishedFileID[i] = new PublishedFileId_t(SteamStandIn.subscribed_items[i]);
-				return n;
-			}
-		}
+		public static uint GetSubscribedItems(PublishedFileId_t[] pvecPublishedFileID, uint cMaxEntries) { return SteamStandIn.GetSubscribedItems(pvecPublishedFileID, cMaxEntries); }
 
 		public static uint GetItemState(PublishedFileId_t nPublishedFileID) { return SteamStandIn.GetItemState(nPublishedFileID); }
 

@@ -5,7 +5,7 @@ namespace Steamworks
 	{
 		public static bool RequestCurrentStats()
 		{
-			SteamStandIn.StatsOf(SteamStandIn.LocalUser.m_SteamID, true);
+			SteamStandIn.LoadLocalStats();
 			CallbackDispatcher.Post(new UserStatsReceived_t { m_nGameID = SteamStandIn.AppId.m_AppId, m_eResult = EResult.k_EResultOK, m_steamIDUser = SteamStandIn.LocalUser });
 			return true;
 		}
@@ -31,15 +31,12 @@ namespace Steamworks
 
 		public static bool GetAchievement(string pchName, out bool pbAchieved)
 		{
-			lock (SteamStandIn.gate) { pbAchieved = pchName != null && SteamStandIn.achievements.Contains(pchName); }
-			return pchName != null;
+			return SteamStandIn.GetAchievement(pchName, out pbAchieved);
 		}
 
 		public static bool SetAchievement(string pchName)
 		{
-			if (pchName == null) return false;
-			lock (SteamStandIn.gate) { SteamStandIn.achievements.Add(pchName); }
-			return true;
+			return SteamStandIn.SetAchievement(pchName);
 		}
 
 		public static bool GetUserStat(CSteamID steamIDUser, string pchName, out float pData)

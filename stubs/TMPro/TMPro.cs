@@ -72,6 +72,9 @@ namespace TMPro
 				string v = value ?? string.Empty;
 				if (m_Text == v) return;
 				m_Text = v;
+				// The field's text component (its child) shows what was typed.
+				TMP_Text shown = GetComponentInChildren<TMP_Text>(true);
+				if (shown != null) shown.text = m_Text;
 				onValueChanged.Invoke(m_Text);
 			}
 		}

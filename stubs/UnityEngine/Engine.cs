@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -106,6 +107,7 @@ namespace UnityEngine
             }
             GameObject.registry.Clear();
             components.Clear();
+            Array.Clear(by_kind);
             pending_starts.Clear();
             pending_destroys.Clear();
             end_of_frame_actions.Clear();
@@ -128,6 +130,7 @@ namespace UnityEngine
             {
                 c.created_order = ++next_order;
                 components.Add(c);
+                Array.Clear(by_kind);
             }
         }
 
@@ -218,17 +221,22 @@ namespace UnityEngine
             }
         }
 
+        // Per callback, the behaviours that have it, in creation order; rebuilt when components come or go.
+        static readonly MonoBehaviour[][] by_kind = new MonoBehaviour[cb_names.Length][];
+
         static void CallAll(Cb kind)
         {
             Compact();
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && mb.started && mb.enable_called && !mb.destroyed_flag && Method(mb, kind) != null)
+            MonoBehaviour[] list = by_kind[(int)kind] ??= components.OfType<MonoBehaviour>().Where(mb => Method(mb, kind) != null).ToArray();
+            foreach (MonoBehaviour mb in list)
+                if (mb.started && mb.enable_called && !mb.destroyed_flag)
                     Call(mb, kind);
         }
 
         static void Compact()
         {
             if (!components_dirty) return;
+            Array.Clear(by_kind);
             components.RemoveAll(c => c.destroyed_flag);
             GameObject.registry.RemoveAll(g => g.destroyed_flag);
             components_dirty = false;

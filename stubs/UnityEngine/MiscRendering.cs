@@ -58,7 +58,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[0];
+        Vector3[] positions = { new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 1f) };
         LineRenderer positions_owner;
 
         public Color startColor { get; set; } = Color.white;

@@ -91,10 +91,12 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
+
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
             List<T> result = new List<T>();
-            foreach (Object o in FindAll(typeof(T), false)) result.Add((T)o);
+            foreach (Object o in FindAll(typeof(T), false, includeInactive)) result.Add((T)o);
             return result.ToArray();
         }
 
@@ -105,11 +107,11 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        static IEnumerable<Object> FindAll(Type type, bool first)
+        static IEnumerable<Object> FindAll(Type type, bool first, bool includeInactive = false)
         {
             foreach (GameObject go in GameObject.registry.ToArray())
             {
-                if (IsNull(go) || !go.activeInHierarchy) continue;
+                if (IsNull(go) || (!go.activeInHierarchy && !includeInactive)) continue;
                 if (type.IsInstanceOfType(go)) { yield return go; continue; }
                 foreach (Component c in go.components)
                     if (!IsNull(c) && type.IsInstanceOfType(c)) yield return c;

@@ -16,6 +16,9 @@ namespace Game.Tests
 			string run = Path.Combine(Path.GetTempPath(), "game_tests_" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(run, "game"));
 			Environment.SetEnvironmentVariable("STEAM_STANDIN_DIR", Path.Combine(run, "steam"));
+			// A Steam user of this run's own (its P2P port is made from the id), so test runs at the same time do not collide.
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STEAM_USER_ID")))
+				Environment.SetEnvironmentVariable("STEAM_USER_ID", (76561190000001000UL + (ulong)(Environment.ProcessId % 8000)).ToString());
 		}
 	}
 }

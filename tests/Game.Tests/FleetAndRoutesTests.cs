@@ -1,0 +1,110 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J12-J14: ordering a ship, routes and flights, the fleet window.</summary>
+	[Collection("host")]
+	public class FleetAndRoutesTests
+	{
+		static Starship_Manager Ships => GameObject.Find("Simulation_Master").GetComponent<Starship_Manager>();
+		static Flight_Manager Flights => GameObject.Find("Simulation_Master").GetComponent<Flight_Manager>();
+
+		/// <summary>A Normal game with gates leased at Earth and Mars, Sol open and an Earth-Mars route.</summary>
+		static GameHost StartWithRoute()
+		{
+			GameHost host = new GameHost();
+			host.Start();
+			foreach (string line in new[] {
+				"click Canvas MenuScript.Single_Player_Button_Press",
+				"click Canvas MenuScript.Predefined_New_Game_Button_Press",
+				"click Canvas MenuScript.PredefinedNormalButtonPressed",
+				"click Canvas MenuScript.PredefinedOptionsAcceptButtonPress",
+				"click Earth Spaceport_Gate_Interaction.OnMouseUpAsButton",
+				"click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept",
+				"click Mars Spaceport_Gate_Interaction.OnMouseUpAsButton",
+				"click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept",
+				"click Sol Star.ActivateSystem",
+				"click Routes_Button Open_Window_Button.OpenWindow",
+				"click routes_panel Routes_Window_Script.NewRouteButtonPressed",
+				"click routes_panel Routes_Window_Script.NewRouteStopButtonPressed",
+				"click Earth Planetoid_Interaction.OnMouseUpAsButton",
+				"click routes_panel Routes_Window_Script.NewRouteStopButtonPressed",
+				"click Mars Planetoid_Interaction.OnMouseUpAsButton" })
+				host.Run(line);
+			return host;
+		}
+
+		static float Cash(GameHost host) => float.Parse(host.Run("show company_cash_ui_text").Trim().TrimStart('$'), System.Globalization.CultureInfo.InvariantCulture);
+
+		[Fact]
+		public void OrderedShipIsPaidDeliveredWithNewsAndManagedInTheShipsWindow()
+		{
+			GameHost host = StartWithRoute();
+			float before = Cash(host);
+			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
+			host.Run("click Order_Ship_Button Open_Window_Button.OpenWindow");
+			host.Run("click order_ship_type_selection_panel_0 OrderShip_TypePaneScript.SwitchShipType");
+			host.Run("click Order_Ship_Panel OrderShipPanelScript.IncreaseRowCargoTypeQuantityByFive 5");
+			host.Run("text dry_climate_controlled_slot_count_input 3");
+			host.Run("click Order_Ship_Panel OrderShipPanelScript.ChangedRowCargoTypeQuantityViaInputBox 1");
+			host.Run("click Order_Ship_Panel OrderShipPanelScript.DecreaseRowCargoTypeQuantity 1");
+			Assert.Equal("3", host.Run("show empty_slot_count_text").Trim());
+			Assert.Equal("Earth", host.Run("show manufacturing_planets_dropdown").Trim());
+			host.Run("click Order_Ship_Panel OrderShipPanelScript.OrderShipButtonPressed");
+
+			Assert.Equal(before - 38000f, Cash(host), 1);
+			Starship ship = Ships.starships[0];
+			Assert.Equal(Constants.ShipStatus.on_order, ship.ship_status);
+			Assert.Equal(new[] { 2, 5 }, new[] { ship.cargo_slot_type_1_size, ship.seating_slot_type_5_size });
+			Assert.Contains("ON ORDER", host.Run("show Ships_Window"));
+
+			for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
+			for (int i = 0; i < 20 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
+			Assert.Contains("Your new Moon Shuttle starship was delivered on Earth", host.Run("show news_panel"));
+
+			// J14: details, start, rename (an empty name is ignored), duplicate, retire
+			host.Run("click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane");
+			string details = host.Run("show Ships_Window");
+			Assert.Contains("Moon Shuttle", details);
+			Assert.Contains("START", details);
+			host.Run("click Ships_Window Ships_Window_Script.ShipStatusButtonPressed");
+			Assert.NotEqual(Constants.ShipStatus.stopped, ship.ship_status);
+			host.Run("click Ships_Window Ships_Window_Script.EditNameButtonPress");
+			host.Run("text Edit_Ship_Name_InputField \"\"");
+			host.Run("click Ships_Window Ships_Window_Script.EditNameButtonPress");
+			Assert.Equal("Ship 1", ship.spaceship_name);
+			host.Run("click Ships_Window Ships_Window_Script.EditNameButtonPress");
+			host.Run("text Edit_Ship_Name_InputField Aurora");
+			host.Run("click Ships_Window Ships_Window_Script.EditNameButtonPress");
+			Assert.Contains("Aurora", host.Run("show scroll_list_content_transform"));
+
+			float cash = Cash(host);
+			host.Run("click Ships_Window Ships_Window_Script.OrderDuplicateShipButtonPress");
+			Assert.Equal(2, Ships.starships.Count);
+			Assert.Equal(cash - 38000f, Cash(host), 1);
+			host.Run("click Ships_Window Ships_Window_Script.RetireShipButtonPress");
+			Assert.True(Ships.starships[0].is_archived);
+		}
+
+		[Fact]
+		public void RouteIsEditedAndAShipOnItCarriesPassengers()
+		{
+			GameHost host = StartWithRoute();
+			string route = host.Run("show routes_panel");
+			Assert.Contains("Earth Mars Direct", route);
+			Assert.Contains("2 Stops", route);
+
+			host.Run("click routes_panel Routes_Window_Script.EditRouteNameButtonPressed");
+			host.Run("text edit_route_name_inputfield_gameobject Red Line");
+			host.Run("click routes_panel Routes_Window_Script.EditRouteNameButtonPressed");
+			Assert.Equal("Red Line", Flights.flights[0].flight_name);
+
+			host.Run("click routes_panel Routes_Window_Script.DeleteRouteStopButtonPressed");
+			Assert.Single(Flights.flights[0].planetoid_stops_for_this_flight);
+			host.Run("click routes_panel Routes_Window_Script.DeleteRouteButtonPressed");
+			Assert.True(Flights.flights[0].flight_is_archived);
+		}
+	}
+}
