@@ -86,6 +86,7 @@ namespace Host
 						Frame();
 						return "";
 					case "drag": Drag(words); return "";
+					case "mousedrag": MouseDrag(words); return "";
 					case "hover": Hover(words.Length > 1 ? Find(words[1]) : null); return "";
 					case "scroll":
 						Input.SetMouseScrollDelta(new Vector2(0f, float.Parse(words[1], CultureInfo.InvariantCulture)));
@@ -239,6 +240,25 @@ namespace Host
 			{
 				Debug.LogException(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e);
 			}
+			Frame();
+		}
+
+		/// <summary>A drag on the view (no object under the pointer): the mouse button is held while the pointer moves
+		/// in even steps, one a frame for ten frames, from where it is to the screen point X Y, then released.</summary>
+		void MouseDrag(string[] words)
+		{
+			if (words.Length < 4) throw new HostException("mousedrag BUTTON X Y");
+			KeyCode button = KeyCode.Mouse0 + int.Parse(words[1], CultureInfo.InvariantCulture);
+			Vector3 from = Input.mousePosition;
+			Vector3 to = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), 0f);
+			Input.SetKeyHeld(button, true);
+			Frame();
+			for (int i = 1; i <= 10; i++)
+			{
+				Input.SetMousePosition(Vector3.Lerp(from, to, i / 10f));
+				Frame();
+			}
+			Input.SetKeyHeld(button, false);
 			Frame();
 		}
 

@@ -420,12 +420,13 @@ public class Celestial_Object_Manager : MonoBehaviour {
 				star.system_water_production += planet.water_weekly_production;
 				star.system_dilithium_crystals_production += planet.dilithium_crystal_weekly_production;
 				star.system_dilithium_fuel_production += planet.dilithium_fuel_weekly_production;
-				star.system_food_usage += planet.food_weekly_usage;
-				star.system_rare_raw_resources_usage += planet.rare_resources_weekly_usage;
-				star.system_consumer_goods_usage += planet.consumer_goods_weekly_usage;
-				star.system_raw_resources_usage += planet.raw_materials_weekly_usage;
-				star.system_water_usage += planet.water_weekly_usage;
-				star.system_dilithium_crystals_usage += planet.dilithium_crystal_weekly_usage;
+				//usage counts the weekly share of what the planets want to restock: the need for trade that drives prices
+				star.system_food_usage += RestockingNeed(planet.food_demand_supply, Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_FOOD);
+				star.system_rare_raw_resources_usage += RestockingNeed(planet.rare_resources_demand_supply, Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_RARE_RESOURCES);
+				star.system_consumer_goods_usage += RestockingNeed(planet.goods_demand_supply, Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_CONSUMER_GOODS);
+				star.system_raw_resources_usage += RestockingNeed(planet.raw_materials_demand_supply, Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_RAW_MATERIALS);
+				star.system_water_usage += RestockingNeed(planet.water_demand_supply, Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_WATER);
+				star.system_dilithium_crystals_usage += RestockingNeed(planet.dilithium_crystal_demand_supply, Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_DILITHIUM_CRYSTALS);
 				if (planet.population > 0 && planet.machinery_amount < Constants.MAX_MACHINERY_PER_PLANET) {
 					star.system_machinery_usage += (Constants.MAX_MACHINERY_PER_PLANET - planet.machinery_amount) / Constants.MACHINERY_SYSTEM_WIDE_USAGE_DIVISOR;
 				}
@@ -446,11 +447,13 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		}
 	}
 
-	float SystemPriceMultiplier(float system_usage, float system_production) {
-		if (system_usage <= 0 && system_production <= 0) {
-			return 1.0f;
-		}
-		return Mathf.Clamp(system_usage / Mathf.Max(system_production, 0.01f), Constants.CARGO_FAIR_SYSTEM_INFLUENCE_MINIMUM, Constants.CARGO_FAIR_SYSTEM_INFLUENCE_MAXIMUM);
+	float RestockingNeed(float demand_supply, float weeks_of_storage_for_zero_demand) {
+		return Mathf.Max(0f, demand_supply) / weeks_of_storage_for_zero_demand;
+	}
+
+	//a system pays more the more its planets need compared with what they produce
+	float SystemPriceMultiplier(float system_need, float system_production) {
+		return Mathf.Clamp(1f + system_need / Mathf.Max(system_production, 0.01f), Constants.CARGO_FAIR_SYSTEM_INFLUENCE_MINIMUM, Constants.CARGO_FAIR_SYSTEM_INFLUENCE_MAXIMUM);
 	}
 
 	//--------------------------------------------------------
@@ -657,6 +660,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 				Vector3 angle = new Vector3(polar_angle, azimuth, 0f);
 
 				GameObject new_surface_building = (GameObject)Instantiate(surface_building_prefab);
+				new_surface_building.name = planet.name + "_Surface_Building_" + s;
 				new_surface_building.transform.SetParent(planet.transform);
 				new_surface_building.transform.localPosition = Vector3.zero;
 				new_surface_building.transform.localEulerAngles = angle;

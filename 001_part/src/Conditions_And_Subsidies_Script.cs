@@ -13,12 +13,14 @@ public class Conditions_And_Subsidies_Script : MonoBehaviour {
 	const int CONDITION_AND_SUBSIDY_TYPE_DELIVERY_SUBSIDY = 0;
 	const int EXPIRATION_LOGIC_ON_DATE = 0;
 	const int CHANCE_OUT_OF_FOR_NEW_SUBSIDY_ON_SHORTAGE = 20;
-	const int MINIMUM_SUBSIDY_DAYS = 60;
-	const int MAXIMUM_SUBSIDY_DAYS = 181;
+	//subsidies are checked weekly, so they last whole weeks and end on the day of a check
+	const int MINIMUM_SUBSIDY_WEEKS = 9;
+	const int MAXIMUM_SUBSIDY_WEEKS = 26;
 	const float MINIMUM_SUBSIDY_BASE_FARE_MULTIPLIER = 1f;
 	const float MAXIMUM_SUBSIDY_BASE_FARE_MULTIPLIER = 3f;
 	const float SUBSIDY_REPUTATION_REWARD_PER_DELIVERED_UNIT = .0001f;
 	const long MINIMUM_POPULATION_FOR_SUBSIDIES = 1000;
+	const float MINIMUM_DEMAND_UNITS_FOR_SUBSIDY = 1f;
 
 	[System.Serializable]
 	public class class_conditions_and_subsidies {
@@ -49,23 +51,23 @@ public class Conditions_And_Subsidies_Script : MonoBehaviour {
 		return -5;
 	}
 
-	//a shortage means the stores have fallen below half of what the planet wants to keep (for food and water: below the low-stores mark)
+	//a shortage means at least a unit is wanted and the stores have fallen below half of what the planet wants to keep (for food and water: below the low-stores mark)
 	bool IsCargoShortOnPlanetoid(Planetoid planet, Constants.cargo_type which_cargo_type) {
 		switch (which_cargo_type) {
 			case Constants.cargo_type.cargo_type_food:
-				return planet.food_demand_supply > 0 && planet.food_storage < planet.food_weekly_usage * Constants.WEEKS_USAGE_CONSIDERED_LOW_FOOD_WATER;
+				return planet.food_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.food_storage < planet.food_weekly_usage * Constants.WEEKS_USAGE_CONSIDERED_LOW_FOOD_WATER;
 			case Constants.cargo_type.cargo_type_water:
-				return planet.water_demand_supply > 0 && planet.water_storage < planet.water_weekly_usage * Constants.WEEKS_USAGE_CONSIDERED_LOW_FOOD_WATER;
+				return planet.water_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.water_storage < planet.water_weekly_usage * Constants.WEEKS_USAGE_CONSIDERED_LOW_FOOD_WATER;
 			case Constants.cargo_type.cargo_type_consumer_goods:
-				return planet.goods_demand_supply > 0 && planet.goods_demand_supply > 0.5f * planet.consumer_goods_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_CONSUMER_GOODS;
+				return planet.goods_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.goods_demand_supply > 0.5f * planet.consumer_goods_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_CONSUMER_GOODS;
 			case Constants.cargo_type.cargo_type_raw_materials:
-				return planet.raw_materials_demand_supply > 0 && planet.raw_materials_demand_supply > 0.5f * planet.raw_materials_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_RAW_MATERIALS;
+				return planet.raw_materials_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.raw_materials_demand_supply > 0.5f * planet.raw_materials_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_RAW_MATERIALS;
 			case Constants.cargo_type.cargo_type_rare_raw_materials:
-				return planet.rare_resources_demand_supply > 0 && planet.rare_resources_demand_supply > 0.5f * planet.rare_resources_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_RARE_RESOURCES;
+				return planet.rare_resources_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.rare_resources_demand_supply > 0.5f * planet.rare_resources_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_RARE_RESOURCES;
 			case Constants.cargo_type.cargo_type_dilithium_crystals:
-				return planet.dilithium_crystal_demand_supply > 0 && planet.dilithium_crystal_demand_supply > 0.5f * planet.dilithium_crystal_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_DILITHIUM_CRYSTALS;
+				return planet.dilithium_crystal_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.dilithium_crystal_demand_supply > 0.5f * planet.dilithium_crystal_weekly_usage * Constants.WEEKS_OF_STORAGE_FOR_ZERO_DEMAND_DILITHIUM_CRYSTALS;
 			case Constants.cargo_type.cargo_type_machinery:
-				return planet.machinery_demand_supply > 0 && planet.machinery_amount < 0.5f * Constants.MAX_MACHINERY_PER_PLANET;
+				return planet.machinery_demand_supply >= MINIMUM_DEMAND_UNITS_FOR_SUBSIDY && planet.machinery_amount < 0.5f * Constants.MAX_MACHINERY_PER_PLANET;
 			default:
 				return false;
 		}
@@ -140,7 +142,7 @@ public class Conditions_And_Subsidies_Script : MonoBehaviour {
 				new_subsidy.cash_reward_per_delivered_unit = GetBaseFareOfCargo(which_cargo_type) * Random.Range(MINIMUM_SUBSIDY_BASE_FARE_MULTIPLIER, MAXIMUM_SUBSIDY_BASE_FARE_MULTIPLIER);
 				new_subsidy.reputation_reward_per_delivered_unit = SUBSIDY_REPUTATION_REWARD_PER_DELIVERED_UNIT;
 				new_subsidy.reputation_gained_with_what_planet = planet.celestial_object_id;
-				new_subsidy.expires_on_date = sm.current_date + Random.Range(MINIMUM_SUBSIDY_DAYS, MAXIMUM_SUBSIDY_DAYS);
+				new_subsidy.expires_on_date = sm.current_date + 7 * Random.Range(MINIMUM_SUBSIDY_WEEKS, MAXIMUM_SUBSIDY_WEEKS);
 				new_subsidy.expiration_logic_function = EXPIRATION_LOGIC_ON_DATE;
 				conditions_and_subsidies.Add(new_subsidy);
 

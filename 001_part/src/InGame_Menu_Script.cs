@@ -106,9 +106,7 @@ public class InGame_Menu_Script : MonoBehaviour {
 		player.GetComponentInChildren<TextMeshProUGUI>().text = SteamFriends.GetFriendPersonaName(friend);
 		player.GetComponent<RawImage>().texture = Globals.networking_manager_ego.GetComponent<SteamLobbyScript>().getAvatarMedium(friend);
 		player.GetComponent<Button>().onClick.AddListener(delegate {Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendGameJoinInvite(friend);});
-                // This lobby lookup reads SteamLobbyScript on this menu object, not on
-                // networking_manager_ego as the other calls do.
-                player.GetComponent<Button>().onClick.AddListener(delegate {SteamMatchmaking.InviteUserToLobby(gameObject.GetComponent<SteamLobbyScript>().m_Lobby, friend);});
+                player.GetComponent<Button>().onClick.AddListener(delegate {SteamMatchmaking.InviteUserToLobby(Globals.networking_manager_ego.GetComponent<SteamLobbyScript>().m_Lobby, friend);});
 	    }
 	}
     }

@@ -88,6 +88,11 @@ namespace Steamworks
 				lobby_filters.Clear();
 				voice_recording = false;
 				voice_buffer.Clear();
+				persona_names.Clear();
+				persona_names[LocalUser.m_SteamID] = LocalUserName;
+				online_users.Clear();
+				friends.Clear();
+				since_user_scan.Reset();
 				started = false;
 			}
 			foreach (ulong id in mine) ModifyLobby(id, x => RemoveMembers(x, new List<ulong> { LocalUser.m_SteamID }));

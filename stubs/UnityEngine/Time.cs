@@ -52,8 +52,8 @@ namespace UnityEngine
             fixedTime = 0f;
             timeScale = 1f;
             unscaledDeltaTime = 0f;
-            unscaledTime = 0f;
-            realtimeSinceStartup = 0f;
+            // unscaledTime and realtimeSinceStartup run on for the whole process, as the game's static
+            // timers made from them (they are not reset with the engine) expect.
             frameCount = 0;
             timeSinceLevelLoad = 0f;
             smoothDeltaTime = 0f;

@@ -44,7 +44,7 @@ namespace Game.Tests
 			GameHost host = StartWithRoute();
 			float before = Cash(host);
 			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
-			host.Run("click Order_Ship_Button Open_Window_Button.OpenWindow");
+			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
 			host.Run("click order_ship_type_selection_panel_0 OrderShip_TypePaneScript.SwitchShipType");
 			host.Run("click Order_Ship_Panel OrderShipPanelScript.IncreaseRowCargoTypeQuantityByFive 5");
 			host.Run("text dry_climate_controlled_slot_count_input 3");

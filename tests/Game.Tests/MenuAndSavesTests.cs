@@ -168,20 +168,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TutorialStepsShowTheirTextAndAdvanceOnThePlayersInput()
+		public void TutorialStepsAdvanceOnThePlayersInputAndTheLastReturnsToTheMenu()
 		{
 			GameHost host = new GameHost();
 			host.Start();
-			Run(host, "click Canvas MenuScript.tutorials_Button_Press", "click Canvas MenuScript.Tutorial1ButtonPress", "wait 0.2");
+			Run(host, "click Canvas MenuScript.tutorials_Button_Press", "click Canvas MenuScript.Tutorial3ButtonPress", "wait 0.2");
 			Assert.Contains("Press Proceed", host.Run("show Tutorial_Window"));
 			Run(host, "click Tutorial_Window Tutorial_Manager.ProceedButtonClicked", "wait 0.05");
-			Assert.Contains("Press W, S and A", host.Run("show Tutorial_Window"));
-			Run(host, "key W", "key S", "wait 0.05");
-			Assert.Contains("Press W, S and A", host.Run("show Tutorial_Window"));
-			Run(host, "key A", "wait 0.05", "key Z", "key X", "wait 0.05", "key Q", "key E", "key R", "key F", "wait 0.05");
-			Assert.Contains("Scroll the mouse wheel", host.Run("show Tutorial_Window"));
-			Run(host, "scroll 1", "wait 0.05");
-			Assert.Contains("Drag with the middle mouse button", host.Run("show Tutorial_Window"));
+			Assert.Contains("Click a free gate", host.Run("show Tutorial_Window"));
+			Run(host, "click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2",
+				"click Earth/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton", "wait 2",
+				"click Earth/Gate17_icon Spaceport_Gate_Interaction.OnMouseUpAsButton", "click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept", "wait 0.05");
+			Assert.Contains("Select a plot", host.Run("show Tutorial_Window"));
+			Run(host, "click Earth_Surface_Building_5/surface_building_interaction Surface_Building_Interaction.OnMouseUpAsButton", "wait 0.05",
+				"click Build_Button_2 surface_building_build_button.BuildButtonPress", "wait 0.05",
+				"click Earth_Surface_Building_2/surface_building_interaction Surface_Building_Interaction.OnMouseUpAsButton", "wait 0.05");
+			Assert.Contains("Build a medium office", host.Run("show Tutorial_Window"));
+			Run(host, "click Build_Button_1 surface_building_build_button.BuildButtonPress", "wait 0.05", "key Mouse1", "wait 2",
+				"click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton", "wait 2",
+				"click Planet_UI_Panel PlanetUIPanelScript.UpgradeSpaceportButtonPressed", "click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept", "wait 0.05",
+				"click Finances_Button Open_Window_Button.OpenWindow", "wait 0.05",
+				"click finances_panel Finances_Screen_Script.ChangeFinancialSummaryToDifferentDays 90", "wait 0.05",
+				"click finances_panel Finances_Screen_Script.EnableLoansAndBondsScreen", "wait 0.05",
+				"click new_loan_amount_slider Slider.value 50000", "click finances_panel Finances_Screen_Script.ChangeNewLoanAmountSlider",
+				"click finances_panel Finances_Screen_Script.TakeNewLoanButtonPressed", "wait 0.05");
+			Assert.Contains("Close the window", host.Run("show Tutorial_Window"));
+			Run(host, "click Exit_Finances_Window_Button Open_Window_Button.ToggleWindow", "wait 0.05", "key Mouse1", "wait 2",
+				"click Mercury/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton", "wait 2");
+			Assert.Contains("Click Build Colony", host.Run("show Tutorial_Window"));
+			Run(host, "click Planet_UI_Panel PlanetUIPanelScript.ColonizePlanetButtonPressed", "click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept", "wait 0.2");
+			Assert.Contains("Tutorials", host.Run("show Main_Menu"));
 		}
 
 		[Fact]

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Two hosts: this process is the joining player ("Player"); a second host process (Alice) hosts the lobby,
-	/// both on the same Steam stand-in folder, talking over 127.0.0.1.</summary>
+	/// <summary>Two hosts on one Steam stand-in folder, talking over 127.0.0.1: this process ("Player") and a second host
+	/// process (Alice, who hosts the lobby; or Bob, who joins the lobby this process hosts).</summary>
 	[Collection("host")]
 	public class MultiplayerTests : IDisposable
 	{
@@ -23,18 +23,23 @@ waitfor Lobby_Members Player 30
 ";
 
 		readonly string steam_before = Environment.GetEnvironmentVariable("STEAM_STANDIN_DIR");
-		readonly StringBuilder alice_out = new StringBuilder();
-		Process alice;
+		readonly string run = Path.Combine(Path.GetTempPath(), "mp_run_" + Guid.NewGuid().ToString("N"));
+		readonly StringBuilder other_out = new StringBuilder();
+		Process other;
 		GameHost host;
 
-		/// <summary>Starts Alice's host on this test's own Steam folder (this process uses it too from its next Start);
-		/// her Steam id follows this process's, so test runs at the same time do not share ports.</summary>
-		void StartAlice(string input, string voicePcm = null)
+		/// <summary>Each test has a Steam folder of its own (this process uses it from its next Start).</summary>
+		public MultiplayerTests()
 		{
-			string run = Path.Combine(Path.GetTempPath(), "mp_alice_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(run);
-			File.WriteAllText(Path.Combine(run, "input.txt"), input);
 			Environment.SetEnvironmentVariable("STEAM_STANDIN_DIR", Path.Combine(run, "steam"));
+		}
+
+		/// <summary>Starts the other host on this test's Steam folder; its Steam id follows this process's,
+		/// so test runs at the same time do not share ports.</summary>
+		void StartOther(string name, string input, string voicePcm = null)
+		{
+			File.WriteAllText(Path.Combine(run, "input.txt"), input);
 			ProcessStartInfo p = new ProcessStartInfo("dotnet") { WorkingDirectory = Path.GetDirectoryName(Data.Locate()), UseShellExecute = false, RedirectStandardOutput = true };
 			p.ArgumentList.Add("exec");
 			p.ArgumentList.Add(typeof(GameHost).Assembly.Location);
@@ -42,12 +47,12 @@ waitfor Lobby_Members Player 30
 			p.Environment["GAME_DATA_DIR"] = Path.Combine(run, "game");
 			p.Environment["STEAM_STANDIN_DIR"] = Path.Combine(run, "steam");
 			p.Environment["STEAM_USER_ID"] = (Steamworks.SteamUser.GetSteamID().m_SteamID + 4001).ToString();
-			p.Environment["STEAM_USER_NAME"] = "Alice";
+			p.Environment["STEAM_USER_NAME"] = name;
 			if (voicePcm != null) p.Environment["STEAM_VOICE_PCM"] = voicePcm;
-			alice = new Process { StartInfo = p };
-			alice.OutputDataReceived += (s, e) => { lock (alice_out) alice_out.AppendLine(e.Data); };
-			alice.Start();
-			alice.BeginOutputReadLine();
+			other = new Process { StartInfo = p };
+			other.OutputDataReceived += (s, e) => { lock (other_out) other_out.AppendLine(e.Data); };
+			other.Start();
+			other.BeginOutputReadLine();
 		}
 
 		void FindAndJoin()
@@ -60,25 +65,25 @@ waitfor Lobby_Members Player 30
 			host.Run("click lobbyPrefab(Clone) Button.Press");
 		}
 
-		/// <summary>What Alice's host printed once her input ran out (or the seconds did).</summary>
-		string AliceOutput(int seconds)
+		/// <summary>What the other host printed once its input ran out (or the seconds did); this host runs meanwhile.</summary>
+		string OtherOutput(int seconds)
 		{
-			for (int i = 0; i < seconds * 10 && !alice.HasExited; i++) host?.WaitFor("HUD", "nothing_shows_this", 0.1f);
-			alice.WaitForExit(1000);
-			lock (alice_out) return alice_out.ToString();
+			for (int i = 0; i < seconds * 10 && !other.HasExited; i++) host.WaitFor("HUD", "\u0001", 0.1f);
+			other.WaitForExit(1000);
+			lock (other_out) return other_out.ToString();
 		}
 
 		public void Dispose()
 		{
-			if (alice != null && !alice.HasExited) alice.Kill();
-			alice?.WaitForExit(5000);
+			if (other != null && !other.HasExited) other.Kill();
+			other?.WaitForExit(5000);
 			Environment.SetEnvironmentVariable("STEAM_STANDIN_DIR", steam_before);
 		}
 
 		[Fact]
 		public void LobbyFoundJoinedWithPasswordChatSettingsNameAndKick()
 		{
-			StartAlice(HostLobby.Replace("click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\nclick NetworkingManager", "click NetworkingManager")
+			StartOther("Alice", HostLobby.Replace("click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\nclick NetworkingManager", "click NetworkingManager")
 			.Replace("text Lobby_Name_Input AliceLobby\n", "text Lobby_Name_Input AliceLobby\ntext Password_Input secret\n") + @"click NetworkingManager SteamLobbyScript.SendLobbyChatMsg ""hello Player""
 click Canvas MenuScript.Lobby_AI_Difficulty_Cycle AI_Difficulty_Button_Label
 waitfor Companies_Menu ""Bob Freight"" 20
@@ -102,22 +107,52 @@ wait 1
 		}
 
 		[Fact]
-		public void ServerSendsTheGalaxyAndDaysPassOnTheClientWithChat()
+		public void ClientGetsTheGalaxyTakesALoanOnBothSidesAndLeaves()
 		{
-			StartAlice(HostLobby + @"wait 1
-click NetworkingManager SteamLobbyScript.StartGame
-waitfor HUD 2050 30
-click Canvas GUI_Script_Main_Game.SendGameChatMsg ""welcome""
-waitfor HUD 3/1/2050 40
+			host = new GameHost();
+			host.Start();
+			host.Run("click Canvas MenuScript.Multiplayer_Button_Press");
+			host.Run("text Lobby_Name_Input PlayerLobby");
+			// The mode button steps Private, Friends Only, Password, Public from the mode this player saved last.
+			for (int i = 0; i < 4 && GameHost.Find("LobbyMode_Button_Label").GetComponent<TMPro.TextMeshProUGUI>().text != "Lobby: Public"; i++)
+				host.Run("click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label");
+			host.Run("click NetworkingManager SteamLobbyScript.CreateLobby");
+			StartOther("Bob", @"click Canvas MenuScript.Multiplayer_Button_Press
+click NetworkingManager SteamLobbyScript.SearchGames
+waitfor Lobbies_Menu PlayerLobby 30
+click lobbyPrefab(Clone) Button.Press
+waitfor HUD 2/1/2050 40
+show HUD
+waitfor Chat_Scroll welcome 10
+show Chat_Scroll
+click Finances_Button Open_Window_Button.OpenWindow
+click finances_panel Finances_Screen_Script.EnableLoansAndBondsScreen
+click new_loan_amount_slider Slider.value 60000
+click finances_panel Finances_Screen_Script.ChangeNewLoanAmountSlider
+click finances_panel Finances_Screen_Script.TakeNewLoanButtonPressed
+waitfor HUD 3/1/2050 20
+show HUD
 ");
-			FindAndJoin();
-			Assert.True(host.WaitFor("HUD", "2/1/2050", 40));
+			Assert.True(host.WaitFor("Lobby_Members", "Bob", 30));
+			host.Run("click NetworkingManager SteamLobbyScript.StartGame");
+			Assert.True(host.WaitFor("HUD", "1/1/2050", 30));
+			host.Run("click Canvas GUI_Script_Main_Game.SendGameChatMsg \"welcome\"");
 			GameObject master = GameObject.Find("Simulation_Master");
-			Assert.Equal(3, master.GetComponent<Simulation_Master>().game_mode);
-			Assert.Equal(2, master.GetComponent<Company_Manager>().companies.Count);
-			Assert.True(master.GetComponent<Celestial_Object_Manager>().celestial_objects.Count > 10);
-			Assert.Contains("$300,000.00", host.Run("show HUD"));
-			Assert.True(host.WaitFor("Chat_Scroll", "Alice: welcome", 20));
+			Assert.Equal(Constants.GAME_MODE_HOST, master.GetComponent<Simulation_Master>().game_mode);
+			Company bob = master.GetComponent<Company_Manager>().companies.Find(c => c.controller_type == Constants.ControllerType.controller_type_remote_human);
+			// The client's loan reaches this host and is taken here too.
+			int loans = bob.loans.Count;
+			for (int i = 0; i < 300 && bob.loans.Count == loans; i++) host.WaitFor("HUD", "\u0001", 0.1f);
+			Assert.Equal(loans + 1, bob.loans.Count);
+			Assert.Equal(60000f, bob.loans[loans].loan_principle, 0);
+			Assert.Equal(360000f, bob.cash, 0);
+			// Bob's own screens: his company (as this host named it), the host's chat, the loan, days passing in step.
+			string shown = OtherOutput(20);
+			Assert.Contains(bob.company_name + "\n$300,000.00\n2/1/2050", shown.Replace("\r", ""));
+			Assert.Contains("Player: welcome", shown);
+			Assert.Contains("$360,000.00\n3/1/2050", shown.Replace("\r", ""));
+			// Bob's host ended: this host sees him leave.
+			Assert.True(host.WaitFor("Chat_Scroll", "Bob Left", 10));
 		}
 
 		[Fact]
@@ -125,7 +160,7 @@ waitfor HUD 3/1/2050 40
 		{
 			string pcm = Path.Combine(Path.GetTempPath(), "mp_voice_" + Guid.NewGuid().ToString("N") + ".pcm");
 			File.WriteAllBytes(pcm, new byte[22050]);
-			StartAlice(HostLobby + @"wait 1
+			StartOther("Alice", HostLobby + @"wait 1
 hold Space
 waitfor Lobby_Members nobody_here 1
 hold Space false

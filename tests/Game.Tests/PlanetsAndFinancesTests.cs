@@ -77,20 +77,20 @@ namespace Game.Tests
 			string panel = host.Run("show Planet_UI_Panel");
 			Assert.Contains("Build Local Office\n$40,000.00", panel);
 			Assert.Contains("Subsidize Dilithium Fuel Refinery\n$400,000.00", panel);
-			host.Run("click build_button_5 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_5 surface_building_build_button.BuildButtonPress");
 			Assert.Contains("You don't have enough money to build this", host.Run("show Spaceport_Gate_UIPanel"));
 			host.Run("click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Cancel");
 
-			host.Run("click build_button_0 surface_building_build_button.BuildButtonPress");
-			host.Run("click build_button_1 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_0 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_1 surface_building_build_button.BuildButtonPress");
 			Assert.Equal(Constants.surface_building_type.office_medium, mars.surface_buildings[0].surface_building_type);
 			Assert.Contains("Sell to local authorities\n+$22,500.00", host.Run("show Planet_UI_Panel"));
-			host.Run("click build_button_8 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_8 surface_building_build_button.BuildButtonPress");
 			Assert.Equal(-5, mars.surface_buildings[0].owning_company);
 			Assert.Contains("$282,500.00", host.Run("show HUD"));
 
 			host.Run("click Mars/surface_building_interaction[1] Surface_Building_Interaction.OnMouseUpAsButton");
-			host.Run("click build_button_3 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_3 surface_building_build_button.BuildButtonPress");
 			Assert.Equal(Constants.surface_building_type.security_small, mars.surface_buildings[1].surface_building_type);
 			host.frame_seconds = 0.1f;
 			for (int i = 0; i < 3; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
@@ -98,7 +98,7 @@ namespace Game.Tests
 			Star sol = GameHost.Find("Sol").GetComponent<Star>();
 			float with_building = sol.system_security_level;
 			host.Run("click Mars/surface_building_interaction[1] Surface_Building_Interaction.OnMouseUpAsButton");
-			host.Run("click build_button_0 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_0 surface_building_build_button.BuildButtonPress");
 			Assert.Equal(Constants.surface_building_type.empty, mars.surface_buildings[1].surface_building_type);
 			host.Wait(6);
 			Assert.Equal(with_building - Constants.SMALL_SECURITY_SYSTEM_SECURITY_INCREASE * Constants.EARTH_SYSTEM_SECURITY_RATING_INCREASE, sol.system_security_level, 3);
@@ -136,8 +136,8 @@ namespace Game.Tests
 			host.Run("click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept");
 			host.Run("click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Run("click Mars/surface_building_interaction[0] Surface_Building_Interaction.OnMouseUpAsButton");
-			host.Run("click build_button_0 surface_building_build_button.BuildButtonPress");
-			host.Run("click build_button_1 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_0 surface_building_build_button.BuildButtonPress");
+			host.Run("click Build_Button_1 surface_building_build_button.BuildButtonPress");
 			Assert.Contains("$31,000.00", host.Run("show HUD"));
 
 			host.frame_seconds = 0.1f;

@@ -97,7 +97,7 @@ namespace Game.Tests
 			Assert.Single(mods.starship_mods);
 			Assert.Equal(3, mods.starship_mods[0].starship_type_prefab.GetComponentsInChildren<DropshipElement>(true).Length);
 			StartNormalGame(host);
-			host.Run("click Order_Ship_Button Open_Window_Button.OpenWindow");
+			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
 			Assert.Contains("test mod ship", host.Run("show order_ship_panel_scrollview_content_transform"));
 
 			host.Run("click InGame_Menu InGame_Menu_Script.LeaveGameButtonPress");
