@@ -43,6 +43,7 @@ public class SteamClientScript : MonoBehaviour {
     }
     public void ConnectToServer() {
         Globals.time_out_timer = Globals.client_game_timer + 100000;
+        Globals.local_players_server_entity_id = 0;
         Ping();
     }
     public void Ping() {

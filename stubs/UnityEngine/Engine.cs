@@ -356,7 +356,7 @@ namespace UnityEngine
             pending_destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
         }
 
-        static void RunDestroys()
+        internal static void RunDestroys()
         {
             if (pending_destroys.Count == 0) return;
             List<Object> due = new List<Object>();

@@ -126,6 +126,8 @@ namespace UnityEngine.SceneManagement
                 loading_now = true;
                 try { DoLoad(name); }
                 finally { loading_now = false; }
+                // Objects destroyed while the scene loaded (e.g. from an Awake) are gone before the next frame's Update.
+                Engine.RunDestroys();
             }
         }
 

@@ -119,16 +119,27 @@ namespace Game.Tests
 			sm.ShipBrokeDownMidFlight(ship.spaceship_id);
 			Assert.Single(sm.active_utility_ships);
 			Assert.NotEmpty(Object.FindObjectsOfType<UtilityShipScript>());
-			for (int t = 0; t < 10 && ship.ship_status != Constants.ShipStatus.in_transit; t++) host.Wait(1);
+			// The repair ship's flight there and back plus 6 days of repairs take about 13 s at this speed.
+			for (int t = 0; t < 20 && ship.ship_status != Constants.ShipStatus.in_transit; t++) host.Wait(1);
 			Assert.Equal(Constants.ShipStatus.in_transit, ship.ship_status);
 			Assert.Empty(sm.active_utility_ships);
 			Assert.NotEmpty(Object.FindObjectsOfType<security_ship_script>());
 
+			// Pirates strike unguarded ships only: the next day's guard check marks the flying ship unguarded.
+			for (int t = 0; t < 5 && ship.ship_is_currently_guarded; t++) host.Wait(1);
+			Assert.False(ship.ship_is_currently_guarded);
+			// Paused, no day's roll can end the assault before its pirate ships are seen.
+			host.Run("click Simulation_Master Simulation_Master.PauseButtonClicked");
 			sm.StartPirateAssaultOnShip(ship.spaceship_id, ship.inside_which_star_system);
 			Assert.True(ship.pirate_icon.activeSelf);
 			host.Wait(1);
 			Assert.NotEmpty(Object.FindObjectsOfType<individual_pirate_ship>());
-			for (int t = 0; t < 30 && sm.active_pirate_assaults.Count > 0; t++) host.Wait(1);
+			Assert.Single(sm.active_pirate_assaults);
+			// The company's mass driver on Earth guards the ship from the next day on, which wards the pirates off.
+			shed.surface_building_type = Constants.surface_building_type.security_large;
+			host.Run("click Simulation_Master Simulation_Master.PauseButtonClicked");
+			for (int t = 0; t < 5 && sm.active_pirate_assaults.Count > 0; t++) host.Wait(1);
+			Assert.True(ship.ship_is_currently_guarded);
 			Assert.Empty(sm.active_pirate_assaults);
 			Assert.Empty(Object.FindObjectsOfType<individual_pirate_ship>());
 		}

@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -89,7 +90,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RouteIsEditedAndAShipOnItCarriesPassengers()
+		public void RouteIsEditedAndAShipOnItFliesAndEarnsFares()
 		{
 			GameHost host = StartWithRoute();
 			string route = host.Run("show routes_panel");
@@ -101,8 +102,37 @@ namespace Game.Tests
 			host.Run("click routes_panel Routes_Window_Script.EditRouteNameButtonPressed");
 			Assert.Equal("Red Line", Flights.flights[0].flight_name);
 
+			// a Moon Shuttle with 5 seats, ordered onto the route, delivered at top speed
+			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
+			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
+			host.Run("click order_ship_type_selection_panel_0 OrderShip_TypePaneScript.SwitchShipType");
+			host.Run("click Order_Ship_Panel OrderShipPanelScript.IncreaseRowCargoTypeQuantityByFive 5");
+			host.Run("click Order_Ship_Panel OrderShipPanelScript.OrderShipButtonPressed");
+			Starship ship = Ships.starships[0];
+			Assert.Equal(0, ship.flight_assigned_to);
+			for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
+			for (int i = 0; i < 20 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
+
+			// with one stop left (the selected first one, Earth, deleted) the game will not start the ship
 			host.Run("click routes_panel Routes_Window_Script.DeleteRouteStopButtonPressed");
-			Assert.Single(Flights.flights[0].planetoid_stops_for_this_flight);
+			Assert.Contains("0 - Mars", host.Run("show routes_panel"));
+			host.Run("click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane");
+			host.Run("click Ships_Window Ships_Window_Script.ShipStatusButtonPressed");
+			Assert.Contains("There are not at least two stops", host.Run("show Spaceport_Gate_UIPanel"));
+			host.Run("click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Cancel");
+
+			host.Run("click routes_panel Routes_Window_Script.NewRouteStopButtonPressed");
+			host.Run("click Earth Planetoid_Interaction.OnMouseUpAsButton");
+			host.Run("click Ships_Window Ships_Window_Script.ShipStatusButtonPressed");
+			var ledger = GameObject.Find("Simulation_Master").GetComponent<Simulation_Master>().company_manager_link.companies[Globals.local_computer_company_id].company_ledger;
+			float Fares() => ledger.Where(e => e.entry_reason == Constants.money_exchanged_reason.fares).Sum(e => e.credit_debit_value);
+			for (int i = 0; i < 90 && Fares() == 0; i++) host.Wait(1);
+			Assert.True(Fares() > 0);
+
+			// issue 3: the fares of the delivery appear in the finance summary's fares line
+			host.Run("click Finances_Button Open_Window_Button.OpenWindow");
+			Assert.Equal("$" + Fares().ToString("n2"), host.Run("show total_fare_collected_text").Trim());
+
 			host.Run("click routes_panel Routes_Window_Script.DeleteRouteButtonPressed");
 			Assert.True(Flights.flights[0].flight_is_archived);
 		}
