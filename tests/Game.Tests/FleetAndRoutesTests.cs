@@ -63,7 +63,9 @@ namespace Game.Tests
 
 			for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
 			for (int i = 0; i < 20 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
+			host.Run("click news_panel NewsPanelScript.HistoryOpenButtonPress");
 			Assert.Contains("Your new Moon Shuttle starship was delivered on Earth", host.Run("show news_panel"));
+			host.Run("click news_panel NewsPanelScript.HistoryCloseButtonPress");
 
 			// J14: details, start, rename (an empty name is ignored), duplicate, retire
 			host.Run("click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane");
