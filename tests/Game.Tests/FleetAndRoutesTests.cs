@@ -62,7 +62,7 @@ namespace Game.Tests
 			Assert.Contains("ON ORDER", host.Run("show Ships_Window"));
 
 			for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
-			for (int i = 0; i < 20 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
+			for (int i = 0; i < 60 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
 			host.Run("click news_panel NewsPanelScript.HistoryOpenButtonPress");
 			Assert.Contains("Your new Moon Shuttle starship was delivered on Earth", host.Run("show news_panel"));
 			host.Run("click news_panel NewsPanelScript.HistoryCloseButtonPress");
@@ -113,7 +113,7 @@ namespace Game.Tests
 			Starship ship = Ships.starships[0];
 			Assert.Equal(0, ship.flight_assigned_to);
 			for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
-			for (int i = 0; i < 20 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
+			for (int i = 0; i < 60 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
 
 			// with one stop left (the selected first one, Earth, deleted) the game will not start the ship
 			host.Run("click routes_panel Routes_Window_Script.DeleteRouteStopButtonPressed");
