@@ -121,6 +121,10 @@ namespace Steamworks
 			}
 			ulong me = LocalUser.m_SteamID;
 			if (before == null || !before.members.Contains(me) || !now.members.Contains(me)) return;
+			// The game server is set by the owner while still a member, so it comes before members leaving (an owner who starts the game and leaves).
+			if (now.has_game_server && (!before.has_game_server || before.game_server_id != now.game_server_id || before.game_server_ip != now.game_server_ip || before.game_server_port != now.game_server_port)) {
+				CallbackDispatcher.Post(new LobbyGameCreated_t { m_ulSteamIDLobby = id, m_ulSteamIDGameServer = now.game_server_id, m_unIP = now.game_server_ip, m_usPort = now.game_server_port });
+			}
 			foreach (ulong m in now.members.Where(m => !before.members.Contains(m))) {
 				CallbackDispatcher.Post(new LobbyChatUpdate_t { m_ulSteamIDLobby = id, m_ulSteamIDUserChanged = m, m_ulSteamIDMakingChange = m, m_rgfChatMemberStateChange = (uint)EChatMemberStateChange.k_EChatMemberStateChangeEntered });
 			}
@@ -131,9 +135,6 @@ namespace Steamworks
 				|| before.data.Count != now.data.Count || before.data.Any(kv => !now.data.TryGetValue(kv.Key, out string v) || v != kv.Value);
 			if (data_changed) {
 				CallbackDispatcher.Post(new LobbyDataUpdate_t { m_ulSteamIDLobby = id, m_ulSteamIDMember = id, m_bSuccess = 1 });
-			}
-			if (now.has_game_server && (!before.has_game_server || before.game_server_id != now.game_server_id || before.game_server_ip != now.game_server_ip || before.game_server_port != now.game_server_port)) {
-				CallbackDispatcher.Post(new LobbyGameCreated_t { m_ulSteamIDLobby = id, m_ulSteamIDGameServer = now.game_server_id, m_unIP = now.game_server_ip, m_usPort = now.game_server_port });
 			}
 			for (int i = before.chat.Count; i < now.chat.Count; i++) {
 				CallbackDispatcher.Post(new LobbyChatMsg_t { m_ulSteamIDLobby = id, m_ulSteamIDUser = now.chat[i].from, m_eChatEntryType = (byte)now.chat[i].type, m_iChatID = (uint)i });
