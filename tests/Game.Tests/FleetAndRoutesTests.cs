@@ -104,6 +104,13 @@ namespace Game.Tests
 			host.Run("click routes_panel Routes_Window_Script.EditRouteNameButtonPressed");
 			Assert.Equal("Red Line", Flights.flights[0].flight_name);
 
+			// a cargo rule on the Mars stop (machinery: store all), saved when Earth is selected again
+			host.Run("click route_stop_pane_for_stop_1 RouteStopScroolview_Pane_Script.RouteStopPaneClicked");
+			host.Run("click routes_panel Routes_Window_Script.PopulateRouteStopCargoRuleInfo 5");
+			host.Run("click Cargo_Delivery_Options_Dropdown TMP_Dropdown.value 4");
+			host.Run("click route_stop_pane_for_stop_0 RouteStopScroolview_Pane_Script.RouteStopPaneClicked");
+			Assert.Equal(Constants.cargo_delivery_rules.store_all, Flights.flights[0].planetoid_stops_for_this_flight[1].cargo_delivery_rules[5]);
+
 			// a Moon Shuttle with 5 seats, ordered onto the route, delivered at top speed
 			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
 			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
