@@ -80,7 +80,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 
 	public int FindCelestialObjectIndexFromID(int which_celestial_object_id) {
 		for (int i = 0; i < celestial_objects.Count; i++) {
-			if (celestial_objects[i] != null && celestial_objects[i].celestial_object_id == which_celestial_object_id) {
+			if (celestial_objects[i].celestial_object_id == which_celestial_object_id) {
 				return i;
 			}
 		}
@@ -92,9 +92,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 	}
 
 	bool IsGasGiant(Planetoid which_planetoid) {
-		if (planetoid_types == null || which_planetoid.planetoid_type < 0 || which_planetoid.planetoid_type >= planetoid_types.Length) {
-			return false;
-		}
 		return planetoid_types[which_planetoid.planetoid_type].is_gas_giant;
 	}
 
@@ -264,17 +261,17 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		}
 
 		long max_population = GetMaximumPopulationOfPlanetoid(planet);
-		if (max_population > 0 && planet.population < max_population) {
+		if (planet.population < max_population) {
 			planet.population_growth_through_births = planet.population * WEEKLY_BIRTH_RATE * (1f - (float)planet.population / max_population);
 		}
 
 		//famine and drought: people die or flee
 		float food_shortage = 0;
 		float water_shortage = 0;
-		if (planet.food_storage <= 0 && planet.food_weekly_usage > 0) {
+		if (planet.food_storage <= 0) {
 			food_shortage = Mathf.Clamp01(1f - planet.food_weekly_production / planet.food_weekly_usage);
 		}
-		if (planet.water_storage <= 0 && planet.water_weekly_usage > 0) {
+		if (planet.water_storage <= 0) {
 			water_shortage = Mathf.Clamp01(1f - planet.water_weekly_production / planet.water_weekly_usage);
 		}
 		float shortage = Mathf.Max(food_shortage, water_shortage);
@@ -283,9 +280,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		planet.refugees_storage += planet.refugee_supply;
 
 		planet.population += (long)planet.population_growth_through_births - planet.people_who_die_every_week - (long)planet.refugee_supply;
-		if (planet.population < 0) {
-			planet.population = 0;
-		}
 	}
 
 	float StorageDemand(float weekly_usage, float storage, float weeks_of_storage_for_zero_demand) {
@@ -346,7 +340,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		} else {
 			float passengers_worth_of_people = Mathf.Sqrt(planet.population / (float)Constants.POPULATION_PER_PASSENGER);
 			long max_population = GetMaximumPopulationOfPlanetoid(planet);
-			float crowding = max_population > 0 ? Mathf.Clamp01((float)planet.population / max_population) : 1f;
+			float crowding = Mathf.Clamp01((float)planet.population / max_population);
 
 			//colonists want room to grow, but are hesitant about small colonies
 			float room = Mathf.Max(0f, (float)(max_population - planet.population)) / Constants.POPULATION_PER_PASSENGER;
@@ -408,9 +402,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 			if (celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid) {
 				Planetoid planet = celestial_objects[i].GetComponent<Planetoid>();
 				Star star = GetStarOfPlanetoid(planet);
-				if (star == null) {
-					continue;
-				}
 				star.population_of_star_system += planet.population;
 				star.system_food_production += planet.food_weekly_production;
 				star.system_rare_raw_resources_production += planet.rare_resources_weekly_production;
@@ -509,8 +500,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 
 	bool IsInterstellarColonizationAvailable() {
 		Simulation_Master sm = Globals.simulation_master.GetComponent<Simulation_Master>();
-		return sm.starship_manager_link.starship_types.Count > Constants.SHIP_TYPE_INDEX_TO_START_INTERSTELLAR_COLONIZATION
-			&& sm.current_date >= sm.starship_manager_link.starship_types[Constants.SHIP_TYPE_INDEX_TO_START_INTERSTELLAR_COLONIZATION].day_to_begin_sales;
+		return sm.current_date >= sm.starship_manager_link.starship_types[Constants.SHIP_TYPE_INDEX_TO_START_INTERSTELLAR_COLONIZATION].day_to_begin_sales;
 	}
 
 	public void AttemptColonizeFromAllPlanets() {
@@ -540,9 +530,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 	}
 
 	public void ColonizeFirstInterstellarPlanet() {
-		if (Globals.earth_celestial_object_id < 0 || Globals.earth_celestial_object_id >= celestial_objects.Count) {
-			return;
-		}
 		int target = FindBestColonizationTarget(celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>(), false, true);
 		if (target != -5) {
 			ColonizePlanetoid(target, -5, Globals.earth_celestial_object_id);
@@ -563,11 +550,9 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		}
 
 		long settlers = (long)Constants.POPULATION_PER_PASSENGER * Random.Range(10, 41);
-		if (origin_planetoid_id >= 0 && origin_planetoid_id < celestial_objects.Count && celestial_objects[origin_planetoid_id].GetComponent<Planetoid>() != null) {
-			Planetoid origin = celestial_objects[origin_planetoid_id].GetComponent<Planetoid>();
-			if (origin.population > settlers * 10) {
-				origin.population -= settlers;
-			}
+		Planetoid origin = celestial_objects[origin_planetoid_id].GetComponent<Planetoid>();
+		if (origin.population > settlers * 10) {
+			origin.population -= settlers;
 		}
 		planet.population = settlers;
 
@@ -581,22 +566,20 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		UpdateSinglePlanetoidDemandSupplyVariablesOnly(planet);
 		UpdatePlanetoidPassengerSupplyAndDemand(planet);
 
-		if (planet.local_company_reputation != null) {
-			for (int c = 0; c < planet.local_company_reputation.Length && c < sm.company_manager_link.companies.Count; c++) {
-				if (c == which_company) {
-					planet.local_company_reputation[c] = Constants.COLONIZATION_REPUTATION_INCREASE_FOR_COMPANY_WHO_SUBSIDIZED;
-				} else if (which_company != -5) {
-					planet.local_company_reputation[c] = Constants.COLONIZATION_REPUTATION_DECREASE_FOR_COMPANIES_WHO_DIDNT_SUBSIDIZE;
-				} else {
-					planet.local_company_reputation[c] = Constants.STARTING_PLANETOID_COMPANY_REPUTATION_BEGINNING_OF_GAME;
-				}
+		for (int c = 0; c < sm.company_manager_link.companies.Count; c++) {
+			if (c == which_company) {
+				planet.local_company_reputation[c] = Constants.COLONIZATION_REPUTATION_INCREASE_FOR_COMPANY_WHO_SUBSIDIZED;
+			} else if (which_company != -5) {
+				planet.local_company_reputation[c] = Constants.COLONIZATION_REPUTATION_DECREASE_FOR_COMPANIES_WHO_DIDNT_SUBSIDIZE;
+			} else {
+				planet.local_company_reputation[c] = Constants.STARTING_PLANETOID_COMPANY_REPUTATION_BEGINNING_OF_GAME;
 			}
 		}
 
 		sm.spaceport_manager_link.CalculateNewGateCostsForPlanetoid(which_planetoid_id);
 
 		string founder = "settlers";
-		if (which_company >= 0 && which_company < sm.company_manager_link.companies.Count) {
+		if (which_company != -5) {
 			founder = sm.company_manager_link.companies[which_company].company_name;
 		}
 		sm.NewNewsStory(4, "A new colony has been founded on " + planet.name + " in the " + GetStarOfPlanetoid(planet).name + " system by " + founder + ".", true);
@@ -626,13 +609,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		int which_planetoid_id = p.ReadInt32();
 		int which_company = p.ReadInt32();
 		int origin_planetoid_id = p.ReadInt32();
-		Simulation_Master sm = Globals.simulation_master.GetComponent<Simulation_Master>();
-		if (which_planetoid_id < 0 || which_planetoid_id >= celestial_objects.Count || celestial_objects[which_planetoid_id].GetComponent<Planetoid>() == null
-			|| which_company < 0 || which_company >= sm.company_manager_link.companies.Count) {
-			Debug.Log("Error: colonize packet refers to an unknown planetoid or company");
-			return;
-		}
-		sm.CompanyActionInitiateColonizePlanet(which_company, which_planetoid_id);
+		Globals.simulation_master.GetComponent<Simulation_Master>().CompanyActionInitiateColonizePlanet(which_company, which_planetoid_id);
 	}
 
 	//--------------------------------------------------------
@@ -675,13 +652,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 	}
 
 	public int FindBuildingSlotOfType(int which_planetoid_id, Constants.surface_building_type which_type, int which_company) {
-		if (which_planetoid_id < 0 || which_planetoid_id >= celestial_objects.Count) {
-			return -5;
-		}
 		Planetoid planet = celestial_objects[which_planetoid_id].GetComponent<Planetoid>();
-		if (planet == null) {
-			return -5;
-		}
 		for (int i = 0; i < planet.surface_buildings.Count; i++) {
 			if (planet.surface_buildings[i].surface_building_type == which_type && (which_company == -5 || planet.surface_buildings[i].owning_company == which_company)) {
 				return i;
@@ -724,9 +695,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 
 	public float FindSellAmountOfCurrentBuildingInSurfaceBuilding(int which_planetoid_id, int which_surface_building) {
 		Planetoid planet = celestial_objects[which_planetoid_id].GetComponent<Planetoid>();
-		if (planet == null || which_surface_building < 0 || which_surface_building >= planet.surface_buildings.Count) {
-			return 0;
-		}
 		return GetTotalConstructionCostOfBuildingType(planet.surface_buildings[which_surface_building].surface_building_type) * Constants.PERCENTAGE_OF_RETURN_VALUE_FOR_SELLING_SURFACE_BUILDING_TO_PLANETARY_AUTHORITY;
 	}
 
@@ -890,9 +858,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 			}
 			Planetoid planet = celestial_objects[i].GetComponent<Planetoid>();
 			Star star = GetStarOfPlanetoid(planet);
-			if (star == null) {
-				continue;
-			}
 			for (int b = 0; b < planet.surface_buildings.Count; b++) {
 				float increase = 0;
 				if (planet.surface_buildings[b].surface_building_type == Constants.surface_building_type.security_small) {
@@ -920,17 +885,10 @@ public class Celestial_Object_Manager : MonoBehaviour {
 	}
 
 	public void UpdateAllPlanetoidSecurityShips(int which_star_celestial_object_id) {
-		if (which_star_celestial_object_id < 0) {
-			return;
-		}
 		for (int i = 0; i < celestial_objects.Count; i++) {
 			if (celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.planetoid) {
 				Planetoid planet = celestial_objects[i].GetComponent<Planetoid>();
-				Star star = GetStarOfPlanetoid(planet);
-				if (star != null && star.celestial_object_id == which_star_celestial_object_id) {
-					if (planet.simulation_master_link == null) {
-						planet.simulation_master_link = Globals.simulation_master.GetComponent<Simulation_Master>();
-					}
+				if (GetStarOfPlanetoid(planet).celestial_object_id == which_star_celestial_object_id) {
 					planet.ReviewNumberOfSecurityShips();
 				}
 			}
@@ -951,19 +909,15 @@ public class Celestial_Object_Manager : MonoBehaviour {
 
 	void SetAllStarInteractionHandlesActive(bool active) {
 		for (int i = 0; i < celestial_objects.Count; i++) {
-			if (celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star && celestial_objects[i].GetComponent<Star>().star_interaction_handle != null) {
+			if (celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star) {
 				celestial_objects[i].GetComponent<Star>().star_interaction_handle.SetActive(active);
 			}
 		}
 	}
 
 	void SetStarRenderingActive(Star star, bool active) {
-		if (star.renderobject_parent_lod0 != null) {
-			star.renderobject_parent_lod0.SetActive(active);
-		}
-		if (star.renderobject_parent_lod1 != null) {
-			star.renderobject_parent_lod1.SetActive(active);
-		}
+		star.renderobject_parent_lod0.SetActive(active);
+		star.renderobject_parent_lod1.SetActive(active);
 	}
 
 	//other stars close enough to sit inside the focused system's view are hidden
@@ -990,18 +944,16 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		Simulation_Master sm = Globals.simulation_master.GetComponent<Simulation_Master>();
 		sm.orbit_lines_shown = !sm.orbit_lines_shown;
 		int focused_star = sm.currently_focused_system_star_celestial_object_id;
-		if (focused_star >= 0 && focused_star < celestial_objects.Count && celestial_objects[focused_star].GetComponent<Star>() != null) {
-			if (sm.orbit_lines_shown) {
-				celestial_objects[focused_star].GetComponent<Star>().ActivateOrbitPaths();
-			} else {
-				celestial_objects[focused_star].GetComponent<Star>().DeactivateOrbitPaths();
-			}
+		if (sm.orbit_lines_shown) {
+			celestial_objects[focused_star].GetComponent<Star>().ActivateOrbitPaths();
+		} else {
+			celestial_objects[focused_star].GetComponent<Star>().DeactivateOrbitPaths();
 		}
 	}
 
 	public void SpawnOrbitingSatellites(Planetoid which_planetoid) {
 		RemoveAllSatellitesFromPlanetoid(which_planetoid);
-		if (satellite_prefab == null || which_planetoid.population <= 0) {
+		if (which_planetoid.population <= 0) {
 			return;
 		}
 		int number_of_satellites = Mathf.Clamp((int)(which_planetoid.population / 100000000L), 0, 6);
@@ -1035,11 +987,7 @@ public class Celestial_Object_Manager : MonoBehaviour {
 
 	//gravity relative to Earth's, from the planetoid's size
 	public float GetEscapeForceForPlanetoid(int which_planetoid_id) {
-		float earth_radius = 5f;
-		if (Globals.earth_celestial_object_id >= 0 && Globals.earth_celestial_object_id < celestial_objects.Count && celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>() != null) {
-			earth_radius = celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>().spawned_radius;
-		}
-		return celestial_objects[which_planetoid_id].GetComponent<Planetoid>().spawned_radius / Mathf.Max(earth_radius, 0.01f);
+		return celestial_objects[which_planetoid_id].GetComponent<Planetoid>().spawned_radius / celestial_objects[Globals.earth_celestial_object_id].GetComponent<Planetoid>().spawned_radius;
 	}
 
 	float GetSystemEdgeDistance(Star star) {
@@ -1052,23 +1000,18 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		return farthest * SYSTEM_EDGE_MARGIN;
 	}
 
-	//the point at the edge of one system on the line towards the other star
-	Vector3 GetSystemEdgeLocationTowardsStar(int which_star_celestial_object_id, int towards_star_celestial_object_id) {
-		Vector3 system_position = celestial_objects[which_star_celestial_object_id].transform.position;
-		Vector3 other_position = celestial_objects[towards_star_celestial_object_id].transform.position;
-		float distance_between_stars = Vector3.Distance(system_position, other_position);
-		if (distance_between_stars <= 0) {
-			return system_position;
-		}
-		float edge_distance = Mathf.Min(GetSystemEdgeDistance(celestial_objects[which_star_celestial_object_id].GetComponent<Star>()), distance_between_stars * 0.45f);
-		return system_position + (other_position - system_position).normalized * edge_distance;
+	//the point at the edge of one system on the line towards a position (another star, or a ship in interstellar space)
+	public Vector3 GetExitSystemLocationOfCurrentInterstellarLeg(int leaving_star_celestial_object_id, Vector3 towards_position) {
+		Vector3 system_position = celestial_objects[leaving_star_celestial_object_id].transform.position;
+		float edge_distance = Mathf.Min(GetSystemEdgeDistance(celestial_objects[leaving_star_celestial_object_id].GetComponent<Star>()), Vector3.Distance(system_position, towards_position) * 0.45f);
+		return system_position + (towards_position - system_position).normalized * edge_distance;
 	}
 
 	public Vector3 GetExitSystemLocationOfCurrentInterstellarLeg(int leaving_star_celestial_object_id, int destination_star_celestial_object_id) {
-		return GetSystemEdgeLocationTowardsStar(leaving_star_celestial_object_id, destination_star_celestial_object_id);
+		return GetExitSystemLocationOfCurrentInterstellarLeg(leaving_star_celestial_object_id, celestial_objects[destination_star_celestial_object_id].transform.position);
 	}
 
 	public Vector3 GetEntrySystemLocationOfCurrentInterstellarLeg(int entering_star_celestial_object_id, int leaving_star_celestial_object_id) {
-		return GetSystemEdgeLocationTowardsStar(entering_star_celestial_object_id, leaving_star_celestial_object_id);
+		return GetExitSystemLocationOfCurrentInterstellarLeg(entering_star_celestial_object_id, celestial_objects[leaving_star_celestial_object_id].transform.position);
 	}
 }

@@ -99,15 +99,6 @@ public class Conditions_And_Subsidies_Script : MonoBehaviour {
 		}
 	}
 
-	string GetDateText(int which_date) {
-		Simulation_Master sm = Globals.simulation_master.GetComponent<Simulation_Master>();
-		int starting_year = sm.current_year - sm.current_date / 360;
-		int day = which_date % 30 + 1;
-		int month = (which_date / 30) % 12 + 1;
-		int year = starting_year + which_date / 360;
-		return day + "/" + month + "/" + year;
-	}
-
 	public void CheckAllPlanetsForNewConditionsOrSubsidies() {
 		Simulation_Master sm = Globals.simulation_master.GetComponent<Simulation_Master>();
 		Constants.cargo_type[] subsidized_cargo_types = {
@@ -173,7 +164,7 @@ public class Conditions_And_Subsidies_Script : MonoBehaviour {
 	public void SetTextFieldsOfConditionsAndSubsidies(int which_condition_and_subsidy, Planetoid planet, bool announce_as_news) {
 		class_conditions_and_subsidies subsidy = conditions_and_subsidies[which_condition_and_subsidy];
 		string cargo_name = GetCargoName(subsidy.which_cargo_type_affecting);
-		string expiry_date = GetDateText(subsidy.expires_on_date);
+		string expiry_date = Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.ShipDeliveredDateText(subsidy.expires_on_date);
 
 		subsidy.tooltip_text = "Subsidy: $" + subsidy.cash_reward_per_delivered_unit.ToString("n2") + " per unit of " + cargo_name + " delivered, until " + expiry_date;
 		subsidy.news_text = "The government of " + planet.name + " is short of " + cargo_name + " and will pay $" + subsidy.cash_reward_per_delivered_unit.ToString("n2") + " for every unit delivered until " + expiry_date + ".";

@@ -435,6 +435,7 @@ public class Starship_Manager : MonoBehaviour {
             if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_local_human) {
                 if (starships_window_gameobject_link.activeSelf) {
                     starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
+                    starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateStarshipSelectedDetails(starships_window_gameobject_link.GetComponent<Ships_Window_Script>().ships_starship_id_of_selected, false);
                 }
             }
             else if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_remote_human) {
@@ -1815,7 +1816,7 @@ public class Starship_Manager : MonoBehaviour {
 
             Vector3 entrance_of_system;
             if (create_with_interstellar_flight_progress == Starship.starship_interstellar_flight_progress.in_origin_system) {
-                entrance_of_system = simulation_master_link.celestial_object_link.GetExitSystemLocationOfCurrentInterstellarLeg(simulation_master_link.celestial_object_link.celestial_objects[spawn_at_which_planetoid].transform.parent.GetComponent<Star>().celestial_object_id, simulation_master_link.celestial_object_link.celestial_objects[starships[target_which_starship].current_destination_planetoid].transform.parent.GetComponent<Star>().celestial_object_id);
+                entrance_of_system = simulation_master_link.celestial_object_link.GetExitSystemLocationOfCurrentInterstellarLeg(simulation_master_link.celestial_object_link.celestial_objects[spawn_at_which_planetoid].transform.parent.GetComponent<Star>().celestial_object_id, starships[target_which_starship].transform.position);
             }
             else {
                 entrance_of_system = starships[target_which_starship].transform.position;
