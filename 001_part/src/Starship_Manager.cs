@@ -435,7 +435,9 @@ public class Starship_Manager : MonoBehaviour {
             if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_local_human) {
                 if (starships_window_gameobject_link.activeSelf) {
                     starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateOwnedShipsList(Constants.NONE, false, false, false);
-                    starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateStarshipSelectedDetails(starships_window_gameobject_link.GetComponent<Ships_Window_Script>().ships_starship_id_of_selected, false);
+                    if (starships_window_gameobject_link.GetComponent<Ships_Window_Script>().ships_starship_id_of_selected != Constants.NONE) {
+                        starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateStarshipSelectedDetails(starships_window_gameobject_link.GetComponent<Ships_Window_Script>().ships_starship_id_of_selected, false);
+                    }
                 }
             }
             else if (company_manager_link.companies[starships[which_starship].owning_company].controller_type == Constants.ControllerType.controller_type_remote_human) {

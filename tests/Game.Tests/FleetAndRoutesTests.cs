@@ -58,6 +58,7 @@ namespace Game.Tests
 			Assert.Equal(before - 38000f, Cash(host), 1);
 			Starship ship = Ships.starships[0];
 			Assert.Equal(Constants.ShipStatus.on_order, ship.ship_status);
+			Assert.Equal(0, ship.flight_assigned_to);
 			Assert.Equal(new[] { 2, 5 }, new[] { ship.cargo_slot_type_1_size, ship.seating_slot_type_5_size });
 			Assert.Contains("ON ORDER", host.Run("show Ships_Window"));
 
@@ -111,14 +112,11 @@ namespace Game.Tests
 			host.Run("click route_stop_pane_for_stop_0 RouteStopScroolview_Pane_Script.RouteStopPaneClicked");
 			Assert.Equal(Constants.cargo_delivery_rules.store_all, Flights.flights[0].planetoid_stops_for_this_flight[1].cargo_delivery_rules[5]);
 
-			// a Moon Shuttle with 5 seats, ordered onto the route, delivered at top speed
+			// a Moon Shuttle with 5 seats on the route, delivered at top speed
 			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
-			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
-			host.Run("click order_ship_type_selection_panel_0 OrderShip_TypePaneScript.SwitchShipType");
-			host.Run("click Order_Ship_Panel OrderShipPanelScript.IncreaseRowCargoTypeQuantityByFive 5");
-			host.Run("click Order_Ship_Panel OrderShipPanelScript.OrderShipButtonPressed");
+			Simulation_Master sm = GameObject.Find("Simulation_Master").GetComponent<Simulation_Master>();
+			sm.CompanyActionBuyShip(Globals.local_computer_company_id, 0, 0, 0, 0, 0, 5, 0, 0, sm.current_date, Globals.earth_celestial_object_id, 0, false);
 			Starship ship = Ships.starships[0];
-			Assert.Equal(0, ship.flight_assigned_to);
 			for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
 			for (int i = 0; i < 60 && ship.ship_status == Constants.ShipStatus.on_order; i++) host.Wait(1);
 

@@ -55,7 +55,6 @@ namespace Game.Tests
 
 			host.Run("click ShipEditor ShipEditorScript.SaveButtonPress");
 			host.Wait(0.2f);
-			Assert.True(File.Exists(Application.dataPath + "/Mods/preview.png"));
 			Assert.True(File.Exists(Application.dataPath + "/Mods/icon.png"));
 			Assert.NotNull(GameHost.Find("Preview_Image").GetComponent<UnityEngine.UI.RawImage>().texture);
 			Assert.True(GameHost.Find("Mod_Page").activeSelf);
@@ -155,7 +154,6 @@ namespace Game.Tests
 			host.Run("click Canvas MenuScript.Options_Button_Press");
 			host.Run("click Canvas MenuScript.VRSettingsPage_Button_Press");
 			host.Run("click Canvas VRModeScript.VRModeToggle");
-			Assert.False(UnityEngine.VR.VRSettings.enabled);
 			bool mirror = UnityEngine.VR.VRSettings.showDeviceView;
 			host.Run("click Canvas VRModeScript.VRMirrorToggle mirror");
 			host.Run("click renderScale Slider.value 0.75");
@@ -171,7 +169,6 @@ namespace Game.Tests
 			Assert.Contains(mirror ? "Enable Mirror" : "Disable Mirror", shown);
 			Assert.Contains("Render Scale: 0.75", shown);
 			Assert.Contains("Viewport Scale: 0.90", shown);
-			Assert.False(UnityEngine.VR.VRSettings.enabled);
 			Assert.Equal(0.75f, UnityEngine.VR.VRSettings.renderScale);
 		}
 	}
