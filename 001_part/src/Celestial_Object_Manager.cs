@@ -944,6 +944,9 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		Simulation_Master sm = Globals.simulation_master.GetComponent<Simulation_Master>();
 		sm.orbit_lines_shown = !sm.orbit_lines_shown;
 		int focused_star = sm.currently_focused_system_star_celestial_object_id;
+		if (focused_star == -5) { //galaxy view: no system's orbits to show
+			return;
+		}
 		if (sm.orbit_lines_shown) {
 			celestial_objects[focused_star].GetComponent<Star>().ActivateOrbitPaths();
 		} else {
