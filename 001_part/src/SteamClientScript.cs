@@ -350,7 +350,6 @@ public class SteamClientScript : MonoBehaviour {
 
         Globals.simulation_master.GetComponent<Simulation_Master>().gui_script_maingame_link.EndOfDayUIUpdate();
 
-        Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations = new float[ReadElementCount(p, sizeof(float))];
         for (int i = 0; i < Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length; i++) {
             Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations[i] = p.ReadSingle();
         }
@@ -774,7 +773,7 @@ public class SteamClientScript : MonoBehaviour {
             spawned_planet.GetComponent<Planetoid>().planetoid_interaction_handle.GetComponent<ScaleRelativeToCamera>().initialScale = spawned_planet.GetComponent<Planetoid>().planetoid_interaction_handle.transform.localScale;
             spawned_planet.GetComponent<Planetoid>().celestial_object_id = planet_id;
             spawned_planet.GetComponent<Planetoid>().celestial_object_type = Constants.Celestial_Object_Type.planetoid;
-            Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Insert(Mathf.Min(planet_id, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Count), spawned_planet.GetComponent<Planetoid>());
+            Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects.Insert(planet_id, spawned_planet.GetComponent<Planetoid>());
 
             if (!star_parent) {
                 parent.GetComponent<Star>().DeactivateSystem(false);
@@ -1041,7 +1040,7 @@ public class SteamClientScript : MonoBehaviour {
             Spaceport stored_spaceport_script = stored_spaceport_game_object.GetComponent<Spaceport>();
 
             stored_spaceport_script.spaceport_id = spaceport_id;
-            Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports.Insert(Mathf.Min(spaceport_id, Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports.Count), stored_spaceport_script);
+            Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports.Insert(spaceport_id, stored_spaceport_script);
             stored_spaceport_script.spaceport_type = new_type;
             stored_spaceport_script.planetoid_id_of_host = planetoid_id;
             stored_spaceport_script.colony_founded_by_which_company = p.ReadInt32();
@@ -1326,7 +1325,7 @@ public class SteamClientScript : MonoBehaviour {
             Debug.Log("Flight update for unkown flight, creating flight id " + flight_id);
             temp_flight = new Flight_Manager.class_flights();
             temp_flight.flight_id = flight_id;
-            Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights.Insert(Mathf.Min(flight_id, Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights.Count), temp_flight);
+            Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights.Insert(flight_id, temp_flight);
             actual_index = Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.FindFlightIndexFromID(flight_id);
         }
         temp_flight = Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.flights[actual_index];
@@ -1660,9 +1659,9 @@ public class SteamClientScript : MonoBehaviour {
         ai_id = p.ReadInt32();
         actual_index = Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.FindAIIndexFromID(ai_id);
         if (actual_index != -1) {
+            int company_id = p.ReadInt32();
+            int difficulty = p.ReadInt32();
             AI existing_ai = Globals.simulation_master.GetComponent<Simulation_Master>().ai_manager_link.ai_list[actual_index];
-            existing_ai.difficulty = (Constants.Difficulty)p.ReadInt32();
-            existing_ai.motivation_type = (AI_Manager.AI_Motivation_Type)p.ReadInt32();
             int bases_size = p.ReadInt32();
             for (int i = 0; i < bases_size; i++) {
                 if (i < existing_ai.bases.Count) {
@@ -1776,7 +1775,6 @@ public class SteamClientScript : MonoBehaviour {
                     existing_ai.opportunities[i].origin_planet_id = p.ReadInt32();
                     existing_ai.opportunities[i].destination_planet_id = p.ReadInt32();
                     existing_ai.opportunities[i].score = p.ReadSingle();
-                    existing_ai.opportunities[i].scores = new float[ReadElementCount(p, sizeof(float))];
                     for (int j = 0; j < existing_ai.opportunities[i].scores.Length; j++) {
                         existing_ai.opportunities[i].scores[j] = p.ReadSingle();
                     }
@@ -1785,7 +1783,7 @@ public class SteamClientScript : MonoBehaviour {
                     int origin_planet_id = p.ReadInt32();
                     int destination_planet_id = p.ReadInt32();
                     float score = p.ReadSingle();
-                    float[] scores = new float[ReadElementCount(p, sizeof(float))];
+                    float[] scores = new float[12];
                     for (int j = 0; j < scores.Length; j++) {
                         scores[j] = p.ReadSingle();
                     }
@@ -1862,7 +1860,7 @@ public class SteamClientScript : MonoBehaviour {
                 int origin_planet_id = p.ReadInt32();
                 int destination_planet_id = p.ReadInt32();
                 float score = p.ReadSingle();
-                float[] scores = new float[ReadElementCount(p, sizeof(float))];
+                float[] scores = new float[12];
                 for (int j = 0; j < scores.Length; j++) {
                     scores[j] = p.ReadSingle();
                 }

@@ -844,7 +844,7 @@ public class SteamServerScript : MonoBehaviour
 	{
 		//game state sending
 
-		int length = 49 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
+		int length = 45 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
 		byte[] array = new byte[length];
 
 		using (MemoryStream memoryStream = new MemoryStream(array))
@@ -862,7 +862,6 @@ public class SteamServerScript : MonoBehaviour
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().game_is_paused);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects.Count);
 
-				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length);
 				foreach (float reputation in Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations) {
 					binaryWriter.Write (reputation);
 				}
@@ -966,7 +965,7 @@ public class SteamServerScript : MonoBehaviour
 	private void SendFullGameUpdateToClient(SteamServerEntity Entity)
 	{
 		Debug.Log ("Send Full Game Update");
-		int length = 49 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
+		int length = 45 + (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length *4);
 		byte[] array = new byte[length];
 
 		using (MemoryStream memoryStream = new MemoryStream(array))
@@ -984,7 +983,6 @@ public class SteamServerScript : MonoBehaviour
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().game_is_paused);
 				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master> ().celestial_object_link.celestial_objects.Count);
 
-				binaryWriter.Write (Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations.Length);
 				foreach (float reputation in Globals.simulation_master.GetComponent<Simulation_Master>().galactic_company_reputations) {
 					binaryWriter.Write (reputation);
 				}
@@ -1851,7 +1849,7 @@ public class SteamServerScript : MonoBehaviour
 			cargo_types += ai.ships [i].ai_cargo_types.Count;
 		}
 
-		int length = (10 * sizeof(int)) + (3 * sizeof(int) * ai.bases.Count) + (2 * sizeof(int) * ai.actions.Count) + (9 * sizeof(int) * ai.flights.Count) + (3 * sizeof(int) * ai.ships.Count) + (17 * sizeof(int) * ai.opportunities.Count) + (4 * ids) + (4 * gate_ids) + (4 * cargo_types);
+		int length = (10 * sizeof(int)) + (3 * sizeof(int) * ai.bases.Count) + (2 * sizeof(int) * ai.actions.Count) + (9 * sizeof(int) * ai.flights.Count) + (3 * sizeof(int) * ai.ships.Count) + (16 * sizeof(int) * ai.opportunities.Count) + (4 * ids) + (4 * gate_ids) + (4 * cargo_types);
 
 		byte[] array = new byte[length];
 
@@ -1910,8 +1908,7 @@ public class SteamServerScript : MonoBehaviour
 					binaryWriter.Write (ai.opportunities [i].origin_planet_id);
 					binaryWriter.Write (ai.opportunities [i].destination_planet_id);
 					binaryWriter.Write (ai.opportunities [i].score);
-					binaryWriter.Write (ai.opportunities [i].scores == null ? 0 : ai.opportunities [i].scores.Length);
-					foreach(float score in ai.opportunities [i].scores ?? new float[0]){
+					foreach(float score in ai.opportunities [i].scores){
 						binaryWriter.Write (score);
 					}
 					binaryWriter.Write (ai.opportunities [i].distance);
