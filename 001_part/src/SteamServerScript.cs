@@ -2028,6 +2028,8 @@ public class SteamServerScript : MonoBehaviour
 
 	public void SendGameJoinInvite (CSteamID entity)
 	{
+		Ping (entity);
+
 		print ("Send Reconnect Request To Disconnected Player: " + SteamFriends.GetFriendPersonaName(entity));
 		byte[] array = new byte[4];
 		using (MemoryStream memoryStream = new MemoryStream (array)) {
@@ -2036,7 +2038,6 @@ public class SteamServerScript : MonoBehaviour
 			}
 		}
 		SendP2PPacket (array, entity, true);
-		Ping (entity); // after the invite, so the invited client already knows this server and answers on the server's channel
 	}
 
 	private void CreateCompany(SteamServerEntity entity)

@@ -23,8 +23,6 @@ namespace Steamworks
 			SteamStandIn.Stop();
 			CallbackDispatcher.Clear(false);
 		}
-
-		public static bool RestartAppIfNecessary(AppId_t unOwnAppID) { return false; }
 	}
 
 	public static class GameServer

@@ -132,11 +132,21 @@ click finances_panel Finances_Screen_Script.ChangeNewLoanAmountSlider
 click finances_panel Finances_Screen_Script.TakeNewLoanButtonPressed
 waitfor HUD 3/1/2050 20
 show HUD
+text chat ""loan taken""
+click Canvas GUI_Script_Main_Game.SendGameChatMsg ""loan taken""
+click chat ChatBoxScript.ClearText
+waitfor Chat_Scroll ""loan taken"" 10
+show Chat_Scroll
 ");
 			Assert.True(host.WaitFor("Lobby_Members", "Bob", 30));
 			host.Run("click NetworkingManager SteamLobbyScript.StartGame");
 			Assert.True(host.WaitFor("HUD", "1/1/2050", 30));
-			host.Run("click Canvas GUI_Script_Main_Game.SendGameChatMsg \"welcome\"");
+			// In-game chat: typed into the chat field, sent, the field cleared; both players read it.
+			host.Run("text chat welcome");
+			host.Run("click Canvas GUI_Script_Main_Game.SendGameChatMsg welcome");
+			host.Run("click chat ChatBoxScript.ClearText");
+			Assert.Equal("", GameObject.Find("chat").GetComponent<TMPro.TMP_InputField>().text);
+			Assert.True(host.WaitFor("Chat_Scroll", "Player: welcome", 10));
 			GameObject master = GameObject.Find("Simulation_Master");
 			Assert.Equal(Constants.GAME_MODE_HOST, master.GetComponent<Simulation_Master>().game_mode);
 			Company bob = master.GetComponent<Company_Manager>().companies.Find(c => c.controller_type == Constants.ControllerType.controller_type_remote_human);
@@ -151,6 +161,9 @@ show HUD
 			Assert.Contains(bob.company_name + "\n$300,000.00\n2/1/2050", shown.Replace("\r", ""));
 			Assert.Contains("Player: welcome", shown);
 			Assert.Contains("$360,000.00\n3/1/2050", shown.Replace("\r", ""));
+			// Bob's chat line, typed on his host, shows on both.
+			Assert.True(host.WaitFor("Chat_Scroll", "Bob: loan taken", 10));
+			Assert.Contains("Bob: loan taken", shown);
 			// Bob's host ended: this host sees him leave.
 			Assert.True(host.WaitFor("Chat_Scroll", "Bob Left", 10));
 		}
@@ -159,7 +172,10 @@ show HUD
 		public void PushToTalkVoiceFromTheOtherHostIsPlayed()
 		{
 			string pcm = Path.Combine(Path.GetTempPath(), "mp_voice_" + Guid.NewGuid().ToString("N") + ".pcm");
-			File.WriteAllBytes(pcm, new byte[22050]);
+			// One second of a ramp (sample n = n + 1) as 16-bit little-endian PCM: each sample tells where it was in the recording.
+			byte[] signal = new byte[22050];
+			for (int n = 0; n < signal.Length / 2; n++) BitConverter.GetBytes((short)(n + 1)).CopyTo(signal, 2 * n);
+			File.WriteAllBytes(pcm, signal);
 			StartOther("Alice", HostLobby + @"wait 1
 hold Space
 waitfor Lobby_Members nobody_here 1
@@ -170,7 +186,13 @@ waitfor Lobby_Members nobody_here 2
 			AudioSource speaker = GameObject.Find("NetworkingManager").GetComponent<AudioSource>();
 			for (int i = 0; i < 100 && speaker.clip == null; i++) host.WaitFor("Lobby_Members", "nobody_here", 0.1f);
 			Assert.NotNull(speaker.clip);
-			Assert.Equal(11025, speaker.clip.frequency);
+			// The clip plays a run of the recorded samples, in order.
+			float[] heard = (float[])typeof(AudioClip).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(speaker.clip);
+			int first = (int)Math.Round(heard[0] * 32768);
+			Assert.InRange(first, 1, 11025);
+			int played = 0;
+			for (; played < heard.Length && heard[played] != 0; played++) Assert.Equal(first + played, (int)Math.Round(heard[played] * 32768));
+			Assert.True(played >= 100, played + " samples played");
 		}
 	}
 }
