@@ -618,7 +618,9 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 
 						planet_iterator = planet_to_spawn;
 
-						int number_of_moons_to_spawn = UnityEngine.Random.Range (0, celestial_object_manager_link.planetoid_types [found_planet_type].max_moons + 1);
+						// The Earth-like start planet gets at least one moon, the first of Luna's type 2 as in the Sol
+						// system, so FindBestMoonAnalogueForRandomSystem always finds the Moon the start needs.
+						int number_of_moons_to_spawn = UnityEngine.Random.Range (needs_to_spawn_earth_like_planet ? 1 : 0, celestial_object_manager_link.planetoid_types [found_planet_type].max_moons + 1);
 
 						moons_count = 0;
 
@@ -634,6 +636,10 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 							} else {
 								moon_parent_planet_radius_int = UnityEngine.Random.Range (0, outer_system_moon_randomize_range_bound);
 								found_planet_moon_type_index = FindPlanetoidTypeIndexFromRandomRangeResult (moon_parent_planet_radius_int, false, true);
+							}
+							if (needs_to_spawn_earth_like_planet && n == 0) {
+								found_planet_moon_type_index = 2;
+								moon_is_within_burnoff = true;
 							}
 							temp_planet_scale = UnityEngine.Random.Range (celestial_object_manager_link.planetoid_types [found_planet_moon_type_index].planetoid_size_smallest, celestial_object_manager_link.planetoid_types [found_planet_moon_type_index].plentoid_size_largest);
 							// A moon must be no larger than the planet's radius / 1.35, otherwise

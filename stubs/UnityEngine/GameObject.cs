@@ -156,6 +156,9 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            // The object it is called on is searched whether active or not; only inactive children are skipped.
+            T own = GetComponent<T>();
+            if (own != null) return own;
             foreach (Transform t in transform.AllDescendants(includeInactive))
             {
                 T found = t.gameObject.GetComponent<T>();
@@ -168,6 +171,8 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
+            Component own = GetComponent(type);
+            if (own != null) return own;
             foreach (Transform t in transform.AllDescendants(includeInactive))
             {
                 Component found = t.gameObject.GetComponent(type);

@@ -40,6 +40,16 @@ namespace Game.Tests
 		[Fact]
 		public void CustomGameWithTwentyStarsAndThreeAICompaniesStarts()
 		{
+			var errors = new System.IO.StringWriter();
+			var stderr = System.Console.Error;
+			System.Console.SetError(errors);
+			try { CustomGames(); }
+			finally { System.Console.SetError(stderr); }
+			Assert.DoesNotContain("Exception:", errors.ToString());
+		}
+
+		void CustomGames()
+		{
 			GameHost host = new GameHost();
 			host.Start();
 			host.Run("click Canvas MenuScript.Single_Player_Button_Press");
@@ -54,6 +64,23 @@ namespace Game.Tests
 			Assert.Equal(4, master.GetComponent<Company_Manager>().companies.Count);
 			Assert.Equal(20, master.GetComponent<Celestial_Object_Manager>().celestial_objects.FindAll(o => o is Star).Count);
 			Assert.Contains("$300,000.00", host.Run("show HUD"));
+
+			// The random start system (the custom menu's default) starts whole: the Earth-like planet has its Moon.
+			for (int k = 0; k < 3; k++)
+			{
+				if (k > 0)
+				{
+					host.Start();
+					foreach (string line in new[] { "click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Custom_Game_Button_Press",
+						"click Custom_Select_Button CustomGameButtonScript.Custom_Select_Button_Press", "click Canvas MenuScript.Lobby_Start_Game_Button" })
+						host.Run(line);
+				}
+				var objects = UnityEngine.GameObject.Find("Simulation_Master").GetComponent<Celestial_Object_Manager>().celestial_objects;
+				Assert.NotEqual(-5, Globals.moon_celestial_object_id);
+				Planetoid moon = objects[Globals.moon_celestial_object_id].GetComponent<Planetoid>();
+				Assert.Equal(Globals.earth_celestial_object_id, moon.parent_celestial_id);
+				Assert.Equal(2, moon.planetoid_type);
+			}
 		}
 	}
 }
