@@ -87,7 +87,7 @@ namespace Host
 						return "";
 					case "drag": Drag(words); return "";
 					case "mousedrag": MouseDrag(words); return "";
-					case "hover": Hover(words.Length > 1 ? Find(words[1]) : null); return "";
+					case "hover": Hover(words.Length > 1 ? Shown(words[1]) : null); return "";
 					case "scroll":
 						Input.SetMouseScrollDelta(new Vector2(0f, float.Parse(words[1], CultureInfo.InvariantCulture)));
 						Frame();
@@ -170,10 +170,18 @@ namespace Host
 			return GameObject.Find(name) ?? throw new HostException("no object named " + name);
 		}
 
+		/// <summary>An object the player can reach: input never reaches one that is not active in the hierarchy.</summary>
+		static GameObject Shown(string name)
+		{
+			GameObject go = Find(name);
+			if (!go.activeInHierarchy && !name.Contains('/')) go = GameObject.Find(name) ?? go;
+			return go.activeInHierarchy ? go : throw new HostException(name + " is not shown");
+		}
+
 		void Click(string[] words)
 		{
 			if (words.Length < 3) throw new HostException("click OBJECT COMPONENT.METHOD [ARG...]");
-			GameObject go = Find(words[1]);
+			GameObject go = Shown(words[1]);
 			int dot = words[2].LastIndexOf('.');
 			if (dot < 0) throw new HostException("COMPONENT.METHOD expected");
 			string type_name = words[2].Substring(0, dot), member = words[2].Substring(dot + 1);
@@ -211,9 +219,9 @@ namespace Host
 		static object Convert(string s, Type t)
 		{
 			if (t == typeof(string)) return s;
-			if (t == typeof(GameObject)) return Find(s);
+			if (t == typeof(GameObject)) return Shown(s);
 			if (typeof(Component).IsAssignableFrom(t))
-				return Find(s).GetComponent(t) ?? throw new HostException(s + " has no " + t.Name);
+				return Shown(s).GetComponent(t) ?? throw new HostException(s + " has no " + t.Name);
 			if (t.IsEnum) return Enum.Parse(t, s, true);
 			if (t == typeof(bool)) return bool.Parse(s);
 			return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
@@ -224,7 +232,7 @@ namespace Host
 		void Drag(string[] words)
 		{
 			if (words.Length < 4) throw new HostException("drag OBJECT X Y");
-			GameObject go = Find(words[1]);
+			GameObject go = Shown(words[1]);
 			Vector3 to = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), 0f);
 			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = to };
 			try
@@ -272,7 +280,7 @@ namespace Host
 
 		void Text(string name, string text)
 		{
-			GameObject go = Find(name);
+			GameObject go = Shown(name);
 			Component field = go.GetComponentInChildren<TMPro.TMP_InputField>(true)
 				?? throw new HostException(name + " has no input field");
 			PropertyInfo p = field.GetType().GetProperty("text");

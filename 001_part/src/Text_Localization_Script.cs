@@ -5,6 +5,9 @@ public class Text_Localization_Script : MonoBehaviour
 {
     void Start()
     {
+        // A label of a scene loaded after the language was chosen comes up in English: it is
+        // translated here by the manager's current table.
+        Translate(null);
     }
 
     void Update()

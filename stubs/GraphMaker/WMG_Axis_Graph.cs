@@ -34,8 +34,20 @@ public class WMG_Axis_Graph : MonoBehaviour
 public class WMG_Axis
 {
 	public float AxisMaxValue;
-	public int AxisNumTicks;
 	public WMG_List<string> axisLabels = new WMG_List<string>();
+	private int ticks;
+
+	/// <summary>The axis holds one label a tick: setting the count grows or cuts the labels to it.</summary>
+	public int AxisNumTicks
+	{
+		get { return ticks; }
+		set
+		{
+			ticks = value;
+			while (axisLabels.Count < value) axisLabels.Add("");
+			while (axisLabels.Count > value) axisLabels.RemoveAt(axisLabels.Count - 1);
+		}
+	}
 }
 
 public class WMG_Legend

@@ -19,6 +19,7 @@ public class WMG_List<T> : IEnumerable<T>
 
 	public void Add(T item) { items.Add(item); }
 	public void Clear() { items.Clear(); }
+	public void RemoveAt(int index) { items.RemoveAt(index); }
 
 	public IEnumerator<T> GetEnumerator() { return items.GetEnumerator(); }
 	IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }

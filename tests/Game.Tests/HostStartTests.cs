@@ -54,7 +54,7 @@ namespace Game.Tests
 			host.Start();
 			host.Run("click Canvas MenuScript.Single_Player_Button_Press");
 			host.Run("click Canvas MenuScript.Custom_Game_Button_Press");
-			host.Run("click StarsSlider_Slider Slider.value 20");
+			host.Run("click StarsSlider Slider.value 20");
 			host.Run("click Custom_Select_Button CustomGameButtonScript.Custom_Select_Button_Press");
 			for (int i = 1; i <= 3; i++) host.Run("click Canvas MenuScript.Lobby_Add_Company Company_" + i);
 			host.Run("click Canvas MenuScript.Lobby_Start_Game_Button");
