@@ -65,6 +65,8 @@ namespace Game.Tests
 			host.Run("key Escape");
 			host.Run("click InGame_Menu InGame_Menu_Script.OptionsButtonPress");
 			Assert.True(GameHost.Find("OptionsMenu").activeSelf);
+			host.Run("click OptionsMenu MenuScript.Options_Back_Button_Press");
+			host.Run("click Menu_Button Open_Window_Button.OpenMenuWindow");
 			host.Run("click InGame_Menu InGame_Menu_Script.LeaveGameButtonPress");
 			host.Wait(1);
 			Assert.Contains("Single Player", host.Run("show Main_Menu"));

@@ -33,6 +33,7 @@ namespace Game.Tests
 			host.Wait(10);
 			Assert.Contains("3/1/2050", host.Run("show HUD"));
 
+			host.Run("click Menu_Button Open_Window_Button.OpenMenuWindow");
 			host.Run("click InGame_Menu InGame_Menu_Script.ExitGameButtonPress");
 			Assert.True(host.QuitRequested);
 		}

@@ -31,7 +31,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWeekOnTheFastestSpeedChangesPlanetsPassengersAndPrices()
 		{
-			GameHost host = StartNormalGame("click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
+			GameHost host = StartNormalGame("click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2", "click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Wait(0.2f);
 			string before = host.Run("show Planet_UI_Panel");
 			Planetoid mars = Planet(Globals.mars_celestial_object_id);

@@ -127,6 +127,19 @@ namespace Game.Tests
 			Assert.Equal(1.4f, camera.GetComponent<BeautifyEffect.Beautify>().brightness, 3);
 			Assert.False(Master.tooltip_manager.GetComponent<ModelShark.TooltipManager>().tooltipsEnabled);
 			Assert.Equal(1.2f, Master.tooltip_manager.GetComponent<ModelShark.TooltipManager>().tooltipDelay, 3);
+
+			Run(host, "click Menu_Button Open_Window_Button.OpenMenuWindow", "click InGame_Menu InGame_Menu_Script.OptionsButtonPress",
+				"click OptionsMenu MenuScript.GraphicsSettingsPage_Button_Press");
+			Assert.Contains("Quality: High", host.Run("show Graphics_Settings_Page"));
+			Run(host, "click OptionsDustSlider Slider.value 55",
+				"click OptionsMenu MenuScript.OptionsDustSliderUpdate OptionsDustSlider", "click OptionsMenu MenuScript.SoundSettingsPage_Button_Press",
+				"click OptionsMusicVolumeSlider Slider.value 30", "click OptionsMenu MenuScript.OptionsMusicVolumeSliderUpdate OptionsMusicVolumeSlider");
+			host.Start();
+			Run(host, "click Canvas MenuScript.Options_Button_Press", "click Canvas MenuScript.GraphicsSettingsPage_Button_Press");
+			graphics = host.Run("show Graphics_Settings_Page");
+			foreach (string t in new[] { "Quality: High", "Galaxy Dust: 55" }) Assert.Contains(t, graphics);
+			host.Run("click Canvas MenuScript.SoundSettingsPage_Button_Press");
+			Assert.Contains("Music Volume: 30", host.Run("show Sound_Settings_Page"));
 		}
 
 		[Fact]
@@ -140,9 +153,10 @@ namespace Game.Tests
 			Assert.Contains("Toggle Game Paused Key: K", host.Run("show OptionsToggleGamePausedKey"));
 
 			host.Start();
+			Run(host, "click Canvas MenuScript.Options_Button_Press", "click Canvas MenuScript.ControlSettingsPage_Button_Press");
 			Assert.Contains("Toggle Game Paused Key: K", host.Run("show OptionsToggleGamePausedKey"));
 			Assert.Contains("Toggle orbits Key: P", host.Run("show OptionsToggleOrbitsKey"));
-			Run(host, "click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Predefined_New_Game_Button_Press",
+			Run(host, "click Canvas MenuScript.Options_Back_Button_Press", "click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Predefined_New_Game_Button_Press",
 				"click Canvas MenuScript.PredefinedEasyButtonPressed", "click Canvas MenuScript.PredefinedOptionsAcceptButtonPress", "wait 0.2");
 			host.Run("key Space");
 			Assert.False(Master.game_is_paused);
@@ -158,13 +172,19 @@ namespace Game.Tests
 			string[] expected = { "Single Player", "Solo", "Un jugador", "Einzelspieler", "Giocatore singolo", "싱글 플레이" };
 			for (int i = 1; i < 6; i++)
 			{
-				Run(host, "click OptionsLanguage TMP_Dropdown.value " + i, "click Canvas MenuScript.OptionsLanguageSet " + i);
+				Run(host, "click Canvas MenuScript.Options_Button_Press", "click Canvas MenuScript.OtherSettingsPage_Button_Press",
+					"click OptionsLanguage TMP_Dropdown.value " + i, "click Canvas MenuScript.OptionsLanguageSet " + i, "click Canvas MenuScript.Options_Back_Button_Press");
 				Assert.Contains(expected[i], host.Run("show Main_Menu"));
 			}
 			host.Run("click Canvas MenuScript.OptionsLanguageSet 3");
 			host.Start();
 			Assert.Contains("Einzelspieler", host.Run("show Main_Menu"));
-			Assert.Equal("German", GameObject.Find("OptionsLanguage").GetComponent<TMPro.TMP_Dropdown>().captionText.text);
+			Assert.Equal("German", GameObject.Find("Canvas").GetComponent<LoadOptionsScript>().OptionsLanguage.captionText.text);
+			Run(host, "click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Predefined_New_Game_Button_Press",
+				"click Canvas MenuScript.PredefinedEasyButtonPressed", "click Canvas MenuScript.PredefinedOptionsAcceptButtonPress", "wait 0.2");
+			Assert.Contains("Menü", host.Run("show HUD"));
+			host.Run("click Menu_Button Open_Window_Button.OpenMenuWindow");
+			Assert.Contains("Spiel speichern", host.Run("show InGame_Menu"));
 		}
 
 		[Fact]
@@ -217,9 +237,9 @@ namespace Game.Tests
 			m.CompanyActionBuyShip(0, 0, 2, 2, 0, 0, 10, 0, 0, m.current_date, Globals.earth_celestial_object_id, 0, true);
 			host.Wait(31);
 			Assert.Contains("_AutoSave", string.Join(",", ES2.GetFiles("GameSaves/")));
-			Run(host, "click Simulation_Master Simulation_Master.PauseButtonClicked", "click InGame_Menu InGame_Menu_Script.SaveGameButtonPress",
+			Run(host, "click Simulation_Master Simulation_Master.PauseButtonClicked", "click Menu_Button Open_Window_Button.OpenMenuWindow", "click InGame_Menu InGame_Menu_Script.SaveGameButtonPress",
 				"text SaveNameInput First Save", "click SaveNameInput Save_Name_Input_Panel_Script.Save");
-			Run(host, "click InGame_Menu InGame_Menu_Script.SaveGameButtonPress", "text SaveNameInput First Save", "click SaveNameInput Save_Name_Input_Panel_Script.Save");
+			Run(host, "click Menu_Button Open_Window_Button.OpenMenuWindow", "click InGame_Menu InGame_Menu_Script.SaveGameButtonPress", "text SaveNameInput First Save", "click SaveNameInput Save_Name_Input_Panel_Script.Save");
 			Assert.Contains("Overwrite existing save?", host.Run("show SaveNameInput"));
 			host.Run("click SaveNameInput Save_Name_Input_Panel_Script.OverwriteAccept");
 			string saved = Snapshot();
@@ -236,7 +256,7 @@ namespace Game.Tests
 			string loaded = Snapshot();
 			Assert.True(saved == loaded, Diff(saved, loaded));
 
-			Run(host, "click InGame_Menu InGame_Menu_Script.LeaveGameButtonPress", "click Canvas MenuScript.Single_Player_Button_Press",
+			Run(host, "click Menu_Button Open_Window_Button.OpenMenuWindow", "click InGame_Menu InGame_Menu_Script.LeaveGameButtonPress", "click Canvas MenuScript.Single_Player_Button_Press",
 				"click Canvas MenuScript.Load_Game_Button_Press", "click Content/Delete Button.Press");
 			Assert.Single(ES2.GetFiles("GameSaves/"));
 		}

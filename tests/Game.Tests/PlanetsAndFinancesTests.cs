@@ -27,6 +27,8 @@ namespace Game.Tests
 		public void LeaseAndCancelAGateUpgradeASpaceportAndColonizeAPlanet()
 		{
 			GameHost host = StartEasyGame();
+			host.Run("click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton");
+			host.Wait(2);
 			host.Run("click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Wait(0.1f);
 			Assert.Contains("Small Spaceport (3)", host.Run("show Planet_UI_Panel"));
@@ -51,6 +53,8 @@ namespace Game.Tests
 			Assert.Equal(-45000f, Local.company_ledger.Last().credit_debit_value);
 			Assert.Contains("has been upgraded", host.Run("show news_panel"));
 
+			host.Run("key Mouse1");
+			host.Wait(2);
 			host.Run("click Io/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Wait(0.1f);
 			host.Run("click Planet_UI_Panel PlanetUIPanelScript.ColonizePlanetButtonPressed");
@@ -58,6 +62,8 @@ namespace Game.Tests
 			host.Run("click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept");
 			Assert.Contains("Landing Pad (1)", host.Run("show Planet_UI_Panel"));
 
+			host.Run("key Mouse1");
+			host.Wait(2);
 			host.Run("click Europa/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Wait(0.1f);
 			host.Run("click Planet_UI_Panel PlanetUIPanelScript.ColonizePlanetButtonPressed");
@@ -70,6 +76,8 @@ namespace Game.Tests
 		public void BuildUpgradeSellAndDemolishSurfaceBuildingsWhoseEffectsApplyLater()
 		{
 			GameHost host = StartEasyGame();
+			host.Run("click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton");
+			host.Wait(2);
 			host.Run("click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Wait(0.1f);
 			Planetoid mars = GameHost.Find("Mars").GetComponent<Planetoid>();
@@ -131,9 +139,13 @@ namespace Game.Tests
 			host.Run("click finances_panel Finances_Screen_Script.TakeNewLoanButtonPressed");
 			Assert.Equal(421000f, Local.cash, 0);
 
+			host.Run("click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton");
+			host.Wait(2);
 			host.Run("click Io/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Run("click Planet_UI_Panel PlanetUIPanelScript.ColonizePlanetButtonPressed");
 			host.Run("click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept");
+			host.Run("key Mouse1");
+			host.Wait(2);
 			host.Run("click Mars/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Run("click Mars/surface_building_interaction[0] Surface_Building_Interaction.OnMouseUpAsButton");
 			host.Run("click Build_Button_0 surface_building_build_button.BuildButtonPress");
@@ -174,6 +186,9 @@ namespace Game.Tests
 			Assert.Equal(companies.Count, Series("profit_bar_graph", 0).pointValues.Count);
 			Assert.Equal(calc.GetTotalProfitsForCompanyForPeriod(1, today), Series("profit_bar_graph", 0).pointValues[1].y);
 			Assert.Equal(companies.Select(c => c.company_name), GameHost.Find("profit_line_graph").GetComponent<WMG_Axis_Graph>().lineSeries.Select(g => g.GetComponent<WMG_Series>().seriesName));
+			WMG_Axis axis = GameHost.Find("profit_line_graph").GetComponent<WMG_Axis_Graph>().xAxis;
+			Assert.Equal(companies[0].financial_history.Count + 1, axis.axisLabels.Count);
+			Assert.Equal("2050", axis.axisLabels[0]);
 
 			host.Run("click reports_panel Reports_Panel_Script.EnableIncomeGraphsPanel");
 			Assert.Contains("Income", host.Run("show reports_panel"));

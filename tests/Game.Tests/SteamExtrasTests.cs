@@ -97,11 +97,14 @@ namespace Game.Tests
 			Assert.Single(mods.starship_mods);
 			Assert.Equal(3, mods.starship_mods[0].starship_type_prefab.GetComponentsInChildren<DropshipElement>(true).Length);
 			StartNormalGame(host);
+			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
 			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
 			Assert.Contains("test mod ship", host.Run("show order_ship_panel_scrollview_content_transform"));
 
+			host.Run("click Menu_Button Open_Window_Button.OpenMenuWindow");
 			host.Run("click InGame_Menu InGame_Menu_Script.LeaveGameButtonPress");
 			host.Run("click Canvas MenuScript.ModsButtonPress");
+			host.Run("click Canvas MenuScript.ModsManageModsButtonPress");
 			host.Run("click NetworkingManager SteamUgcScript.ManageModsButton");
 			host.Wait(0.1f);
 			host.Run("click Mod_List/ItemListPrefab(Clone) ModItemScript.SubTickButtonPress false");
