@@ -12,6 +12,7 @@ namespace Game.Tests
 			GameHost host = new GameHost();
 			host.Start();
 			Assert.Contains("Single Player", host.Run("show Main_Menu"));
+			Assert.Equal(host.Run("show Main_Menu"), host.Run("show Canvas"));
 
 			host.Run("click Canvas MenuScript.Single_Player_Button_Press");
 			host.Run("click Canvas MenuScript.Predefined_New_Game_Button_Press");
@@ -33,6 +34,8 @@ namespace Game.Tests
 			host.Wait(10);
 			Assert.Contains("3/1/2050", host.Run("show HUD"));
 
+			host.Run("click InGame_Menu InGame_Menu_Script.ExitGameButtonPress");
+			Assert.False(host.QuitRequested);
 			host.Run("click Menu_Button Open_Window_Button.OpenMenuWindow");
 			host.Run("click InGame_Menu InGame_Menu_Script.ExitGameButtonPress");
 			Assert.True(host.QuitRequested);
