@@ -62,10 +62,8 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
         public float progress => 1f;
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed
         {
             add { value?.Invoke(this); }

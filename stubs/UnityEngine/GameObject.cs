@@ -298,21 +298,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in registry)
-                if (!go.destroyed_flag && go.tag_value == tag && go.activeInHierarchy) return go;
-            return null;
-        }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in registry)
-                if (!go.destroyed_flag && go.tag_value == tag && go.activeInHierarchy) result.Add(go);
-            return result.ToArray();
-        }
     }
 }

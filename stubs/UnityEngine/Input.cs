@@ -347,7 +347,6 @@ namespace UnityEngine
         public bool control { get; internal set; }
         public bool alt { get; internal set; }
         public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
-        public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp;
         public int button { get; internal set; }
     }
 
@@ -358,15 +357,10 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static string queued_text = "";
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
         public static string inputString { get; private set; } = "";
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static bool mousePresent => true;
 
         // ---- host feeding API ----
 
@@ -377,15 +371,12 @@ namespace UnityEngine
             if (isHeld) held_by_host.Add(key); else held_by_host.Remove(key);
         }
 
-        public static void PressMouseButton(int button) => queued.Add(KeyCode.Mouse0 + button);
 
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
         public static void SetMouseScrollDelta(Vector2 delta) => mouseScrollDelta = delta;
 
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
-        public static void TypeText(string text) => queued_text += text;
 
         internal static void BeginFrame()
         {
@@ -398,8 +389,7 @@ namespace UnityEngine
             up.Clear();
             foreach (KeyCode k in previous) if (!held.Contains(k)) up.Add(k);
             queued.Clear();
-            inputString = queued_text;
-            queued_text = "";
+            inputString = "";
         }
 
         // The GUI events of this frame: one per key pressed or released, then a repaint.
@@ -438,8 +428,6 @@ namespace UnityEngine
             down.Clear();
             held.Clear();
             up.Clear();
-            axes.Clear();
-            queued_text = "";
             inputString = "";
             mousePosition = new Vector3(0f, 0f, 0f);
             mouseScrollDelta = new Vector2(0f, 0f);
@@ -456,12 +444,11 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
 
         public static float GetAxis(string axisName)
         {
             if (axisName == "Mouse ScrollWheel" && mouseScrollDelta.y != 0f) return mouseScrollDelta.y;
-            return axes.TryGetValue(axisName, out float v) ? v : 0f;
+            return 0f;
         }
 
         public static float GetAxisRaw(string axisName)
@@ -470,9 +457,6 @@ namespace UnityEngine
             return v > 0f ? 1f : v < 0f ? -1f : 0f;
         }
 
-        public static bool GetButton(string buttonName) => axes.TryGetValue(buttonName, out float v) && v != 0f;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
 
         static readonly Dictionary<string, KeyCode> names = new Dictionary<string, KeyCode>
         {

@@ -84,7 +84,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { Own()[index] = position; }
-        public Vector3 GetPosition(int index) => positions[index];
 
         public void SetPositions(Vector3[] newPositions)
         {

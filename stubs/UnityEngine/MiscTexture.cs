@@ -44,12 +44,6 @@ namespace UnityEngine
             pixels = new Color[w * h];
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
 
         public void SetPixel(int x, int y, Color color)
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -27,7 +26,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
 
-        [Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.routine == routine);
 
@@ -38,15 +36,11 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.method_name == methodName);
 
-        public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
         public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1f);
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
 
-        public void CancelInvoke() => Invokes.Cancel(this, null);
 
-        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
 
         public bool IsInvoking() => Invokes.IsInvoking(this, null);
 

@@ -18,7 +18,6 @@ namespace UnityEngine
             set => object_name = value ?? "";
         }
 
-        public int GetInstanceID() => instance_id;
 
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
@@ -51,9 +50,7 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

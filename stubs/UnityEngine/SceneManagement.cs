@@ -27,7 +27,6 @@ namespace UnityEngine.SceneManagement
             return roots.ToArray();
         }
 
-        public int rootCount => GetRootGameObjects().Length;
 
         public static bool operator ==(Scene a, Scene b) => a.scene_handle == b.scene_handle;
         public static bool operator !=(Scene a, Scene b) => a.scene_handle != b.scene_handle;
@@ -51,8 +50,6 @@ namespace UnityEngine.SceneManagement
         static string pending_load;
         static bool loading_now;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => sceneNames.Length;
 
         internal static Scene SceneForHandle(int handle)
         {
@@ -70,11 +67,6 @@ namespace UnityEngine.SceneManagement
             return new Scene { scene_handle = 0, scene_name = n, build_index = buildIndex };
         }
 
-        public static Scene GetSceneByName(string name)
-        {
-            if (name == active_name) return GetActiveScene();
-            return new Scene { scene_handle = 0, scene_name = name, build_index = Array.IndexOf(sceneNames, name) };
-        }
 
         public static void LoadScene(int sceneBuildIndex)
         {
@@ -99,23 +91,8 @@ namespace UnityEngine.SceneManagement
             if (!Engine.InFrame && !Engine.IsLoading && !loading_now) RunPendingLoad();
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            LoadScene(sceneName);
-            return new AsyncOperation();
-        }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex);
-            return new AsyncOperation();
-        }
 
         internal static void RunPendingLoad()
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float deltaTime => in_fixed ? fixedDeltaTime : delta_time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; private set; }
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float timeScale { get; set; } = 1f;
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
@@ -18,8 +17,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static float smoothDeltaTime { get; private set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static bool inFixedTimeStep => in_fixed;
 
         internal static void BeginFrame(float dt)
         {

@@ -150,7 +150,6 @@ namespace UnityEngine
             return t;
         }
 
-        [Obsolete] public Transform FindChild(string n) => Find(n);
 
         public Transform root
         {
@@ -169,9 +168,8 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex() => parent_transform == null ? 0 : parent_transform.children.IndexOf(this);
 
-        public void SetSiblingIndex(int index)
+        void SetSiblingIndex(int index)
         {
             if (parent_transform == null) return;
             List<Transform> list = parent_transform.children;
@@ -257,11 +255,6 @@ namespace UnityEngine
             set => rotation = FromToRotation(new Vector3(0f, 1f, 0f), value);
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -283,8 +276,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(new Vector3(0f, 0f, 0f));
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(new Vector3(0f, 0f, 0f));
 
         public void LookAt(Transform target) => LookAt(target.position, new Vector3(0f, 1f, 0f));
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
@@ -362,8 +353,6 @@ namespace UnityEngine
         [NonSerialized] Vector2 pivot_value = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get => size_delta; set { size_delta = value; hasChanged = true; } }
-        public Vector2 anchorMin { get => anchor_min; set { anchor_min = value; hasChanged = true; } }
-        public Vector2 anchorMax { get => anchor_max; set { anchor_max = value; hasChanged = true; } }
         public Vector2 pivot { get => pivot_value; set { pivot_value = value; hasChanged = true; } }
 
         public Vector2 anchoredPosition
@@ -441,22 +430,8 @@ namespace UnityEngine
             hasChanged = true;
         }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
-            fourCornersArray[1] = new Vector3(r.x, r.y + r.height, 0f);
-            fourCornersArray[2] = new Vector3(r.x + r.width, r.y + r.height, 0f);
-            fourCornersArray[3] = new Vector3(r.x + r.width, r.y, 0f);
-        }
 
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-        }
 
-        public void ForceUpdateRectTransforms() { }
 
         internal void CopyRectFrom(RectTransform o)
         {

@@ -9,6 +9,5 @@ namespace UnityEngine.Audio
 
 		public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
 
-		public bool GetFloat(string name, out float value) { return parameters.TryGetValue(name, out value); }
 	}
 }
