@@ -23,9 +23,6 @@ namespace UnityEngine
         public static string dataPath => Folder("Data");
         public static string persistentDataPath => Folder("persistent");
 
-        public static bool isPlaying => true;
-        public static string version => "1.0";
-        public static string companyName => "DefaultCompany";
 
         [Obsolete] public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine and Invoke machinery (YieldInstruction family, Coroutine, AsyncOperation), engine not available here.
+// Stand-in for Unity's coroutine machinery (YieldInstruction family, Coroutine, AsyncOperation), engine not available here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -62,8 +62,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public float progress => 1f;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed
         {
             add { value?.Invoke(this); }
@@ -249,55 +247,5 @@ namespace UnityEngine
             running.Clear();
             phase = 0;
         }
-    }
-
-    internal static class Invokes
-    {
-        sealed class Entry
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float due;
-            public float repeat;
-            public bool cancelled;
-        }
-
-        static readonly List<Entry> entries = new List<Entry>();
-
-        internal static void Add(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            entries.Add(new Entry { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in entries)
-                if (e.owner == (object)owner && (method == null || e.method == method)) e.cancelled = true;
-            entries.RemoveAll(e => e.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in entries)
-                if (!e.cancelled && e.owner == (object)owner && (method == null || e.method == method)) return true;
-            return false;
-        }
-
-        internal static void Run()
-        {
-            foreach (Entry e in entries.ToArray())
-            {
-                if (e.cancelled) continue;
-                if (Object.IsNull(e.owner)) { e.cancelled = true; continue; }
-                if (e.due > Time.time) continue;
-                if (e.repeat > 0f) e.due += e.repeat;
-                else e.cancelled = true;
-                try { Engine.InvokeByName(e.owner, e.method, null, false); }
-                catch (Exception ex) { Debug.LogException(ex); }
-            }
-            entries.RemoveAll(e => e.cancelled);
-        }
-
-        internal static void Clear() => entries.Clear();
     }
 }

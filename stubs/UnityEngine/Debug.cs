@@ -13,24 +13,12 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(null, message);
-        public static void Log(object message, Object context) => Write(null, message);
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogWarning(object message, Object context) => Write("Warning", message);
         public static void LogError(object message) => Write("Error", message);
-        public static void LogError(object message, Object context) => Write("Error", message);
         public static void LogException(Exception exception) => Write("Exception", exception);
         public static void LogException(Exception exception, Object context) => Write("Exception", exception);
 
-        public static void Assert(bool condition)
-        {
-            if (!condition) Write("Assertion failed", "");
-        }
 
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) Write("Assertion failed", message);
-        }
 
-        public static void Break() { }
     }
 }

@@ -75,7 +75,6 @@ namespace UnityEngine
 
                 RunStarts();
                 CallAll(Cb.Update);
-                Invokes.Run();
                 Coroutines.RunFramePhase();
                 CallAll(Cb.LateUpdate);
                 foreach (Event ev in Input.GuiEvents())
@@ -112,7 +111,6 @@ namespace UnityEngine
             pending_destroys.Clear();
             end_of_frame_actions.Clear();
             Coroutines.Clear();
-            Invokes.Clear();
             loading = 0;
             suspended = 0;
             fixed_accumulator = 0f;
@@ -300,31 +298,6 @@ namespace UnityEngine
             return false;
         }
 
-        // Invoke/StartCoroutine by name: exceptions reach the caller unwrapped.
-        internal static object InvokeByName(MonoBehaviour mb, string name, object value, bool allowArg)
-        {
-            MethodInfo zero = null, one = null;
-            object arg = null;
-            foreach (MethodInfo m in Named(mb.GetType(), name))
-            {
-                ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 0) { if (zero == null) zero = m; }
-                else if (allowArg && one == null && TryArg(ps[0], value, out object a)) { one = m; arg = a; }
-            }
-            MethodInfo target = (value != null && one != null) ? one : (zero ?? one);
-            if (target == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called.");
-                return null;
-            }
-            try { return target.Invoke(mb, target == one ? new[] { arg } : null); }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw();
-                return null;
-            }
-        }
-
         internal static bool CallMessage(MonoBehaviour mb, string name, object value)
         {
             MethodInfo zero = null, one = null;
@@ -396,7 +369,6 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb)
                     {
                         Coroutines.StopAll(mb);
-                        Invokes.Cancel(mb, null);
                         if (mb.awoken && !mb.destroyed_flag) Call(mb, Cb.OnDestroy);
                     }
                 }
@@ -421,7 +393,6 @@ namespace UnityEngine
                     Call(mb, Cb.OnDisable);
                 }
                 Coroutines.StopAll(mb);
-                Invokes.Cancel(mb, null);
                 if (mb.awoken) Call(mb, Cb.OnDestroy);
             }
             c.gameObject?.components.Remove(c);

@@ -117,18 +117,7 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!IsNull(c) && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null && !(component is Object o && IsNull(o));
-        }
 
         public T[] GetComponents<T>()
         {
@@ -138,11 +127,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
 
         public Component[] GetComponents(Type type)
         {
@@ -191,21 +175,8 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
 
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> result = new List<Component>();
-            foreach (Transform t in transform.AllDescendants(includeInactive))
-                result.AddRange(t.gameObject.GetComponents(type));
-            return result.ToArray();
-        }
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
 
@@ -220,27 +191,8 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            if (!activeInHierarchy) return null;
-            for (Transform t = transform; t != null; t = t.parent_transform)
-            {
-                Component found = t.gameObject.GetComponent(type);
-                if (found != null) return found;
-            }
-            return null;
-        }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> result = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent_transform)
-                if (includeInactive || t.gameObject.activeInHierarchy) result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
-        }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -252,29 +204,8 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (Transform t = transform; t != null; t = t.parent_transform)
-                foreach (Component c in t.gameObject.components.ToArray())
-                    if (c is MonoBehaviour mb && !IsNull(mb) && Engine.CallMessage(mb, methodName, value)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
 
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Transform t in transform.AllDescendants(false))
-                foreach (Component c in t.gameObject.components.ToArray())
-                    if (c is MonoBehaviour mb && !IsNull(mb) && Engine.CallMessage(mb, methodName, parameter)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name)
         {

@@ -438,9 +438,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(string name) => held.Contains(KeyFromName(name));
-        public static bool GetKeyDown(string name) => down.Contains(KeyFromName(name));
-        public static bool GetKeyUp(string name) => up.Contains(KeyFromName(name));
 
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
@@ -471,15 +468,5 @@ namespace UnityEngine
             { "mouse 0", KeyCode.Mouse0 }, { "mouse 1", KeyCode.Mouse1 }, { "mouse 2", KeyCode.Mouse2 },
         };
 
-        static KeyCode KeyFromName(string name)
-        {
-            string n = (name ?? "").ToLowerInvariant();
-            if (names.TryGetValue(n, out KeyCode k)) return k;
-            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return (KeyCode)n[0];
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return (KeyCode)n[0];
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            if (Enum.TryParse(name.Replace(" ", ""), true, out KeyCode parsed)) return parsed;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
     }
 }

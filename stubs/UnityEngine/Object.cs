@@ -64,15 +64,9 @@ namespace UnityEngine
             go.dont_destroy_on_load = true;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, position, rotation);
 
@@ -80,13 +74,7 @@ namespace UnityEngine
 
         internal void NewIdentity() => instance_id = --next_instance_id;
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in FindAll(type, true)) return o;
-            return null;
-        }
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
@@ -97,12 +85,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> result = new List<Object>();
-            foreach (Object o in FindAll(type, false)) result.Add(o);
-            return result.ToArray();
-        }
 
         static IEnumerable<Object> FindAll(Type type, bool first, bool includeInactive = false)
         {
@@ -118,7 +100,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
         public static ScriptableObject CreateInstance(Type type)
         {

@@ -12,12 +12,8 @@ namespace UnityEngine.SceneManagement
         internal string scene_name;
         internal int build_index;
 
-        public string name => scene_name;
         public int buildIndex => build_index;
-        public int handle => scene_handle;
-        public string path => scene_name == null ? null : "Assets/Scenes/" + scene_name + ".unity";
         public bool isLoaded => scene_handle != 0 && (scene_handle == -1 || scene_handle == SceneManager.active_scene_handle);
-        public bool IsValid() => scene_handle != 0;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -41,7 +37,6 @@ namespace UnityEngine.SceneManagement
         // Set by the host: scene names in build order, for loads by index and Scene.buildIndex.
         public static string[] sceneNames = new string[0];
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         internal static int active_scene_handle = 1;
         static int next_handle = 1;
@@ -68,15 +63,6 @@ namespace UnityEngine.SceneManagement
         }
 
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= sceneNames.Length)
-            {
-                Debug.LogError("Scene with build index: " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            LoadScene(sceneNames[sceneBuildIndex]);
-        }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
@@ -120,8 +106,6 @@ namespace UnityEngine.SceneManagement
             try { sceneBuilder?.Invoke(name); }
             catch (Exception e) { Debug.LogException(e); }
             finally { Engine.EndLoad(); }
-            try { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
-            catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void Reset()

@@ -262,7 +262,6 @@ namespace UnityEngine
             return parent_transform == null ? r : parent_transform.TransformPoint(r);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -270,15 +269,8 @@ namespace UnityEngine
             return Div(Quaternion.Inverse(local_rotation) * (l - local_position), local_scale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
 
-        public void LookAt(Transform target) => LookAt(target.position, new Vector3(0f, 1f, 0f));
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, new Vector3(0f, 1f, 0f));
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -288,7 +280,6 @@ namespace UnityEngine
             rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
@@ -298,14 +289,7 @@ namespace UnityEngine
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = local_rotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -314,22 +298,9 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position = position + translation;
-            else position = position + TransformDirection(translation);
-        }
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
 
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null) position = position + relativeTo.TransformDirection(translation);
-            else position = position + translation;
-        }
 
         internal void CopyLocalFrom(Transform other)
         {
