@@ -12,12 +12,8 @@ namespace UnityEngine.SceneManagement
         internal string scene_name;
         internal int build_index;
 
-        public string name => scene_name;
         public int buildIndex => build_index;
-        public int handle => scene_handle;
-        public string path => scene_name == null ? null : "Assets/Scenes/" + scene_name + ".unity";
         public bool isLoaded => scene_handle != 0 && (scene_handle == -1 || scene_handle == SceneManager.active_scene_handle);
-        public bool IsValid() => scene_handle != 0;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -27,7 +23,6 @@ namespace UnityEngine.SceneManagement
             return roots.ToArray();
         }
 
-        public int rootCount => GetRootGameObjects().Length;
 
         public static bool operator ==(Scene a, Scene b) => a.scene_handle == b.scene_handle;
         public static bool operator !=(Scene a, Scene b) => a.scene_handle != b.scene_handle;
@@ -42,7 +37,6 @@ namespace UnityEngine.SceneManagement
         // Set by the host: scene names in build order, for loads by index and Scene.buildIndex.
         public static string[] sceneNames = new string[0];
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         internal static int active_scene_handle = 1;
         static int next_handle = 1;
@@ -51,8 +45,6 @@ namespace UnityEngine.SceneManagement
         static string pending_load;
         static bool loading_now;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => sceneNames.Length;
 
         internal static Scene SceneForHandle(int handle)
         {
@@ -70,21 +62,7 @@ namespace UnityEngine.SceneManagement
             return new Scene { scene_handle = 0, scene_name = n, build_index = buildIndex };
         }
 
-        public static Scene GetSceneByName(string name)
-        {
-            if (name == active_name) return GetActiveScene();
-            return new Scene { scene_handle = 0, scene_name = name, build_index = Array.IndexOf(sceneNames, name) };
-        }
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= sceneNames.Length)
-            {
-                Debug.LogError("Scene with build index: " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            LoadScene(sceneNames[sceneBuildIndex]);
-        }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
@@ -99,23 +77,8 @@ namespace UnityEngine.SceneManagement
             if (!Engine.InFrame && !Engine.IsLoading && !loading_now) RunPendingLoad();
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            LoadScene(sceneName);
-            return new AsyncOperation();
-        }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex);
-            return new AsyncOperation();
-        }
 
         internal static void RunPendingLoad()
         {
@@ -143,8 +106,6 @@ namespace UnityEngine.SceneManagement
             try { sceneBuilder?.Invoke(name); }
             catch (Exception e) { Debug.LogException(e); }
             finally { Engine.EndLoad(); }
-            try { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
-            catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void Reset()

@@ -150,7 +150,6 @@ namespace UnityEngine
             return t;
         }
 
-        [Obsolete] public Transform FindChild(string n) => Find(n);
 
         public Transform root
         {
@@ -169,9 +168,8 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex() => parent_transform == null ? 0 : parent_transform.children.IndexOf(this);
 
-        public void SetSiblingIndex(int index)
+        void SetSiblingIndex(int index)
         {
             if (parent_transform == null) return;
             List<Transform> list = parent_transform.children;
@@ -257,11 +255,6 @@ namespace UnityEngine
             set => rotation = FromToRotation(new Vector3(0f, 1f, 0f), value);
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -269,7 +262,6 @@ namespace UnityEngine
             return parent_transform == null ? r : parent_transform.TransformPoint(r);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -277,17 +269,8 @@ namespace UnityEngine
             return Div(Quaternion.Inverse(local_rotation) * (l - local_position), local_scale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(new Vector3(0f, 0f, 0f));
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(new Vector3(0f, 0f, 0f));
 
-        public void LookAt(Transform target) => LookAt(target.position, new Vector3(0f, 1f, 0f));
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, new Vector3(0f, 1f, 0f));
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -297,7 +280,6 @@ namespace UnityEngine
             rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
@@ -307,14 +289,7 @@ namespace UnityEngine
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = local_rotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -323,22 +298,9 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position = position + translation;
-            else position = position + TransformDirection(translation);
-        }
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
 
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null) position = position + relativeTo.TransformDirection(translation);
-            else position = position + translation;
-        }
 
         internal void CopyLocalFrom(Transform other)
         {
@@ -362,8 +324,6 @@ namespace UnityEngine
         [NonSerialized] Vector2 pivot_value = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get => size_delta; set { size_delta = value; hasChanged = true; } }
-        public Vector2 anchorMin { get => anchor_min; set { anchor_min = value; hasChanged = true; } }
-        public Vector2 anchorMax { get => anchor_max; set { anchor_max = value; hasChanged = true; } }
         public Vector2 pivot { get => pivot_value; set { pivot_value = value; hasChanged = true; } }
 
         public Vector2 anchoredPosition
@@ -441,22 +401,8 @@ namespace UnityEngine
             hasChanged = true;
         }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
-            fourCornersArray[1] = new Vector3(r.x, r.y + r.height, 0f);
-            fourCornersArray[2] = new Vector3(r.x + r.width, r.y + r.height, 0f);
-            fourCornersArray[3] = new Vector3(r.x + r.width, r.y, 0f);
-        }
 
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-        }
 
-        public void ForceUpdateRectTransforms() { }
 
         internal void CopyRectFrom(RectTransform o)
         {
