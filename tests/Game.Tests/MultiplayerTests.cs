@@ -14,11 +14,13 @@ namespace Game.Tests
 	public class MultiplayerTests : IDisposable
 	{
 		const string HostLobby = @"click Canvas MenuScript.Multiplayer_Button_Press
+click NetworkingManager SteamLobbyScript.CreateLobby
+wait 0.5
 text Lobby_Name_Input AliceLobby
 click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label
 click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label
 click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label
-click NetworkingManager SteamLobbyScript.CreateLobby
+click NetworkingManager SteamLobbyScript.UpdateLobbyData
 waitfor Lobby_Members Player 30
 ";
 
@@ -83,7 +85,7 @@ waitfor Lobby_Members Player 30
 		[Fact]
 		public void LobbyFoundJoinedWithPasswordChatSettingsNameAndKick()
 		{
-			StartOther("Alice", HostLobby.Replace("click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\nclick NetworkingManager", "click NetworkingManager")
+			StartOther("Alice", HostLobby.Replace("click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\nclick Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\nclick Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\n", "click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\nclick Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label\n")
 			.Replace("text Lobby_Name_Input AliceLobby\n", "text Lobby_Name_Input AliceLobby\ntext Password_Input secret\n") + @"click NetworkingManager SteamLobbyScript.SendLobbyChatMsg ""hello Player""
 click Canvas MenuScript.Lobby_AI_Difficulty_Cycle AI_Difficulty_Button_Label
 waitfor Companies_Menu ""Bob Freight"" 20
@@ -112,11 +114,13 @@ wait 1
 			host = new GameHost();
 			host.Start();
 			host.Run("click Canvas MenuScript.Multiplayer_Button_Press");
+			host.Run("click NetworkingManager SteamLobbyScript.CreateLobby");
+			host.Wait(0.5f);
 			host.Run("text Lobby_Name_Input PlayerLobby");
 			// The mode button steps Private, Friends Only, Password, Public from the mode this player saved last.
 			for (int i = 0; i < 4 && GameHost.Find("LobbyMode_Button_Label").GetComponent<TMPro.TextMeshProUGUI>().text != "Lobby: Public"; i++)
 				host.Run("click Canvas MenuScript.LobbyUpdateMode LobbyMode_Button_Label");
-			host.Run("click NetworkingManager SteamLobbyScript.CreateLobby");
+			host.Run("click NetworkingManager SteamLobbyScript.UpdateLobbyData");
 			StartOther("Bob", @"click Canvas MenuScript.Multiplayer_Button_Press
 click NetworkingManager SteamLobbyScript.SearchGames
 waitfor Lobbies_Menu PlayerLobby 30
