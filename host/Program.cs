@@ -9,6 +9,8 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+			// GAME_RANDOM_SEED seeds Unity's Random (the stand-in's) for a replayable galaxy; unset, each run rolls its own.
+			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int seed)) UnityEngine.Random.InitState(seed);
 			GameHost host = new GameHost();
 			host.Start();
 			string line;
