@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
+        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         public static float value => (float)Math.Min(1.0, rng.Next() / (double)(int.MaxValue - 1));
 

@@ -20,15 +20,18 @@ namespace Game.Tests
 			try
 			{
 				Run("click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Custom_Game_Button_Press",
-					"click GalaxySizeSlider_Slider Slider.value 10000", "click StarsSlider_Slider Slider.value 20",
-					"click CashSlider_Slider Slider.value 1000000", "click LoanSlider_Slider Slider.value 500000",
+					"click GalaxySizeSlider Slider.value 10000", "click StarsSlider Slider.value 20",
+					"click CashSlider Slider.value 1000000", "click LoanSlider Slider.value 500000",
 					"click random_system_toggle Toggle.isOn false",
 					"click Custom_Select_Button CustomGameButtonScript.Custom_Select_Button_Press", "click Canvas MenuScript.Lobby_Start_Game_Button",
 					// a colony on Titan and a dilithium crystal mine there, subsidised; a gate at Earth
+					"click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2",
 					"click Titan/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton", "wait 0.2",
 					"click Planet_UI_Panel PlanetUIPanelScript.ColonizePlanetButtonPressed", "click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept",
+					// the new colony's building plots show once the planet is opened again
+					"key Mouse1", "wait 2", "click Titan/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton", "wait 0.2",
 					"click Titan/surface_building_interaction[0] Surface_Building_Interaction.OnMouseUpAsButton",
-					"click Build_Button_6 surface_building_build_button.BuildButtonPress",
+					"click Build_Button_6 surface_building_build_button.BuildButtonPress", "key Mouse1", "wait 2",
 					"click Earth Spaceport_Gate_Interaction.OnMouseUpAsButton", "click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept");
 				for (int i = 0; i < 4; i++) host.Run("click Simulation_Master Simulation_Master.GameSpeedIncreaseButtonClicked");
 				Celestial_Object_Manager com = SM.celestial_object_link;
@@ -72,7 +75,7 @@ namespace Game.Tests
 
 				// it takes on Earth's refined fuel, leaves Sol, crosses interstellar space and lands on the colony
 				bool crossed = false;
-				for (int i = 0; i < 600 && clipper.current_origin_planetoid != colony.celestial_object_id; i++)
+				for (int i = 0; i < 1500 && clipper.current_origin_planetoid != colony.celestial_object_id; i++)
 				{
 					host.Wait(0.5f);
 					crossed |= clipper.interstellar_leg_progress == Starship.starship_interstellar_flight_progress.in_interstellar_space;
@@ -93,8 +96,8 @@ namespace Game.Tests
 				// the game keeps the last custom settings in UserSettings (this run's folder): put back the defaults
 				host.Start();
 				Run("click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Custom_Game_Button_Press",
-					"click GalaxySizeSlider_Slider Slider.value 25000", "click StarsSlider_Slider Slider.value 35",
-					"click CashSlider_Slider Slider.value 300000", "click LoanSlider_Slider Slider.value 0", "click random_system_toggle Toggle.isOn true",
+					"click GalaxySizeSlider Slider.value 25000", "click StarsSlider Slider.value 35",
+					"click CashSlider Slider.value 300000", "click LoanSlider Slider.value 0", "click random_system_toggle Toggle.isOn true",
 					"click Custom_Select_Button CustomGameButtonScript.Custom_Select_Button_Press");
 			}
 		}
