@@ -188,15 +188,21 @@ waitfor Lobby_Members nobody_here 2
 ", pcm);
 			FindAndJoin();
 			AudioSource speaker = GameObject.Find("NetworkingManager").GetComponent<AudioSource>();
-			for (int i = 0; i < 100 && speaker.clip == null; i++) host.WaitFor("Lobby_Members", "nobody_here", 0.1f);
-			Assert.NotNull(speaker.clip);
+			// Each packet's clip replaces the last: wait for one of 100 samples or more (a frame's recording can be shorter).
+			float[] heard = null;
+			int played = 0;
+			for (int i = 0; i < 100 && played < 100; i++)
+			{
+				host.WaitFor("Lobby_Members", "nobody_here", 0.1f);
+				if (speaker.clip == null) continue;
+				heard = (float[])typeof(AudioClip).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(speaker.clip);
+				for (played = 0; played < heard.Length && heard[played] != 0; played++) { }
+			}
+			Assert.True(played >= 100, played + " samples played");
 			// The clip plays a run of the recorded samples, in order.
-			float[] heard = (float[])typeof(AudioClip).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(speaker.clip);
 			int first = (int)Math.Round(heard[0] * 32768);
 			Assert.InRange(first, 1, 11025);
-			int played = 0;
-			for (; played < heard.Length && heard[played] != 0; played++) Assert.Equal(first + played, (int)Math.Round(heard[played] * 32768));
-			Assert.True(played >= 100, played + " samples played");
+			for (int k = 0; k < played; k++) Assert.Equal(first + k, (int)Math.Round(heard[k] * 32768));
 		}
 	}
 }
