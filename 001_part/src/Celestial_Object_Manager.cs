@@ -1015,6 +1015,6 @@ public class Celestial_Object_Manager : MonoBehaviour {
 	}
 
 	public Vector3 GetEntrySystemLocationOfCurrentInterstellarLeg(int entering_star_celestial_object_id, int leaving_star_celestial_object_id) {
-		return GetExitSystemLocationOfCurrentInterstellarLeg(entering_star_celestial_object_id, celestial_objects[leaving_star_celestial_object_id].transform.position);
+		return GetExitSystemLocationOfCurrentInterstellarLeg(entering_star_celestial_object_id, leaving_star_celestial_object_id);
 	}
 }

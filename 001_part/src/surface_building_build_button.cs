@@ -28,7 +28,10 @@ public class surface_building_build_button : MonoBehaviour {
 			return;
 		}
 
-		AI building_table = GetComponent<AI>() ?? gameObject.AddComponent<AI>();
+		AI building_table = GetComponent<AI>();
+		if (building_table == null) {
+			building_table = gameObject.AddComponent<AI>();
+		}
 		building_table.company_id = Globals.local_computer_company_id;
 		building_table.actions.Add(new AI.AI_Action(AI.AI_Action_Type.surface_building, new int[] { which_planet_selected, which_surface_building_selected, (int)surface_building_button_type }));
 		building_table.AITakeTrun();

@@ -23,11 +23,9 @@ namespace UnityEngine
         public static string dataPath => Folder("Data");
         public static string persistentDataPath => Folder("persistent");
 
-
         [Obsolete] public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
 
         public static void Quit() => Engine.ApplicationQuit();
-
 
         static readonly byte[] blank_png = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");

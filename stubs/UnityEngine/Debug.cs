@@ -18,7 +18,5 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Write("Exception", exception);
         public static void LogException(Exception exception, Object context) => Write("Exception", exception);
 
-
-
     }
 }

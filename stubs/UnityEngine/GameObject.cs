@@ -117,8 +117,6 @@ namespace UnityEngine
             return null;
         }
 
-
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
@@ -126,7 +124,6 @@ namespace UnityEngine
                 if (!IsNull(c) && c is T t) result.Add(t);
             return result.ToArray();
         }
-
 
         public Component[] GetComponents(Type type)
         {
@@ -138,23 +135,13 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            // The object it is called on is searched whether active or not; only inactive children are skipped.
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform t in transform.AllDescendants(includeInactive))
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default;
-        }
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
+            // The object it is called on is searched whether active or not; only inactive children are skipped.
             Component own = GetComponent(type);
             if (own != null) return own;
             foreach (Transform t in transform.AllDescendants(includeInactive))
@@ -175,9 +162,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-
-
-
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
 
         public T GetComponentInParent<T>(bool includeInactive)
@@ -191,8 +175,6 @@ namespace UnityEngine
             return default;
         }
 
-
-
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -203,9 +185,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-
-
 
         public static GameObject Find(string name)
         {
@@ -228,8 +207,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-
 
     }
 }

@@ -371,12 +371,9 @@ namespace UnityEngine
             if (isHeld) held_by_host.Add(key); else held_by_host.Remove(key);
         }
 
-
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
         public static void SetMouseScrollDelta(Vector2 delta) => mouseScrollDelta = delta;
-
-
 
         internal static void BeginFrame()
         {
@@ -453,7 +450,6 @@ namespace UnityEngine
             float v = GetAxis(axisName);
             return v > 0f ? 1f : v < 0f ? -1f : 0f;
         }
-
 
         static readonly Dictionary<string, KeyCode> names = new Dictionary<string, KeyCode>
         {

@@ -47,8 +47,6 @@ namespace UnityEngine
             return value;
         }
 
-
-
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 
         public static float PingPong(float t, float length)

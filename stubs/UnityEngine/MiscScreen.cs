@@ -60,7 +60,6 @@ namespace UnityEngine
             if (index >= 0 && index < names.Length) level = index;
         }
 
-
         public static int antiAliasing { get; set; }
         public static float lodBias { get; set; } = 1f;
         public static int masterTextureLimit { get; set; }

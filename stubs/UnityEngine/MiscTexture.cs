@@ -44,7 +44,6 @@ namespace UnityEngine
             pixels = new Color[w * h];
         }
 
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= width || y >= height) return;

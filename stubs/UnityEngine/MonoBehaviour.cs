@@ -13,19 +13,7 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, null);
         }
 
-
-
-
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.routine == routine);
-
-
-
-
-
-
-
-
-
 
         public static void print(object message) => Debug.Log(message);
     }

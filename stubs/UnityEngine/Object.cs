@@ -18,7 +18,6 @@ namespace UnityEngine
             set => object_name = value ?? "";
         }
 
-
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other)
@@ -50,8 +49,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -64,7 +61,6 @@ namespace UnityEngine
             go.dont_destroy_on_load = true;
         }
 
-
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
@@ -74,8 +70,6 @@ namespace UnityEngine
 
         internal void NewIdentity() => instance_id = --next_instance_id;
 
-
-
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
@@ -84,7 +78,6 @@ namespace UnityEngine
             foreach (Object o in FindAll(typeof(T), false, includeInactive)) result.Add((T)o);
             return result.ToArray();
         }
-
 
         static IEnumerable<Object> FindAll(Type type, bool first, bool includeInactive = false)
         {

@@ -23,7 +23,6 @@ namespace UnityEngine.SceneManagement
             return roots.ToArray();
         }
 
-
         public static bool operator ==(Scene a, Scene b) => a.scene_handle == b.scene_handle;
         public static bool operator !=(Scene a, Scene b) => a.scene_handle != b.scene_handle;
         public override bool Equals(object o) => o is Scene s && s.scene_handle == scene_handle;
@@ -37,14 +36,12 @@ namespace UnityEngine.SceneManagement
         // Set by the host: scene names in build order, for loads by index and Scene.buildIndex.
         public static string[] sceneNames = new string[0];
 
-
         internal static int active_scene_handle = 1;
         static int next_handle = 1;
         static string active_name = "";
         static int active_index = -1;
         static string pending_load;
         static bool loading_now;
-
 
         internal static Scene SceneForHandle(int handle)
         {
@@ -62,8 +59,6 @@ namespace UnityEngine.SceneManagement
             return new Scene { scene_handle = 0, scene_name = n, build_index = buildIndex };
         }
 
-
-
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
@@ -76,9 +71,6 @@ namespace UnityEngine.SceneManagement
             pending_load = sceneName;
             if (!Engine.InFrame && !Engine.IsLoading && !loading_now) RunPendingLoad();
         }
-
-
-
 
         internal static void RunPendingLoad()
         {

@@ -150,7 +150,6 @@ namespace UnityEngine
             return t;
         }
 
-
         public Transform root
         {
             get
@@ -167,7 +166,6 @@ namespace UnityEngine
                 if (t == (object)p) return true;
             return false;
         }
-
 
         void SetSiblingIndex(int index)
         {
@@ -255,21 +253,17 @@ namespace UnityEngine
             set => rotation = FromToRotation(new Vector3(0f, 1f, 0f), value);
         }
 
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 r = local_position + local_rotation * Mul(local_scale, p);
             return parent_transform == null ? r : parent_transform.TransformPoint(r);
         }
 
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 l = parent_transform == null ? p : parent_transform.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(local_rotation) * (l - local_position), local_scale);
         }
-
-
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, new Vector3(0f, 1f, 0f));
 
@@ -280,7 +274,6 @@ namespace UnityEngine
             rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
-
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
@@ -290,17 +283,12 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
 
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-
-
-
-
 
         internal void CopyLocalFrom(Transform other)
         {
@@ -400,9 +388,6 @@ namespace UnityEngine
             else size_delta = new Vector2(size_delta.x, size - ps.y * (anchor_max.y - anchor_min.y));
             hasChanged = true;
         }
-
-
-
 
         internal void CopyRectFrom(RectTransform o)
         {

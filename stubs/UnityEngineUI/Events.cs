@@ -22,7 +22,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
