@@ -932,12 +932,14 @@ public class Celestial_Object_Manager : MonoBehaviour {
 		}
 	}
 
+	//back to the galaxy view: every star is drawn and can be clicked again
 	public void UnhideAllStars() {
 		for (int i = 0; i < celestial_objects.Count; i++) {
 			if (celestial_objects[i].celestial_object_type == Constants.Celestial_Object_Type.star) {
 				SetStarRenderingActive(celestial_objects[i].GetComponent<Star>(), true);
 			}
 		}
+		ShowAllStarInteractionHandles();
 	}
 
 	public void ToggleOrbitLines() {

@@ -24,6 +24,7 @@ public class Company_Manager : MonoBehaviour
         if (simulation_master_link.save_load_manager_script_link.GameSave == "")
         {
             ClearCompanies();
+            simulation_master_link.SetLocalComputerCompanyID();
 
             NewGameSetupCompanies();
             UpdateAllCompanyLinesOfCredit();

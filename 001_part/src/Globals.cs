@@ -11,7 +11,7 @@ public static class Globals
 	public static GameObject local_player;
 	public static Transform main_camera_transform;
 
-	public static int local_computer_company_id = 0;
+	public static int local_computer_company_id = -5;
 
 	public static int earth_celestial_object_id = -5;
 	public static int sol_celestial_object_id = -5;

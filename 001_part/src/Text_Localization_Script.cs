@@ -6,8 +6,11 @@ public class Text_Localization_Script : MonoBehaviour
     void Start()
     {
         // A label of a scene loaded after the language was chosen comes up in English: it is
-        // translated here by the manager's current table.
-        Translate(null);
+        // translated from its English text.
+        TMPro.TMP_Text label = GetComponent<TMPro.TMP_Text>();
+        Localization_Manager_Script manager = Globals.localization_manager.GetComponent<Localization_Manager_Script>();
+        if (manager.EnglishDictionary.ContainsKey(label.text))
+            label.text = manager.EnglishDictionary[label.text];
     }
 
     void Update()

@@ -51,6 +51,17 @@ namespace Game.Tests
 			Assert.False(sim.is_system_view_active);
 			Assert.Equal(-5, sim.currently_focused_system_star_celestial_object_id);
 
+			// Back in the galaxy view, every star opens again by a click on its handle, more than once.
+			string other = sim.celestial_object_link.celestial_objects.First(c => c.celestial_object_type == Constants.Celestial_Object_Type.star && c.name != "Sol").name;
+			foreach (string name in new[] { "Sol", other, "Sol", other })
+			{
+				host.Run("click \"" + name + "/star_interaction_handle\" Star_Interaction.OnMouseUpAsButton");
+				host.Wait(2);
+				Assert.Equal(GameHost.Find(name).GetComponent<Star>().celestial_object_id, sim.currently_focused_system_star_celestial_object_id);
+				host.Run("key Mouse1");
+				host.Wait(2);
+			}
+
 			host.Run("key Escape");
 			Assert.Contains("Resume", host.Run("show InGame_Menu"));
 			Assert.Equal(0f, Time.timeScale);

@@ -50,16 +50,18 @@ namespace Game.Tests
 				// the game founds its first colony in another system when the Clipper goes on sale
 				Planetoid colony = com.celestial_objects.Select(c => c.GetComponent<Planetoid>())
 					.First(p => p != null && p.spaceport_id != -5 && p.transform.parent != earth.transform.parent);
-				string star = "\"" + colony.transform.parent.name + "\"", name = "\"" + colony.name + "\"";
-				Run("click " + star + " Star.ActivateSystem", "click \"" + colony.name + "/planetoid_interaction_handle\" Planetoid_Interaction.OnMouseUpAsButton", "wait 0.2");
+				string name = "\"" + colony.name + "\"";
+				string open_star = "click \"" + colony.transform.parent.name + "/star_interaction_handle\" Star_Interaction.OnMouseUpAsButton";
+				// back out of Sol to the galaxy view, open the colony's system and the colony
+				Run("key Mouse1", "wait 2", open_star, "wait 2", "click \"" + colony.name + "/planetoid_interaction_handle\" Planetoid_Interaction.OnMouseUpAsButton", "wait 0.2");
 				for (int i = 0; i < 7 && SM.spaceport_manager_link.spaceports[colony.spaceport_id].spaceport_type < 5; i++)
 					Run("click Planet_UI_Panel PlanetUIPanelScript.UpgradeSpaceportButtonPressed", "click Colonize_Confirm_Panel Colonize_Confirm_Panel_UI_Script.Accept");
 				Assert.Contains("Regional Spaceport", host.Run("show Planet_UI_Panel"));
 				Run("click " + name + " Spaceport_Gate_Interaction.OnMouseUpAsButton", "click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept",
 					"click Routes_Button Open_Window_Button.OpenWindow", "click routes_panel Routes_Window_Script.NewRouteButtonPressed",
-					"click Sol Star.ActivateSystem",
+					"key Mouse1", "wait 2", "key Mouse1", "wait 2", "click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2",
 					"click routes_panel Routes_Window_Script.NewRouteStopButtonPressed", "click Earth Planetoid_Interaction.OnMouseUpAsButton",
-					"click " + star + " Star.ActivateSystem",
+					"key Mouse1", "wait 2", open_star, "wait 2",
 					"click routes_panel Routes_Window_Script.NewRouteStopButtonPressed", "click " + name + " Planetoid_Interaction.OnMouseUpAsButton",
 					// an Interstellar Clipper with 10 coach, 5 business and 5 first class seats on that route, launched when delivered
 					"click Ships_Button Open_Window_Button.OpenWindow", "click purchase_new_ship_Button Open_Window_Button.OpenWindow",

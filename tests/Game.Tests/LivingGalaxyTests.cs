@@ -89,10 +89,10 @@ namespace Game.Tests
 		[Fact]
 		public void AShortageBringsASubsidyThatADeliveryIsPaidAndItExpiresOnItsDate()
 		{
-			GameHost host = StartNormalGame(
+			GameHost host = StartNormalGame("click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2",
 				"click Earth Spaceport_Gate_Interaction.OnMouseUpAsButton", "click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept",
 				"click Mars Spaceport_Gate_Interaction.OnMouseUpAsButton", "click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept",
-				"click Sol Star.ActivateSystem", "click Routes_Button Open_Window_Button.OpenWindow",
+				"click Routes_Button Open_Window_Button.OpenWindow",
 				"click routes_panel Routes_Window_Script.NewRouteButtonPressed",
 				"click routes_panel Routes_Window_Script.NewRouteStopButtonPressed", "click Earth Planetoid_Interaction.OnMouseUpAsButton",
 				"click routes_panel Routes_Window_Script.NewRouteStopButtonPressed", "click Mars Planetoid_Interaction.OnMouseUpAsButton");

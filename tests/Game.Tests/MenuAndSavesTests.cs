@@ -170,16 +170,20 @@ namespace Game.Tests
 			GameHost host = new GameHost();
 			host.Start();
 			string[] expected = { "Single Player", "Solo", "Un jugador", "Einzelspieler", "Giocatore singolo", "싱글 플레이" };
+			void Choose(int i) => Run(host, "click Canvas MenuScript.Options_Button_Press", "click Canvas MenuScript.OtherSettingsPage_Button_Press",
+				"click OptionsLanguage TMP_Dropdown.value " + i, "click Canvas MenuScript.OptionsLanguageSet " + i, "click Canvas MenuScript.Options_Back_Button_Press");
 			for (int i = 1; i < 6; i++)
 			{
-				Run(host, "click Canvas MenuScript.Options_Button_Press", "click Canvas MenuScript.OtherSettingsPage_Button_Press",
-					"click OptionsLanguage TMP_Dropdown.value " + i, "click Canvas MenuScript.OptionsLanguageSet " + i, "click Canvas MenuScript.Options_Back_Button_Press");
+				Choose(i);
 				Assert.Contains(expected[i], host.Run("show Main_Menu"));
 			}
 			host.Run("click Canvas MenuScript.OptionsLanguageSet 3");
 			host.Start();
 			Assert.Contains("Einzelspieler", host.Run("show Main_Menu"));
 			Assert.Equal("German", GameObject.Find("Canvas").GetComponent<LoadOptionsScript>().OptionsLanguage.captionText.text);
+			// changed twice more before the game starts: the new scene's labels still come up in German
+			Choose(1);
+			Choose(3);
 			Run(host, "click Canvas MenuScript.Single_Player_Button_Press", "click Canvas MenuScript.Predefined_New_Game_Button_Press",
 				"click Canvas MenuScript.PredefinedEasyButtonPressed", "click Canvas MenuScript.PredefinedOptionsAcceptButtonPress", "wait 0.2");
 			Assert.Contains("Menü", host.Run("show HUD"));

@@ -26,7 +26,7 @@ waitfor Lobby_Members Player 30
 
 		readonly string steam_before = Environment.GetEnvironmentVariable("STEAM_STANDIN_DIR");
 		readonly string run = Path.Combine(Path.GetTempPath(), "mp_run_" + Guid.NewGuid().ToString("N"));
-		readonly StringBuilder other_out = new StringBuilder();
+		readonly StringBuilder other_out = new StringBuilder(), other_errors = new StringBuilder();
 		Process other;
 		GameHost host;
 
@@ -42,7 +42,7 @@ waitfor Lobby_Members Player 30
 		void StartOther(string name, string input, string voicePcm = null)
 		{
 			File.WriteAllText(Path.Combine(run, "input.txt"), input);
-			ProcessStartInfo p = new ProcessStartInfo("dotnet") { WorkingDirectory = Path.GetDirectoryName(Data.Locate()), UseShellExecute = false, RedirectStandardOutput = true };
+			ProcessStartInfo p = new ProcessStartInfo("dotnet") { WorkingDirectory = Path.GetDirectoryName(Data.Locate()), UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			p.ArgumentList.Add("exec");
 			p.ArgumentList.Add(typeof(GameHost).Assembly.Location);
 			p.ArgumentList.Add(Path.Combine(run, "input.txt"));
@@ -53,8 +53,10 @@ waitfor Lobby_Members Player 30
 			if (voicePcm != null) p.Environment["STEAM_VOICE_PCM"] = voicePcm;
 			other = new Process { StartInfo = p };
 			other.OutputDataReceived += (s, e) => { lock (other_out) other_out.AppendLine(e.Data); };
+			other.ErrorDataReceived += (s, e) => { lock (other_errors) other_errors.AppendLine(e.Data); };
 			other.Start();
 			other.BeginOutputReadLine();
+			other.BeginErrorReadLine();
 		}
 
 		void FindAndJoin()
@@ -143,7 +145,9 @@ waitfor Chat_Scroll ""loan taken"" 10
 show Chat_Scroll
 ");
 			Assert.True(host.WaitFor("Lobby_Members", "Bob", 30));
-			host.Run("click NetworkingManager SteamLobbyScript.StartGame");
+			// The start button is pressed and this host is busy a while before its next frame: Bob's game runs before his company arrives from here.
+			GameObject.Find("NetworkingManager").GetComponent<SteamLobbyScript>().StartGame();
+			System.Threading.Thread.Sleep(3000);
 			Assert.True(host.WaitFor("HUD", "1/1/2050", 30));
 			// In-game chat: typed into the chat field, sent, the field cleared; both players read it.
 			host.Run("text chat welcome");
@@ -170,6 +174,8 @@ show Chat_Scroll
 			Assert.Contains("Bob: loan taken", shown);
 			// Bob's host ended: this host sees him leave.
 			Assert.True(host.WaitFor("Chat_Scroll", "Bob Left", 10));
+			// From joining to leaving, Bob's game threw nothing (his company id is "none" until the host sends it).
+			lock (other_errors) Assert.DoesNotContain("Exception:", other_errors.ToString());
 		}
 
 		[Fact]
