@@ -174,6 +174,7 @@ public class AI : MonoBehaviour {
 
 		public AI_Ship(int ship_id, List<Constants.cargo_type> ai_cargo_types) {
 			this.ship_id = ship_id;
+			this.flight_id = Constants.NONE;
 			this.ai_cargo_types = ai_cargo_types;
 		}
 
@@ -1938,9 +1939,9 @@ public class AI : MonoBehaviour {
 		int max_range_in_ly = (int)( lightyear_distance * Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starship_types[ship_type].base_warp_fuel_usage_per_lightyear);
 		int min_range_in_ly = 1;
 		
-		// The return test doubles the hold against the one-way need. With a need of 8, a hold of 4
+		// The return test doubles the one-way need against the hold. With a need of 8, a hold of 16
 		// passes.
-		if (fuel_container_size*2 >= max_range_in_ly+min_range_in_ly) {
+		if (fuel_container_size >= (max_range_in_ly+min_range_in_ly)*2) {
 			return true;
 		} else {
 			return false;
@@ -2025,7 +2026,7 @@ public class AI : MonoBehaviour {
 				// Only ships on AI flights that touch this base are considered. At most one
 				// building request is queued per call: each rule returns after queuing.
 				foreach (AI_Ship ai_ship1 in ships) {
-					if (GetAIFlightFromRouteID(ai_ship1.flight_id) != null) {
+					if (ai_ship1.ship_id != Constants.NONE && GetAIFlightFromRouteID(ai_ship1.flight_id) != null) {
 						if (GetAIFlightFromRouteID(ai_ship1.flight_id).origin_planet_id == ai_base.planet_id || GetAIFlightFromRouteID(ai_ship1.flight_id).destination_planet_id == ai_base.planet_id) {
 							// A new service station is built only when no maintenance shop of any
 							// size exists here; upgrades go through the checks below.
@@ -2127,6 +2128,7 @@ public class AI : MonoBehaviour {
 				int ship_type_count = 0;
 				float values_of_ships_not_guarded = 0;
 				for (int i = 0; i < ships.Count; i ++) {
+					if (ships[i].ship_id == Constants.NONE) continue;
 					// The security tiers count unguarded AI ships within 400, 900 and 1800 units
 					// of the planet and total their list prices.
 					if (Vector3.Distance(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ships[i].ship_id].transform.position, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].transform.position) < 400f) {
@@ -2149,6 +2151,7 @@ public class AI : MonoBehaviour {
 				ship_type_count = 0;
 				values_of_ships_not_guarded = 0;
 				for (int i = 0; i < ships.Count; i ++) {
+					if (ships[i].ship_id == Constants.NONE) continue;
 					if (Vector3.Distance(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ships[i].ship_id].transform.position, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].transform.position) < 900f) {
 						if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ships[i].ship_id].ship_is_currently_guarded == false) {
 							ship_type_count ++;
@@ -2170,6 +2173,7 @@ public class AI : MonoBehaviour {
 				ship_type_count = 0;
 				values_of_ships_not_guarded = 0;
 				for (int i = 0; i < ships.Count; i ++) {
+					if (ships[i].ship_id == Constants.NONE) continue;
 					if (Vector3.Distance(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ships[i].ship_id].transform.position, Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[ai_base.planet_id].transform.position) < 1800f) {
 						if (Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ships[i].ship_id].ship_is_currently_guarded == false) {
 							ship_type_count ++;
