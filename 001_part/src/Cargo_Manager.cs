@@ -1963,6 +1963,7 @@ public class Cargo_Manager : MonoBehaviour {
                         this_plan_pass_max_lux = passenger_manager_link.passengers[my_planetoid.passengers_waiting[p]].desired_luxury_level - passenger_manager_link.passengers[my_planetoid.passengers_waiting[p]].desired_luxury_level / 300f * (simulation_master_link.current_date - passenger_manager_link.passengers[my_planetoid.passengers_waiting[p]].waiting_start_day);
 
                         loaded_passenger = false;
+                        int waiting_count_before = my_planetoid.passengers_waiting.Count;
 
                         if(starship_manager_link.starships[which_starship].seating_slot_type_7_size > 0 && !loaded_passenger) {
                             for(int i = 0; i < starship_manager_link.starships[which_starship].slot_type_7_passengers.Length; i++) {
@@ -1975,8 +1976,8 @@ public class Cargo_Manager : MonoBehaviour {
                                         // passenger accepts less on any later trip.
                                         passenger_manager_link.passengers[my_planetoid.passengers_waiting[p]].willing_to_pay_limit -= calc_returned_fare;
                                         // Loading removes entry p from the list that this loop is
-                                        // walking, so the next waiting passenger shifts into index
-                                        // p and is skipped this pass.
+                                        // walking, so the index is stepped back below when the
+                                        // list shrinks.
                                         LoadPassengerOntoShip(which_starship, my_planetoid.passengers_waiting[p], spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, p, 7);
                                         loaded_passenger = true;
                                     }
@@ -2012,6 +2013,10 @@ public class Cargo_Manager : MonoBehaviour {
                                     }
                                 }
                             }
+                        }
+
+                        if(my_planetoid.passengers_waiting.Count < waiting_count_before) {
+                            p--;
                         }
 
                     }
@@ -2153,9 +2158,8 @@ public class Cargo_Manager : MonoBehaviour {
 
     /// <summary>
     /// Fares under 1 are dropped to 0 before any boost. Planets below 10000 people get the full
-    /// boost factor. Between 10000 and the threshold, the factor falls linearly to 0 at the
-    /// threshold. It is not blended with 1, so near the threshold the fare is cut, then jumps back
-    /// to full at the threshold.
+    /// boost factor. Between 10000 and the threshold, the factor falls linearly toward 1 at the
+    /// threshold, so the fare meets the unboosted fare there.
     /// </summary>
     public float ReturnFareAdjustedByLowPopulationBoost(float base_fare_collected, int which_planetoid_id) {
         float to_return = base_fare_collected;
@@ -2170,7 +2174,7 @@ public class Cargo_Manager : MonoBehaviour {
             if(celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().population < 10000) {
                 return to_return * Constants.MAX_SMALL_POPULATION_FARE_BOOST;
             }else {
-                return base_fare_collected * ((Constants.MAX_POPULATION_FOR_SMALL_POP_FARE_BOOST - celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().population) * Constants.MAX_SMALL_POPULATION_FARE_BOOST / Constants.MAX_POPULATION_FOR_SMALL_POP_FARE_BOOST);
+                return base_fare_collected * (1f + (Constants.MAX_POPULATION_FOR_SMALL_POP_FARE_BOOST - celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().population) * (Constants.MAX_SMALL_POPULATION_FARE_BOOST - 1f) / Constants.MAX_POPULATION_FOR_SMALL_POP_FARE_BOOST);
             }
         }
     }
@@ -2193,7 +2197,7 @@ public class Cargo_Manager : MonoBehaviour {
             if(celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().population < 10000) {
                 return to_return * Constants.MAX_SMALL_POPULATION_VITALS_DEMAND_BOOST;
             }else {
-                return to_return * (((long)amount - celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().population) * Constants.MAX_SMALL_POPULATION_VITALS_DEMAND_BOOST / amount);
+                return to_return * (1f + ((long)amount - celestial_object_manager_link.celestial_objects[which_planetoid_id].GetComponent<Planetoid>().population) * (Constants.MAX_SMALL_POPULATION_VITALS_DEMAND_BOOST - 1f) / amount);
             }
         }
     }
