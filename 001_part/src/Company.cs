@@ -249,13 +249,13 @@ public class Company : MonoBehaviour {
 
         if (financial_history.Count > 2)
         {
-            // Each pass overwrites the totals, so after the loop they hold only the three oldest
-            // months, divided by the window count.
+            // Each pass adds one three-month window to the totals, which are then divided by the
+            // window count.
             for (int i = financial_history.Count - 3; i >= 0; i--)
             {
                 num_less_one++;
-                net_expense_runningtotal = financial_history[i].months_expenses + financial_history[i + 1].months_expenses + financial_history[i + 2].months_expenses;
-                cash_on_hand_runningtotal = financial_history[i].cash_on_hand + financial_history[i + 1].cash_on_hand + financial_history[i + 2].cash_on_hand;
+                net_expense_runningtotal += financial_history[i].months_expenses + financial_history[i + 1].months_expenses + financial_history[i + 2].months_expenses;
+                cash_on_hand_runningtotal += financial_history[i].cash_on_hand + financial_history[i + 1].cash_on_hand + financial_history[i + 2].cash_on_hand;
             }
 
             cash_on_hand_runningtotal /= num_less_one;
