@@ -346,7 +346,8 @@ public class Company_Manager : MonoBehaviour
 
         //Host Command
         Debug.Log("Recieved Notify Of New Loan: " + company_id + ", " + loan_type + ", " + loan_term + ", " + loan_amount + ", " + loan_interest);
-        if (!IsValidCompanyIndex(company_id) || !IsFiniteNonNegative(loan_amount) || !IsFiniteNonNegative(loan_interest))
+        if (!IsValidCompanyIndex(company_id) || !IsFiniteNonNegative(loan_amount) || !IsFiniteNonNegative(loan_interest)
+            || (loan_type == Constants.LOAN_TYPE_LOAN && loan_term <= 0))
         {
             Debug.LogError("Rejected Notify Of New Loan: " + company_id + ", " + loan_amount + ", " + loan_interest);
             return;
@@ -1128,6 +1129,11 @@ public class Company_Manager : MonoBehaviour
                 Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().s_skill = Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().s_skill - total_points_wagered + final_awarded_points[i];
                 Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().UploadLeaderBoardEntry("Ranked", (int)Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().s_skill, true);
             }
+        }
+        if (!ranking_ids.Contains(Globals.local_computer_company_id))
+        {
+            Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().s_skill = Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().s_skill - total_points_wagered;
+            Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().UploadLeaderBoardEntry("Ranked", (int)Globals.networking_manager_ego.GetComponent<SteamStatsLeaderBoardAchievementScript>().s_skill, true);
         }
     }
 
