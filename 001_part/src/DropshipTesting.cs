@@ -66,7 +66,7 @@ public class DropshipTesting : MonoBehaviour
 			if(Input.GetKeyUp(DamageDropshipKey))
 			{
 				//pass up to 25 random damage to each ship element
-				DropshipToControl.SendMessage("DamageDropship", 25, SendMessageOptions.DontRequireReceiver);
+				DropshipToControl.SendMessage("DamageDropship", 25.0f, SendMessageOptions.DontRequireReceiver);
 			}
 			
 			if(Input.GetKeyUp(OpenDropshipArm1Key))
