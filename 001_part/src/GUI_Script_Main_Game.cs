@@ -519,7 +519,19 @@ public class GUI_Script_Main_Game : MonoBehaviour
             if (ship_manage_panel.starship_index == ship_id_clicked)
             {
                 // Destroy also removes the panel's child objects. The ship render clone is
-                // parented under the ship, not the panel, so it is not removed here.
+                // parented under the ship, not the panel, so it is removed separately here.
+                if (ship_manage_panel.ship_camera != null)
+                {
+                    Camera panel_camera = ship_manage_panel.ship_camera.GetComponent<Camera>();
+                    RenderTexture panel_texture = panel_camera.targetTexture;
+                    panel_camera.targetTexture = null;
+                    if (panel_texture != null)
+                    {
+                        panel_texture.Release();
+                        Destroy(panel_texture);
+                    }
+                    Destroy(ship_manage_panel.ship_camera.transform.parent.gameObject);
+                }
                 Destroy(ship_manage_panel.gameObject);
                 break;
             }

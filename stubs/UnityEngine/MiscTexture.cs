@@ -18,6 +18,9 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
 
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+
+        // No GPU memory here, so there is nothing to free.
+        public void Release() { }
     }
 
     public class Sprite : Object
