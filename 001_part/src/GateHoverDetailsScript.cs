@@ -204,23 +204,23 @@ public class GateHoverDetailsScript : MonoBehaviour
 
 			case 13:
 				{
-					// The protection size is shown through the percent format as well, so
-					// 1.1428572 appears as 114.29 % followed by the AU text.
-					text = "<color=green>" + 1.1428572f.ToString("p2") + "</color> AU protection size around planet" +
+					// The protection size is shown as a plain number, so 1.1428572 appears as
+					// 1.14 followed by the AU text.
+					text = "<color=green>" + 1.1428572f.ToString("n2") + "</color> AU protection size around planet" +
 						   "\nIncreases system security level by <color=green>" + 0.02f.ToString("p2") + "</color>";
 					break;
 				}
 
 			case 14:
 				{
-					text = "<color=green>" + 2.5714285f.ToString("p2") + "</color> AU protection size around planet" +
+					text = "<color=green>" + 2.5714285f.ToString("n2") + "</color> AU protection size around planet" +
 						   "\nIncreases system security level by <color=green>" + 0.05f.ToString("p2") + "</color>";
 					break;
 				}
 
 			case 15:
 				{
-					text = "<color=green>" + 5.142857f.ToString("p2") + "</color> AU protection size around planet" +
+					text = "<color=green>" + 5.142857f.ToString("n2") + "</color> AU protection size around planet" +
 						   "\nIncreases system security level by <color=green>" + 0.1f.ToString("p2") + "</color>";
 					break;
 				}
