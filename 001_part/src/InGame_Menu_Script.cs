@@ -45,8 +45,10 @@ public class InGame_Menu_Script : MonoBehaviour {
 
     public void ResumeGameButtonPress () {
 	// Restores the stored speed setting rather than a fixed value, so the speed the player chose
-	// before opening the menu comes back.
-	simulation_master_link.UpdateGameSpeed(simulation_master_link.game_speed_setting);
+	// before opening the menu comes back, unless the game had been paused with the pause key.
+	if(!simulation_master_link.game_is_paused) {
+	    simulation_master_link.UpdateGameSpeed(simulation_master_link.game_speed_setting);
+	}
 	gameObject.SetActive(false);
     }
 

@@ -36,12 +36,14 @@ public class KeyboardInput : MonoBehaviour {
                                                                  main_game_camera_script_link.camera_positions_script_link.original_galaxy_tilt, false, false, true, false, -5);
                 simulation_master_link.celestial_object_link.celestial_objects[simulation_master_link.currently_focused_system_star_celestial_object_id].GetComponent<Star>().DeactivateSystem(true);
 	    } else if(in_game_menu.activeSelf) {
-		Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed(Globals.simulation_master.GetComponent<Simulation_Master>().game_speed_setting);
+		if(!simulation_master_link.game_is_paused) {
+		    Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed(Globals.simulation_master.GetComponent<Simulation_Master>().game_speed_setting);
+		}
 		in_game_menu.SetActive(false);
 
 	    } else {
                 // Opening the menu sets speed to 0 without touching game_is_paused, and closing it
-                // restores game_speed_setting even if the game had been paused with the pause key.
+                // restores game_speed_setting unless the game had been paused with the pause key.
                 Globals.simulation_master.GetComponent<Simulation_Master>().UpdateGameSpeed(0);
 	        in_game_menu.SetActive(true);
 	    }   
