@@ -431,7 +431,7 @@ public class LoadOptionsScript : MonoBehaviour
         if (ES2.Exists("UserSettings.txt?tag=full screen"))
         {
             // Full screen is applied to Screen immediately, before the resolution block further
-            // down. That block then passes Screen.fullScreen on to SetResolution.
+            // down. That block then passes the same full-screen choice on to SetResolution.
             bool Test = ES2.Load<bool>("UserSettings.txt?tag=full screen");
             if (Test)
             {
@@ -1000,12 +1000,12 @@ public class LoadOptionsScript : MonoBehaviour
                 int Test = ES2.Load<int>("UserSettings.txt?tag=screen resolution");
                 gameObject.GetComponent<MenuScript>().OptionsScreenResolutionGet(OptionsScreenResolution);
                 // The index is used only if it exists in the current list. In that case the
-                // dropdown is set and the resolution is applied, keeping the current full-screen
-                // state.
+                // dropdown is set and the resolution is applied with the saved full-screen
+                // choice.
                 if (Test < Screen.resolutions.Length)
                 {
                     OptionsScreenResolution.value = Test;
-                    Screen.SetResolution(Screen.resolutions[Test].width, Screen.resolutions[Test].height, Screen.fullScreen);
+                    Screen.SetResolution(Screen.resolutions[Test].width, Screen.resolutions[Test].height, ES2.Exists("UserSettings.txt?tag=full screen") ? ES2.Load<bool>("UserSettings.txt?tag=full screen") : true);
                 }
                 else
                 {
