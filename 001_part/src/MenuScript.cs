@@ -486,7 +486,8 @@ public class MenuScript : MonoBehaviour
     {
         
         Lobby_Menu.SetActive(false);
-        custom_game_menu.SetActive(true);
+        custom_game_menu.SetActive(false);
+        single_player_menu.SetActive(true);
     }
 
     public void StarsSliderUpdate(GameObject obj)
