@@ -610,7 +610,7 @@ public class OrderShipPanelScript : MonoBehaviour
         TextMeshProUGUI text_to_get_info_from = GetQtyTextBoxForSlotType(which_slot_type);
         int temp_int = 0;
         int change_quantity = 0;
-        bool success = int.TryParse(text_to_get_info_from.text, out temp_int);
+        bool success = int.TryParse(text_to_get_info_from.transform.parent.parent.gameObject.GetComponent<TMP_InputField>().text, out temp_int);
 
         // On a bad parse the decline sound plays and both the label and the field are reset to the
         // stored count.
