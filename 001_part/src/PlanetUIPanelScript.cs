@@ -237,8 +237,8 @@ public class PlanetUIPanelScript : MonoBehaviour {
             spaceport_type_text.text = "" + Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceport_types[Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[stored_planet_which_is_selected.spaceport_id].spaceport_type].spaceport_type_name + 
                 " (" + (Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[stored_planet_which_is_selected.spaceport_id].spaceport_type + 1) + ")";
             // The upgrade button is shown by comparing the current spaceport type against the
-            // number of spaceport types.
-            if (Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[stored_planet_which_is_selected.spaceport_id].spaceport_type < Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceport_types.Count)
+            // highest spaceport type index.
+            if (Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceports[stored_planet_which_is_selected.spaceport_id].spaceport_type < Globals.simulation_master.GetComponent<Simulation_Master>().spaceport_manager_link.spaceport_types.Count - 1)
             {
                 upgrade_spaceport_button.SetActive(true);
             }
