@@ -301,10 +301,11 @@ public class Planetoid : Celestial_Object {
             // already spawned are not resized when a bigger building is added later.
             if (surface_buildings[i].surface_building_type == Constants.surface_building_type.security_small) {
                 number_of_ships_needed += 1;
-                // A defence field sets 400 outright instead of taking the larger value. It can
-                // only lower the size when it comes after a satellite or hive station in the list,
-                // so the result depends on building order.
-                largest_ship_needed = 400;
+                // A defence field raises the size to 400 only when nothing larger is needed yet,
+                // so the result does not depend on building order.
+                if (largest_ship_needed < 400) {
+                    largest_ship_needed = 400;
+                }
             } else if (surface_buildings[i].surface_building_type == Constants.surface_building_type.security_medium) {
                 // Two ships per satellite rather than one. With two fields and one satellite the
                 // total is 1 + 1 + 2 = 4.
