@@ -39,9 +39,9 @@ public class RotaryEngineController : MonoBehaviour
 	void Start () 
 	{
 		engineTransform = this.gameObject.transform;
-		// Angles are lerped per component, so 350 toward 10 sweeps back through 180 instead of
-		// turning 20 degrees.
-		currentRotationEulers = engineTransform.localRotation.eulerAngles;
+		// Angles are lerped per component, so they are kept in -180..180 to make 350 toward 10
+		// turn 20 degrees.
+		currentRotationEulers = SignedEulers(engineTransform.localRotation.eulerAngles);
 		
 		//Cats are bad... they are always tricky...
 		if(IsCatEngine && CatEngineParts.Length > 0)
@@ -49,10 +49,15 @@ public class RotaryEngineController : MonoBehaviour
 			catEngineRotEulers = new Vector3[CatEngineParts.Length];
 			for(int i = 0; i < CatEngineParts.Length; i++)
 			{
-				// Stored values come back in 0–360, so a part at -15 starts from 345.
-				catEngineRotEulers[i] = CatEngineParts[i].localRotation.eulerAngles;
+				// Stored values come back in 0–360, so they are mapped to -180..180 and a part at -15 starts from -15.
+				catEngineRotEulers[i] = SignedEulers(CatEngineParts[i].localRotation.eulerAngles);
 			}
 		}
+	}
+	
+	private static Vector3 SignedEulers(Vector3 eulers)
+	{
+		return new Vector3(Mathf.DeltaAngle(0f, eulers.x), Mathf.DeltaAngle(0f, eulers.y), Mathf.DeltaAngle(0f, eulers.z));
 	}
 	
 	public void UpdateEngineParts(DropshipModeTypes currentDropshipMode)
