@@ -173,7 +173,12 @@ public class Routes_Window_Script : MonoBehaviour {
             // below. It has to run before the dropdowns and ticket field are reset at the end of
             // this method. Otherwise every call that clears the selection would save zeros instead
             // of the player's edits.
-            flight_manager_link.AttemptUpdateOfRouteStopCargoDetails(which_route_selected, which_stop_selected, which_route_stop_cargo_rules_button_selected, (Constants.cargo_delivery_rules)delivery_options_dropdown.value, (Constants.cargo_pickup_rules)pickup_options_dropdown.value, float.Parse(ticket_price_text_input_field.text), (Constants.route_stop_status)stop_status_dropdown.value, route_details_name_gameobject.GetComponent<TextMeshProUGUI>().text);
+            float ticket_price;
+            if (float.TryParse(ticket_price_text_input_field.text, out ticket_price) == false)
+            {
+                ticket_price = (which_route_stop_cargo_rules_button_selected > 6 && which_route_stop_cargo_rules_button_selected < 10) ? (float)flight_manager_link.flights[which_route_selected].planetoid_stops_for_this_flight[which_stop_selected].slot_ticket_prices_for_this_destination[which_route_stop_cargo_rules_button_selected] : 0f;
+            }
+            flight_manager_link.AttemptUpdateOfRouteStopCargoDetails(which_route_selected, which_stop_selected, which_route_stop_cargo_rules_button_selected, (Constants.cargo_delivery_rules)delivery_options_dropdown.value, (Constants.cargo_pickup_rules)pickup_options_dropdown.value, ticket_price, (Constants.route_stop_status)stop_status_dropdown.value, route_details_name_gameobject.GetComponent<TextMeshProUGUI>().text);
     
         }
 
@@ -348,11 +353,11 @@ public class Routes_Window_Script : MonoBehaviour {
         bool set_route_stops_selected = true;
         if (reset_selected_to_first_in_list == true)
         {
-            PopulateRouteSelectedInfo(which_route_id);
-            // This runs after the route details are filled in. The clear saves any pending cargo
-            // edit against the stop that was selected until now, then empties the stop list and
-            // editors.
+            // This runs before the route details are filled in. The clear saves any pending cargo
+            // edit against the route and stop that were selected until now, then empties the stop
+            // list and editors.
             ClearRouteStopsInformation();
+            PopulateRouteSelectedInfo(which_route_id);
             set_route_stops_selected = true;
             which_stop_selected = -5;
         }
