@@ -125,6 +125,11 @@ public class SaveLoadManagerScript : MonoBehaviour {
 	public void DeleteGameSave(string save, GameObject button){
 		ES2.Delete ("GameSaves/" + save + ".txt");
 		Destroy (button);
+		int optionIndex = GameSaves.options.FindIndex (o => o.text == save);
+		if (optionIndex > 0) {
+			GameSaves.options.RemoveAt (optionIndex);
+			GameSaves.RefreshShownValue ();
+		}
 	}
 
 	bool CheckSaveExists(string save){
