@@ -182,8 +182,6 @@ public class Ships_Window_Script : MonoBehaviour{
 					AddIndividualOwnedShipPane( which_starship.spaceship_id );
 
 					if( selected_first_ship == false && select_first_in_list == true ){
-						// This assignment must come after any ClearStarshipSelectedDetails call,
-						// because clearing resets the selected id to -5.
 						ships_starship_id_of_selected = which_starship.spaceship_id; //save this as our currently-active ship selection
 						selected_first_ship = true;
 
@@ -191,7 +189,7 @@ public class Ships_Window_Script : MonoBehaviour{
 						ClearStarshipSelectedDetails();
 
 						//automatically select the first in the list if selected_first_ship = true
-						PopulateStarshipSelectedDetails( ships_starship_id_of_selected, true );
+						PopulateStarshipSelectedDetails( which_starship.spaceship_id, true );
 					}
 				}
 			}
