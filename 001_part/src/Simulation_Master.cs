@@ -211,8 +211,8 @@ public class Simulation_Master : MonoBehaviour {
         {
             this.game_speed_setting += 1;
         }
-        UpdateGameSpeed(this.game_speed_setting);
         game_is_paused = false; 
+        UpdateGameSpeed(this.game_speed_setting);
     }
 
     public void GameSpeedDecreaseButtonClicked()
@@ -221,8 +221,8 @@ public class Simulation_Master : MonoBehaviour {
         {
             this.game_speed_setting -= 1;
         }
-        UpdateGameSpeed(this.game_speed_setting);
         game_is_paused = false;
+        UpdateGameSpeed(this.game_speed_setting);
     }
 
     public void PauseButtonClicked()
@@ -948,6 +948,7 @@ public class Simulation_Master : MonoBehaviour {
             }
             else
             {
+                ReceiveMoney(which_company, spaceport_manager_link.spaceports[which_spaceport_id].spaceport_gates[which_gate_id].spaceport_link.gate_initial_buy_cost[which_company], Constants.money_exchanged_reason.gate_initial_cost);
                 if (which_company == Globals.local_computer_company_id)
                 {
                     gui_script_maingame_link.DisplayMessageBoxForLocalPlayer("The local authorities won't allow this, your company reputation is not high enough.");
