@@ -642,7 +642,8 @@ public class Spaceport_Manager : MonoBehaviour {
                 {
                     //then remove the costlier route
                     spaceports[celestial_object_manager_link.celestial_objects[adding_info_to_which_planetoid].GetComponent<Planetoid>().spaceport_id].passenger_routing_table.RemoveAt(i);
-                    spaceports[celestial_object_manager_link.celestial_objects[adding_info_to_which_planetoid].GetComponent<Planetoid>().spaceport_id].passenger_routing_table.Add(new Spaceport.class_passenger_routing_table_entry(final_destination_planetoid, next_hop_planetoid, hop_cost, lowest_fare_on_route, highest_luxury_on_route));
+                    i--;
+                    does_not_exist_already = false;
                 }
             }
             //planet doesn't know it yet, so add it to its list
