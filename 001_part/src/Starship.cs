@@ -446,6 +446,10 @@ public class Starship : MonoBehaviour
 					Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.ShowStarship(spaceship_id);
 				}
 			}
+			else {
+				CancelStarshipDepartingUnassignFromRoute(old_origin_planetoid, old_destination_planetoid, old_stop_index_on_flight);
+				return false;
+			}
 		}
 		// Disrepair is added only when the method runs this far. Cancelled departures return
 		// earlier and add none.
