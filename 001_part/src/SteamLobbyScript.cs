@@ -111,7 +111,7 @@ public class SteamLobbyScript : MonoBehaviour
 
 				rankedWaitingTimer.text = "Time: " + string.Format ("{0}:{1:00}", (int)ranked_timer / 60, (int)ranked_timer % 60);
 
-				if (ranked_timer >= ranked_timer_limit || SteamMatchmaking.GetNumLobbyMembers (m_Lobby) == 8) {
+				if ((ranked_timer >= ranked_timer_limit || SteamMatchmaking.GetNumLobbyMembers (m_Lobby) == 8) && !LobbyGameServerSet ()) {
 					//See if we are the owner of the lobby, if true create a game
 					//If false set its own game server to the steamcsid of the lobby owner
 					//this will connect each client to the owner who hosts the game an starts the game after
@@ -191,6 +191,10 @@ public class SteamLobbyScript : MonoBehaviour
 	private void OnLobbyEnter( LobbyEnter_t pCallback )
 	{
 		Debug.Log( "[" + LobbyEnter_t.k_iCallback + " - LobbyEnter] - " + pCallback.m_ulSteamIDLobby + " -- " + pCallback.m_rgfChatPermissions + " -- " + pCallback.m_bLocked + " -- " + pCallback.m_EChatRoomEnterResponse );
+
+		if (pCallback.m_EChatRoomEnterResponse != (uint)EChatRoomEnterResponse.k_EChatRoomEnterResponseSuccess) {
+			return;
+		}
 
 		m_Lobby = new CSteamID(pCallback.m_ulSteamIDLobby);
 
@@ -545,6 +549,14 @@ public class SteamLobbyScript : MonoBehaviour
 		print ("Start Game");
 		gameObject.GetComponent<SteamServerScript> ().expected_players = SteamMatchmaking.GetNumLobbyMembers (m_Lobby);
 		SteamMatchmaking.SetLobbyGameServer( m_Lobby, 0u, 0, server.GetServerSteamID() );
+	}
+
+	private bool LobbyGameServerSet()
+	{
+		uint ip;
+		ushort port;
+		CSteamID serverSteamID;
+		return SteamMatchmaking.GetLobbyGameServer (m_Lobby, out ip, out port, out serverSteamID);
 	}
 
 	private void JoinGame( CSteamID serverSteamID )

@@ -5,6 +5,7 @@ namespace Steamworks
 	public enum ELobbyType { k_ELobbyTypePrivate = 0, k_ELobbyTypeFriendsOnly = 1, k_ELobbyTypePublic = 2, k_ELobbyTypeInvisible = 3 }
 	public enum ELobbyComparison { k_ELobbyComparisonEqual = 0 }
 	public enum EChatEntryType { k_EChatEntryTypeChatMsg = 1 }
+	public enum EChatRoomEnterResponse { k_EChatRoomEnterResponseSuccess = 1 }
 	public enum EChatMemberStateChange { k_EChatMemberStateChangeEntered = 0x0001, k_EChatMemberStateChangeLeft = 0x0002 }
 	public enum EP2PSend { k_EP2PSendUnreliable = 0, k_EP2PSendUnreliableNoDelay = 1, k_EP2PSendReliable = 2, k_EP2PSendReliableWithBuffering = 3 }
 	public enum EFriendFlags { k_EFriendFlagImmediate = 0x04 }
