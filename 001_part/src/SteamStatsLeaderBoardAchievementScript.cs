@@ -260,7 +260,7 @@ public class SteamStatsLeaderBoardAchievementScript : MonoBehaviour
 
 	private void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool bIOFailure)
 	{
-		if (pCallback.m_bLeaderboardFound != 0)
+		if (pCallback.m_bLeaderboardFound != 0 && !bIOFailure)
 		{
 			if (upload == true)
 			{
@@ -285,6 +285,29 @@ public class SteamStatsLeaderBoardAchievementScript : MonoBehaviour
 				// written to world_companies[0..4] in order.
 				SteamAPICall_t hSteamAPICall = SteamUserStats.DownloadLeaderboardEntries(pCallback.m_hSteamLeaderboard, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser, -2, 2);
 				LeaderboardScoresDownloadedAroundUser.Set(hSteamAPICall);
+			}
+		}
+		else
+		{
+			// The board was not found, so this request ends here and the next queued one starts.
+			upload = false;
+			download = false;
+			ranked = false;
+
+			if (LeaderBoardEntries.Count > 0)
+			{
+				var entry = LeaderBoardEntries[0];
+				LeaderBoardEntries.RemoveAt(0);
+
+				//do next item in list
+				if (entry.upload)
+				{
+					UploadLeaderBoardEntry(entry.leaderboard, entry.score, entry.ranked);
+				}
+				else
+				{
+					DownloadLeaderBoardEntry(entry.leaderboard);
+				}
 			}
 		}
 	}
