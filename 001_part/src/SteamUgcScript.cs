@@ -180,17 +180,16 @@ public class SteamUgcScript : MonoBehaviour{
   private void DownloadAndInstallMod(PublishedFileId_t publishedFileID)
   {
     EItemState es = GetItemState(publishedFileID);
-    // Only these exact flag combinations match. A state with any extra bit, such as
-    // Subscribed|Installed|NeedsUpdate or one that includes Downloading, matches neither branch
-    // and nothing happens here.
-    if (es == (EItemState.k_EItemStateSubscribed | EItemState.k_EItemStateNeedsUpdate) || es == EItemState.k_EItemStateNone)
+    // The state is tested by flag. Any state with NeedsUpdate, or without Installed, is
+    // downloaded. Otherwise an installed item is loaded.
+    if ((es & EItemState.k_EItemStateNeedsUpdate) != 0 || (es & EItemState.k_EItemStateInstalled) == 0)
     {
       // The download progress polled in Update follows this field. When several mods start
       // downloading in one pass, only the last one started is tracked.
       m_PublishedFileId = publishedFileID;
       DownloadItem(publishedFileID, true);
     }
-    else if (es == (EItemState.k_EItemStateSubscribed | EItemState.k_EItemStateInstalled) || es == EItemState.k_EItemStateInstalled)
+    else if ((es & EItemState.k_EItemStateInstalled) != 0)
     {
       string install_info = GetItemInstallInfo(publishedFileID);
       AssetBundleManager.GetComponent<AssetBundleManager>().LoadMod(install_info);
