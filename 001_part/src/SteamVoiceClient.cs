@@ -25,6 +25,10 @@ public class SteamVoiceClient : MonoBehaviour
             }
             // Clip holds two seconds of mono audio at the optimal rate, so a packet decoding to
             // more than samplerate*2 samples would not fit in it.
+            if (audioSource.clip)
+            {
+                Destroy(audioSource.clip);
+            }
             audioSource.clip = AudioClip.Create("Voice", (int)samplerate * 2, 1, (int)samplerate, false);
             float[] testarr = new float[bytesDecompressed / 2];
 
