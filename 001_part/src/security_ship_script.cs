@@ -8,7 +8,7 @@ public class security_ship_script : MonoBehaviour {
 
     public Vector3 new_target_position;
 
-    bool lights_are_on;
+    bool lights_are_on = true;
 
     int light_change_countdown;
 
@@ -85,7 +85,7 @@ public class security_ship_script : MonoBehaviour {
                 light_gameobject.SetActive(false);
             } else {
                 gameObject.GetComponent<MeshRenderer>().enabled = true;
-                light_gameobject.SetActive(true);
+                light_gameobject.SetActive(lights_are_on);
             }
         }
     }
