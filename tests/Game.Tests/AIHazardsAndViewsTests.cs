@@ -70,6 +70,13 @@ namespace Game.Tests
 			Assert.True(Time.timeScale > 0f);
 			host.Run("key Space");
 			Assert.True(sim.game_is_paused);
+			// the menu closed by its key or by Resume leaves a paused game paused
+			host.Run("key Escape");
+			host.Run("key Escape");
+			Assert.Equal(0f, Time.timeScale);
+			host.Run("key Escape");
+			host.Run("click InGame_Menu InGame_Menu_Script.ResumeGameButtonPress");
+			Assert.Equal(0f, Time.timeScale);
 			host.Run("key I");
 			Assert.Equal("", host.Run("show HUD"));
 			host.Run("key I");

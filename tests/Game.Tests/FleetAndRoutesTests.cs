@@ -113,6 +113,25 @@ namespace Game.Tests
 			host.Run("click route_stop_pane_for_stop_0 RouteStopScroolview_Pane_Script.RouteStopPaneClicked");
 			Assert.Equal(Constants.cargo_delivery_rules.store_all, Flights.flights[0].planetoid_stops_for_this_flight[1].cargo_delivery_rules[5]);
 
+			// an emptied ticket price keeps the stored price, and the next stop opens
+			float coach_price = Flights.flights[0].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[7];
+			host.Run("click routes_panel Routes_Window_Script.PopulateRouteStopCargoRuleInfo 7");
+			host.Run("text ticket_price_text_input_field");
+			host.Run("click route_stop_pane_for_stop_1 RouteStopScroolview_Pane_Script.RouteStopPaneClicked");
+			Assert.Contains("1 - Mars", host.Run("show routes_panel"));
+			Assert.Equal(coach_price, Flights.flights[0].planetoid_stops_for_this_flight[0].slot_ticket_prices_for_this_destination[7]);
+
+			// an editor left open is saved to its own route when a second route is picked
+			foreach (string line in new[] { "click routes_panel Routes_Window_Script.NewRouteButtonPressed", "click routes_panel Routes_Window_Script.NewRouteStopButtonPressed",
+				"click Mars Planetoid_Interaction.OnMouseUpAsButton", "click routes_panel Routes_Window_Script.NewRouteStopButtonPressed", "click Earth Planetoid_Interaction.OnMouseUpAsButton",
+				"click \"routes_scrollview_content_transform/routes_scrollview_pane_prefab(Clone)[0]\" Route_ScrollView_Pane_Script.Route_Pane_Clicked",
+				"click route_stop_pane_for_stop_1 RouteStopScroolview_Pane_Script.RouteStopPaneClicked", "click routes_panel Routes_Window_Script.PopulateRouteStopCargoRuleInfo 4",
+				"click Cargo_Delivery_Options_Dropdown TMP_Dropdown.value 4", "click \"routes_scrollview_content_transform/routes_scrollview_pane_prefab(Clone)[1]\" Route_ScrollView_Pane_Script.Route_Pane_Clicked",
+				"click \"routes_scrollview_content_transform/routes_scrollview_pane_prefab(Clone)[0]\" Route_ScrollView_Pane_Script.Route_Pane_Clicked" })
+				host.Run(line);
+			Assert.Equal(Constants.cargo_delivery_rules.store_all, Flights.flights[0].planetoid_stops_for_this_flight[1].cargo_delivery_rules[4]);
+			Assert.NotEqual(Constants.cargo_delivery_rules.store_all, Flights.flights[1].planetoid_stops_for_this_flight[1].cargo_delivery_rules[4]);
+
 			// a Moon Shuttle with 5 seats on the route, delivered at top speed
 			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
 			Simulation_Master sm = GameObject.Find("Simulation_Master").GetComponent<Simulation_Master>();

@@ -58,6 +58,10 @@ namespace Game.Tests
 			host.Start();
 			host.Run("click Canvas MenuScript.Single_Player_Button_Press");
 			host.Run("click Canvas MenuScript.Custom_Game_Button_Press");
+			host.Run("click Canvas MenuScript.Custom_Game_Back_Button_Press");
+			Assert.Equal("", host.Run("show custom_game_menu"));
+			Assert.Contains("Custom", host.Run("show single_player_menu"));
+			host.Run("click Canvas MenuScript.Custom_Game_Button_Press");
 			host.Run("click StarsSlider Slider.value 20");
 			host.Run("click Custom_Select_Button CustomGameButtonScript.Custom_Select_Button_Press");
 			for (int i = 1; i <= 3; i++) host.Run("click Canvas MenuScript.Lobby_Add_Company Company_" + i);

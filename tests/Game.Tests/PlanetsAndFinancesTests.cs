@@ -55,6 +55,12 @@ namespace Game.Tests
 
 			host.Run("key Mouse1");
 			host.Wait(2);
+			host.Run("click Earth/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
+			host.Wait(0.1f);
+			Assert.Contains("Interplanetary Hub (8)", host.Run("show Planet_UI_Panel"));
+			Assert.False(GameObject.Find("Planet_UI_Panel").GetComponent<PlanetUIPanelScript>().upgrade_spaceport_button.activeSelf);
+			host.Run("key Mouse1");
+			host.Wait(2);
 			host.Run("click Io/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
 			host.Wait(0.1f);
 			host.Run("click Planet_UI_Panel PlanetUIPanelScript.ColonizePlanetButtonPressed");
