@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J12-J14: ordering a ship, routes and flights, the fleet window.</summary>
+	/// <summary>Ordering a ship, routes and flights, the fleet window.</summary>
 	[Collection("host")]
 	public class FleetAndRoutesTests
 	{
@@ -69,7 +69,7 @@ namespace Game.Tests
 			Assert.Contains("Your new Moon Shuttle starship was delivered on Earth", host.Run("show news_panel"));
 			host.Run("click news_panel NewsPanelScript.HistoryCloseButtonPress");
 
-			// J14: details, start, rename (an empty name is ignored), duplicate, retire
+			// Details, start, rename (an empty name is ignored), duplicate, retire
 			host.Run("click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane");
 			string details = host.Run("show Ships_Window");
 			Assert.Contains("Moon Shuttle", details);
@@ -156,7 +156,7 @@ namespace Game.Tests
 			for (int i = 0; i < 90 && Fares() == 0; i++) host.Wait(1);
 			Assert.True(Fares() > 0);
 
-			// issue 3: the fares of the delivery appear in the finance summary's fares line
+			// the fares of the delivery appear in the finance summary's fares line
 			host.Run("click Finances_Button Open_Window_Button.OpenWindow");
 			Assert.Equal("$" + Fares().ToString("n2"), host.Run("show total_fare_collected_text").Trim());
 

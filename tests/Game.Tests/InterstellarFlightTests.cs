@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J13: an Interstellar Clipper fuelled by the dilithium chain flies from Earth to another system and earns its fares.</summary>
+	/// <summary>An Interstellar Clipper fuelled by the dilithium chain flies from Earth to another system and earns its fares.</summary>
 	[Collection("host")]
 	public class InterstellarFlightTests
 	{

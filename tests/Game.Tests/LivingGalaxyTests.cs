@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J11: the living galaxy (Celestial_Object_Manager, Passenger_Manager, Conditions_And_Subsidies_Script).</summary>
+	/// <summary>The living galaxy (Celestial_Object_Manager, Passenger_Manager, Conditions_And_Subsidies_Script).</summary>
 	[Collection("host")]
 	public class LivingGalaxyTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J15-J18: gates and spaceports, surface buildings, finances, reports and news, in an Easy predefined game.</summary>
+	/// <summary>Gates and spaceports, surface buildings, finances, reports and news, in an Easy predefined game.</summary>
 	[Collection("host")]
 	public class PlanetsAndFinancesTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J25-J28: stats and leaderboards, the ship editor, workshop mods, VR settings.</summary>
+	/// <summary>Stats and leaderboards, the ship editor, workshop mods, VR settings.</summary>
 	[Collection("host")]
 	public class SteamExtrasTests
 	{
