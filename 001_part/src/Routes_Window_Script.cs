@@ -176,7 +176,7 @@ public class Routes_Window_Script : MonoBehaviour {
             float ticket_price;
             if (float.TryParse(ticket_price_text_input_field.text, out ticket_price) == false)
             {
-                ticket_price = (which_route_stop_cargo_rules_button_selected > 6 && which_route_stop_cargo_rules_button_selected < 10) ? (float)flight_manager_link.flights[which_route_selected].planetoid_stops_for_this_flight[which_stop_selected].slot_ticket_prices_for_this_destination[which_route_stop_cargo_rules_button_selected] : 0f;
+                ticket_price = (which_route_stop_cargo_rules_button_selected > 6 && which_route_stop_cargo_rules_button_selected < 10) ? flight_manager_link.flights[which_route_selected].planetoid_stops_for_this_flight[which_stop_selected].slot_ticket_prices_for_this_destination[which_route_stop_cargo_rules_button_selected] : 0f;
             }
             flight_manager_link.AttemptUpdateOfRouteStopCargoDetails(which_route_selected, which_stop_selected, which_route_stop_cargo_rules_button_selected, (Constants.cargo_delivery_rules)delivery_options_dropdown.value, (Constants.cargo_pickup_rules)pickup_options_dropdown.value, ticket_price, (Constants.route_stop_status)stop_status_dropdown.value, route_details_name_gameobject.GetComponent<TextMeshProUGUI>().text);
     
