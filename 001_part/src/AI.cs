@@ -129,7 +129,7 @@ public class AI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This is the AI's record of a flight. flight_id is empty_index until the flight exists.
+	/// This is the AI's record of a flight. flight_id is NONE until the flight exists.
 	/// </summary>
 	[Serializable]
 	public class AI_Flight {
@@ -162,8 +162,8 @@ public class AI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This is the AI's record of a ship. ship_id is empty_index until it is bought, and flight_id
-	/// is empty_index when it is unassigned.
+	/// This is the AI's record of a ship. ship_id is NONE until it is bought, and flight_id
+	/// is NONE when it is unassigned.
 	/// </summary>
 	[Serializable]
 	public class AI_Ship {
@@ -696,11 +696,11 @@ public class AI : MonoBehaviour {
 			
 		// The steps are queued in this order: lease gates, buy ship, create flight, add origin
 		// stop, add destination stop, assign ship. The ship and flight ids are not known yet, so
-		// the AI records and the stop and assign actions carry empty_index.
+		// the AI records and the stop and assign actions carry NONE.
 		AddActionBuyShip(which_ship, opportunity.origin_planet_id, opportunity.destination_planet_id, cargo_types);
 		// These records stand for the ship and flight being set up. The failure paths in
 		// AILeaseGate, AIAddStop and AddActionOutOfMoney remove the first record still holding
-		// empty_index.
+		// NONE.
 		ships.Add(new AI_Ship(Constants.NONE, cargo_types));
 		AddActionCreateFlight();
 		flights.Add(new AI_Flight(Constants.NONE, opportunity.origin_planet_id, opportunity.destination_planet_id, score, opportunity.distance, cargo_types));
@@ -756,7 +756,7 @@ public class AI : MonoBehaviour {
 		} else {
 			int origin_planet_id = FindFuelProductionInSystem(planet_id);
 			// Planets with no local production can still be served by a sibling that produces. An
-			// empty_index result means no producer was found.
+			// NONE result means no producer was found.
 			if (origin_planet_id != Constants.NONE) {
 				//success
 				AI_Opportunities_Score fuel_ai_score = new AI_Opportunities_Score(origin_planet_id, planet_id, 5000f, null, GetDistance(origin_planet_id, planet_id));
@@ -868,7 +868,7 @@ public class AI : MonoBehaviour {
 						if (which_ship != Constants.NONE) {
 							AddActionBuyShip(which_ship, flight.planetoid_stops_for_this_flight[0].which_planetoid_id, flight.planetoid_stops_for_this_flight[1].which_planetoid_id, flights[j].ai_cargo_types);
 							// The new ship's id is not known yet, so the assign action and the AI
-							// record carry empty_index.
+							// record carry NONE.
 							AddActionAssignShipToFlight(Constants.NONE, flight.flight_id);
 							ships.Add(new AI_Ship(Constants.NONE, flights[j].ai_cargo_types));
 						}
@@ -1190,8 +1190,8 @@ public class AI : MonoBehaviour {
 		//deletes the ship that was just bought and reset ai, does not attempt to delete any of the guys that are still flying around
 		foreach (AI_Ship ship in ships) {
 			// The break right after Remove matters, because changing a List inside its own foreach
-			// would throw on the next step. Only the first ship record with empty_index and the
-			// first flight record with empty_index are dropped.
+			// would throw on the next step. Only the first ship record with NONE and the
+			// first flight record with NONE are dropped.
 			if (ship.ship_id == Constants.NONE) {
 				ships.Remove(ship);
 				break;
@@ -1385,7 +1385,7 @@ public class AI : MonoBehaviour {
 	}
 
 	private void AIAddStop(int planet_id, int flight_id) {
-		// empty_index is only logged; the add is still attempted with it.
+		// NONE is only logged; the add is still attempted with it.
 		if (flight_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
@@ -1414,7 +1414,7 @@ public class AI : MonoBehaviour {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
 		int planet_id_in_route = Globals.simulation_master.GetComponent<Simulation_Master>().flight_manager_link.GetFlightStopIDForPlanet(flight_id, planet_id);
-		// A stop id of empty_index is only logged; the delete is still attempted with it.
+		// A stop id of NONE is only logged; the delete is still attempted with it.
 		if (planet_id_in_route == Constants.NONE) {
 			Debug.LogError("AI ERROR: stop id -5");
 		}
@@ -1477,7 +1477,7 @@ public class AI : MonoBehaviour {
 		if (flight_id == Constants.NONE) {
 			Debug.LogError("AI ERROR: flight id -5");
 		}
-		// Assigning the ship to empty_index takes it off its route. The AI counts are lowered even
+		// Assigning the ship to NONE takes it off its route. The AI counts are lowered even
 		// if that call does not succeed.
 		Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.AttemptAssignStarshiptoRoute(ship_id, Constants.NONE);
 		foreach (AI_Flight flight in flights) {
@@ -1551,7 +1551,7 @@ public class AI : MonoBehaviour {
     private void AIOutOfMoney() {
 		//sell ships that are not assigned to a flight
 		foreach (AI_Ship ai_ship in ships) {
-			// Records with empty_index have no real ship yet and are skipped. Only ships with no
+			// Records with NONE have no real ship yet and are skipped. Only ships with no
 			// flight are sold.
 			if (ai_ship.ship_id != Constants.NONE) {
 				if(Globals.simulation_master.GetComponent<Simulation_Master>().starship_manager_link.starships[ai_ship.ship_id].flight_assigned_to == Constants.NONE) {
@@ -1578,7 +1578,7 @@ public class AI : MonoBehaviour {
 
     private void AISurfaceBuilding(int planet_id, int surface_building_id, Constants.surface_building_build_button_type surface_building_button_type) {
 
-        // empty_index means "first empty slot". If the planet has none, the request is dropped
+        // NONE means "first empty slot". If the planet has none, the request is dropped
         // without any message.
         if (surface_building_id == Constants.NONE) {
             surface_building_id = FindFreeBuildingSlot(planet_id);
@@ -2005,7 +2005,7 @@ public class AI : MonoBehaviour {
 
 	private int FindFreeBuildingSlot(int planet_id) {
 		foreach (Surface_Building building in Globals.simulation_master.GetComponent<Simulation_Master>().celestial_object_link.celestial_objects[planet_id].GetComponent<Planetoid>().surface_buildings) {
-			// This returns the first slot whose type is Empty, or empty_index if there is none.
+			// This returns the first slot whose type is Empty, or NONE if there is none.
 			if (building.surface_building_type == Constants.surface_building_type.empty) {
 				return building.surface_building_id;
 			}
