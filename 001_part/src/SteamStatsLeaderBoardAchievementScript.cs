@@ -294,21 +294,7 @@ public class SteamStatsLeaderBoardAchievementScript : MonoBehaviour
 			download = false;
 			ranked = false;
 
-			if (LeaderBoardEntries.Count > 0)
-			{
-				var entry = LeaderBoardEntries[0];
-				LeaderBoardEntries.RemoveAt(0);
-
-				//do next item in list
-				if (entry.upload)
-				{
-					UploadLeaderBoardEntry(entry.leaderboard, entry.score, entry.ranked);
-				}
-				else
-				{
-					DownloadLeaderBoardEntry(entry.leaderboard);
-				}
-			}
+			StartNextQueuedLeaderBoardEntry();
 		}
 	}
 
@@ -337,21 +323,7 @@ public class SteamStatsLeaderBoardAchievementScript : MonoBehaviour
 
 		// Completion callbacks drive the queue, taking one entry per completed request in FIFO
 		// order. An empty queue leaves the flags clear, so the next call starts a request at once.
-		if (LeaderBoardEntries.Count > 0)
-		{
-			var entry = LeaderBoardEntries[0];
-			LeaderBoardEntries.RemoveAt(0);
-
-			//do next item in list
-			if (entry.upload)
-			{
-				UploadLeaderBoardEntry(entry.leaderboard, entry.score, entry.ranked);
-			}
-			else
-			{
-				DownloadLeaderBoardEntry(entry.leaderboard);
-			}
-		}
+		StartNextQueuedLeaderBoardEntry();
 	}
 
 	private void OnLeaderboardScoreUploaded(LeaderboardScoreUploaded_t pCallback, bool bIOFailure)
@@ -365,6 +337,12 @@ public class SteamStatsLeaderBoardAchievementScript : MonoBehaviour
 		{
 		}
 
+		StartNextQueuedLeaderBoardEntry();
+	}
+
+	// Takes the oldest queued request, if any, and starts it.
+	private void StartNextQueuedLeaderBoardEntry()
+	{
 		if (LeaderBoardEntries.Count > 0)
 		{
 			var entry = LeaderBoardEntries[0];
