@@ -645,10 +645,7 @@ public class Flight_Manager : MonoBehaviour
         int which_route_id = p.ReadInt32();
 
         Debug.Log("Recieved Notify Of New Stop On Route: " + which_planetoid_id + ", " + which_company_id + ", " + which_route_id);
-        if (which_route_id >= 0 && which_route_id < flights.Count &&
-            flights[which_route_id].owning_company_id == which_company_id &&
-            company_master_link.companies[which_company_id].controller_type != Constants.ControllerType.controller_type_local_human &&
-            company_master_link.companies[which_company_id].controller_type != Constants.ControllerType.controller_type_ai)
+        if (IsRouteOfARemotePlayer(which_route_id) && flights[which_route_id].owning_company_id == which_company_id)
         {
             AttemptToAddStopToRoute(which_planetoid_id, which_company_id, which_route_id);
         }
@@ -666,13 +663,19 @@ public class Flight_Manager : MonoBehaviour
         string route_name = p.ReadString();
 
         Debug.Log("Recieved Updated route stop cargo rules: " + which_route_id + ", " + which_route_stop + ", " + which_cargo_rule_to_change + ", " + cargo_delivery_rule + ", " + cargo_pickup_rule + ", " + seating_price + ", " + route_stop_status + ", " + route_name);
-        if (which_route_id >= 0 && which_route_id < flights.Count &&
-            which_route_stop >= 0 && which_route_stop < flights[which_route_id].planetoid_stops_for_this_flight.Count &&
-            company_master_link.companies[flights[which_route_id].owning_company_id].controller_type != Constants.ControllerType.controller_type_local_human &&
-            company_master_link.companies[flights[which_route_id].owning_company_id].controller_type != Constants.ControllerType.controller_type_ai)
+        if (IsRouteOfARemotePlayer(which_route_id) &&
+            which_route_stop >= 0 && which_route_stop < flights[which_route_id].planetoid_stops_for_this_flight.Count)
         {
             UpdateRouteStopCargoDetails(which_route_id, which_route_stop, which_cargo_rule_to_change, cargo_delivery_rule, cargo_pickup_rule, seating_price, route_stop_status, route_name);
         }
+    }
+
+    // A client's packet may only name an existing route of a company that this host does not run itself.
+    bool IsRouteOfARemotePlayer(int which_route_id)
+    {
+        return which_route_id >= 0 && which_route_id < flights.Count &&
+            company_master_link.companies[flights[which_route_id].owning_company_id].controller_type != Constants.ControllerType.controller_type_local_human &&
+            company_master_link.companies[flights[which_route_id].owning_company_id].controller_type != Constants.ControllerType.controller_type_ai;
     }
 
     public void NotifyHostOfNewFlightSendPacket(int new_flight_id, int which_company)
@@ -722,9 +725,7 @@ public class Flight_Manager : MonoBehaviour
         string new_route_name = p.ReadString();
 
         Debug.Log("Recieved Notify Of Route Name Change: " + which_route_id + ", " + new_route_name);
-        if (which_route_id >= 0 && which_route_id < flights.Count &&
-            company_master_link.companies[flights[which_route_id].owning_company_id].controller_type != Constants.ControllerType.controller_type_local_human &&
-            company_master_link.companies[flights[which_route_id].owning_company_id].controller_type != Constants.ControllerType.controller_type_ai)
+        if (IsRouteOfARemotePlayer(which_route_id))
         {
             AttemptRouteNameChange(which_route_id, new_route_name);
         }
