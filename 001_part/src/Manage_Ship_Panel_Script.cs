@@ -47,7 +47,6 @@ public class Manage_Ship_Panel_Script : MonoBehaviour {
 	public void ManagerRouteButtonClicked() {
 		simulation_master_link.gui_script_maingame_link.routes_panel.SetActive(true);
 		simulation_master_link.gui_script_maingame_link.routes_panel.GetComponent<Routes_Window_Script>().PopulateRouteStopsScrollList(starship_manager_link.starships[starship_index].flight_assigned_to, true);
-		simulation_master_link.gui_script_maingame_link.routes_panel.GetComponent<Routes_Window_Script>().PopulateRouteSelectedInfo(starship_manager_link.starships[starship_index].flight_assigned_to);
 	}
 	
 	public void CloneShipButtonClicked() {

@@ -32,9 +32,8 @@ public class Route_ScrollView_Pane_Script : MonoBehaviour
 
     public void Route_Pane_Clicked()
     {
-        // Rebuilds the stop list first, so any open editor is saved against the route selected
-        // until now, and only then fills in this route's details.
+        // Rebuilding the stop list saves any open editor against the route selected until now,
+        // then fills in this route's details.
         route_window_script_link.PopulateRouteStopsScrollList(which_route_index_is_this, true);
-        route_window_script_link.PopulateRouteSelectedInfo(which_route_index_is_this);
     }
 }

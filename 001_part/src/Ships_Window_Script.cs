@@ -817,7 +817,6 @@ public class Ships_Window_Script : MonoBehaviour{
 		// flight_assigned_to may be -5 for a ship with no route; that value is passed on to the
 		// routes window unchanged.
 		simulation_master_link.gui_script_maingame_link.routes_panel.GetComponent<Routes_Window_Script>().PopulateRouteStopsScrollList( starship_manager_link.starships[ ships_starship_id_of_selected ].flight_assigned_to, true );
-		simulation_master_link.gui_script_maingame_link.routes_panel.GetComponent<Routes_Window_Script>().PopulateRouteSelectedInfo( starship_manager_link.starships[ ships_starship_id_of_selected ].flight_assigned_to );
 	}
 
 	public void CenterCameraButtonPress(){
