@@ -270,15 +270,15 @@ public class Starship_Manager : MonoBehaviour {
     public void CheckAllInTransitShipsForNewBreakdownsAndAddDisrepair() {
         int random_number = 0;
         for (int i = 0; i < starships.Count; i++) {
-            if (starships[i].ship_status == Constants.ShipStatus.in_transit ||
+            if (starships[i].is_archived == false && (starships[i].ship_status == Constants.ShipStatus.in_transit ||
                 starships[i].ship_status == Constants.ShipStatus.repairing_in_space ||
-                starships[i].ship_status == Constants.ShipStatus.waiting_for_repair_ship) {
+                starships[i].ship_status == Constants.ShipStatus.waiting_for_repair_ship)) {
                     //adding disrepair while in space
                     AddDisrepairToShip(i, .00075f);
             }
 
             //percent chance to have this ship break down right now
-            if (starships[i].ship_status == Constants.ShipStatus.in_transit) {
+            if (starships[i].is_archived == false && starships[i].ship_status == Constants.ShipStatus.in_transit) {
                 random_number = Random.Range(1, 440);
                 if (random_number <= (int)(starships[i].disrepair_percentage * 100) + (int)(starships[i].deterioration_percentage * 100)) {
                     random_number = Random.Range(1, 440);
@@ -547,7 +547,7 @@ public class Starship_Manager : MonoBehaviour {
         int which_starship = p.ReadInt32();
         int which_route = p.ReadInt32();
         Debug.Log("Recieved Notify Assign Starship To Route: " + which_starship + ", " + which_route);
-        if (!IsValidStarshipIndex(which_starship)) {
+        if (!IsValidStarshipIndex(which_starship) || (which_route != -5 && (which_route < 0 || which_route >= flight_manager_link.flights.Count))) {
             return;
         }
         AttemptAssignStarshiptoRoute(which_starship, which_route);
@@ -649,13 +649,16 @@ public class Starship_Manager : MonoBehaviour {
                     }
                 }
             } else if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 2) {
+                int previous_route = starships[which_starship].flight_assigned_to;
                 AssignStarshipToRoute(which_starship, which_route);
                 if (starships_window_gameobject_link.activeSelf) {
                     if (starships[which_starship].owning_company == Globals.local_computer_company_id) {
                         starships_window_gameobject_link.GetComponent<Ships_Window_Script>().PopulateStarshipSelectedDetails(starships_window_gameobject_link.GetComponent<Ships_Window_Script>().ships_starship_id_of_selected, true);
                     }
                 }
-                Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendFlightUpdate(simulation_master_link.flight_manager_link.flights[which_route], null, true);
+                if (previous_route != -5) {
+                    Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendFlightUpdate(simulation_master_link.flight_manager_link.flights[previous_route], null, true);
+                }
                 Globals.networking_manager_ego.GetComponent<SteamServerScript>().SendShipUpdate(starships[which_starship], null, true);
             } else if (Globals.simulation_master.GetComponent<Simulation_Master>().game_mode == 3) {
                 AssignStarshipToRoute(which_starship, which_route);
@@ -714,7 +717,9 @@ public class Starship_Manager : MonoBehaviour {
         }
         else { //clicking the "no route" button
             //just in case it's not in there anywhere it won't kill the program
-            flight_manager_link.flights[starships[which_starship].flight_assigned_to].ships_assigned_to_this_flight.Remove(which_starship);
+            if (starships[which_starship].flight_assigned_to != -5) {
+                flight_manager_link.flights[starships[which_starship].flight_assigned_to].ships_assigned_to_this_flight.Remove(which_starship);
+            }
 
             //assign the ship to the no route...
             starships[which_starship].flight_assigned_to = which_route;
@@ -1074,7 +1079,7 @@ public class Starship_Manager : MonoBehaviour {
             starships[which_starship].gameObject.SetActive(true);
             spaceport_manager_link.spaceports[which_spaceport].spaceport_gates[which_gate].PlaceShipInGate(which_starship, false, false);
             MakeStarshipUnavailable(which_starship, Constants.ShipStatus.loading_unloading, spaceport_manager_link.spaceports[which_spaceport].planetoid_id_of_host, 
-                simulation_master_link.current_date + starship_types[starships[which_starship].spaceship_type].refit_time * (int)GetStarshipTurnaroundMultiplier(starships[which_starship].unavailable_planetoid_id_location, which_starship)); //landing at the location for the attempt to depart earlier
+                simulation_master_link.current_date + (int)(starship_types[starships[which_starship].spaceship_type].refit_time * GetStarshipTurnaroundMultiplier(starships[which_starship].unavailable_planetoid_id_location, which_starship))); //landing at the location for the attempt to depart earlier
         }
     }
 
@@ -1115,11 +1120,11 @@ public class Starship_Manager : MonoBehaviour {
         } else if (starships[which_starship].flight_assigned_to != Constants.NONE && starships[which_starship].ship_status == Constants.ShipStatus.stopped) {
             earned_from_cargo_delivery_for_callback_notification = cargo_manager_link.StarshipArrivesAtSpaceportUnloadCargo(which_starship, which_spaceport);
             MakeStarshipUnavailable(which_starship, Constants.ShipStatus.stopped, starships[which_starship].current_destination_planetoid,
-                simulation_master_link.current_date + starship_types[starships[which_starship].spaceship_type].refit_time * (int)GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship)); //landing at the location for the trip just completed
+                simulation_master_link.current_date + (int)(starship_types[starships[which_starship].spaceship_type].refit_time * GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship))); //landing at the location for the trip just completed
         } else {
             //no flight to unload for
             MakeStarshipUnavailable(which_starship, Constants.ShipStatus.stopped, starships[which_starship].current_destination_planetoid,
-                simulation_master_link.current_date + starship_types[starships[which_starship].spaceship_type].refit_time * (int)GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship)); //landing at the location for the trip just completed
+                simulation_master_link.current_date + (int)(starship_types[starships[which_starship].spaceship_type].refit_time * GetStarshipTurnaroundMultiplier(starships[which_starship].current_destination_planetoid, which_starship))); //landing at the location for the trip just completed
         }
 
         simulation_master_link.gui_script_maingame_link.UpdateManageShipPanel(which_starship);
@@ -2077,7 +2082,7 @@ public class Starship_Manager : MonoBehaviour {
     }
 
     public void NotifyHostOfShipNameChangeSendPacket(int which_ship_id, string new_ship_name) {
-        int total_packet_size = 16 + 2 * new_ship_name.Length;
+        int total_packet_size = 16 + 5 + System.Text.Encoding.UTF8.GetByteCount(new_ship_name);   // 16 bytes for 4 ints, up to 5 bytes for the string length prefix, then the UTF-8 bytes
         byte[] data_to_send;
         data_to_send = new byte[total_packet_size]; //change if this changes
         using (MemoryStream m = new MemoryStream(data_to_send)) {
