@@ -1387,7 +1387,7 @@ public class Simulation_Master : MonoBehaviour {
         Constants.surface_building_type new_building_type = (Constants.surface_building_type)p.ReadInt32();
         Debug.Log("Recieved Notify Of Surface Building Change: " + which_company_id + ", " + which_planet_selected + ", " + which_surface_building_index + ", " + cost_of_change + ", " + new_building_type);
 
-        if (which_company_id != -5 && (which_company_id < 0 || which_company_id >= company_manager_link.companies.Count))
+        if (which_company_id < 0 || which_company_id >= company_manager_link.companies.Count || company_manager_link.companies[which_company_id].controller_type != Constants.ControllerType.controller_type_remote_human)
         {
             return;
         }
@@ -1400,9 +1400,14 @@ public class Simulation_Master : MonoBehaviour {
         {
             return;
         }
-        if (float.IsNaN(cost_of_change) || float.IsInfinity(cost_of_change) || !System.Enum.IsDefined(typeof(Constants.surface_building_type), new_building_type))
+        if (float.IsNaN(cost_of_change) || float.IsInfinity(cost_of_change) || (cost_of_change < 0 && new_building_type != Constants.surface_building_type.not_a_building_sell_to_local_authorities) || !System.Enum.IsDefined(typeof(Constants.surface_building_type), new_building_type))
         {
             return;
+        }
+        if (new_building_type == Constants.surface_building_type.not_a_building_sell_to_local_authorities)
+        {
+            // A sale pays what this host's own building is worth.
+            cost_of_change = -1 * celestial_object_link.FindSellAmountOfCurrentBuildingInSurfaceBuilding(which_planet_selected, which_surface_building_index);
         }
 
         AttemptSurfaceBuildingChange(which_company_id, which_planet_selected, which_surface_building_index, cost_of_change, new_building_type);
