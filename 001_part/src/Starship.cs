@@ -348,8 +348,7 @@ public class Starship : MonoBehaviour
 				// Cargo is picked up before the fullness check, so cargo loaded here counts toward
 				// the slot requirements.
 				Globals.simulation_master.GetComponent<Simulation_Master>().cargo_manager_link.StarShipDepartingSpaceportPickupCargo(spaceship_id, celestial_object_manager_link.celestial_objects[departing_which_planetoid].GetComponent<Planetoid>().spaceport_id);
-				// force_launch lets a ship leave with slots still unfilled. It is consulted only
-				// in this same-star branch.
+				// force_launch lets a ship leave with slots still unfilled.
 				if (EvaluateCargoFullLoadStatusForError(departing_which_planetoid, old_stop_index_on_flight) && !force_launch)
 				{
 					CancelStarshipDepartingWaitForCargoInstead(old_origin_planetoid, old_destination_planetoid, old_stop_index_on_flight);
@@ -401,9 +400,7 @@ public class Starship : MonoBehaviour
 				if (which_stop_on_flight != -5)
 				{
 					Globals.simulation_master.GetComponent<Simulation_Master>().cargo_manager_link.StarShipDepartingSpaceportPickupCargo(spaceship_id, celestial_object_manager_link.celestial_objects[departing_which_planetoid].GetComponent<Planetoid>().spaceport_id);
-					// In the interstellar branch the fullness result alone decides, and
-					// force_launch is not consulted.
-					if (EvaluateCargoFullLoadStatusForError(departing_which_planetoid, old_stop_index_on_flight)) {
+					if (EvaluateCargoFullLoadStatusForError(departing_which_planetoid, old_stop_index_on_flight) && !force_launch) {
 						CancelStarshipDepartingWaitForCargoInstead(old_origin_planetoid, old_destination_planetoid, old_stop_index_on_flight);
 						return false;
 					}
