@@ -322,7 +322,7 @@ public class Company : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the last increase and last decrease seen (oldest pair) survive the loop; score is
+    /// Month-to-month increases and decreases of the loan balance are summed; score is
     /// decrease/increase minus 1, clamped to 0..1, and 0 with no increase.
     /// </summary>
     public float ScoreFinancialPerformanceAverageLoanAmountChange(int months_to_test)
@@ -337,11 +337,11 @@ public class Company : MonoBehaviour {
             {
                 if (financial_history[i].outstanding_loan_balance > financial_history[i - 1].outstanding_loan_balance)
                 {
-                    positive_loan_change = (financial_history[i].outstanding_loan_balance - financial_history[i - 1].outstanding_loan_balance);
+                    positive_loan_change += (financial_history[i].outstanding_loan_balance - financial_history[i - 1].outstanding_loan_balance);
                 }
                 else
                 {
-                    negative_loan_change = (financial_history[i - 1].outstanding_loan_balance - financial_history[i].outstanding_loan_balance);
+                    negative_loan_change += (financial_history[i - 1].outstanding_loan_balance - financial_history[i].outstanding_loan_balance);
                 }
             }
 
