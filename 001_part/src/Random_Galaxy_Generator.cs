@@ -923,8 +923,8 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 
 	/// <summary>
 	/// Tries the entries at Earth ±1 through ±4 for one under the same star with habitability above
-	/// 0.1, excluding the chosen Moon. Returns -5 when none qualify. These entries must exist in
-	/// the list.
+	/// 0.1, excluding the chosen Moon. Returns -5 when none qualify. Entries past the end of the
+	/// list (the start system is spawned last) are skipped.
 	/// </summary>
 	int FindBestMarsAnalogueForRandomSystem(int sol_analogue_celestial_id, int earth_analogue_celestial_id, int moon_analogue_celestial_id){
 		int found_analogue = -5;
@@ -935,7 +935,7 @@ public class Random_Galaxy_Generator : MonoBehaviour {
 				return found_analogue;
 			}
 
-			if (celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].GetComponent<Planetoid> () && found_analogue == -5 && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].transform.parent.GetComponent<Star> ().celestial_object_id == sol_analogue_celestial_id && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].GetComponent<Planetoid> ().habitibility > 0.1f && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].GetComponent<Planetoid> ().celestial_object_id != moon_analogue_celestial_id) {
+			if (earth_analogue_celestial_id + i < celestial_object_manager_link.celestial_objects.Count && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].GetComponent<Planetoid> () && found_analogue == -5 && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].transform.parent.GetComponent<Star> ().celestial_object_id == sol_analogue_celestial_id && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].GetComponent<Planetoid> ().habitibility > 0.1f && celestial_object_manager_link.celestial_objects [earth_analogue_celestial_id + i].GetComponent<Planetoid> ().celestial_object_id != moon_analogue_celestial_id) {
 				found_analogue = earth_analogue_celestial_id + i;
 				return found_analogue;
 			}
