@@ -199,9 +199,6 @@ public class Tutorial_Manager : MonoBehaviour {
 	public void CheckForInputFromPlayerForTutorial() {
 		//wait for input from player, wait for step objectives to be completed
 		int completed_objectives_count = 0;
-		// Both scratch vectors are zeroed every frame, so the drag start position saved in cases 2
-		// and 5 is lost before the next frame.
-		uservalue_vector3_1 = new Vector3 (0, 0, 0);
 		uservalue_vector3_2 = new Vector3 (0, 0, 0);
 		for (int i = 0; i < current_step_objectives_completed.Count; i++) {
 			if (current_step_objectives_completed [i] == true) {
@@ -253,14 +250,11 @@ public class Tutorial_Manager : MonoBehaviour {
 				current_step_objectives_completed [0] = false;
 				uservalue_vector3_1 = new Vector3 (0, 0, 0);
 			}
-			// The start position is zeroed after the first held frame, so every later frame
-			// measures the distance from the world origin rather than from where the drag began.
-			// The test passes once the rig is more than 100 units from the origin.
+			// The distance is measured from where the drag began.
 			if (Input.GetMouseButton (2) && current_step_objectives_completed [0] == true && current_step_objectives_completed [1] == false) {
 				if (Vector3.Distance (uservalue_vector3_1, simulation_master_link.monitor_camera_rig.transform.position) > 100.00f) {
 					current_step_objectives_completed [1] = true;
 				}
-				uservalue_vector3_1 = new Vector3 (0, 0, 0);
 			}
 			break;
 		case 3:
@@ -295,7 +289,6 @@ public class Tutorial_Manager : MonoBehaviour {
 				if (Vector3.Distance (uservalue_vector3_1, simulation_master_link.monitor_camera_rig.transform.position) > 100.00f) {
 					current_step_objectives_completed [1] = true;
 				}
-				uservalue_vector3_1 = new Vector3 (0, 0, 0);
 			}
 			break;
 		case 6:
