@@ -162,6 +162,12 @@ namespace Game.Tests
 			Assert.True(ship.ship_is_currently_guarded);
 			Assert.Empty(sm.active_pirate_assaults);
 			Assert.Empty(Object.FindObjectsOfType<individual_pirate_ship>());
+
+			// A ship the pirates destroy is archived in flight: it wears no further and cannot break down.
+			sm.DestroyStarshipMidFlight(ship.spaceship_id);
+			float disrepair = ship.disrepair_percentage;
+			host.Wait(3);
+			Assert.Equal(disrepair, ship.disrepair_percentage);
 		}
 	}
 }

@@ -44,6 +44,11 @@ namespace Game.Tests
 		public void OrderedShipIsPaidDeliveredWithNewsAndManagedInTheShipsWindow()
 		{
 			GameHost host = StartWithRoute();
+			// the company's own taxi service on Earth shortens the turnaround of its ships landing there
+			host.Run("click Earth/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton");
+			host.Wait(2);
+			host.Run("click Earth/surface_building_interaction[12] Surface_Building_Interaction.OnMouseUpAsButton");
+			host.Run("click Build_Button_2 surface_building_build_button.BuildButtonPress");
 			float before = Cash(host);
 			host.Run("click Ships_Button Open_Window_Button.OpenWindow");
 			host.Run("click purchase_new_ship_Button Open_Window_Button.OpenWindow");
@@ -76,6 +81,13 @@ namespace Game.Tests
 			Assert.Contains("START", details);
 			host.Run("click Ships_Window Ships_Window_Script.ShipStatusButtonPressed");
 			Assert.NotEqual(Constants.ShipStatus.stopped, ship.ship_status);
+			// stopped on its way back from Mars, it lands on Earth for 6 refit days × 0.85
+			Simulation_Master sm = GameObject.Find("Simulation_Master").GetComponent<Simulation_Master>();
+			for (int i = 0; i < 600 && !(ship.ship_status == Constants.ShipStatus.in_transit && ship.current_destination_planetoid == Globals.earth_celestial_object_id); i++) host.Wait(0.1f);
+			host.Run("click Ships_Window Ships_Window_Script.ShipStatusButtonPressed");
+			for (int i = 0; i < 3000 && ship.visibility_flag != Starship.starship_visible_flags.on_planet; i++) host.Wait(0.02f);
+			Assert.Equal(Constants.ShipStatus.stopped, ship.ship_status);
+			Assert.InRange(ship.unavailable_completion_date - sm.current_date, 1, 5);
 			host.Run("click Ships_Window Ships_Window_Script.EditNameButtonPress");
 			host.Run("text Edit_Ship_Name_InputField \"\"");
 			host.Run("click Ships_Window Ships_Window_Script.EditNameButtonPress");
@@ -86,9 +98,25 @@ namespace Game.Tests
 			Assert.Contains("Aurora", host.Run("show scroll_list_content_transform"));
 
 			float cash = Cash(host);
+			int ships = Ships.starships.Count;
 			host.Run("click Ships_Window Ships_Window_Script.OrderDuplicateShipButtonPress");
-			Assert.Equal(2, Ships.starships.Count);
+			Assert.Equal(ships + 1, Ships.starships.Count);
 			Assert.Equal(cash - 38000f, Cash(host), 1);
+
+			// "No Route" takes the ship off its route; picked again for the ship with no route, it changes nothing
+			var errors = new System.IO.StringWriter();
+			var stderr = System.Console.Error;
+			System.Console.SetError(errors);
+			try
+			{
+				for (int i = 0; i < 2; i++)
+					foreach (string line in new[] { "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked", "click Route_Dropdown TMP_Dropdown.value 1", "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked" })
+						host.Run(line);
+			}
+			finally { System.Console.SetError(stderr); }
+			Assert.DoesNotContain("Exception:", errors.ToString());
+			Assert.Equal(-5, ship.flight_assigned_to);
+			Assert.DoesNotContain(ship.spaceship_id, Flights.flights[0].ships_assigned_to_this_flight);
 			host.Run("click Ships_Window Ships_Window_Script.RetireShipButtonPress");
 			Assert.True(Ships.starships[0].is_archived);
 		}

@@ -192,6 +192,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TutorialDragStepsMeasureTheViewFromWhereTheDragBegan()
+		{
+			GameHost host = new GameHost();
+			host.Start();
+			// The camera keys first move the view far from the world's origin.
+			Run(host, "click Canvas MenuScript.tutorials_Button_Press", "click Canvas MenuScript.Tutorial1ButtonPress", "wait 0.2",
+				"click Tutorial_Window Tutorial_Manager.ProceedButtonClicked", "hold W", "wait 4", "hold W false",
+				"key S", "key A", "key Z", "key X", "key Q", "key E", "key R", "key F", "scroll 1", "wait 0.1");
+			Assert.Contains("Drag with the middle mouse button", host.Run("show Tutorial_Window"));
+			Run(host, "mousedrag 2 100 100");
+			Assert.Contains("Drag with the middle mouse button", host.Run("show Tutorial_Window"));
+			Run(host, "mousedrag 2 1900 1000");
+			Assert.Contains("Drag with the right mouse button", host.Run("show Tutorial_Window"));
+		}
+
+		[Fact]
 		public void TutorialStepsAdvanceOnThePlayersInputAndTheLastReturnsToTheMenu()
 		{
 			GameHost host = new GameHost();

@@ -143,6 +143,24 @@ click Canvas GUI_Script_Main_Game.SendGameChatMsg ""loan taken""
 click chat ChatBoxScript.ClearText
 waitfor Chat_Scroll ""loan taken"" 10
 show Chat_Scroll
+click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton
+wait 2
+click Earth/planetoid_interaction_handle Planetoid_Interaction.OnMouseUpAsButton
+wait 2
+click Earth/Gate16_icon Spaceport_Gate_Interaction.OnMouseUpAsButton
+click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept
+click Ships_Button Open_Window_Button.OpenWindow
+click purchase_new_ship_Button Open_Window_Button.OpenWindow
+click order_ship_type_selection_panel_0 OrderShip_TypePaneScript.SwitchShipType
+click Order_Ship_Panel OrderShipPanelScript.IncreaseRowCargoTypeQuantityByFive 5
+click Order_Ship_Panel OrderShipPanelScript.OrderShipButtonPressed
+click Exit_orderships_Window_Button Open_Window_Button.ToggleWindow
+waitfor scroll_list_content_transform ""ON ORDER"" 20
+click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane
+click Ships_Window Ships_Window_Script.EditNameButtonPress
+text Edit_Ship_Name_InputField 曙光号
+click Ships_Window Ships_Window_Script.EditNameButtonPress
+wait 1
 ");
 			Assert.True(host.WaitFor("Lobby_Members", "Bob", 30));
 			// The start button is pressed and this host is busy a while before its next frame: Bob's game runs before his company arrives from here.
@@ -164,6 +182,22 @@ show Chat_Scroll
 			Assert.Equal(loans + 1, bob.loans.Count);
 			Assert.Equal(60000f, bob.loans[loans].loan_principle, 0);
 			Assert.Equal(360000f, bob.cash, 0);
+			// This host's own ship, ordered and then given "No Route" in the ships window.
+			StringWriter errors = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(errors);
+			try
+			{
+				foreach (string line in new[] { "click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2", "click Earth Spaceport_Gate_Interaction.OnMouseUpAsButton",
+					"click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept", "click Ships_Button Open_Window_Button.OpenWindow", "click purchase_new_ship_Button Open_Window_Button.OpenWindow",
+					"click order_ship_type_selection_panel_0 OrderShip_TypePaneScript.SwitchShipType", "click Order_Ship_Panel OrderShipPanelScript.IncreaseRowCargoTypeQuantityByFive 5",
+					"click Order_Ship_Panel OrderShipPanelScript.OrderShipButtonPressed", "click Exit_orderships_Window_Button Open_Window_Button.ToggleWindow",
+					"click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane", "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked",
+					"click Route_Dropdown TMP_Dropdown.value 0", "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked" })
+					host.Run(line);
+			}
+			finally { Console.SetError(stderr); }
+			Assert.DoesNotContain("Exception:", errors.ToString());
 			// Bob's own screens: his company (as this host named it), the host's chat, the loan, days passing in step.
 			string shown = OtherOutput(20);
 			Assert.Contains(bob.company_name + "\n$300,000.00\n2/1/2050", shown.Replace("\r", ""));
@@ -172,8 +206,9 @@ show Chat_Scroll
 			// Bob's chat line, typed on his host, shows on both.
 			Assert.True(host.WaitFor("Chat_Scroll", "Bob: loan taken", 10));
 			Assert.Contains("Bob: loan taken", shown);
-			// Bob's host ended: this host sees him leave.
+			// Bob's host ended: this host sees him leave. His ship's new name reached this host before.
 			Assert.True(host.WaitFor("Chat_Scroll", "Bob Left", 10));
+			Assert.Contains(master.GetComponent<Starship_Manager>().starships, s => s.spaceship_name == "曙光号");
 			// From joining to leaving, Bob's game threw nothing (his company id is "none" until the host sends it).
 			lock (other_errors) Assert.DoesNotContain("Exception:", other_errors.ToString());
 		}

@@ -172,6 +172,10 @@ namespace Game.Tests
 			Assert.Contains("Game Over", board);
 			Assert.Contains(Local.company_name, board);
 			Assert.True(Local.is_eliminated);
+
+			// The history's loan score weighs every month's fall of the balance (120,000 and 90,000) against every rise (100,000 and 10,000).
+			Local.financial_history = new[] { 200000f, 300000f, 180000f, 190000f, 100000f }.Select(b => new Company.class_financial_history { outstanding_loan_balance = b }).ToList();
+			Assert.Equal(210000f / 110000f - 1, Local.ScoreFinancialPerformanceAverageLoanAmountChange(24), 3);
 		}
 
 		static WMG_Series Series(string graph, int i) => GameHost.Find(graph).GetComponent<WMG_Axis_Graph>().lineSeries[i].GetComponent<WMG_Series>();
