@@ -104,17 +104,12 @@ namespace Game.Tests
 			Assert.Equal(cash - 38000f, Cash(host), 1);
 
 			// "No Route" takes the ship off its route; picked again for the ship with no route, it changes nothing
-			var errors = new System.IO.StringWriter();
-			var stderr = System.Console.Error;
-			System.Console.SetError(errors);
-			try
+			Assert.DoesNotContain("Exception:", Errors.During(() =>
 			{
 				for (int i = 0; i < 2; i++)
 					foreach (string line in new[] { "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked", "click Route_Dropdown TMP_Dropdown.value 1", "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked" })
 						host.Run(line);
-			}
-			finally { System.Console.SetError(stderr); }
-			Assert.DoesNotContain("Exception:", errors.ToString());
+			}));
 			Assert.Equal(-5, ship.flight_assigned_to);
 			Assert.DoesNotContain(ship.spaceship_id, Flights.flights[0].ships_assigned_to_this_flight);
 			host.Run("click Ships_Window Ships_Window_Script.RetireShipButtonPress");

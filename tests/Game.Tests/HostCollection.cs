@@ -21,4 +21,18 @@ namespace Game.Tests
 				Environment.SetEnvironmentVariable("STEAM_USER_ID", (76561190000001000UL + (ulong)(Environment.ProcessId % 8000)).ToString());
 		}
 	}
+
+	public static class Errors
+	{
+		/// <summary>What the game wrote to standard error (its logged exceptions) while the action ran.</summary>
+		public static string During(Action action)
+		{
+			StringWriter errors = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(errors);
+			try { action(); }
+			finally { Console.SetError(stderr); }
+			return errors.ToString();
+		}
+	}
 }

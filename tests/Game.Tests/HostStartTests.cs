@@ -44,12 +44,7 @@ namespace Game.Tests
 		[Fact]
 		public void CustomGameWithTwentyStarsAndThreeAICompaniesStarts()
 		{
-			var errors = new System.IO.StringWriter();
-			var stderr = System.Console.Error;
-			System.Console.SetError(errors);
-			try { CustomGames(); }
-			finally { System.Console.SetError(stderr); }
-			Assert.DoesNotContain("Exception:", errors.ToString());
+			Assert.DoesNotContain("Exception:", Errors.During(CustomGames));
 		}
 
 		void CustomGames()

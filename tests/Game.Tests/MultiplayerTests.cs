@@ -183,10 +183,7 @@ wait 1
 			Assert.Equal(60000f, bob.loans[loans].loan_principle, 0);
 			Assert.Equal(360000f, bob.cash, 0);
 			// This host's own ship, ordered and then given "No Route" in the ships window.
-			StringWriter errors = new StringWriter();
-			TextWriter stderr = Console.Error;
-			Console.SetError(errors);
-			try
+			Assert.DoesNotContain("Exception:", Errors.During(() =>
 			{
 				foreach (string line in new[] { "click Sol/star_interaction_handle Star_Interaction.OnMouseUpAsButton", "wait 2", "click Earth Spaceport_Gate_Interaction.OnMouseUpAsButton",
 					"click Spaceport_Gate_UIPanel Spaceport_Gate_UIPanel.Accept", "click Ships_Button Open_Window_Button.OpenWindow", "click purchase_new_ship_Button Open_Window_Button.OpenWindow",
@@ -195,9 +192,7 @@ wait 1
 					"click scroll_list_content_transform OwnedShipPane_Script.ClickedOwnedShipPane", "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked",
 					"click Route_Dropdown TMP_Dropdown.value 0", "click Ships_Window Ships_Window_Script.EditAssignedRouteButtonClicked" })
 					host.Run(line);
-			}
-			finally { Console.SetError(stderr); }
-			Assert.DoesNotContain("Exception:", errors.ToString());
+			}));
 			// Bob's own screens: his company (as this host named it), the host's chat, the loan, days passing in step.
 			string shown = OtherOutput(20);
 			Assert.Contains(bob.company_name + "\n$300,000.00\n2/1/2050", shown.Replace("\r", ""));
